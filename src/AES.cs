@@ -57,7 +57,7 @@ public class AES
         MemoryStream memoryStream = new MemoryStream(convertedBytes);
         CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptorTransform, CryptoStreamMode.Read);
 
-        cryptoStream.Read(origin_byte_arr, 0, origin_byte_arr.Length);
+        Array.Resize(ref origin_byte_arr, cryptoStream.Read(origin_byte_arr, 0, origin_byte_arr.Length));
 
         if (withGzDecompress)
         {
@@ -126,10 +126,9 @@ public class AES
         {
             using(CryptoStream crypStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
             {
-                crypStream.Read(decryptedBytes, 0, decryptedBytes.Length);
+                Array.Resize(ref decryptedBytes, crypStream.Read(decryptedBytes, 0, decryptedBytes.Length));
             }
         }
-        //게임 아이템이 작아서 버퍼 x
         return decryptedBytes;
     }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using DynamicAtlas;
-using UnityEngine.SocialPlatforms;
 
 /**
  * @brief アイテム交換ショップ.

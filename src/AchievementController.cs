@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using MathUnit;
-using DDF;
 using System;
-using NPBS;
 
 /// <summary>
 /// Counts achievement progress in save data, reports percentages to the game service and queues

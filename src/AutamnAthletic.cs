@@ -1,5 +1,4 @@
 using UnityEngine;
-using ex2D.Detail;
 
 /// <summary>
 /// Playground piece; entry point i owns bit 1 &lt;&lt; i of used, and each entry point needs a

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using ssc;
 
 /// <summary>
 /// ハロウィンの家

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using DG.Tweening;
-using ExEffect;
 
 /// <summary>
 /// Drives one character through the toy factory; the slot index returned by Assign picks the part:

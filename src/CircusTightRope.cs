@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameMessage;
-using GameMessage.Private;
 
 /// <summary>
 /// Tightrope decoration; each entry point index i selects its own bit in used, its own m_param

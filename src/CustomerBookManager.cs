@@ -1,4 +1,3 @@
-using ShopSystem;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ShopSystem;
 
 public class DebugInfo : MonoBehaviour
 {

@@ -1,8 +1,6 @@
-using PellevikUtil;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Http;
 
 /// <summary>
 /// Per-item table of how much each customer type likes a food, read by item through a lazily built

@@ -1,7 +1,5 @@
-using PellevikUtil;
 using System;
 using UnityEngine;
-using Http;
 
 /// <summary>
 /// Decoration-shop offers for the island, each with prefab, sprite, text keys, price and a timer in

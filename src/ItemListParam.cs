@@ -1,5 +1,3 @@
-using Http;
-using PellevikUtil;
 using System;
 using System.Collections;
 using System.Collections.Generic;

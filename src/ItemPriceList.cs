@@ -1,7 +1,5 @@
-using PellevikUtil;
 using System;
 using UnityEngine;
-using Http;
 
 /// <summary>
 /// Tiered prices per item, with separate coin, ruby, second-stage and event-currency arrays.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEditor;
 
 
 public class MeshCombination2 : MonoBehaviour {

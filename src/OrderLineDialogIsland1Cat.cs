@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using Zalnotro;
-using Bronze;
 
 /// <summary>
 /// Orderline dialog island1 cat.

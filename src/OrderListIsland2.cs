@@ -1,8 +1,6 @@
-using PellevikUtil;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Http;
 
 /// <summary>
 /// Island order table; each order carries a level window, rewards, requested items and per-customer

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using mNightmare;
 
 /// <summary>
 /// Decoration prop with several entrances; each entrance owns one bit in the used mask, so at most

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mNightmare;
 
 /// <summary>
 /// Single-entrance pool that admits up to m_MaxEnteringCount characters at once.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using EL_Tween;
 
 public class SakuraAndPond : DecopartsManager{
 	[SerializeField] private CharacterState changeState = CharacterState.Decoparts_SakuraAndPond;

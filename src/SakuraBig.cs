@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using EL_Tween;
 
 public class SakuraBig : DecopartsManager{
 	public enum ActionType{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EL_Tween;
 
 public class SalarDeUyuni : DecopartsManager
 {

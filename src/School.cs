@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using EL_Tween;
 using System.Collections;
 using System.Collections.Generic;
 

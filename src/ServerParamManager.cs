@@ -1,5 +1,3 @@
-using CodeStage.AntiCheat.Storage;
-using bririNia;
 using UnityEngine;
 using Ionic.Zlib;
 
