@@ -42,13 +42,13 @@ public partial class GameController : MonoBehaviour
 			AccessoryResourceHolder.I.GetAccessoryResource("CLCOLOR_TORA_TAIL_1");
 			// The order hashes are built once. Dictionary.Add throws on a duplicate OrderId, and
 			// that would end Start before the save data loads.
-			if (this.m_OrderList != null && this.OrderHashList.Count <= 0)
+			if (this.m_OrderList != null && GameController.OrderHashList.Count <= 0)
 			{
 				ulong num = 0uL;
 				for (int i = 0; i < this.m_OrderList.Param.Length; i++)
 				{
 					num = Island1OrderUtil.GenerateOrderHash(this.m_OrderList.Param[i]);
-					this.OrderHashList.Add(this.m_OrderList.Param[i].OrderId, num);
+					GameController.OrderHashList.Add(this.m_OrderList.Param[i].OrderId, num);
 				}
 			}
 			try
@@ -57,13 +57,13 @@ public partial class GameController : MonoBehaviour
 				// is stored so later launches take the normal path.
 				if (PrefsAccessor.GetFirstActive())
 				{
-					SaveDataManager.Load(this.m_loadMapNo, true);
+					SaveDataManager.Load(GameController.m_loadMapNo, true);
 					this.FirstObjectSet();
 					PrefsAccessor.SetFirstActive(true);
 				}
 				else
 				{
-					SaveDataManager.Load(this.m_loadMapNo, false);
+					SaveDataManager.Load(GameController.m_loadMapNo, false);
 					if (!FriendIslandController.In())
 					{
 						SaveDataManager.StartUniteFlowerDictionarySaveData();
@@ -99,7 +99,7 @@ public partial class GameController : MonoBehaviour
 								// The tram check is armed only while the second island's remaining
 								// build time has not yet passed since its leave time. The elapsed
 								// time is measured from m_startTime in Update.
-								if (this.GetDiffTime(leaveTime) < (long)this.m_otherMapBuildTimer)
+								if (GameController.GetDiffTime(leaveTime) < (long)this.m_otherMapBuildTimer)
 								{
 									this.m_isCheckSecondBuild = true;
 								}
@@ -107,33 +107,33 @@ public partial class GameController : MonoBehaviour
 						}
 						this.m_isCheckSecondCustomer = true;
 					}
-					this.m_startTime = this.GetNowTime();
+					this.m_startTime = GameController.GetNowTime();
 				}
 				if (PlayerController.sInstance.GetMapType() == MAP_TYPE.SECOND_MAP)
 				{
 					// The thirteen stack points are fixed grid cells with world positions and
 					// facings, in path order along the second island.
-					this.island2StackInfo = new GameController.Island2StackInfo[13];
-					this.SetIsland2StackInfo(ref this.island2StackInfo[0], null, new Vector2Int(13, 12), new Vector3(-9.28f, -0.47f, 0.79f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[1], null, new Vector2Int(14, 12), new Vector3(-10f, -2f, -2.01f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[2], null, new Vector2Int(15, 12), new Vector3(-9f, -2.5f, -3.01f), Character.DIRECTION.Back, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[3], null, new Vector2Int(16, 11), new Vector3(-8.16f, -2.99f, -5.01f), Character.DIRECTION.Back, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[4], null, new Vector2Int(16, 10), new Vector3(-7.72f, -3.7f, -6.01f), Character.DIRECTION.Back, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[5], null, new Vector2Int(16, 9), new Vector3(-7.39f, -4.41f, -6.01f), Character.DIRECTION.Back, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[6], null, new Vector2Int(16, 8), new Vector3(-7.3f, -5.02f, -6.01f), Character.DIRECTION.Back, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[7], null, new Vector2Int(15, 7), new Vector3(-7.7f, -5.69f, -6.01f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[8], null, new Vector2Int(14, 7), new Vector3(-8.37f, -6.16f, -6.01f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[9], null, new Vector2Int(13, 7), new Vector3(-9.05f, -6.51f, -6.01f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[10], null, new Vector2Int(12, 7), new Vector3(-9.53f, -6.86f, -6.01f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[11], null, new Vector2Int(11, 8), new Vector3(-10.35f, -7.04f, -6.01f), Character.DIRECTION.BackRight, false);
-					this.SetIsland2StackInfo(ref this.island2StackInfo[12], null, new Vector2Int(11, 9), new Vector3(-11.22f, -7.196f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.island2StackInfo = new GameController.Island2StackInfo[13];
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[0], null, new Vector2Int(13, 12), new Vector3(-9.28f, -0.47f, 0.79f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[1], null, new Vector2Int(14, 12), new Vector3(-10f, -2f, -2.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[2], null, new Vector2Int(15, 12), new Vector3(-9f, -2.5f, -3.01f), Character.DIRECTION.Back, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[3], null, new Vector2Int(16, 11), new Vector3(-8.16f, -2.99f, -5.01f), Character.DIRECTION.Back, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[4], null, new Vector2Int(16, 10), new Vector3(-7.72f, -3.7f, -6.01f), Character.DIRECTION.Back, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[5], null, new Vector2Int(16, 9), new Vector3(-7.39f, -4.41f, -6.01f), Character.DIRECTION.Back, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[6], null, new Vector2Int(16, 8), new Vector3(-7.3f, -5.02f, -6.01f), Character.DIRECTION.Back, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[7], null, new Vector2Int(15, 7), new Vector3(-7.7f, -5.69f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[8], null, new Vector2Int(14, 7), new Vector3(-8.37f, -6.16f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[9], null, new Vector2Int(13, 7), new Vector3(-9.05f, -6.51f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[10], null, new Vector2Int(12, 7), new Vector3(-9.53f, -6.86f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[11], null, new Vector2Int(11, 8), new Vector3(-10.35f, -7.04f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[12], null, new Vector2Int(11, 9), new Vector3(-11.22f, -7.196f, -6.01f), Character.DIRECTION.BackRight, false);
 					UIController.GetDialog<ShopOrderIsland2Dialog>("DialogShopOrderIsland2");
 					UIController.GetDialog<ShopOrderDialog>("DialogShopOrder");
 					UIController.GetDialog<ShopOrderIsland2Dialog>("DialogCustomerBook");
 				}
 				// -1 is stored once the load succeeds, so this map number is not reused on a later
 				// load.
-				this.m_loadMapNo = -1;
+				GameController.m_loadMapNo = -1;
 			}
 			catch (Exception ex)
 			{
@@ -161,7 +161,7 @@ public partial class GameController : MonoBehaviour
 			}
 			try
 			{
-				if (!this.IsStartBoot())
+				if (!GameController.IsStartBoot())
 				{
 					EL_Singleton<SoundManager>.GetInstance().StopBGM();
 					// The main BGM is skipped on a return home that will open the move dialog.
@@ -239,7 +239,7 @@ public partial class GameController : MonoBehaviour
 				Debug.LogError(message8);
 			}
 			// The quit key is accepted only from this point on.
-			this.m_Quit = true;
+			GameController.m_Quit = true;
 			if (!FriendIslandController.In())
 			{
 				try
@@ -352,7 +352,7 @@ public partial class GameController : MonoBehaviour
 				GameController.DontOpenMoveFriendIslandDialog = false;
 			}
 			this._ManageFriendAtlas();
-			this.m_ResumeTime = this.GetNowTime();
+			this.m_ResumeTime = GameController.GetNowTime();
 			Singleton<GameService>.I.AutoLogInGameService();
 			AchievementController.sInstance.ResentUnlockAchievements();
 			if (!FriendIslandController.In())
@@ -758,7 +758,7 @@ public partial class GameController : MonoBehaviour
 				this.m_CameraMoveFlag = true;
 			}
 		}
-		if (this.m_Quit)
+		if (GameController.m_Quit)
 		{
 			// Back/Escape quits only after Start has finished and no dialog or processing UI is in
 			// front. A pending purchase in moving mode is cleared first.
@@ -791,7 +791,7 @@ public partial class GameController : MonoBehaviour
 			if (this.m_checkTimer >= OTHER_MAP_CHECK_TIMER)
 			{
 				bool flag2 = false;
-				if (this.m_isCheckSecondBuild && this.GetDiffTime(this.m_startTime) >= (long)this.m_otherMapBuildTimer)
+				if (this.m_isCheckSecondBuild && GameController.GetDiffTime(this.m_startTime) >= (long)this.m_otherMapBuildTimer)
 				{
 					flag2 = true;
 				}

@@ -346,8 +346,8 @@ public class ShopAkindo : ShopIconHelper
 			SpriteUtility.SetItemSprite(m_IconTexture, iconItem, ItemMaterialType.Default);
 			m_IconTexture.color = Color.white;
 			GameController.ColorVariationDeco(item, m_IconTexture);
-			m_IconTexture.LoadDynamicSprite(ResourceLoader.PRIORITY.HIGHT);
-			m_IconTexture.SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGHT);
+			m_IconTexture.LoadDynamicSprite(ResourceLoader.PRIORITY.HIGH);
+			m_IconTexture.SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGH);
 			m_IconTexture.GetComponent<Renderer>().enabled = false;
 
 			if (m_IconTexture.atlas != null)
@@ -455,8 +455,8 @@ public class ShopAkindo : ShopIconHelper
 				m_ItemOptions[i].CancelLoad();
 				if (m_ItemOptions[i].gameObject.activeInHierarchy)
 				{
-					m_ItemOptions[i].LoadDynamicSprite(ResourceLoader.PRIORITY.HIGHT);
-					m_ItemOptions[i].SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGHT);
+					m_ItemOptions[i].LoadDynamicSprite(ResourceLoader.PRIORITY.HIGH);
+					m_ItemOptions[i].SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGH);
 					m_ItemOptions[i].GetComponent<Renderer>().enabled = false;
 				}
 			}
@@ -550,8 +550,8 @@ public class ShopAkindo : ShopIconHelper
 
 			m_IconTexture.CancelLoad();
 			SpriteUtility.SetItemSprite(m_IconTexture, item, ItemMaterialType.Default);
-			m_IconTexture.LoadDynamicSprite(ResourceLoader.PRIORITY.HIGHT);
-			m_IconTexture.SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGHT);
+			m_IconTexture.LoadDynamicSprite(ResourceLoader.PRIORITY.HIGH);
+			m_IconTexture.SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGH);
 			m_IconTexture.GetComponent<Renderer>().enabled = false;
 			if (m_IconTexture.atlas != null)
 			{
@@ -586,8 +586,8 @@ public class ShopAkindo : ShopIconHelper
 				m_ItemOptions[i].CancelLoad();
 				if (m_ItemOptions[i].gameObject.activeInHierarchy)
 				{
-					m_ItemOptions[i].LoadDynamicSprite(ResourceLoader.PRIORITY.HIGHT);
-					m_ItemOptions[i].SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGHT);
+					m_ItemOptions[i].LoadDynamicSprite(ResourceLoader.PRIORITY.HIGH);
+					m_ItemOptions[i].SetDynamicSpritePriority(ResourceLoader.PRIORITY.HIGH);
 					m_ItemOptions[i].GetComponent<Renderer>().enabled = false;
 				}
 			}

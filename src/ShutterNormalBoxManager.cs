@@ -343,7 +343,7 @@ public class ShutterNormalBoxManager : MonoBehaviour {
 		if(IsShopType(ShopType.FISH))
 		{
 			// Fish icons are centred and moved down, and the clam is moved further down.
-			m_ItemSpriteBig.anchor = exPlane.Anchor.MIDDLE_CENTER;
+			m_ItemSpriteBig.anchor = exPlane.Anchor.MidCenter;
 			m_ItemSpriteBig.transform.localPosition = new Vector3(0.0f, -70.0f, -1.0f);
 			if(m_ItemName == ItemList.FISHFISHCLAM)
 			{

@@ -1,0 +1,24 @@
+// Stand-in for Unity's engine API: CustomYieldInstruction, a coroutine wait that lasts while keepWaiting.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+
+		public object Current
+		{
+			get { return null; }
+		}
+
+		public bool MoveNext()
+		{
+			return keepWaiting;
+		}
+
+		public void Reset()
+		{
+		}
+	}
+}
