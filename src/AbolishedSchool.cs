@@ -169,9 +169,8 @@ public class AbolishedSchool : DecopartsManager
 	}
 
 	public void PlayWindowAnimation(int index) {
-		// animNames[1] is read, so the window clip needs at least two names even though only
-		// Length > 0 is checked here.
-		if (this.decoAnimation != null && animNames.Length > 0 && windowAnimations.Length > 0) {
+		// The window clip is the second name.
+		if (this.decoAnimation != null && animNames.Length > 1 && windowAnimations.Length > 0) {
 			if (windowAnimations.Length <= index) {
 				return;
 			}
@@ -343,7 +342,7 @@ public class AbolishedSchool : DecopartsManager
 
 	void _UpdateClock()
 	{
-		var now = new System.DateTimeOffset(2013, 4, 1, 15, 0, 30, System.TimeSpan.Zero);
+		var now = System.DateTime.Now;
 		int h = now.Hour;
 		int m = now.Minute;
 		int s = now.Second;

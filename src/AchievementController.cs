@@ -316,7 +316,7 @@ public class AchievementController : MonoBehaviour
     public void OnReportAchievement(string achievementID, int statusCode, int percent)
     {
         Debug.Log("AC::OnReportAchievement(" + percent + "). Success. " + achievementID + " fCount:" + Time.frameCount);
-        if (percent < 100.0f)
+        if (statusCode != 0 || percent < 100.0f)
             return;
 
         // Unlike the iOS path, this checks reachability before enqueueing.

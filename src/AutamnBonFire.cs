@@ -47,6 +47,8 @@ public class AutamnBonfire : DecopartsManager {
 	public float m_MaxTime = 30.0f;
 
 	private int m_EnteringCount;
+	/// <summary>Bit i is set while spot i is taken.</summary>
+	private int used;
 
 	[SerializeField]
 	public GameObject m_Fire;
@@ -134,6 +136,7 @@ public class AutamnBonfire : DecopartsManager {
     public void Finish(int pIndex)
     {
 		Playing = false;
+		used &= ~(1 << pIndex);
 		// A call to Finish with nothing entering gets clamped at zero, not left to go negative.
 		m_EnteringCount--;
 		if(m_EnteringCount < 0)
@@ -154,6 +157,7 @@ public class AutamnBonfire : DecopartsManager {
 		Fade(false);
 		StopSE();
 		m_EnteringCount = 0;
+		used = 0;
 	}
 
 	/// <summary>
@@ -271,30 +275,30 @@ public class AutamnBonfire : DecopartsManager {
 		}
 		var vsPos = chara.transform.localPosition - transform.localPosition;
 
-        // The loop just checks whether any entry point is in range; the data for the routine is
-        // then taken by m_EnteringCount, not by i.
         for (int i = 0; i < m_MaxEnteringCount; ++i)
         {
 			var entryPoint = RevisionTurn (m_EntryPoint[i]);
+			if ((used & (1 << i)) != 0)
+				continue;
             if ((entryPoint - vsPos).sqrMagnitude > ENTRY_DISTANCE_LIMIT_SQR)
                 continue;
 
 			RoutineParam routineParam = new RoutineParam();
-			// With m_EnteringCount at 1, a character who comes near entry 0 still gets slot 1's
-			// entry, stay and middle points.
-			routineParam.entryPoint = RevisionTurn(m_EntryPoint[m_EnteringCount]);
-			routineParam.stayPoint = RevisionTurn(m_StayPoint[m_EnteringCount]);
-			routineParam.middlePoint = RevisionTurn(m_MiddlePoint[m_EnteringCount]);
-			routineParam.sitOffset = RevisionTurn(m_SitOffset[m_EnteringCount]);
-			routineParam.type = m_Types[m_EnteringCount];
+			routineParam.entryPoint = RevisionTurn(m_EntryPoint[i]);
+			routineParam.stayPoint = RevisionTurn(m_StayPoint[i]);
+			routineParam.middlePoint = RevisionTurn(m_MiddlePoint[i]);
+			routineParam.sitOffset = RevisionTurn(m_SitOffset[i]);
+			routineParam.type = m_Types[i];
 			routineParam.stayAnimTime = m_StayAnimTime;
 			routineParam.minTime = m_MinTime;
 			routineParam.maxTime = m_MaxTime;
-			routineParam.index = m_EnteringCount;
-			routineParam.thresholdPointReachTime = m_ThresholdPointReachTime[m_EnteringCount];
-			routineParam.stayPointReachTime = m_StayPointReachTime[m_EnteringCount];
+			routineParam.index = i;
+			routineParam.useFlag = 1 << i;
+			routineParam.thresholdPointReachTime = m_ThresholdPointReachTime[i];
+			routineParam.stayPointReachTime = m_StayPointReachTime[i];
 			// The count goes up for each user and back down in Finish; this keeps IsAllBusy in
-			// step.
+			// step, and the slot's bit reserves its spot.
+			used |= routineParam.useFlag;
 			m_EnteringCount++;
 
             return CreateParam(changeState, routineParam);

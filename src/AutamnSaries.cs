@@ -51,10 +51,11 @@ public class AutamnSaries : DecopartsManager
     [SerializeField] public DECO_TYPE m_DecoType = DECO_TYPE.SAURY;
 
     /// <summary>
-    /// Number of characters currently using the stand; it also selects which point set the next one
-    /// gets.
+    /// Number of characters currently using the stand.
     /// </summary>
     private int m_EnteringCount = 0;
+    /// <summary>Bit i is set while place i is taken.</summary>
+    private int used;
     private int m_LockRequestCount = 0;
     private int m_OpenDoorRequestCount = 0;
     private float m_LastExitTime;
@@ -104,11 +105,12 @@ public class AutamnSaries : DecopartsManager
     public override bool IsPlayingAnimation() { return IsAllBusy(); }
 
     /// <summary>
-    /// pIndex is ignored, so Finish frees one place whatever index is passed.
+    /// Frees the place of index pIndex.
     /// </summary>
     public void Finish(int pIndex)
     {
         Playing = false;
+        used &= ~(1 << pIndex);
         m_EnteringCount--;
         if (m_EnteringCount < 0)
             m_EnteringCount = 0;
@@ -130,6 +132,7 @@ public class AutamnSaries : DecopartsManager
         Fade(false);
         StopSE();
         m_EnteringCount = 0;
+        used = 0;
     }
 
     protected override void Awake()
@@ -263,6 +266,7 @@ public class AutamnSaries : DecopartsManager
         {
 
             Vector3 entryPoint = RevisionTurn(m_EntryPoint[i]);
+            if ((used & (1 << i)) != 0) continue;
 
             // 部屋に入るためには入り口に近づく必要があるよー
 
@@ -273,21 +277,21 @@ public class AutamnSaries : DecopartsManager
 
             RoutineParam routineParam = new RoutineParam();
 
-            // The loop index i only chooses which entry must be close; the point set handed out
-            // comes from the occupancy count.
-            routineParam.entryPoint = RevisionTurn(m_EntryPoint[m_EnteringCount]);
-            routineParam.stayPoint = RevisionTurn(m_StayPoint[m_EnteringCount]);
-            routineParam.middlePoint = RevisionTurn(m_MiddlePoint[m_EnteringCount]);
-            routineParam.sitOffset = RevisionTurn(m_SitOffset[m_EnteringCount]);
-            routineParam.type = m_Types[m_EnteringCount];
+            routineParam.entryPoint = RevisionTurn(m_EntryPoint[i]);
+            routineParam.stayPoint = RevisionTurn(m_StayPoint[i]);
+            routineParam.middlePoint = RevisionTurn(m_MiddlePoint[i]);
+            routineParam.sitOffset = RevisionTurn(m_SitOffset[i]);
+            routineParam.type = m_Types[i];
             routineParam.stayAnimTime = m_StayAnimTime;
             routineParam.minTime = m_MinTime;
             routineParam.maxTime = m_MaxTime;
-            routineParam.index = m_EnteringCount;
+            routineParam.index = i;
+            routineParam.useFlag = 1 << i;
             // Every per-place array must hold at least m_MaxEnteringCount entries.
-            routineParam.thresholdPointReachTime = m_ThresholdPointReachTime[m_EnteringCount];
-            routineParam.stayPointReachTime = m_StayPointReachTime[m_EnteringCount];
+            routineParam.thresholdPointReachTime = m_ThresholdPointReachTime[i];
+            routineParam.stayPointReachTime = m_StayPointReachTime[i];
             // Counted at hand-out time; Finish or ResetSaury must release it.
+            used |= routineParam.useFlag;
             m_EnteringCount++;
             return CreateParam(changeState, routineParam);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Nyanko;
 
 [Serializable]
 public class BaseModel<T> : IErrorResponseModel where T : BaseModel<T>

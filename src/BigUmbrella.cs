@@ -46,6 +46,7 @@ public class BigUmbrella : DecopartsManager
     [SerializeField] GameObject m_RainDrop = null;
     [SerializeField] List<Transform> m_RainDropPoints;
     [SerializeField] float m_RainDropInterval = 1.5f;
+    bool m_RainDropWaiting;
 
 
 
@@ -100,13 +101,12 @@ public class BigUmbrella : DecopartsManager
     {
         base.Update();
 
-        // Rain only falls while at least one seat is taken.
-        if (!IsBusy())
+        // Rain only falls while at least one seat is taken, one drop per m_RainDropInterval.
+        if (!IsBusy() || m_RainDropWaiting)
         {
             return;
         }
-        // A new coroutine is started every frame while busy, so several drops can be waiting at
-        // once, each delayed by m_RainDropInterval.
+        m_RainDropWaiting = true;
         StartCoroutine(CreateRainDrop());
     }
 
@@ -174,6 +174,7 @@ public class BigUmbrella : DecopartsManager
     public IEnumerator CreateRainDrop()
     {
         yield return new WaitForSeconds(m_RainDropInterval);
+        m_RainDropWaiting = false;
         // The same random index picks both the line and the drop point, so both point lists must
         // be the same length.
         int randomId = UnityEngine.Random.Range(0, m_RainDropPoints.Count);

@@ -4,11 +4,11 @@ public class BrokenExplorerCave : MonoBehaviour {
 
 	public void OnTap() {
 		Tutorial_LetsExplorer.OnTapBrokenExplorerCave();
-		// The level check runs first, so a low-level player gets the unlock-level hint even inside
-		// the kitchen map.
+		// The level check runs first, so a low-level player gets the unlock-level hint even on
+		// the first island before its bridge is open.
 		if (PlayerController.sInstance.m_Level < GameController.sInstance.m_ItemList.Param[(int)ItemList.ZOO_LORITUSU].UnLockLevel) {
 			TouchController.sInstance.CreateFieldCaution(transform, string.Format(GameString.GetString("FIELDCAUTION0"), GameController.sInstance.m_ItemList.Param[(int)ItemList.ZOO_LORITUSU].UnLockLevel), Color.black);
-		} else if (PlayerController.sInstance.GetMapType() == MAPTYPE.KITCHEN && !MapController.sInstance.GetFirstMapManager().GetBrokenBridge().HasOpenedBridge()) {
+		} else if (PlayerController.sInstance.GetMapType() == MAP_TYPE.FIRST_MAP && !MapController.sInstance.GetFirstMapManager().GetBrokenBridge().HasOpenedBridge()) {
 			TouchController.sInstance.CreateFieldCaution(transform, GameString.GetString("HINT17"), Color.black);
         } else {
 			ExtendBuildingObject extend = transform.GetComponent<ExtendBuildingObject>();

@@ -1290,10 +1290,9 @@ public partial class CharacterAnimeManager : MonoBehaviour {
         CharacterAnimeManager._RegisterAccessorySpecificSprite("sit_side_shake_hand", Accessory.SpecificPartType.RightHand, "HandFrontRight");
         CharacterAnimeManager._RegisterAccessorySpecificSprite("farmCare_01", Accessory.SpecificPartType.RightHand, "HandFrontRight");
         CharacterAnimeManager._RegisterAccessorySpecificSprite("build_02", Accessory.SpecificPartType.RightHand, "HandFrontRight");
-        // The key spelling "foodBase" differs in case from the registered clip "foodbase".
-        CharacterAnimeManager._RegisterAccessorySpecificSprite("foodBase", Accessory.SpecificPartType.RightHand, "FoodHand");
+        CharacterAnimeManager._RegisterAccessorySpecificSprite("foodbase", Accessory.SpecificPartType.RightHand, "FoodHand");
         // Both the left and right accessory slots map to the same "FoodHand" sprite for this clip.
-        CharacterAnimeManager._RegisterAccessorySpecificSprite("foodBase", Accessory.SpecificPartType.LeftHand, "FoodHand");
+        CharacterAnimeManager._RegisterAccessorySpecificSprite("foodbase", Accessory.SpecificPartType.LeftHand, "FoodHand");
         CharacterAnimeManager._RegisterAccessorySpecificSprite("oden", Accessory.SpecificPartType.RightHand, "HandFrontRight");
         CharacterAnimeManager._RegisterAccessorySpecificSprite("ChoclateFondueBody", Accessory.SpecificPartType.RightHand, "HandFrontRight");
         // The right-hand slot maps to a facility part key ("BBQGRILL0") rather than a hand sprite.

@@ -40,7 +40,7 @@ public class CharacterState_Decoparts_Balanco : CharacterState_DecopartsBase
 	private bool					taped;
 
 	public CharacterState_Decoparts_Balanco (Character chara, CharacterAnimeManager anime, object param, bool resume) : 
-		base (chara, anime, CharacterState.Decoparts_Flower) {
+		base (chara, anime, CharacterState.Decoparts_Balanco) {
 	}
 
 	public override void OnFinished ()
@@ -390,7 +390,7 @@ public class CharacterState_Decoparts_Balanco : CharacterState_DecopartsBase
 			yield return null;
 			if(!RequestingAbort()) {
 				// ランダム移動に戻る
-				character.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.ab(this.objManager));
+				character.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(this.objManager));
 				yield return null;
 			}
 		}

@@ -34,9 +34,7 @@ public class CharacterState_Decoparts_CircusBalanceBall : CharacterState_Decopar
 		// was interrupted at.
 		RestoreShadow();
 		base.OnFinished();
-		// Finish is given useFlag from m_Param; if the state finishes before DecopartsRoutine has
-		// set m_Param, that read is on null.
-		if (decoparts != null) {
+		if (decoparts != null && m_Param != null) {
             ((CircusBalanceBall)decoparts).Finish(m_Param.useFlag);
 		}
     }

@@ -41,7 +41,7 @@ public class CharacterState_Decoparts_CircusTrapeze : CharacterState_DecopartsBa
 	private bool end;
 	private bool taped;
 
-	public CharacterState_Decoparts_CircusTrapeze(Character chara, CharacterAnimeManager anime, object param, bool resume) : base(chara, anime, CharacterState.Decoparts_Flower)
+	public CharacterState_Decoparts_CircusTrapeze(Character chara, CharacterAnimeManager anime, object param, bool resume) : base(chara, anime, CharacterState.Decoparts_CircusTrapeze)
 	{
 		// Do nothing.
 	}

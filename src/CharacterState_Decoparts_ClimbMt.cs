@@ -126,8 +126,7 @@ public class CharacterState_Decoparts_ClimbMt : CharacterState_DecopartsBase
 	}
 
 	/// <summary>
-	/// MoveType.Unknown is rewritten to Slide before the switch, so the Unknown case is never
-	/// reached and no leg is animated.
+	/// MoveType.Unknown legs are slid as Slide legs.
 	/// </summary>
 	private IEnumerator _Sliding
 	( 
@@ -159,10 +158,10 @@ public class CharacterState_Decoparts_ClimbMt : CharacterState_DecopartsBase
 				}
 
 				switch( moveType ) {
-				case Fujisan2.MoveType.Unknown:
+				case Fujisan2.MoveType.Slide:
 					// The sit-down is played only on the first sliding leg, not between linked
 					// ones.
-					if( this.beforeMoveType != Fujisan2.MoveType.Unknown ) {
+					if( this.beforeMoveType != Fujisan2.MoveType.Slide ) {
 						this.character.Direction = beforeDirection;
 						this.animeManager.SetActiveShadow( false );
 						this.PlayAnimeAndTransformAsync( 

@@ -90,7 +90,7 @@ public class CharacterState_Decoparts_Halloween15House2 : CharacterState_Decopar
             // switches to the GotoDecoparts state and exits.
             if (!exit)
             {
-                this.character.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.ab(objManager));
+                this.character.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager));
                 yield return null;
                 Exit();
 

@@ -70,7 +70,7 @@ public class CharacterState_Decoparts_Halloween15House3 : CharacterState_Decopar
             }
             if (!exit)
             {
-                this.character.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.ab(objManager));
+                this.character.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager));
                 yield return null;
                 Exit();
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// Character state for using a pancake cushion: approach, sit or dive onto it, stay a random while,
 /// then leave by standing up or tumbling and jumping off.
@@ -37,7 +38,7 @@ public class CharacterState_Decoparts_PancakeCushion : CharacterState_DecopartsB
 		yield return null;
 		if ((int)routineParam.actionType == 0)
 		{
-			Character.DIRECTION sitDirection = ((fromPosition.x < toPosition.x) ? Character.DIRECTION.Right : Character.DIRECTION.Left);
+			Character.DIRECTION sitDirection = ((fromPosition.x < toPosition.x) ? Character.DIRECTION.RIGHT : Character.DIRECTION.LEFT);
 			character.Direction = sitDirection;
 			animeManager.Play(CharaAnime.Sitdown, null);
 			float t = 0f;

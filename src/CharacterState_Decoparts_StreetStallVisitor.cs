@@ -8,7 +8,8 @@ using System;
 /// </summary>
 public class CharacterState_Decoparts_StreetStallVisitor : CharacterStateBase
 {
-	StreetStall m_Decoparts;
+	DecopartsManager m_Decoparts;
+	System.Func<bool> m_IsPlaying;
 	StreetStall.RoutineParam m_Params;
 
 	public	CharacterState_Decoparts_StreetStallVisitor(
@@ -27,7 +28,7 @@ public class CharacterState_Decoparts_StreetStallVisitor : CharacterStateBase
 	{
 		// The visitor keeps reacting only while the stall exists, is still playing and no abort
 		// has been requested.
-		return ( m_Decoparts != null ) && ( m_Decoparts.Playing ) && ( !RequestingAbort() );
+		return ( m_Decoparts != null ) && ( m_IsPlaying() ) && ( !RequestingAbort() );
 	}
 
 //---------------------------------------------------
@@ -36,9 +37,12 @@ public class CharacterState_Decoparts_StreetStallVisitor : CharacterStateBase
 							bool	resumed
 							)
 	{
-		// The routine param is cast to VisitorParam, so it must never be null or of another type.
-		var		m_Param	= ( StreetStall.VisitorParam )param_;
-		m_Decoparts	= m_Param.m_Instance;
+		// A stall's or a toy workshop's visitor param, both with the same points.
+		var		stall	= param_ as StreetStall.VisitorParam;
+		var		workShop	= param_ as ToyWorkShop.VisitorParam;
+		var		m_Param	= stall ?? new StreetStall.VisitorParam { m_Offset = workShop.m_Offset, m_ActionPoint = workShop.m_ActionPoint, m_ExitPoint = workShop.m_ExitPoint };
+		m_Decoparts	= ( stall != null ) ? ( DecopartsManager )stall.m_Instance : workShop.m_Instance;
+		m_IsPlaying	= ( stall != null ) ? ( System.Func<bool> )( () => stall.m_Instance.Playing ) : () => workShop.m_Instance.Playing;
 
 		var		basePosition	= m_Decoparts.transform.localPosition;
 		// Entry, action and exit points are offsets from the stall's local position, so moving the

@@ -11,7 +11,7 @@ public class CharacterState_Decoparts_ToyFactory : CharacterState_DecopartsBase
 {
 	ToyFactory						m_Deco = null;
 	ToyFactory.RoutineParam			m_Param = null;
-	ToyFactory.MoveState			m_CurrentState = ToyFactory.MoveState.UNDIFINE;
+	ToyFactory.MoveState			m_CurrentState = ToyFactory.MoveState.ABORT;
 	private List<string>			m_WearBodyList = null;
 	string							m_CharacterWearHead = string.Empty;
 	exSprite						m_CharacterSprite = null;

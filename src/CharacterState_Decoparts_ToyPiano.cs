@@ -12,8 +12,7 @@ public class CharacterState_Decoparts_ToyPiano : CharacterState_DecopartsBase
 
 	public override void OnFinished()
 	{
-		// Sends the character back to its recorded position; defaultPosition is never set in this
-		// class, so it stays Vector3.zero.
+		// Sends the character back to where it stood before it came to the piano.
 		GotoWalkLiner(defaultPosition, null);
 		RestoreShadow();
 
@@ -36,6 +35,7 @@ public class CharacterState_Decoparts_ToyPiano : CharacterState_DecopartsBase
 	protected override IEnumerator DecopartsRoutine(object param_, bool resumed)
 	{
 		ToyPiano.RoutineParam param = param_ as ToyPiano.RoutineParam;
+		defaultPosition = GetPosition();
 		Vector3 basePosition = decoparts.transform.localPosition;
 		ToyPiano piano = decoparts as ToyPiano;
 		Vector3 fromPosition = basePosition + param.entryPoint;

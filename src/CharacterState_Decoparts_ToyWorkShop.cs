@@ -315,7 +315,7 @@ public class CharacterState_Decoparts_ToyWorkShop : CharacterState_DecopartsBase
 
 					}
 				}
-				else if (m_Decoparts.CurrentToy.State == ToyWorkShop_Toy.ToyState.UNALIVE)
+				else if (m_Decoparts.CurrentToy.State == ToyWorkShop_Toy.ToyState.MOVE)
 				{
 					animeManager.PlayLoop(CharaAnime.Wait);
 

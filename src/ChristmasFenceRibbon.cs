@@ -28,7 +28,7 @@ public class ChristmasFenceRibbon : DecoPartConnect
 		// Check : Down Fence
 		//--------------------------------------
 		if(!IsBottomLeftCorner(coord)){
-			ObjectManager objDist = MapController.sInstance.GetMapGrid( new Vector2Int(coord.x, coord.y-1) );
+			MapGridController objDist = MapController.sInstance.GetMapGrid( new Vector2Int(coord.x, coord.y-1) );
 			if(objDist.m_ObjectType == currentID){
 				distR = true;
 			}
@@ -37,7 +37,7 @@ public class ChristmasFenceRibbon : DecoPartConnect
 		//--------------------------------------
 		// Check : Left Fence
 		//--------------------------------------
-		ObjectManager objDist_L = MapController.sInstance.GetMapGrid( new Vector2Int(coord.x+1, coord.y) );
+		MapGridController objDist_L = MapController.sInstance.GetMapGrid( new Vector2Int(coord.x+1, coord.y) );
 		if(objDist_L.m_ObjectType == currentID){
 			distL = true;
 		}

@@ -240,13 +240,11 @@ public class CinderellaBed : DecopartsManager
             }
             else
             {
-                // Unlike the other points, sleep and high-jump points are passed without
-                // RevisionTurn.
-                routineParam.sleepPoint = m_SleepPoint[i];
+                routineParam.sleepPoint = RevisionTurn(m_SleepPoint[i]);
 
                 routineParam.thresholdPointReachTime = m_ThresholdPointReachTime;
                 routineParam.sitTime = m_SitTime;
-                routineParam.jumpPointHigh = m_JumpPositionHigh[i];
+                routineParam.jumpPointHigh = RevisionTurn(m_JumpPositionHigh[i]);
                 routineParam.jumpCountMax = m_JumpCountMAX;
                 routineParam.jumpCountMin = m_JumpCountMIN;
                 routineParam.termCountMax = m_TermCountMAX;

@@ -375,9 +375,9 @@ public class CloudHouse : DecopartsManager {
 	{
 		ActionType act;
 		float rnd = Random.Range ( 0, 100 );
-		// The first character always enters; later ones enter with m_enterProbability percent,
-		// otherwise ride if a ride slot is free, else enter if room remains.
-		if( m_EnteringCount == 0 || rnd < m_enterProbability ){
+		// The first character always enters; later ones enter with m_enterProbability percent while
+		// room remains, otherwise ride if a ride slot is free, else enter if room remains.
+		if( m_EnteringCount == 0 || ( rnd < m_enterProbability && m_EnteringCount < m_MaxEnteringCount ) ){
 			act = ActionType.ENTER;
 		}else if( m_RidingCount < m_MaxRidingCount ){
 			act = ActionType.RIDE;

@@ -291,13 +291,13 @@ public class CustomerBookManager : MonoBehaviour
         if (m_SaveData.achievement.ContainsKey(key))
         {
             var record = m_SaveData.achievement[key];
-            if (record.isAchieveClearedList[3] == (int)AchieveState.CLEARED_NOT_RECEIVE)
+            if (record.IsAchieveClearedList[3] == (int)AchieveState.CLEARED_NOT_RECEIVE)
                 return CustomerCatBookSetting.RANK.RANK4;
-            else if (record.isAchieveClearedList[2] == (int)AchieveState.CLEARED_NOT_RECEIVE)
+            else if (record.IsAchieveClearedList[2] == (int)AchieveState.CLEARED_NOT_RECEIVE)
                 return CustomerCatBookSetting.RANK.RANK3;
-            else if (record.isAchieveClearedList[1] == (int)AchieveState.CLEARED_NOT_RECEIVE)
+            else if (record.IsAchieveClearedList[1] == (int)AchieveState.CLEARED_NOT_RECEIVE)
                 return CustomerCatBookSetting.RANK.RANK2;
-            else if (record.isAchieveClearedList[0] == (int)AchieveState.CLEARED_NOT_RECEIVE)
+            else if (record.IsAchieveClearedList[0] == (int)AchieveState.CLEARED_NOT_RECEIVE)
                 return CustomerCatBookSetting.RANK.RANK1;
         }
         return CustomerCatBookSetting.RANK.LOCK;

@@ -224,21 +224,18 @@ public class FesTent : DecopartsManager
 			}
 			
 			FesTent.RoutineParam param = new FesTent.RoutineParam();
-			// The route uses the entry-count slot, not the free slot j that was tested. The flag,
-			// however, comes from j.
-			param.entryPoint = this.RevisionTurn(this.m_EntryPoint[m_EnteringCount]);
-			param.thresholdPoint = this.RevisionTurn( this.m_ThresholdPoint[m_EnteringCount] );
-			param.stayPoint = this.RevisionTurn( this.m_StayPoint[m_EnteringCount] );
-			param.middlePoint = this.RevisionTurn(this.m_MiddlePoint[m_EnteringCount]);
+			param.entryPoint = this.RevisionTurn(this.m_EntryPoint[j]);
+			param.thresholdPoint = this.RevisionTurn( this.m_ThresholdPoint[j] );
+			param.stayPoint = this.RevisionTurn( this.m_StayPoint[j] );
+			param.middlePoint = this.RevisionTurn(this.m_MiddlePoint[j]);
 			param.stayAnimTime = m_StayAnimTime;
 			param.minStayCount = m_MinStayCount;
 			param.maxStayCount = m_MaxStayCount;
-			param.index = m_EnteringCount;
+			param.index = j;
 			param.useFlag = flag;
-			param.thresholdPointReachTime = m_ThresholdPointReachTime[m_EnteringCount];
-			param.stayPointReachTime = m_StayPointReachTime[m_EnteringCount];
-			// used is never OR-ed with the flag here, so the tent's capacity is tracked only by
-			// m_EnteringCount.
+			param.thresholdPointReachTime = m_ThresholdPointReachTime[j];
+			param.stayPointReachTime = m_StayPointReachTime[j];
+			this.used |= flag;
 			m_EnteringCount++;
 
 			return this.CreateParam(this.changeState, param);

@@ -84,8 +84,9 @@ public class FieldManager : MonoBehaviour {
 						// The bonus shower needs both the luck roll and player level 10 or higher,
 						// and it pays the crop's experience once for every star in the list.
 						if(Random.value < m_LuckyExpRate && PlayerController.GetLevel() >= 10){
-							GameObject fountain = m_Harvest.transform.FindChild("fountain").gameObject;
-							if(fountain != null){
+							Transform fountainTransform = m_Harvest.transform.FindChild("fountain");
+							if(fountainTransform != null){
+								GameObject fountain = fountainTransform.gameObject;
 								CropFountainManager fountainManager = fountain.GetComponent<CropFountainManager>();
 								fountainManager.m_StarList = m_ExpStarList;
 								fountainManager.m_GrowItem = m_GrowItem;

@@ -198,9 +198,12 @@ public class FisheryBoatDialog : MonoBehaviour {
 			} );
 		}
 
+		// The materials are retained only when the dialog opens, matching the one release in CloseUI.
+		if(!gameObject.activeSelf)
+		{
+			_LoadTexture();
+		}
 		gameObject.SetActive(true);
-		// Each SetDialog call retains the materials again, while CloseUI releases them only once.
-		_LoadTexture();
 
 		// 情報ダイアログを非表示に
 		Transform info = sInstance.transform.FindChild("Info");

@@ -71,6 +71,8 @@ public class FishingRodBox : MonoBehaviour
 
     public void  QuitRepair()
     {
+        // The mending cat goes back to its walk.
+        if( workingCat != null ) workingCat.ChangeState( CharacterState.Walk );
         workingCat = null;
     }
 }

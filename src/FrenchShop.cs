@@ -212,6 +212,7 @@ public class FrenchShop : DecopartsManager {
 			}
 
 			m_UseMask |= param.useMask;
+			++m_EnteringCount;
 			return CreateParam(CharacterState.Decoparts_FrenchShop,param);
 		}
 		return null;

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Two-door house; m_EnteringCount both caps how many are inside and picks which set of points the
-/// next character gets.
+/// Two-door house; m_EnteringCount caps how many are inside and each entry point has its own set of
+/// points and door.
 /// </summary>
 public class FruitsDecoHouse15 : DecopartsManager
 {
@@ -178,26 +178,23 @@ public class FruitsDecoHouse15 : DecopartsManager
                 continue;
 
             RoutineParam param = new RoutineParam();
-            // Points come from m_EnteringCount, not from i, so the route follows the order of
-            // arrival while useFlag records which entry was matched.
-            param.entryPoint = RevisionTurn(m_EntryPoint[m_EnteringCount]);
-            param.thresholdPoint = RevisionTurn(m_ThresholdPoint[m_EnteringCount]);
-            param.stayPoint = RevisionTurn(m_StayPoint[m_EnteringCount]);
-            param.middlePointOne = RevisionTurn(m_MiddlePointOne[m_EnteringCount]);
-            param.middlePointTwo = RevisionTurn(m_MiddlePointTwo[m_EnteringCount]);
-            param.exitPoint = RevisionTurn(m_ExitPoint[m_EnteringCount]);
+            param.entryPoint = RevisionTurn(m_EntryPoint[i]);
+            param.thresholdPoint = RevisionTurn(m_ThresholdPoint[i]);
+            param.stayPoint = RevisionTurn(m_StayPoint[i]);
+            param.middlePointOne = RevisionTurn(m_MiddlePointOne[i]);
+            param.middlePointTwo = RevisionTurn(m_MiddlePointTwo[i]);
+            param.exitPoint = RevisionTurn(m_ExitPoint[i]);
             param.stayAnimTime = m_StayAnimTime;
             param.minStayCount = m_MinStayCount;
             param.maxStayCount = m_MaxStayCount;
-            param.index = m_EnteringCount;
+            param.index = i;
             param.useFlag = bitPos;
 
-            param.thresholdReversePoint = RevisionTurn(m_ThresholdReversePoint[m_EnteringCount]);
+            param.thresholdReversePoint = RevisionTurn(m_ThresholdReversePoint[i]);
             param.thresholdPointReachTime = m_ThresholdPointReachTime;
             param.stayPointReachTime = m_StayPointReachTime;
 
-            // The count must go up after it has been used as the index above, so the next
-            // character gets the next set of points.
+            used |= bitPos;
             m_EnteringCount++;
 
             return CreateParam(changeState, param);

@@ -107,9 +107,8 @@ public class FunassyiServerParameterModel {
             FunassyiParameterModel.FUNASSYIBIGMOLE_APPER_RATE = FUNASSYIBIGMOLE_APPER_RATE;
             FunassyiParameterModel.FUNASSYIBIGMOLE_DROP_PEARFUNASSYI_TYPE_RATE = _SetDropPerItemList (FUNASSYIBIGMOLE_DROP_PEARFUNASSYI_TYPE_RATE);
             FunassyiParameterModel.ORDER_PEARFUNASSYI_RATE = ORDER_PEARFUNASSYI_RATE;
-            // FunassyiSettings.ClearCache is not called here, so lot tables already built keep
-            // their old entries until something clears them.
             FunassyiParameterModel.ORDER_PEARFUNASSYI_TYPE_RATE = _SetDropPerItemList (ORDER_PEARFUNASSYI_TYPE_RATE);
+            FunassyiSettings.I.ClearCache ();
         }
     }
 }

@@ -114,19 +114,19 @@ public partial class GameController : MonoBehaviour
 					// The thirteen stack points are fixed grid cells with world positions and
 					// facings, in path order along the second island.
 					GameController.island2StackInfo = new GameController.Island2StackInfo[13];
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[0], null, new Vector2Int(13, 12), new Vector3(-9.28f, -0.47f, 0.79f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[1], null, new Vector2Int(14, 12), new Vector3(-10f, -2f, -2.01f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[2], null, new Vector2Int(15, 12), new Vector3(-9f, -2.5f, -3.01f), Character.DIRECTION.Back, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[3], null, new Vector2Int(16, 11), new Vector3(-8.16f, -2.99f, -5.01f), Character.DIRECTION.Back, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[4], null, new Vector2Int(16, 10), new Vector3(-7.72f, -3.7f, -6.01f), Character.DIRECTION.Back, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[5], null, new Vector2Int(16, 9), new Vector3(-7.39f, -4.41f, -6.01f), Character.DIRECTION.Back, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[6], null, new Vector2Int(16, 8), new Vector3(-7.3f, -5.02f, -6.01f), Character.DIRECTION.Back, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[7], null, new Vector2Int(15, 7), new Vector3(-7.7f, -5.69f, -6.01f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[8], null, new Vector2Int(14, 7), new Vector3(-8.37f, -6.16f, -6.01f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[9], null, new Vector2Int(13, 7), new Vector3(-9.05f, -6.51f, -6.01f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[10], null, new Vector2Int(12, 7), new Vector3(-9.53f, -6.86f, -6.01f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[11], null, new Vector2Int(11, 8), new Vector3(-10.35f, -7.04f, -6.01f), Character.DIRECTION.BackRight, false);
-					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[12], null, new Vector2Int(11, 9), new Vector3(-11.22f, -7.196f, -6.01f), Character.DIRECTION.BackRight, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[0], null, new Vector2Int(13, 12), new Vector3(-9.28f, -0.47f, 0.79f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[1], null, new Vector2Int(14, 12), new Vector3(-10f, -2f, -2.01f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[2], null, new Vector2Int(15, 12), new Vector3(-9f, -2.5f, -3.01f), Character.DIRECTION.BACK, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[3], null, new Vector2Int(16, 11), new Vector3(-8.16f, -2.99f, -5.01f), Character.DIRECTION.BACK, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[4], null, new Vector2Int(16, 10), new Vector3(-7.72f, -3.7f, -6.01f), Character.DIRECTION.BACK, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[5], null, new Vector2Int(16, 9), new Vector3(-7.39f, -4.41f, -6.01f), Character.DIRECTION.BACK, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[6], null, new Vector2Int(16, 8), new Vector3(-7.3f, -5.02f, -6.01f), Character.DIRECTION.BACK, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[7], null, new Vector2Int(15, 7), new Vector3(-7.7f, -5.69f, -6.01f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[8], null, new Vector2Int(14, 7), new Vector3(-8.37f, -6.16f, -6.01f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[9], null, new Vector2Int(13, 7), new Vector3(-9.05f, -6.51f, -6.01f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[10], null, new Vector2Int(12, 7), new Vector3(-9.53f, -6.86f, -6.01f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[11], null, new Vector2Int(11, 8), new Vector3(-10.35f, -7.04f, -6.01f), Character.DIRECTION.BACK_RIGHT, false);
+					GameController.SetIsland2StackInfo(ref GameController.island2StackInfo[12], null, new Vector2Int(11, 9), new Vector3(-11.22f, -7.196f, -6.01f), Character.DIRECTION.BACK_RIGHT, false);
 					UIController.GetDialog<ShopOrderIsland2Dialog>("DialogShopOrderIsland2");
 					UIController.GetDialog<ShopOrderDialog>("DialogShopOrder");
 					UIController.GetDialog<ShopOrderIsland2Dialog>("DialogCustomerBook");

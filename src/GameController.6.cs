@@ -740,6 +740,7 @@ public partial class GameController : MonoBehaviour
         {
             // Logs the out-of-range value so it can be diagnosed.
             Debug.LogError( item + " int:" + (int)item + " length:" + IC.Param.Length );
+            return 0;
         }
 
         // The blocks below are independent, so an item that matches more than one adds its count
@@ -1052,7 +1053,7 @@ public partial class GameController : MonoBehaviour
 	{
         // Star rocks spawn only on the player's own island.
         if (FriendIslandController.In()) { return; }
-        if (PlayerController.I.GetMapType() != MapType.OWN) { return; }
+        if (PlayerController.I.GetMapType() != MAP_TYPE.FIRST_MAP) { return; }
         WebRequest.sInstance.GetRockstarParam((RockstarMasterModel result) =>
         {
             // Both limits are overwritten from the server response on every call, before any count

@@ -28,9 +28,7 @@ public class HandBell : DecopartsManager {
         {
             get
             {
-                // The getter returns a new random index every time it is read and ignores the
-                // value that was set; only NextIndex reads m_Index.
-                return Random.Range(0, BellLists.Length);
+                return m_Index;
             }
             set
             {

@@ -741,7 +741,7 @@ public class IceStage : DecopartsManager
 			true
 	   	);
 		foreach ( var c in chara ) {
-			c.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Param(objManager));
+			c.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager));
 		}
 	}
 
@@ -769,11 +769,11 @@ public class IceStage : DecopartsManager
 		int count = Mathf.Max(0, Mathf.Min(chara.Length, nextPerformance.startPoint.Length - entry));
 		for (int i = 0; i < count; i ++) {
 			Vector3 start = RevisionTurn( performerWaitingPoint[i + entry] );
-			chara[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Param(objManager, start));
+			chara[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager, start));
 		}
 		if (visitorList.Count < maxVisitor) {
 			for (int i = count; i < chara.Length; i++) {
-				chara[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Param(objManager));
+				chara[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager));
 			}
 		}
 	}

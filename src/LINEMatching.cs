@@ -35,9 +35,11 @@ public class LINEMatching : MonoBehaviour
 	
 	public static string GetUserIdInScheme (string scheme)
 	{
-		// If the marker is missing, LastIndexOf returns -1 and the substring starts at index 6.
-		// The text passed to decryption is then not an ID.
+		// A scheme without the marker holds no ID.
 		var index = scheme.LastIndexOf ("k=lt&v=");
+		if (index < 0) {
+			return null;
+		}
 		var result = Encryption.DecryptRJ256 (scheme.Substring (index + "k=lt&v=".Length));
 		return result;
 	}

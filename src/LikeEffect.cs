@@ -23,7 +23,7 @@ public class LikeEffect : MonoBehaviour
 	{
 		// Non-Japanese languages swap in the English text sprite from FriendAtlas. It keeps the
 		// Japanese sprite if no atlas is set.
-		if (Property.LanguageIndex != LANGUAGE.JAPANESE) {
+		if (Property.LanguageIndex != MessageData.LANGUAGE.JAPAN) {
 			if (FriendAtlas != null) {
 				exSprite sprite = this.GetComponent<exSprite> ();
 				if (sprite != null) {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Nyanko;
 
 /// <summary>
 /// 로컬 캐쉬

@@ -28,7 +28,7 @@ public class MeowingEffect : MonoBehaviour {
 	void Start(){
 		// For any language other than Japanese the bubble swaps to the "fr_nyankoVoice_en" sprite;
 		// if the atlas or sprite is missing it keeps its default image.
-		if ((int)Property.LanguageIndex != (int)Language.JAPANESE) {
+		if ((int)Property.LanguageIndex != (int)MessageData.LANGUAGE.JAPAN) {
 			if(FriendAtlas != null){
 				exSprite sprite = GetComponent<exSprite>();
 				if(sprite != null){

@@ -99,8 +99,10 @@ public class MiniGameController : MonoBehaviour
 	/// <param name="card">Card.</param>
 	public void CardOpen(Transform card)
 	{
-		m_OpenCount++;
+		// A tap that hits no card, or the card already open, does not count.
 		CardManager cardManager = card.GetComponent<CardManager>();
+		if(cardManager == null || cardManager == m_OpenCard_1)return;
+		m_OpenCount++;
 		if(cardManager != null)
 		{
 			cardManager.CardOpen();
@@ -114,8 +116,8 @@ public class MiniGameController : MonoBehaviour
 		}
 		if(m_OpenCount == 2)
 		{
-			// Input stays off during the 2-second reveal. TurnResult turns it back on unless the
-			// board is cleared.
+			// Input stays off during the 2-second reveal. TurnResult turns it back on unless the game
+			// is over (board cleared or no count left).
 			m_StartFlag = false;
 			// Started by name, so ResstartGame must keep this exact spelling.
 			StartCoroutine("ResstartGame");
@@ -153,9 +155,9 @@ public class MiniGameController : MonoBehaviour
 		
 		if(m_CardCount == 0)
 		{
-			// m_StartFlag stays false after a clear, which keeps input off.
+			// m_StartFlag stays false after a clear or a game over, which keeps input off.
 			GameClear();
-		}else{
+		}else if(m_Count > 0){
 			m_StartFlag = true;
 		}
 		

@@ -88,7 +88,7 @@ public static class NativeUtils
 		{	"iPad4,9" , NativeDeviceType.iPadMini3	},
 																
 		{	"iPod1,1" , NativeDeviceType.iPod1	},
-		{	"iPod2,"  , NativeDeviceType.iPod2	},
+		{	"iPod2,1" , NativeDeviceType.iPod2	},
 		{	"iPod3,1" , NativeDeviceType.iPod3	},
 		{	"iPod4,1" , NativeDeviceType.iPod4	},
 		{	"iPod5,1" , NativeDeviceType.iPod5	},

@@ -13,8 +13,7 @@ public class OrderListCSVModel
 
 	public void SetServerParameters(ServerParameterModel param = null, bool boot = false)
 	{
-		// param is used without a null check, so the default null makes this throw.
-		ORDER_LISTPARTS = param.ORDER_LISTPARTS;
+		ORDER_LISTPARTS = (param != null) ? param.ORDER_LISTPARTS : null;
 		if (ORDER_LISTPARTS != null)
 		{
 			DumpOrderListParts();

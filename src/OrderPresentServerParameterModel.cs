@@ -39,6 +39,7 @@ public class OrderPresentServerParameterModel {
 		if (IsEnable) {
 			EventController.ORDER_PRESENT_EVENT_REMAINING = ORDER_PRESENT_EVENT_REMAINING;
 			OrderPresentSettingsModel.ORDER_PRESENT_RATE_PARAMS = _ToParamInnerClass(ORDER_PRESENT_RATE_PARAMS);
+			OrderPresentSettings.I.ClearCache();
 		}
 	}
 

@@ -49,9 +49,11 @@ public class PKidsServerParameterModel {
         // Values go into the shared static holders only while enabled. Otherwise the holders keep
         // whatever they held before, and PKidsSettings falls back to its base values.
         if (this.IsEnable) {
+            PKidsParameterModel.IsEnable = true;
             EventController.PKIDS_COIN_EVENT = this.PKIDS_COIN_EVENT;
             PKidsParameterModel.ORDER_PKIDSCOIN_RATE = this.ORDER_PKIDSCOIN_RATE;
             PKidsParameterModel.ORDER_PKIDSCOIN_TYPE_RATE = this._SetDropPerItemList(this.ORDER_PKIDSCOIN_TYPE_RATE);
+            PKidsSettings.I.ClearCache();
         }
     }
 

@@ -230,8 +230,7 @@ public class Pavilion : DecopartsManager
 
 	private void _TapEffect()
 	{
-		// m_TapEffect.Length is read before the null test, so a null array throws here.
-		if (m_TapEffect.Length > 0 && m_TapEffect != null)
+		if (m_TapEffect != null && m_TapEffect.Length > 0)
 		{
 			int i = Random.Range(0, m_TapEffect.Length);
 			ParticleEmitter particle = m_TapEffect[i];

@@ -101,17 +101,15 @@ public class Picnicseat : DecopartsManager {
 	protected override void Awake()
 	{
 		base.Awake();
-		// allEntries is turned once at Awake and GetEntryPoints turns it again, so the cached
-		// points already carry one turn.
 		sleeps = new bool[sleepPoints.Length];
 		var index = 0;
 		allEntries = new Vector3[entryPoints1.Length + entryPoints2.Length + entryPoints3.Length];
 		foreach (var entry in entryPoints1)
-			allEntries[index++] = RevisionTurn(entry);
+			allEntries[index++] = entry;
 		foreach (var entry in entryPoints2)
-			allEntries[index++] = RevisionTurn(entry);
+			allEntries[index++] = entry;
 		foreach (var entry in entryPoints3)
-			allEntries[index++] = RevisionTurn(entry);
+			allEntries[index++] = entry;
 	}
 
 	public void Finish(int n)

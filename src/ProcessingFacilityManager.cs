@@ -511,14 +511,14 @@ public class ProcessingFacilityManager : MonoBehaviour {
 			}
 		}
 		
-		if(!PrefsAccessor.GetMovePancakeFinish()){	//サンドイッチ屋が未建設だった場合
+		if(!PrefsAccessor.GetMoveSandwichFinish()){	//サンドイッチ屋が未建設だった場合
 			var item = new GetFacilityInfoInItemList(ItemList.SANDWICHFACTORY);
 			if(m_ProcessingFacilityId == item.GetFacilityId()){	//今開いているショップがサンドイッチ屋だった場合
 				TutorialController.SpeechCallBack callback = delegate(GameObject obj) {
 					Destroy(obj);
 				};
-				TutorialController.sInstance.SetSpeech(TutorialController.sInstance.m_SpeechCat,callback,"SPEECH23",0.0f,"SANDWICHES","SANDWICHFACTORY");
-				PrefsAccessor.SetMovePancakeFinish(true);
+				TutorialController.sInstance.SetSpeech(TutorialController.sInstance.m_SpeechCat,callback,"SPEECH25",0.0f,"SANDWICHES","SANDWICHFACTORY");
+				PrefsAccessor.SetMoveSandwichFinish(true);
 			}
 		}
 

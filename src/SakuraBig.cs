@@ -107,9 +107,7 @@ public class SakuraBig : DecopartsManager{
 				rer.Add(RevisionTurn(actionPoint[j])); 
 			}
 			param.actionPoint = rer;
-			// The exit point is passed as authored and is not put through RevisionTurn, unlike the
-			// entry and action points.
-			param.exitPoint = exitPoint;
+			param.exitPoint = RevisionTurn(exitPoint);
 			
 			return CreateParam(changeState, param);
 		}

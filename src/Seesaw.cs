@@ -373,7 +373,7 @@ public class Seesaw : DecopartsManager {
 
             // The bit is set before returning, so the same entry cannot be handed out twice.
             used |= ( 1 << ( i & 0x1f ) );
-            return CreateParam(i == 2 ? CharacterState.Decoparts_SeesawCenter : CharacterState.Decoparts_Seesaw, param);
+            return CreateParam(CharacterState.Decoparts_Seesaw, param);
             
         }
 

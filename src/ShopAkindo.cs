@@ -201,7 +201,7 @@ public class ShopAkindo : ShopIconHelper
 		//位置の補正値初期化
 		m_IconTexture.transform.localPosition = new Vector3(-120.0f, -20.0f, -1.0f);
 
-		if (type == AkindoShopType.HAVEOBJECT)
+		if (type == AkindoShopType.Purchase)
 		{
 			//ロストの購入
 			if (GameController.sInstance.m_ItemList.Param[(int)item].IsSiloItem)
@@ -516,7 +516,7 @@ public class ShopAkindo : ShopIconHelper
 		}
 		else
 		{
-			// Any type other than HAVEOBJECT is shown as a free gift: one button, a coin price
+			// Any type other than Purchase is shown as a free gift: one button, a coin price
 			// only, and no second price line.
 			m_AkindoText.SetTextByKeyString("AKINDO_LOST_PRESENT_TEXT");
 

@@ -24,11 +24,11 @@ public class ShopData
         List<ShopLayoutModel> list2 = null;
         if (PlayerController.I.GetMapType() == MAP_TYPE.SECOND_MAP)
         {
-            list2 = ShopLayoutSettings.I.ShopLayoutData.secondLayout;
+            list2 = ShopLayoutSettings.I.ShopLayoutData?.secondLayout;
         }
         else
         {
-            list2 = ShopLayoutSettings.I.ShopLayoutData.ShopLayoutList;
+            list2 = ShopLayoutSettings.I.ShopLayoutData?.ShopLayoutList;
         }
 
         if (ShopLayoutSettings.I.ShopLayoutData != null)
@@ -267,11 +267,11 @@ public class ShopData
         List<ShopLayoutModel> list2 = null;
         if (PlayerController.I.GetMapType() == MAP_TYPE.SECOND_MAP)
         {
-            list2 = ShopLayoutSettings.I.ShopLayoutData.secondLayout;
+            list2 = ShopLayoutSettings.I.ShopLayoutData?.secondLayout;
         }
         else
         {
-            list2 = ShopLayoutSettings.I.ShopLayoutData.ShopLayoutList;
+            list2 = ShopLayoutSettings.I.ShopLayoutData?.ShopLayoutList;
         }
 
         if (ShopLayoutSettings.I.ShopLayoutData != null)
@@ -632,8 +632,8 @@ public class ShopData
                 // Shop level 4 is treated as the final shop extension.
                 return ShopLevelController.GetShopLevel() == 4;
             case ItemList.CRUISESHIP_EXTEND:
-                return MapController.GetCruiseShipLevel(MapController.CruiseShipType.UPGRADE)
-                       >= MapController.CruiseShipLevelType.HIGH;
+                return MapController.GetCruiseShipLevel()
+                       >= CruiseShipInfo.KIND.SS;
             case ItemList.NYANKO:
                 // Sold out once the cats owned reach the number the player's level allows.
                 return GetBuyableNyankoCount() <= PlayerController.GetTotalCatCount();

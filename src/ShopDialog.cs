@@ -1353,7 +1353,7 @@ public class ShopDialog : DialogBase
 		iButton.transform.localScale = Vector3.one;
 	}
 
-	public void OnTappedShopItem( int itemId, AkindoShopType shopType = AkindoShopType.Purchase )
+	public void OnTappedShopItem( int itemId )
 	{
 		ItemList			itemList		= (ItemList)itemId;
 		ItemListParam.InnerClass		param;

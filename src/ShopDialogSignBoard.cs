@@ -22,7 +22,7 @@ public class ShopDialogSignBoard : MonoBehaviour
     private string m_targetCategory = string.Empty;
 
     [SerializeField]
-    private ShopShelfLayout.BadgeType m_targetBadge = ShopShelfLayout.BadgeType.NONE;
+    private ShopShelfLayout.BadgeType m_targetBadge = ShopShelfLayout.BadgeType.DEFAULT;
 
     [SerializeField]
     private int m_enableLevel = 0;

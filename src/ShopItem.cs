@@ -199,11 +199,11 @@ public class ShopItem : ShopIconHelper
 		switch (m_itemData.m_displayType)
 		{
 			case DisplayType.SHOP_LOCKED:
-				if ((ItemList)m_itemData.m_itemId == ItemList.CRUISE_ADD_SHOP)
+				if ((ItemList)m_itemData.m_itemId == ItemList.EXTENDSHOP)
 				{
 					SetExtendShopItemView();
 				}
-				else if ((ItemList)m_itemData.m_itemId == ItemList.EXTEND_CRUISE_SHIP)
+				else if ((ItemList)m_itemData.m_itemId == ItemList.CRUISESHIP_EXTEND)
 				{
 					SetExtendCruiseShipItemView();
 				}
@@ -214,11 +214,11 @@ public class ShopItem : ShopIconHelper
 
 				break;
 			case DisplayType.SHOP_UNLOCKED:
-				if ((ItemList)m_itemData.m_itemId == ItemList.CRUISE_ADD_SHOP)
+				if ((ItemList)m_itemData.m_itemId == ItemList.EXTENDSHOP)
 				{
 					SetExtendShopItemView();
 				}
-				else if ((ItemList)m_itemData.m_itemId == ItemList.EXTEND_CRUISE_SHIP)
+				else if ((ItemList)m_itemData.m_itemId == ItemList.CRUISESHIP_EXTEND)
 				{
 					SetExtendCruiseShipItemView();
 				}
@@ -228,11 +228,11 @@ public class ShopItem : ShopIconHelper
 				}
 				break;
 			case DisplayType.SOLD_OUT:
-				if ((ItemList)m_itemData.m_itemId == ItemList.CRUISE_ADD_SHOP)
+				if ((ItemList)m_itemData.m_itemId == ItemList.EXTENDSHOP)
 				{
 					SetExtendShopItemView();
 				}
-				else if ((ItemList)m_itemData.m_itemId == ItemList.EXTEND_CRUISE_SHIP)
+				else if ((ItemList)m_itemData.m_itemId == ItemList.CRUISESHIP_EXTEND)
 				{
 					SetExtendCruiseShipItemView();
 				}
@@ -1129,7 +1129,7 @@ public class ShopItem : ShopIconHelper
 			for (int i=0; i<m_ItemIconOptions.Length; i++) {
 				// Inactive option icons are skipped here and in the blit and visibility steps, so
 				// a hidden option never holds the tile in LOADING.
-				if( m_ItemIconOptions[i].gameObject.activeInHierarchy == false ){ continue; }
+				if( m_ItemIconOptions[i] != null && m_ItemIconOptions[i].gameObject.activeInHierarchy == false ){ continue; }
 				if ( m_ItemIconOptions[i] != null && !m_ItemIconOptions[i].IsLoadComplete()) {
 					m_ItemIconOptions[i].SetDynamicSpritePriority(ResourceLoader.PRIORITY.LV2);
 					isComplete = false;
@@ -1155,7 +1155,7 @@ public class ShopItem : ShopIconHelper
 		if (m_lockedItemIcon != null && !DynamicSpriteManager.NotifyBlitComplete(m_lockedItemIcon)) { return false; }
 		if(m_ItemIconOptions != null){
 			for (int i=0; i<m_ItemIconOptions.Length; i++) {
-				if( m_ItemIconOptions[i].gameObject.activeInHierarchy == false ){ continue; }
+				if( m_ItemIconOptions[i] != null && m_ItemIconOptions[i].gameObject.activeInHierarchy == false ){ continue; }
 				if (m_ItemIconOptions[i] != null && !DynamicSpriteManager.NotifyBlitComplete(m_ItemIconOptions[i])) { return false; }
 			}
 		}

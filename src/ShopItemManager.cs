@@ -1315,6 +1315,7 @@ public class ShopItemManager : ShopIconHelper
 			gameObject.transform.localPosition = new Vector3(0f, 0f, -1f);
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			m_ExtendShop = gameObject.GetComponent<ExtendShopIconManager>();
+			m_ExtendShopIcon = gameObject.GetComponent<exSprite>();
 		}
 		m_ExtendShopIcon.color = Color.white;
 		m_BoxCollider = m_ExtendShop.GetComponent<BoxCollider>();
@@ -1340,6 +1341,7 @@ public class ShopItemManager : ShopIconHelper
 			gameObject.transform.localPosition = new Vector3(0f, 0f, -1f);
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			m_ExtendCruiseShip = gameObject.GetComponent<ExtendCruiseShipIconManager>();
+			m_ExtendCruiseShipIcon = gameObject.GetComponent<exSprite>();
 		}
 		m_ExtendCruiseShipIcon.color = Color.white;
 		m_BoxCollider = m_ExtendCruiseShip.GetComponent<BoxCollider>();

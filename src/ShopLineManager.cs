@@ -131,7 +131,7 @@ public class ShopLineManager : MonoBehaviour
 
         // On the first map fishing orders depend on finishing that tutorial step; elsewhere on the
         // fishing unlock, and only when a FishingController exists.
-        if (PlayerController.I.GetMapType() == Map.Type.FIRST)
+        if (PlayerController.I.GetMapType() == MAP_TYPE.FIRST_MAP)
         {
             enableFishingAutoOrder = TutorialController.IsTutorialEnd("FishingOrderComplete");
         }

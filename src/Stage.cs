@@ -224,9 +224,7 @@ public class Stage : DecopartsManager
 
 	public GameObject SetActiveMicstand(Performer performer) {
 		int index = performer.index;
-		// nowPerformance is dereferenced here before the null check on the next line, so this must
-		// only be called while a show is running.
-		if (micstands.Length <= index || nowPerformance.micstandEnable.Length <= index) {
+		if (micstands.Length <= index || (nowPerformance != null && nowPerformance.micstandEnable.Length <= index)) {
 			return null;
 		}
 		GameObject micstand = micstands[index];
@@ -330,7 +328,7 @@ public class Stage : DecopartsManager
 
 			_SummonVisitor();
 
-			var performanceState = CharacterState_Decoparts_StagePerfomer.al.All;
+			var performanceState = CharacterState_Decoparts_StagePerfomer.AnimationState.All;
 			// The performer states are copied before the show, so the wait for them to quit below
 			// still covers performers released during the show.
 			var performerStates = performers.Select(performer => performer.state).ToList();
@@ -546,21 +544,21 @@ public class Stage : DecopartsManager
 	}
 
 	public bool IsAllStandby() {
-		return _IsAll(CharacterState_Decoparts_StagePerfomer.al.Wait | CharacterState_Decoparts_StagePerfomer.al.Walking);
+		return _IsAll(CharacterState_Decoparts_StagePerfomer.AnimationState.Wait | CharacterState_Decoparts_StagePerfomer.AnimationState.Walking);
 	}
 
 	private bool _IsAllWait() {
-		return _IsAll(CharacterState_Decoparts_StagePerfomer.al.Wait);
+		return _IsAll(CharacterState_Decoparts_StagePerfomer.AnimationState.Wait);
 	}
 
-	private bool _Any(CharacterState_Decoparts_StagePerfomer.al state) {
+	private bool _Any(CharacterState_Decoparts_StagePerfomer.AnimationState state) {
 		if (performers.Count == 0) {
 			return false;
 		}
 		return performers.Any(performer => performer.state.PerformerState == state);
 	}
 
-	private bool _IsAll(CharacterState_Decoparts_StagePerfomer.al state) {
+	private bool _IsAll(CharacterState_Decoparts_StagePerfomer.AnimationState state) {
 		if (performers.Count == 0) {
 			return false;
 		}
@@ -750,7 +748,7 @@ public class Stage : DecopartsManager
 
 		var chars = CatController.GetNearFreeWalkCat(transform.localPosition, 64, exclueChara, true);
 		foreach (var c in chars) {
-			c.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.ab(objManager));
+			c.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager));
 		}
 	}
 
@@ -799,11 +797,11 @@ public class Stage : DecopartsManager
 		for (int i = 0; i < performerCount; ++i) {
 			var waitingPoint = RevisionTurn(performerWaitingPoint[i + performerIndex]);
 
-			chars[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.ab(objManager, waitingPoint));
+			chars[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager, waitingPoint));
 		}
 		if (visitorList.Count < maxVisitor) {
 			for (int i = performerCount; i < chars.Length; ++i) {
-				chars[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.ab(objManager));
+				chars[i].ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.Parameter(objManager));
 			}
 		}
 

@@ -201,7 +201,7 @@ public class Table : DecopartsManager
 	
 	public void PlayTeapotBeginAnimationR()
 	{
-		if (!m_TeapotAnimationL.IsPlaying ("R_Teapot_Begin") || !m_TeapotAnimationR.IsPlaying ("R_Teapot_Begin___turn"))
+		if (!m_TeapotAnimationR.IsPlaying ("R_Teapot_Begin") || !m_TeapotAnimationR.IsPlaying ("R_Teapot_Begin___turn"))
 		{
 			if (objManager.TurnFlag)
 			{
@@ -217,7 +217,7 @@ public class Table : DecopartsManager
 	
 	public void PlayTeapotMiddleAnimationR()
 	{
-		if (!m_TeapotAnimationL.IsPlaying ("R_Teapot_Middle") || !m_TeapotAnimationR.IsPlaying ("R_Teapot_Middle___turn"))
+		if (!m_TeapotAnimationR.IsPlaying ("R_Teapot_Middle") || !m_TeapotAnimationR.IsPlaying ("R_Teapot_Middle___turn"))
 		{
 			if (objManager.TurnFlag)
 			{
@@ -234,7 +234,7 @@ public class Table : DecopartsManager
 	
 	public void PlayTeapotEndAnimationR()
 	{
-		if (!m_TeapotAnimationL.IsPlaying ("R_Teapot_End") || !m_TeapotAnimationR.IsPlaying ("R_Teapot_End___turn"))
+		if (!m_TeapotAnimationR.IsPlaying ("R_Teapot_End") || !m_TeapotAnimationR.IsPlaying ("R_Teapot_End___turn"))
 		{
 			if (objManager.TurnFlag)
 			{

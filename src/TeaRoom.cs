@@ -201,10 +201,8 @@ public class TeaRoom : DecopartsManager
 	{
 		// Clears only the bits this user booked, so another character's booking stays intact.
 		m_UseMask &= ~useMask;
-		m_EnteringCount--;
-
-		// SetLight and SetSmog only switch off once m_EnteringCount reaches zero, so the decrement
-		// must come first.
+		// Only the entering slot (0) counts; SetLight and SetSmog switch off once the count is zero.
+		if ((useMask & 1) != 0) m_EnteringCount--;
 		SetLight(false);
 		SetSmog(false);
 	}
@@ -304,6 +302,7 @@ public class TeaRoom : DecopartsManager
 			{
 			case 0:
 				param.actionType					= ActionType.ENTERING;
+				m_EnteringCount++;
 				// A clone is made so that converting points with TransformPoint leaves the
 				// serialized template unchanged; MemberwiseClone is enough because the fields are
 				// value types.

@@ -252,9 +252,8 @@ public class Tent : DecopartsManager
 	/// </summary>
 	public void ResetDoor( )
 	{
-		// This leaves the open object showing, not the closed one.
-		m_CloseDoorObject.SetActive(false);
-		m_OpenDoorObject.SetActive(true);
+		m_CloseDoorObject.SetActive(true);
+		m_OpenDoorObject.SetActive(false);
 	}
 	
 	/// <summary>

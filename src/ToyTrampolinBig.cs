@@ -172,8 +172,7 @@ public class ToyTrampolinBig : DecopartsManager
     }
 
     /// <summary>
-    /// Clears every claimed point regardless of pIndex; the shared route list is dropped only once
-    /// all pets are in END.
+    /// Frees the point of pIndex; the shared route list is dropped only once all pets are in END.
     /// </summary>
     public  void Finish(int pIndex)
     {
@@ -184,7 +183,7 @@ public class ToyTrampolinBig : DecopartsManager
         }
         limitTime = 0;
         
-        used = 0;
+        used &= ~(1 << pIndex);
     }
 
     public  void KillPlay()

@@ -115,8 +115,7 @@ public class TrampolineMulti : DecopartsManager {
 	}
 
 	/// <summary>
-	/// The route is cleared only after all characters reach END, but the used bits are cleared on
-	/// every call.
+	/// Frees the entry point of pIndex; the route is cleared only after all characters reach END.
 	/// </summary>
 	public void Finish(int pIndex)
 	{
@@ -127,7 +126,7 @@ public class TrampolineMulti : DecopartsManager {
 		}
 
 		limitTime = 0f;
-		used = 0;
+		used &= ~(1 << pIndex);
 	}
 
 	public void KillPlay()

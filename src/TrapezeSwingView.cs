@@ -327,13 +327,12 @@ public class TrapezeSwingView : MonoBehaviour
 
     public Vector3 GetBoardPosition()
     {
-        // Flips sitOffset itself, so each call on a turned object changes the sign again; two
-        // calls in a row give back the original value.
+        Vector3 p = sitOffset;
         if (trapeze.IsTurned())
         {
-            sitOffset.x = -sitOffset.x;
+            p.x = -p.x;
         }
-        return sitOffset;
+        return p;
     }
 
     public CharaPosition GetCharaTransform()

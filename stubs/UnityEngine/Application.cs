@@ -33,6 +33,12 @@ namespace UnityEngine
 		// No scene files exist; the player names the scene it builds (settable, empty until set).
 		public static string loadedLevelName { get; set; } = "";
 
+		// The level is loaded at the end of the frame.
+		public static void LoadLevel(string name)
+		{
+			Engine.LoadLevel(name);
+		}
+
 		public static bool isPlaying
 		{
 			get { return true; }

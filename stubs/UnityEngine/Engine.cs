@@ -33,6 +33,11 @@ namespace UnityEngine
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_TimedDestroy = new List<KeyValuePair<Object, float>>();
 		static string s_AssetsRoot;
+		static string s_PendingLevel;
+		internal static readonly HashSet<Object> s_KeptOnLoad = new HashSet<Object>();
+
+		// Builds the scene of the given name: set by the player, which holds the scenes.
+		public static Action<string> LevelLoader { get; set; }
 
 		// After Time advances: Input takes the player's events, animations and sounds advance.
 		internal static event Action BeforeUpdate;
@@ -118,6 +123,26 @@ namespace UnityEngine
 			ResumeCoroutines(true);
 			EndOfFrame?.Invoke();
 			DestroyPending();
+			if (s_PendingLevel != null)
+				LoadPendingLevel();
+		}
+
+		internal static void LoadLevel(string name)
+		{
+			s_PendingLevel = name;
+		}
+
+		// Unity's level load: every scene object but those kept by DontDestroyOnLoad goes, then
+		// the level is built.
+		static void LoadPendingLevel()
+		{
+			string name = s_PendingLevel;
+			s_PendingLevel = null;
+			foreach (GameObject go in s_Objects.ToArray())
+				if (Object.IsAlive(go) && go.m_InScene && (object)go.m_Transform.m_Parent == null && !s_KeptOnLoad.Contains(go))
+					DestroyNow(go, false);
+			Application.loadedLevelName = name;
+			LevelLoader?.Invoke(name);
 		}
 
 		static void SendToStarted(string message)
@@ -197,6 +222,8 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_PendingDestroy.Clear();
 			s_TimedDestroy.Clear();
+			s_KeptOnLoad.Clear();
+			s_PendingLevel = null;
 			Resources.ClearCache();
 			Time.Reset();
 			Resetting?.Invoke();

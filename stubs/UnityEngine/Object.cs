@@ -115,6 +115,8 @@ namespace UnityEngine
 		// There is only one scene and it is never unloaded.
 		public static void DontDestroyOnLoad(Object target)
 		{
+			var component = target as Component;
+			Engine.s_KeptOnLoad.Add(component != null ? (Object)component.gameObject : target);
 		}
 
 		public static Object FindObjectOfType(Type type)

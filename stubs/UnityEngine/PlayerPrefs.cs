@@ -41,6 +41,26 @@ namespace UnityEngine
 			}
 		}
 
+		public static void SetInt(string key, int value)
+		{
+			lock (s_Lock)
+				Values[key] = value;
+		}
+
+		public static int GetInt(string key)
+		{
+			return GetInt(key, 0);
+		}
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			lock (s_Lock)
+			{
+				object value;
+				return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+			}
+		}
+
 		public static bool HasKey(string key)
 		{
 			lock (s_Lock)

@@ -6,6 +6,8 @@ namespace UnityEngine
 		[SerializeField] string m_Text = "";
 		[SerializeField] int m_FontSize;
 		[SerializeField] float m_CharacterSize = 1f;
+		[SerializeField] Color m_Color = Color.white;
+		[SerializeField] float m_LineSpacing = 1f;
 
 		public string text
 		{
@@ -24,6 +26,18 @@ namespace UnityEngine
 		{
 			get { return m_CharacterSize; }
 			set { m_CharacterSize = value; }
+		}
+
+		public Color color
+		{
+			get { return m_Color; }
+			set { m_Color = value; }
+		}
+
+		public float lineSpacing
+		{
+			get { return m_LineSpacing; }
+			set { m_LineSpacing = value; }
 		}
 	}
 }

@@ -83,6 +83,15 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
+		// True for this transform itself and for any transform below parent.
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; (object)t != null; t = t.m_Parent)
+				if (ReferenceEquals(t, parent))
+					return true;
+			return false;
+		}
+
 		// A child by name, or a descendant by a path such as "Menu/FrontPage/Button_0"; inactive ones too.
 		public Transform Find(string name)
 		{

@@ -118,7 +118,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				var request = (HttpWebRequest)WebRequest.Create(m_Url);
+				var request = (HttpWebRequest)System.Net.WebRequest.Create(m_Url);
 				m_Request = request;
 				// Straight to the host: the game's server is local.
 				request.Proxy = null;

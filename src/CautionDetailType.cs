@@ -1,0 +1,8 @@
+/// <summary>
+/// What a ruby spend pays for.
+/// </summary>
+public enum CautionDetailType
+{
+	/// <summary>Ends a wait at once.</summary>
+	SKIPTIME,
+}

@@ -1,0 +1,26 @@
+/// <summary>
+/// Kind of an item in the shop and the item table.
+/// </summary>
+public enum ShopType
+{
+	NONE,
+	CROP,
+	TREE,
+	ANIMAL,
+	BUILDING,
+	TOOL,
+	NYANKO,
+	DECORATION,
+	SEASON,
+	NONSEASON,
+	FLOWER,
+	FLOWERSEED,
+	FISH,
+	FISHINGROD,
+	FISHINGBAIT,
+	FISHERYBOAT,
+	ACCESSORIES_BUYABLE,
+	ACCESSORIES_NONBUYABLE,
+	RECYCLE,
+	DUMMY,
+}

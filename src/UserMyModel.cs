@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class UserMyModel : BaseModel<UserMyModel>
+{
+	public MyModel my;
+}
