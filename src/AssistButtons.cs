@@ -291,8 +291,8 @@ public class AssistButtons : MonoBehaviour
                         // Detaching before Destroy takes the object out from under its parent at
                         // once, because Destroy only takes effect at the end of the frame.
                         TargetObject.transform.parent = null;
+                        Destroy(TargetObject.gameObject);
                     }
-                    Destroy(TargetObject.gameObject);
                     m_TargetObject = null;
 
                     // The shop reopens unless ShopDialog is still open with SuccessionInfo

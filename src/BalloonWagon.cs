@@ -29,8 +29,9 @@ public class BalloonWagon : DecopartsManager
 	}
 
 	// Update is called once per frame
-	void Update ()
+	protected override void Update ()
 	{
+		base.Update();
 		for(int i = 0;i<this.m_DeltaTimeList.Length;i ++ )
 		{
 			// The step is time divided by m_SwingSpeed, so a larger m_SwingSpeed swings slower.

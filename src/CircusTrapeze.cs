@@ -652,8 +652,6 @@ public class CircusTrapeze : DecopartsManager
         deceleate = true;
         if (onStop != null)
         {
-            // Callbacks pile up and are never removed after firing, so one added on an earlier
-            // stop runs again on later stops.
             this.onStop += onStop;
         }
     }
@@ -719,7 +717,9 @@ public class CircusTrapeze : DecopartsManager
 
             if (onStop != null)
             {
-                onStop();
+                Action stopped = onStop;
+                onStop = null;
+                stopped();
             }
         }
     }

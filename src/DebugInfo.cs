@@ -119,7 +119,7 @@ public class DebugInfo : MonoBehaviour
             // ==========================================
             // Debugメニューのスクロールエリア
             // Ratio 1.6(W-800 x H-480)で作ってます。画面ごとに調整が必要2013.5.29
-            float rate = Camera.main.pixelWidth / Camera.main.pixelHeight;
+            float rate = (float)Camera.main.pixelWidth / Camera.main.pixelHeight;
             float xMergin = 10; // 左右に10ドットずつマージンを設ける
 
             // スクロールエリアのサイズと位置(X,...,W,H)

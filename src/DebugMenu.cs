@@ -202,9 +202,7 @@ public class DebugMenu : MonoBehaviour
                 --InputEnabled;
             }
 
-            // pixelWidth and pixelHeight are both ints, so this is integer division. For example,
-            // 1920 / 1080 gives 1, and the menu width is then 420 - 20 = 400.
-            float scaleRatio = Camera.main.pixelWidth / Camera.main.pixelHeight;
+            float scaleRatio = (float)Camera.main.pixelWidth / Camera.main.pixelHeight;
 
             const float BUTTON_WIDTH_MAX = 75;
             float offset = 10.0f;

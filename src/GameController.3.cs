@@ -714,6 +714,7 @@ public partial class GameController : MonoBehaviour
         }
 
         Debug.Log("animalBox:" + animalBox);
+        m_TargetAnimal = null;
         // For each animal, the inner loop only checks whether its id is below the child count; the
         // last matching animal that is not full becomes the target.
         foreach (Transform child in animalBox)
@@ -733,8 +734,6 @@ public partial class GameController : MonoBehaviour
             }
         }
 
-        // m_TargetAnimal is not cleared here, so a target from an earlier call can be used when
-        // none matches now.
         if (m_TargetAnimal != null)
         {
             _SetCameraMove(m_TargetAnimal.transform.position + new Vector3(0.0f, 3.0f, 0.0f));
@@ -771,5 +770,6 @@ public partial class GameController : MonoBehaviour
 
     void CreateSceneObjects()
     {
+        MapSet();
     }
 }

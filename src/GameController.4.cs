@@ -62,7 +62,6 @@ public partial class GameController : MonoBehaviour {
                     {
                         mapGrid.m_TileType = (int)ItemList.MICA_PANEL;
                     }
-                    break;
                 }
             }
             // タイルのみで、オブジェクトが登録されていない場所ならそのままタイルを設定

@@ -90,7 +90,7 @@ public partial class GameController : MonoBehaviour {
     {
         // 星１個生成
         var tStar = GameObject.Instantiate(sInstance.m_ExpStar);
-        tStar.transform.parent = parentObj.transform;
+        tStar.transform.parent = parentObj != null ? parentObj.transform : null;
         tStar.transform.localPosition = Vector3.zero;
 
         // The upper bound of Range is exclusive, so clips ExpStar_0 to ExpStar_3 must exist on the

@@ -37,6 +37,8 @@ public class Halloween15PumpkinLamp : DecopartsManager
 	private void Start()
 	{
 		isToush = false;
+		eyeRotateLeft = Quaternion.Euler(30f, 0f, 0f) * Quaternion.Euler(0f, -45f, 0f);
+		eyeRotateRight = Quaternion.Euler(30f, 0f, 0f) * Quaternion.Euler(0f, 45f, 0f);
 	}
 
 	public override void TapAction()
@@ -88,6 +90,10 @@ public class Halloween15PumpkinLamp : DecopartsManager
 		float hAngle = (hour * 60 + minute) / 2;
 		// Six degrees per minute plus a tenth of a degree per second, e.g. 30 min 30 s gives 183.
 		float mAngle = (float)(minute * 6) + (float)second / 10f;
+		if (beforeMinute == 59 && minute == 0)
+		{
+			StartCoroutine(_PlaySE(hour % 12));
+		}
 		beforeMinute = minute;
 		foreach (PumpkinLamp clock in clocks)
 		{
@@ -98,5 +104,9 @@ public class Halloween15PumpkinLamp : DecopartsManager
 	protected override void Update()
 	{
 		base.Update();
+		if (Time.frameCount % 5 == 0)
+		{
+			_UpdateClock();
+		}
 	}
 }
