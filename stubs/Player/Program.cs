@@ -1,0 +1,123 @@
+// Stand-in for the Unity player: starts the game outside Unity and steps its frames, feeding the
+// player's taps, keys, button clicks and typing from standard input.
+//   Player.exe [--data DIR] [--assets DIR] [--server URL] [--scene NAME] [--frames N]
+// --data: the device's storage (Application.persistentDataPath; default ./PlayerData).
+// --server: the game server's address; without it the game server stand-in is started on a free
+// port of 127.0.0.1 and the game is pointed at it.
+// Standard input, a command a line: "step N", "tap X Y", "key NAME", "click LABEL",
+// "type TEXT", "cancel", "quit". At its end the player runs --frames frames (default 300).
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string data = Path.GetFullPath("PlayerData");
+			string server = null;
+			string scene = "Main";
+			int frames = 300;
+			for (int i = 0; i < args.Length; i++)
+			{
+				switch (args[i])
+				{
+				case "--data": data = Path.GetFullPath(args[++i]); break;
+				case "--assets": Engine.AssetsRoot = Path.GetFullPath(args[++i]); break;
+				case "--server": server = args[++i]; break;
+				case "--scene": scene = args[++i]; break;
+				case "--frames": frames = int.Parse(args[++i]); break;
+				default:
+					Console.Error.WriteLine("usage: Player [--data DIR] [--assets DIR] [--server URL] [--scene NAME] [--frames N]");
+					return 2;
+				}
+			}
+			Directory.CreateDirectory(data);
+			Application.persistentDataPath = data;
+
+			GameServer.GameHttpServer local = null;
+			if (server == null)
+			{
+				local = StartLocalServer();
+				server = "http://127.0.0.1:" + local.Port;
+			}
+			Property.ServerURL = server;
+
+			Scene.Start(scene);
+			Engine.Step();
+			string line;
+			while ((line = Console.ReadLine()) != null && Command(line.Trim()))
+			{
+			}
+			Engine.Run(frames);
+			Engine.Quit();
+			if (local != null)
+				local.Stop();
+			return 0;
+		}
+
+		// The game server stand-in, in this process, on a free port.
+		public static GameServer.GameHttpServer StartLocalServer()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string dataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.Combine("Data", "ServerData.json"));
+			var local = new GameServer.GameHttpServer(port, GameServer.ServerData.Load(dataFile),
+				Path.Combine(Engine.AssetsRoot, "Resources"), false);
+			local.Start();
+			return local;
+		}
+
+		// One command; false ends the input.
+		static bool Command(string line)
+		{
+			string[] words = line.Split(new[] { ' ' }, 2);
+			string rest = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+			case "step":
+				Engine.Run(rest == "" ? 1 : int.Parse(rest));
+				break;
+			case "tap":
+				string[] xy = rest.Split(' ');
+				var at = new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
+				Input.SimulateTouch(at, TouchPhase.Began);
+				Input.SimulateTouch(at, TouchPhase.Ended);
+				Engine.Run(2);
+				break;
+			case "key":
+				var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest);
+				Input.SimulateKey(key, true);
+				Input.SimulateKey(key, false);
+				Engine.Run(2);
+				break;
+			case "click":
+				GUI.Click(rest);
+				Engine.Step();
+				break;
+			case "type":
+				TouchScreenKeyboard.Submit(rest);
+				Engine.Step();
+				break;
+			case "cancel":
+				TouchScreenKeyboard.Cancel();
+				Engine.Step();
+				break;
+			case "quit":
+				return false;
+			case "":
+				break;
+			default:
+				Console.Error.WriteLine("Player: unknown command " + line);
+				break;
+			}
+			return true;
+		}
+	}
+}
