@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+// The game's server jobs, through its own client (WebRequest, HTTPRequest2, CookieManager) against
+// the server stand-in, frames stepped until the replies have come.
+[Collection("Engine")]
+public class ServerTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameHttpServer m_Server;
+
+	public ServerTests()
+	{
+		Directory.CreateDirectory(m_Data);
+		Application.persistentDataPath = m_Data;
+		m_Server = Player.Program.StartLocalServer();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		WebRequest.m_CheckingRubyFlag = false;
+		m_Server.Stop();
+		Directory.Delete(m_Data, true);
+	}
+
+	// Steps frames until done holds (at most ten seconds).
+	private static void Until(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "no reply in time");
+	}
+
+	// The start of the game: the account, then the player's record; gold rubies on the server.
+	private UserRecord StartGame(int gold = 0)
+	{
+		WebRequest.sInstance.WebRequestStart();
+		Until(() => LocalCacheManager.I.My.GetClone() != null);
+		UserRecord user = m_Server.State.FindById(PlayerController.GetUserId());
+		if (gold > 0)
+		{
+			user.gold = gold;
+			bool read = false;
+			WebRequest.sInstance.GetUserData(r => read = true);
+			Until(() => read);
+		}
+		return user;
+	}
+
+	private static GameObject Dialog(string name)
+	{
+		GameObject dialog = new GameObject(name);
+		dialog.SetActive(false);
+		UIController.AddDialog(dialog);
+		return dialog;
+	}
+
+	private static ButtonManager Button(string name)
+	{
+		return new GameObject(name).AddComponent<ButtonManager>();
+	}
+
+	private class Wait : MonoBehaviour
+	{
+		public bool skipped;
+
+		void SkipTime()
+		{
+			skipped = true;
+		}
+	}
+
+	#region Account
+
+	[Fact]
+	public void FirstStartMakesAnAccountAndTheNextStartIsTheSamePlayer()
+	{
+		UserRecord user = StartGame();
+		Assert.Equal(user.token, CookieManager.I.MainToken);
+
+		user.gold = 12;
+		Engine.Reset();
+		Assert.Equal(user.token, CookieManager.I.MainToken);
+		StartGame();
+		Assert.Single(m_Server.State.Users);
+		Assert.Equal(user.userId, PlayerController.GetUserId());
+		Assert.Equal(12, PlayerController.GetRuby());
+		Assert.Equal(12, LocalCacheManager.I.My.GetClone().my.gold);
+	}
+
+	[Fact]
+	public void AnUnknownSessionGetsTheErrorHandling()
+	{
+		StartGame(5);
+		WebRequest.sInstance.ErrorCookie();
+		bool failed = false, read = false;
+		WebRequest.sInstance.GetUserData(r => read = true, () => failed = true);
+		Until(() => failed);
+		Assert.False(read);
+		Assert.Equal(5, PlayerController.GetRuby());
+	}
+
+	[Fact]
+	public void AnAccountTakesTheIslandToAnotherDevice()
+	{
+		UserRecord user = StartGame();
+		SaveDataManager.WriteStringData("{\"player\":{}}", new List<string> { "{}", null });
+		bool backedUp = false, made = false;
+		SaveDataManager.Backup(SaveDataManager.GetAllSaveData(), ok => backedUp = ok, false);
+		GameController.CreateAdvancedAccount("tama@example.com", "nyanko", "nyanko", "1", "fish", () => made = true);
+		Until(() => backedUp && made);
+
+		Engine.Reset();
+		Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(m_Data, "other")).FullName;
+		StartGame();
+		Assert.NotEqual(user.userId, PlayerController.GetUserId());
+		bool restored = false;
+		GameController.AuthAdvancedAccount("tama@example.com", "nyanko", () => restored = true, null);
+		Until(() => restored);
+		Assert.Equal(user.token, CookieManager.I.MainToken);
+		Assert.Equal("{\"player\":{}}", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
+	}
+
+	[Fact]
+	public void AServerUnderMaintenanceRefusesRequests()
+	{
+		StartGame();
+		m_Server.Data.maintenance = new ServerData.Maintenance { status = true, message = "closed" };
+		bool failed = false, read = false;
+		WebRequest.sInstance.GetUserData(r => read = true, () => failed = true);
+		Until(() => failed);
+		Assert.False(read);
+	}
+
+	#endregion
+
+	#region Rubies
+
+	[Fact]
+	public void UsingRubiesSpendsThemOnTheServerAndSkipsTheWait()
+	{
+		UserRecord user = StartGame(10);
+		UseRubyDialog dialog = Dialog(UseRubyDialog.DIALOG_NAME).AddComponent<UseRubyDialog>();
+		Wait wait = new GameObject("Field").AddComponent<Wait>();
+		UIController.OpenUseRubyDialog(3, wait.gameObject, CautionDetailType.SKIPTIME);
+		Engine.Run(3);
+		dialog.ButtonReleased(Button("OkButton"));
+		Until(() => wait.skipped);
+		Assert.Equal(7, user.gold);
+		Assert.Equal(7, PlayerController.GetRuby());
+		Assert.False(dialog.m_IsPushOkButton);
+	}
+
+	[Fact]
+	public void TooFewRubiesOnTheServerFailAndOpenTheRubyShop()
+	{
+		UserRecord user = StartGame(10);
+		user.gold = 1;
+		UseRubyDialog dialog = Dialog(UseRubyDialog.DIALOG_NAME).AddComponent<UseRubyDialog>();
+		GameObject shop = Dialog("DialogAddRuby");
+		Wait wait = new GameObject("Field").AddComponent<Wait>();
+		UIController.OpenUseRubyDialog(3, wait.gameObject, CautionDetailType.SKIPTIME);
+		Engine.Run(3);
+		dialog.ButtonReleased(Button("OkButton"));
+		Until(() => shop.activeSelf);
+		Assert.False(wait.skipped);
+		Assert.False(dialog.m_IsPushOkButton);
+		Assert.Equal(1, user.gold);
+		Assert.Equal(1, PlayerController.GetRuby());
+	}
+
+	[Fact]
+	public void ToolsBoughtWithRubiesAreGivenOnceTheServerTookThem()
+	{
+		UserRecord user = StartGame(10);
+		UseRubyDialog dialog = Dialog(UseRubyDialog.DIALOG_NAME).AddComponent<UseRubyDialog>();
+		// As the shop asks for an axe.
+		dialog.m_IsPushOkButton = true;
+		dialog.m_TargetItemList.Add(ItemList.AX);
+		dialog.m_ToolCount = 1;
+		dialog.m_UseRubyType = UseRubyType.shortage_tools;
+		WebRequest.sInstance.CheckRuby(UseRubyType.shortage_tools.ToString(), "4", ItemList.AX);
+		Until(() => !dialog.m_IsPushOkButton);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.AX));
+		Assert.Equal(6, user.gold);
+	}
+
+	[Fact]
+	public void AnUnreachableServerFreesTheRubyDialog()
+	{
+		StartGame(10);
+		UseRubyDialog dialog = Dialog(UseRubyDialog.DIALOG_NAME).AddComponent<UseRubyDialog>();
+		Property.ServerURL = "http://127.0.0.1:1";
+		dialog.m_IsPushOkButton = true;
+		WebRequest.sInstance.CheckRuby(UseRubyType.shortage_tools.ToString(), "4", ItemList.AX);
+		Until(() => !dialog.m_IsPushOkButton);
+		Assert.False(WebRequest.m_CheckingRubyFlag);
+		Assert.Equal(10, PlayerController.GetRuby());
+	}
+
+	[Fact]
+	public void TheRubyShopShowsTheServersPacksAndAPurchaseAddsNothing()
+	{
+		UserRecord user = StartGame();
+		AddRubyDialog shop = Dialog("DialogAddRuby").AddComponent<AddRubyDialog>();
+		foreach (FieldInfo field in typeof(AddRubyDialog).GetFields().Where(f => f.FieldType == typeof(TextMeshHelper)))
+		{
+			field.SetValue(shop, new GameObject(field.Name).AddComponent<TextMeshHelper>());
+		}
+		shop.m_PanalProtect2 = new GameObject("Protect");
+		shop.m_PanalProtect2.SetActive(false);
+		UIController.OpenDialog("DialogAddRuby");
+		Until(() => shop.m_Item06AmountFont.text == "650");
+		Assert.EndsWith("120", shop.m_Item01NedanFont.text);
+
+		bool aged = false;
+		WebRequest.sInstance.UpdateUserAge(1990, 1, r => aged = true, null);
+		Until(() => aged);
+		shop.ButtonReleased(Button("Button_item01"));
+		Until(() => shop.m_PanalProtect2.activeSelf);
+
+		// The store's report of the purchase, as the device sends it: nothing was paid.
+		UserMyModel report = null;
+		Singleton<HTTPRequest2>.I.RequestAPI<UserMyModel>("/purchase/receipt",
+			new Dictionary<string, string> { { "productId", "com.example.catisland.ruby01" } }, r => report = r);
+		Until(() => report != null);
+		Assert.Equal(0, report.my.gold);
+		Assert.Equal(0, user.gold);
+	}
+
+	#endregion
+
+	#region Presents and rewards
+
+	[Fact]
+	public void ThePresentIconShowsWhetherPresentsWait()
+	{
+		UserRecord user = StartGame();
+		UIController ui = new GameObject("UI").AddComponent<UIController>();
+		GameObject icon = new GameObject("PresentIcon");
+		typeof(UIController).GetField("m_PresentIcon", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ui, icon);
+		WebRequest.sInstance.GetPresentList();
+		Until(() => !icon.activeSelf);
+		m_Server.State.AddPresent(user, "gift", "ruby", null, 3);
+		WebRequest.sInstance.GetPresentList();
+		Until(() => icon.activeSelf);
+	}
+
+	[Fact]
+	public void AnAchievementRewardIsDepositedOnce()
+	{
+		UserRecord user = StartGame();
+		m_Server.Data.achievementRewardGold = 5;
+		var replies = new List<DepositAchievementModel>();
+		WebRequest.sInstance.DepositAchievemntReward(7, replies.Add, null);
+		Until(() => replies.Count == 1);
+		WebRequest.sInstance.DepositAchievemntReward(7, replies.Add, null);
+		Until(() => replies.Count == 2);
+		Assert.True(replies[0].isDeposit);
+		Assert.Equal(5, replies[0].addRubyNum);
+		Assert.True(replies[1].alreadyDeposit);
+		Assert.Single(user.presents);
+	}
+
+	[Fact]
+	public void TheLoginBonusIsGivenOnceADay()
+	{
+		UserRecord user = StartGame();
+		m_Server.Data.loginBonus.Add(new ServerData.BonusItem { id = 0, name = "ruby", count = 2 });
+		GameObject bonus = Dialog("DialogLoginBonus");
+		GameController.OpenLogInBonus();
+		Until(() => bonus.activeSelf);
+		Assert.Single(user.presents);
+
+		bonus.SetActive(false);
+		user.gold = 4;
+		GameController.OpenLogInBonus();
+		Until(() => PlayerController.GetRuby() == 4);
+		Assert.False(bonus.activeSelf);
+		Assert.Single(user.presents);
+	}
+
+	#endregion
+
+	#region Friends
+
+	[Fact]
+	public void AnInviteCodeMakesFriendsOnlyOnce()
+	{
+		UserRecord user = StartGame();
+		UserRecord friend = m_Server.State.CreateUser("other device");
+		int done = 0, failed = 0;
+		WebRequest.sInstance.FriendInvite(friend.inviteCode, () => done++, () => failed++);
+		Until(() => done == 1);
+		FriendListModel list = null;
+		WebRequest.sInstance.GetFriendList(r => list = r, null);
+		Until(() => list != null);
+		Assert.Equal(friend.userId, list.friends.Single().friendDetail.userId);
+
+		WebRequest.sInstance.FriendInvite(friend.inviteCode, () => done++, () => failed++);
+		Until(() => failed == 1);
+		Assert.Equal(1, done);
+		Assert.Equal(1, friend.inviteCount);
+	}
+
+	[Fact]
+	public void AnInvitationLinkMakesFriendsAtOnce()
+	{
+		UserRecord user = StartGame();
+		UserRecord friend = m_Server.State.CreateUser("other device");
+		string link = LINEMatching.GetInvitationUrl(friend.userId.ToString());
+		bool done = false;
+		WebRequest.sInstance.FriendQuickPermit(link.Substring(link.LastIndexOf("k=lt&v=") + 7), r => done = true, null);
+		Until(() => done);
+		Assert.Contains(friend.userId, user.following);
+		Assert.Contains(user.userId, friend.following);
+	}
+
+	#endregion
+}
