@@ -69,6 +69,17 @@ public class ServerTests : IDisposable
 		return dialog;
 	}
 
+	// The screen with the game's message dialog; returns the text the player reads.
+	private static TextMeshHelper Messages()
+	{
+		new GameObject("UI").AddComponent<UIController>();
+		GameObject dialog = Dialog(CautionDialog.DIALOG_NAME);
+		dialog.AddComponent<CautionDialog>();
+		TextMeshHelper text = new GameObject("Message").AddComponent<TextMeshHelper>();
+		text.transform.SetParent(dialog.transform);
+		return text;
+	}
+
 	private static ButtonManager Button(string name)
 	{
 		return new GameObject(name).AddComponent<ButtonManager>();
@@ -106,10 +117,12 @@ public class ServerTests : IDisposable
 	public void AnUnknownSessionGetsTheErrorHandling()
 	{
 		StartGame(5);
+		TextMeshHelper message = Messages();
 		WebRequest.sInstance.ErrorCookie();
 		bool failed = false, read = false;
 		WebRequest.sInstance.GetUserData(r => read = true, () => failed = true);
 		Until(() => failed);
+		Until(() => message.text == "The session is not known.");
 		Assert.False(read);
 		Assert.Equal(5, PlayerController.GetRuby());
 	}
@@ -139,10 +152,12 @@ public class ServerTests : IDisposable
 	public void AServerUnderMaintenanceRefusesRequests()
 	{
 		StartGame();
-		m_Server.Data.maintenance = new ServerData.Maintenance { status = true, message = "closed" };
+		TextMeshHelper message = Messages();
+		m_Server.Data.maintenance = new ServerData.Maintenance { status = true, message = "Back at noon." };
 		bool failed = false, read = false;
 		WebRequest.sInstance.GetUserData(r => read = true, () => failed = true);
 		Until(() => failed);
+		Until(() => message.text == "Back at noon.");
 		Assert.False(read);
 	}
 
@@ -294,6 +309,27 @@ public class ServerTests : IDisposable
 		Assert.Single(user.presents);
 	}
 
+	[Fact]
+	public void ItemsGotInAnEventAreTalliedByTheServerAndRewarded()
+	{
+		UserRecord user = StartGame();
+		m_Server.Data.itemGetCountEvents.Add(new ServerData.ItemGetCountEvent { eventId = 4, targetItems = { (int)ItemList.HALLOWEENCANDY },
+			remaining = 3600, goal = 5, rewardName = "ruby", rewardCount = 2 });
+		new GameObject("Event").AddComponent<EventController>();
+		GameController.SetServerStatus();
+		Until(() => ItemGetCountEventUtil.IsHalloween2015EventEnable());
+
+		// As the shop line counts the candies an order brought.
+		ItemGetCountEventUtil.AddItemGetCount(ItemList.HALLOWEENCANDY, 3);
+		ItemGetCountEventUtil.SendItemGetCountDate();
+		Until(() => !PlayerPrefs.GetString(ItemGetCountEventUtil.ITEM_GET_COUNT_EVENT_KEY).Contains("\"c\":3"));
+		Assert.Empty(user.presents);
+		ItemGetCountEventUtil.AddItemGetCount(ItemList.HALLOWEENCANDY, 2);
+		ItemGetCountEventUtil.SendItemGetCountDate();
+		Until(() => user.presents.Count == 1);
+		ItemGetCountEventUtil.SetEventMaster(null);
+	}
+
 	#endregion
 
 	#region Friends
@@ -311,8 +347,10 @@ public class ServerTests : IDisposable
 		Until(() => list != null);
 		Assert.Equal(friend.userId, list.friends.Single().friendDetail.userId);
 
+		TextMeshHelper message = Messages();
 		WebRequest.sInstance.FriendInvite(friend.inviteCode, () => done++, () => failed++);
 		Until(() => failed == 1);
+		Until(() => message.text == "An invite code was entered before.");
 		Assert.Equal(1, done);
 		Assert.Equal(1, friend.inviteCount);
 	}
@@ -328,6 +366,23 @@ public class ServerTests : IDisposable
 		Until(() => done);
 		Assert.Contains(friend.userId, user.following);
 		Assert.Contains(user.userId, friend.following);
+	}
+
+	[Fact]
+	public void FriendsSeeTheIslandsNameAndStanding()
+	{
+		UserRecord user = StartGame();
+		PlayerController.sInstance.m_Level = 7;
+		PlayerController.AddItemCount(ItemList.EXTENDSHOP, 3);
+		WebRequest.sInstance.SaveUserParamater();
+		WebRequest.sInstance.ChangeIslandName("Tama island");
+		Until(() => user.lv == 7 && user.islandName.Length > 0);
+		FriendIslandFromUserIdModel island = null;
+		WebRequest.sInstance.GetFriendIslandData(user.userId, r => island = r, null);
+		Until(() => island != null);
+		Assert.Equal("Tama island", island.friendIsland.friendDetail.name);
+		Assert.Equal(7, island.friendIsland.friendDetail.lv);
+		Assert.Equal(2, island.friendIsland.friendDetail.shopLv);
 	}
 
 	#endregion
