@@ -161,6 +161,23 @@ public class ServerTests : IDisposable
 		Assert.False(read);
 	}
 
+	[Fact]
+	public void TheServersResourcesAreDownloadedOnce()
+	{
+		StartGame();
+		m_Server.Data.resources.Clear();
+		m_Server.Data.resources.Add(new ServerData.Resource { name = "ItemListParam", version = 2 });
+		bool downloading;
+		Assert.False(Singleton<ResourceManager>.I.CheckDownLoadList(out downloading));
+		Singleton<ResourceManager>.I.DownloadVersionDicStart();
+		Until(() => Singleton<ResourceManager>.I.CheckDownLoadList(out downloading) && !downloading);
+		Assert.True(File.Exists(Path.Combine(m_Data, "Download", "ItemListParam")));
+
+		m_Server.Data.resources.Add(new ServerData.Resource { name = "NoSuchResource", version = 1 });
+		Singleton<ResourceManager>.I.DownloadVersionDicStart();
+		Until(() => Singleton<ResourceManager>.I.CheckDownLoadList(out downloading) == false && !downloading);
+	}
+
 	#endregion
 
 	#region Rubies
