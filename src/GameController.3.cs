@@ -770,6 +770,8 @@ public partial class GameController : MonoBehaviour
 
     void CreateSceneObjects()
     {
-        MapSet();
+        // Objects that FirstObjectSet has just placed are not made again from the map.
+        if (m_FieldList.Count == 0)
+            MapSet();
     }
 }

@@ -53,7 +53,7 @@ namespace Player
 			while ((line = Console.ReadLine()) != null && Command(line.Trim()))
 			{
 			}
-			Engine.Run(frames);
+			Run(frames);
 			Engine.Quit();
 			if (local != null)
 				local.Stop();
@@ -74,6 +74,20 @@ namespace Player
 			return local;
 		}
 
+		// Frames at the pace of the device: each takes Engine.FrameStep of real time, so that the
+		// server's answers arrive within the frames as they do on a device.
+		static void Run(int frames)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 1; i <= frames; i++)
+			{
+				Engine.Step();
+				int wait = (int)(i * Engine.FrameStep * 1000f - clock.ElapsedMilliseconds);
+				if (wait > 0)
+					System.Threading.Thread.Sleep(wait);
+			}
+		}
+
 		// One command; false ends the input.
 		static bool Command(string line)
 		{
@@ -82,7 +96,7 @@ namespace Player
 			switch (words[0])
 			{
 			case "step":
-				Engine.Run(rest == "" ? 1 : int.Parse(rest));
+				Run(rest == "" ? 1 : int.Parse(rest));
 				break;
 			case "tap":
 				string[] xy = rest.Split(' ');
