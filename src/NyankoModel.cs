@@ -23,7 +23,7 @@ public class NyankoModel
 	[Serializable]
 	public class Option
 	{
-		public int[] ac;
+		public int[] ac = new int[0];
 
 		public Option()
 		{
