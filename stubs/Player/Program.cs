@@ -55,6 +55,8 @@ namespace Player
 			}
 			Run(frames);
 			Engine.Quit();
+			// The requests sent on quitting are let finish: Mono may abort at exit on one under way.
+			System.Threading.Thread.Sleep(500);
 			if (local != null)
 				local.Stop();
 			return 0;
