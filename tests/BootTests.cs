@@ -43,7 +43,7 @@ public class BootTests
 			Run(30);
 			int userId = PlayerController.sInstance.m_UserId;
 			lock (server.State.Lock)
-				Assert.Equal(userId, server.State.Users.Single().userId);
+				Assert.Equal(CookieManager.I.MainToken, server.State.FindById(userId).token);
 			Assert.False(PrefsAccessor.GetFirstActive());
 			Assert.Equal((int)ItemList.FIELD, MapController.sInstance.GetMapGrid(12, 2).m_ObjectType);
 			Assert.Equal((int)ItemList.GODDESSSTATUES, MapController.sInstance.GetMapGrid(GameController.GODDESSSTATUES_MAP_COORD).m_ObjectType);
@@ -52,6 +52,7 @@ public class BootTests
 			Assert.Contains("CHICKENCOOP@12,8", placed);
 			Assert.Equal((int)ItemList.FIELD, SaveDataManager.GetObjectList(MAP_TYPE.FIRST_MAP)[new Vector2Int(13, 3)]);
 			Assert.Contains("\"FIELD\"", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_ISLAND_1]);
+			Assert.True(File.Exists(Path.Combine(data, "PlayerPrefs.json")));
 
 			// A cat is bought: it comes out again at the next start.
 			CatController.PurchaseNewCat();
@@ -65,6 +66,8 @@ public class BootTests
 			Run(60);
 			Assert.Equal(userId, PlayerController.sInstance.m_UserId);
 			Assert.Equal(placed, PlacedObjects());
+			Assert.All(GameController.sInstance.m_FieldBox.GetComponentsInChildren<FieldManager>(),
+				f => Assert.Equal(ItemList.WHEAT, f.m_GrowItem));
 			Assert.Equal(1, PlayerController.GetAllCatCount());
 			Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
 			Assert.Equal((int)ItemList.FIELD, MapController.sInstance.GetMapGrid(12, 2).m_ObjectType);
