@@ -105,25 +105,25 @@ namespace Player
 				var at = new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
 				Input.SimulateTouch(at, TouchPhase.Began);
 				Input.SimulateTouch(at, TouchPhase.Ended);
-				Engine.Run(2);
+				Run(2);
 				break;
 			case "key":
 				var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest);
 				Input.SimulateKey(key, true);
 				Input.SimulateKey(key, false);
-				Engine.Run(2);
+				Run(2);
 				break;
 			case "click":
 				GUI.Click(rest);
-				Engine.Step();
+				Run(1);
 				break;
 			case "type":
 				TouchScreenKeyboard.Submit(rest);
-				Engine.Step();
+				Run(1);
 				break;
 			case "cancel":
 				TouchScreenKeyboard.Cancel();
-				Engine.Step();
+				Run(1);
 				break;
 			case "quit":
 				return false;
