@@ -53,8 +53,10 @@ namespace Player
 			while ((line = Console.ReadLine()) != null && Command(line.Trim()))
 			{
 			}
-			Engine.Run(frames);
+			Run(frames);
 			Engine.Quit();
+			// The requests sent on quitting are let finish: Mono may abort at exit on one under way.
+			System.Threading.Thread.Sleep(500);
 			if (local != null)
 				local.Stop();
 			return 0;
@@ -74,6 +76,20 @@ namespace Player
 			return local;
 		}
 
+		// Frames at the pace of the device: each takes Engine.FrameStep of real time, so that the
+		// server's answers arrive within the frames as they do on a device.
+		static void Run(int frames)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 1; i <= frames; i++)
+			{
+				Engine.Step();
+				int wait = (int)(i * Engine.FrameStep * 1000f - clock.ElapsedMilliseconds);
+				if (wait > 0)
+					System.Threading.Thread.Sleep(wait);
+			}
+		}
+
 		// One command; false ends the input.
 		static bool Command(string line)
 		{
@@ -82,32 +98,32 @@ namespace Player
 			switch (words[0])
 			{
 			case "step":
-				Engine.Run(rest == "" ? 1 : int.Parse(rest));
+				Run(rest == "" ? 1 : int.Parse(rest));
 				break;
 			case "tap":
 				string[] xy = rest.Split(' ');
 				var at = new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
 				Input.SimulateTouch(at, TouchPhase.Began);
 				Input.SimulateTouch(at, TouchPhase.Ended);
-				Engine.Run(2);
+				Run(2);
 				break;
 			case "key":
 				var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest);
 				Input.SimulateKey(key, true);
 				Input.SimulateKey(key, false);
-				Engine.Run(2);
+				Run(2);
 				break;
 			case "click":
 				GUI.Click(rest);
-				Engine.Step();
+				Run(1);
 				break;
 			case "type":
 				TouchScreenKeyboard.Submit(rest);
-				Engine.Step();
+				Run(1);
 				break;
 			case "cancel":
 				TouchScreenKeyboard.Cancel();
-				Engine.Step();
+				Run(1);
 				break;
 			case "quit":
 				return false;
