@@ -5,6 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
 public class BootTests
 {
 	// Steps frames (with a little real time each, for the server's answers) until done holds.
