@@ -230,12 +230,15 @@ public class CatController : MonoBehaviour
 
 	/// <summary>
 	/// Picks the nearest free cat. That cat is returned even when line 215 skips it, so a caller
-	/// cannot assume it was given the job. The cat is null when none are free.
+	/// cannot assume it was given the job. The cat is null when none are free, and no job starts.
 	/// </summary>
 	private Character _Work(CharacterState state, Vector3 position, object param, bool isEnableSameParamWork)
 	{
 		Character character = _GetNearFreeCat(position);
-		_Work(character, state, param, isEnableSameParamWork, false);
+		if (character != null)
+		{
+			_Work(character, state, param, isEnableSameParamWork, false);
+		}
 		return character;
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,6 +7,7 @@ using UnityEngine;
 /// (cats, decorations, and the objects that answer OnTap); a drag pans the camera; two fingers
 /// zoom; a long press on a placed object picks it up. While an object is being placed (moving
 /// mode) dragging it moves it over the grid, and the assist buttons decide, cancel, store or turn it.
+/// A tap on a field opens its popup, whose icon is dragged over the fields to harvest or plant them.
 /// Buttons and the screen's UI read their own touches.
 /// </summary>
 public class TouchController : MonoBehaviour
@@ -26,6 +28,10 @@ public class TouchController : MonoBehaviour
 
 	[SerializeField]
 	private FieldCautionText m_FieldCautionPrefab = null;
+	/// <summary>The popup over a tapped field: its icons are named HARVEST (the sickle) or after a
+	/// crop, and dragging one over the fields harvests or plants them (FieldManager.CheckType).</summary>
+	[SerializeField]
+	private GameObject m_FieldPopUp = null;
 
 	private static bool s_MovingMode = false;
 	private static bool s_RubyPurchase = false;
@@ -44,6 +50,7 @@ public class TouchController : MonoBehaviour
 	private Vector3 m_BeganScreenPos;
 	private Vector3 m_LastScreenPos;
 	private float m_PinchDistance = 0.0f;
+	private string m_DragIcon = null;
 
 	void Awake()
 	{
@@ -380,8 +387,14 @@ public class TouchController : MonoBehaviour
 		Camera uiCamera = (m_UICamera != null) ? m_UICamera : UICamera.Get();
 		if (uiCamera != null && Physics.Raycast(uiCamera.ScreenPointToRay(position), out hit) && UIController.IsUIObject(hit.transform))
 		{
+			if (m_FieldPopUp != null && hit.transform.parent == m_FieldPopUp.transform)
+			{
+				m_DragIcon = hit.transform.name;
+				s_Touching = true;
+			}
 			return;
 		}
+		CloseFieldPopUp();
 		Camera camera = GameCameraOrMain();
 		if (camera == null)
 		{
@@ -404,6 +417,11 @@ public class TouchController : MonoBehaviour
 	private void Moved(Vector3 position)
 	{
 		Camera camera = GameCameraOrMain();
+		if (m_DragIcon != null)
+		{
+			DragIcon(camera, position);
+			return;
+		}
 		if (!m_Dragging && Vector3.Distance(position, m_BeganScreenPos) > DRAG_START_PIXELS)
 		{
 			m_Dragging = true;
@@ -441,6 +459,11 @@ public class TouchController : MonoBehaviour
 	private void Ended(bool tapped)
 	{
 		s_Touching = false;
+		if (m_DragIcon != null)
+		{
+			CloseFieldPopUp();
+			return;
+		}
 		if (tapped && !m_Dragging && !m_LongPressed && m_HitObj != null && !s_MovingMode)
 		{
 			Tap(m_HitObj);
@@ -472,11 +495,66 @@ public class TouchController : MonoBehaviour
 			}
 			return;
 		}
+		FieldManager field = obj.GetComponent<FieldManager>();
+		if (field != null)
+		{
+			OpenFieldPopUp(field);
+		}
 		obj.SendMessage("OnTap", SendMessageOptions.DontRequireReceiver);
 		if (obj.GetComponent<ObjectManager>() != null || obj.GetComponent<ExplorerManager>() != null)
 		{
 			GameController.SetCameraPositionDiff(obj.transform.position, obj.transform);
 		}
+	}
+
+	/// <summary>Shows over a field the sickle when its crop is ripe, or the crops the player's level
+	/// has unlocked when it is empty.</summary>
+	private void OpenFieldPopUp(FieldManager field)
+	{
+		Camera uiCamera = (m_UICamera != null) ? m_UICamera : UICamera.Get();
+		if (m_FieldPopUp == null || uiCamera == null || field.m_State == FieldManager.FieldState.GROWING)
+		{
+			return;
+		}
+		foreach (Transform icon in m_FieldPopUp.transform)
+		{
+			bool show = (icon.name == "HARVEST") ? field.m_State == FieldManager.FieldState.FINISH :
+				field.m_State == FieldManager.FieldState.NONE && GameController.GetItemParam(CropOf(icon.name)).UnLockLevel <= PlayerController.GetLevel();
+			icon.gameObject.SetActive(show);
+		}
+		Vector3 screen = GameCameraOrMain().WorldToScreenPoint(field.transform.position);
+		Vector3 world = uiCamera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0.0f));
+		m_FieldPopUp.transform.position = new Vector3(world.x, world.y, m_FieldPopUp.transform.position.z);
+		m_FieldPopUp.SetActive(true);
+	}
+
+	private void CloseFieldPopUp()
+	{
+		m_DragIcon = null;
+		if (m_FieldPopUp != null)
+		{
+			m_FieldPopUp.SetActive(false);
+		}
+	}
+
+	/// <summary>The icon dragged over a field harvests it, or plants it while the player has the crop.</summary>
+	private void DragIcon(Camera camera, Vector3 position)
+	{
+		RaycastHit hit;
+		if (camera == null || !Physics.Raycast(camera.ScreenPointToRay(position), out hit))
+		{
+			return;
+		}
+		FieldManager field = hit.transform.GetComponent<FieldManager>();
+		if (field != null && (m_DragIcon == "HARVEST" || PlayerController.GetItemCount(CropOf(m_DragIcon)) > 0))
+		{
+			field.CheckType(m_DragIcon);
+		}
+	}
+
+	private static ItemList CropOf(string iconName)
+	{
+		return Enum.IsDefined(typeof(ItemList), iconName) ? (ItemList)Enum.Parse(typeof(ItemList), iconName) : ItemList.NONE;
 	}
 
 	private void Pinch()
