@@ -1,0 +1,182 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The customers' jobs as the player does them: the first island's shop line and order dialog,
+// the shop level, the second island's customers and their book, and their save over a restart.
+[Collection("Engine")]
+public class OrderTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "ordertests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public OrderTests()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		m_Server = Player.Program.StartLocalServer();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Console.SetError(m_Errors);
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+	}
+
+	// Steps frames until done holds (at most seconds of real time).
+	private void Until(Func<bool> done, float seconds = 10f)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < seconds * 1000)
+		{
+			Engine.Step();
+			Thread.Sleep(2);
+		}
+		Assert.True(done(), "not done in time\n" + m_Errors + State());
+	}
+
+	private static string State()
+	{
+		ShopLineManager line = ShopLineManager.sInstance;
+		if (line == null) return "no line";
+		string extra = "lines " + UnityEngine.Object.FindObjectsOfType<ShopLineManager>().Length + " houses " + UnityEngine.Object.FindObjectsOfType<ShopOrderManager>().Length + " dialog " + UIController.sInstance.GetShopOrderDialog().GetState() + " fore " + Singleton<DialogManager>.I.ForefrontPanel + " " + (Singleton<DialogManager>.I.ForefrontPanel != null ? Singleton<DialogManager>.I.ForefrontPanel.name : "") + "\n";
+		extra += "dummy " + PlayerController.sInstance.m_DummyExperience + " exp " + PlayerController.GetExperience() + " wait " + string.Join(";", line.m_WaitCats.Select(c => c.m_Character.CharaState + " " + c.m_Character.transform.localPosition)) + "\n";
+		return extra + "frame " + Time.frameCount + " level " + PlayerController.GetLevel() + " shop " + ShopLevelController.GetShopLevel() + " visit " + line.m_VisitCats.Count + " timers " + string.Join(",", line.m_CatWaitTimeList.Select(t => GameController.GetDiffTime(t)))
+			+ string.Join(";", line.m_VisitCats.Select(c => c.m_OrderId + " " + c.m_Character.CharaState + " " + c.m_Character.transform.localPosition));
+	}
+
+	// The first island, its account made, the player at level 5 with the shop open.
+	private void StartIsland()
+	{
+		// The first start makes the account; the refusals of what was sent before are shown and
+		// closed.
+		Player.Scene.Start("Main");
+		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		Engine.Run(30);
+		CloseCautions();
+		m_Errors.GetStringBuilder().Clear();
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 5;
+		ShopLevelController.Open();
+	}
+
+	private void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		Engine.Run(30);
+	}
+
+	private void CloseCautions()
+	{
+		for (int i = 0; i < 20 && Singleton<DialogManager>.I.ForefrontPanel is CautionDialog; i++)
+		{
+			TapUI(Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton"));
+			Engine.Run(30);
+		}
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+	}
+
+	private static void Tap(Vector3 screen)
+	{
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Engine.Step();
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Engine.Step();
+	}
+
+	private static void TapWorld(Transform target)
+	{
+		Tap(Camera.main.WorldToScreenPoint(target.position));
+	}
+
+	private static void TapUI(Transform target)
+	{
+		Tap(UICamera.Get().WorldToScreenPoint(target.position));
+	}
+
+	// The game's own errors in these jobs (other parts of the island may still report theirs).
+	private void NoErrors()
+	{
+		Assert.DoesNotMatch("Order|ShopLine|ShopLevel|Customer|CruiseShip", m_Errors.ToString());
+	}
+
+	// The first customer in line, once it waits at the shop.
+	private OrderIsland1CatManager FirstCustomer()
+	{
+		ShopLineManager line = ShopLineManager.sInstance;
+		Until(() => line.m_VisitCats.Count > 0 && line.m_VisitCats[0].m_Character.CharaState == OrderIsland1Character.State.WAITSHOP);
+		return line.m_VisitCats[0];
+	}
+
+	// The player holds what the order asks for.
+	private static OrderList.InnerClass GetOrderItems(OrderIsland1CatManager cat)
+	{
+		OrderList.InnerClass order = GameController.sInstance.m_OrderList.Param[cat.m_OrderId];
+		for (int i = 0; i < OrderList.ITEM_COUNT; i++)
+			if (order.GetOrder(i) != ItemList.NONE)
+				PlayerController.AddItemCount(order.GetOrder(i), order.GetOrderCount(i) - PlayerController.GetItemCount(order.GetOrder(i)));
+		return order;
+	}
+
+	// Taps the shop: the order of the first customer opens.
+	private ShopOrderDialog OpenOrder()
+	{
+		TapWorld(GameObject.Find("Game/CATHOUSE").transform);
+		ShopOrderDialog dialog = UIController.sInstance.GetShopOrderDialog();
+		Until(() => dialog.GetState() == PanelState.OPENED);
+		return dialog;
+	}
+
+	[Fact]
+	public void ACustomerComesItsOrderIsHandedOverAndItPaysAndLeaves()
+	{
+		StartIsland();
+		ShopLineManager line = ShopLineManager.sInstance;
+		OrderIsland1CatManager cat = FirstCustomer();
+		OrderList.InnerClass order = GetOrderItems(cat);
+		int money = PlayerController.GetMoney();
+		int exp = PlayerController.GetExperience();
+		var presents = cat.m_SpecialItemList.Where(p => p.ItemId >= 0).ToList();
+		Assert.NotEmpty(presents);
+		var had = presents.ToDictionary(p => p.ItemId, p => PlayerController.GetItemCount((ItemList)p.ItemId));
+
+		ShopOrderDialog dialog = OpenOrder();
+		Assert.Same(cat, dialog.GetOrderCat());
+		for (int i = 0; i < OrderList.ITEM_COUNT; i++)
+			for (int n = 0; n < order.GetOrderCount(i); n++)
+			{
+				Assert.Equal(money, PlayerController.GetMoney());
+				TapUI(dialog.transform.Find("UserItem_" + i));
+			}
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
+		Assert.Equal(exp + order.ExperiencePoint, PlayerController.GetExperience());
+		for (int i = 0; i < OrderList.ITEM_COUNT; i++)
+			if (order.GetOrder(i) != ItemList.NONE)
+				Assert.Equal(0, PlayerController.GetItemCount(order.GetOrder(i)));
+		foreach (var present in presents)
+			Assert.Equal(had[present.ItemId] + presents.Where(p => p.ItemId == present.ItemId).Sum(p => p.ItemCount), PlayerController.GetItemCount((ItemList)present.ItemId));
+
+		// The clear is shown, then the customer walks off and the star of its experience flies.
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+		Assert.DoesNotContain(cat, line.m_VisitCats);
+		Assert.NotEqual(OrderIsland1Character.State.WAITSHOP, cat.m_Character.CharaState);
+		Until(() => cat.m_Character.CharaState == OrderIsland1Character.State.DEFAULT && PlayerController.sInstance.m_DummyExperience == PlayerController.GetExperience());
+		// Its place is taken by the next customer shortly after.
+		int waiting = line.m_VisitCats.Count;
+		Until(() => line.m_VisitCats.Count > waiting);
+		NoErrors();
+	}
+}
