@@ -179,4 +179,53 @@ public class OrderTests : IDisposable
 		Until(() => line.m_VisitCats.Count > waiting);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ACustomerSentAwayPaysNothingAndTheNextComesMuchLater()
+	{
+		StartIsland();
+		ShopLineManager line = ShopLineManager.sInstance;
+		OrderIsland1CatManager cat = FirstCustomer();
+		Until(() => line.m_VisitCats.Count == ShopLineManager.MaxVisitorCount() && line.m_CatWaitTimeList.Count == 0);
+		int money = PlayerController.GetMoney();
+		int exp = PlayerController.GetExperience();
+
+		ShopOrderDialog dialog = OpenOrder();
+		TapUI(dialog.transform.Find("ButtonByeBye"));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+		Assert.DoesNotContain(cat, line.m_VisitCats);
+		Assert.Equal(OrderIsland1Character.State.BYEBYEMOTION, cat.m_Character.CharaState);
+		Assert.Equal(money, PlayerController.GetMoney());
+		Assert.Equal(exp, PlayerController.GetExperience());
+		// The empty place waits five minutes for its next customer; the others move up.
+		long wait = -GameController.GetDiffTime(Assert.Single(line.m_CatWaitTimeList));
+		Assert.InRange(wait, 290, 300);
+		Until(() => cat.m_Character.CharaState == OrderIsland1Character.State.DEFAULT
+			&& line.m_VisitCats[0].m_Character.CharaState == OrderIsland1Character.State.WAITSHOP
+			&& line.m_VisitCats[0].m_Character.transform.localPosition == new Vector3(4, -2, 0));
+		Assert.Equal(ShopLineManager.MaxVisitorCount() - 1, line.m_VisitCats.Count);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ExtendingTheShopLetsMoreCustomersCome()
+	{
+		StartIsland();
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 8;
+		ShopLineManager line = ShopLineManager.sInstance;
+		Until(() => line.m_VisitCats.Count == 3);
+		int price = GameController.ShopPrice();
+		PlayerController.AddMoney(price - PlayerController.GetMoney());
+
+		GameObject shopDialog = new GameObject("DialogShop");
+		UIController.AddDialog(shopDialog);
+		shopDialog.AddComponent<ShopDialog>().OnTappedPurchaseButton(ItemList.EXTENDSHOP);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal(1, ShopLevelController.GetShopLevel());
+		Assert.Equal(5, ShopLineManager.MaxVisitorCount());
+		// The opening of the larger shop plays, then two more customers come.
+		Assert.False(TouchController.m_TouchableFlag);
+		Until(() => TouchController.m_TouchableFlag && line.m_VisitCats.Count == 5);
+		NoErrors();
+	}
 }
