@@ -1,0 +1,204 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+// The game's progress jobs: tutorials, unlocked functions, events, achievements, the login bonus
+// and visits to a friend's island, on the Main scene against the server stand-in.
+[Collection("Engine")]
+public class EventTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "eventtests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public EventTests()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		m_Server = Player.Program.StartLocalServer();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Console.SetError(m_Errors);
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+	}
+
+	// Steps frames until done holds (at most ten seconds).
+	private static void Until(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "not reached in time");
+	}
+
+	private static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	// Starts the game on the device's data (a new player on an empty folder); returns the account.
+	private UserRecord Start()
+	{
+		Player.Scene.Start("Main");
+		Until(() => PlayerController.sInstance != null && PlayerController.sInstance.m_UserId != 0 && SaveDataManager.GetLoadFinishFlag());
+		Frames(10);
+		lock (m_Server.State.Lock)
+			return m_Server.State.FindById(PlayerController.sInstance.m_UserId);
+	}
+
+	// The game is closed (it saves) and started again on the same device.
+	private void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		Start();
+	}
+
+	private static void Tap()
+	{
+		Input.SimulateTouch(new Vector2(10, 10), TouchPhase.Began);
+		Engine.Step();
+		Input.SimulateTouch(new Vector2(10, 10), TouchPhase.Ended);
+		Frames(2);
+	}
+
+	// The player drags the object being placed onto a free cell of the opened land.
+	private static void DragToFreeCell(ObjectManager moving)
+	{
+		MapController map = MapController.sInstance;
+		Vector3 target = Vector3.zero;
+		float best = float.MaxValue;
+		for (int x = 0; x < 64; x++)
+		{
+			for (int y = 0; y < 64; y++)
+			{
+				MapGridController grid = map.Inside(new Vector2Int(x, y)) ? map.GetMapGrid(x, y) : null;
+				Vector2Int coord = (grid != null) ? map.Position2NearCoord(grid.m_MapPoint) : Vector2Int.zero;
+				float distance = (grid != null) ? Vector3.Distance(grid.m_MapPoint, moving.transform.position) : 0f;
+				if (grid != null && distance < best && map.GetMapGrid(coord).m_IsExtended && map.IsSpaced(coord, moving.EdgeLength(), moving))
+				{
+					target = grid.m_MapPoint;
+					best = distance;
+				}
+			}
+		}
+		Assert.True(best < float.MaxValue, "no free cell");
+		Camera camera = Camera.main;
+		Vector3 from = camera.WorldToScreenPoint(moving.transform.position);
+		Vector3 to = camera.WorldToScreenPoint(target);
+		Input.SimulateTouch(from, TouchPhase.Began);
+		Frames(1);
+		Input.SimulateTouch(to, TouchPhase.Moved);
+		Frames(1);
+		Input.SimulateTouch(to, TouchPhase.Ended);
+		Frames(1);
+	}
+
+	#region Tutorials
+
+	[Fact]
+	public void ANewIslandStartsTheFirstTutorial()
+	{
+		Start();
+		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
+		Assert.NotNull(bakery);
+		Assert.Equal("MSG0", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Assert.NotNull(bakery.line.Speech);
+		Assert.False(TouchController.m_TouchableFlag);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+
+	private static string Step(TutorialBase tutorial)
+	{
+		return Tutorial_Bakery.GetStateName(tutorial.Progress);
+	}
+
+	[Fact]
+	public void TheBakeryTutorialFollowsThePlayersTapsAndPurchaseToItsEnd()
+	{
+		Start();
+		Restart();
+		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
+		Tap();
+		Assert.Equal("SHOP0", Step(bakery));
+		Assert.Null(bakery.line.Speech);
+		// The fishing tutorial speaks next; its speech too is tapped away.
+		Frames(2);
+		Tap();
+		Assert.True(TouchController.m_TouchableFlag);
+
+		// As the shop reports its opening, the tapped item, the shopkeeper's buy button; a closed
+		// shop sends the tutorial back to the shop button.
+		TutorialController.OnOpenShopDialog();
+		Assert.Equal("SHOP1", Step(bakery));
+		TutorialController.OnShopButtonReleased("Button", "BAKERY", false);
+		TutorialController.OnCloseShopDialog();
+		Assert.Equal("SHOP0", Step(bakery));
+		TutorialController.OnOpenShopDialog();
+		TutorialController.OnShopButtonReleased("Button", "BAKERY", false);
+		TutorialController.OnShopButtonReleased("AcceptButton", "BAKERY", true);
+		Assert.Equal("WAIT_PURCHASE", Step(bakery));
+
+		// The bought bakery is placed with the decide button.
+		DragToFreeCell(GameController.sInstance.ItemPurchase(ItemList.BAKERY));
+		Assert.Equal("WAIT_PURCHASE", Step(bakery));
+		TouchController.sInstance.OnPushDecideButton();
+		Frames(3);
+		Assert.True(TutorialController.IsTutorialEnd("Bakery"));
+		Assert.Null(TutorialController.GetRunningTutorial("Bakery"));
+
+		// A finished tutorial does not start again.
+		Restart();
+		Assert.Null(TutorialController.GetRunningTutorial("Bakery"));
+		Assert.True(TouchController.m_TouchableFlag);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void ATutorialResumesAtTheStepItSavedAfterARestart()
+	{
+		Start();
+		Tap();
+		Frames(2);
+		TutorialBase fishing = TutorialController.GetRunningTutorial("LetsFishing");
+		Assert.Equal("MSG0", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		Tap();
+		Assert.Equal("WAIT_EXTEND", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+
+		// The bakery's tutorial saved nothing and speaks again; the fishing one goes on where it
+		// saved, without its speech.
+		Restart();
+		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
+		Assert.Equal("MSG0", Step(bakery));
+		Tap();
+		Frames(2);
+		fishing = TutorialController.GetRunningTutorial("LetsFishing");
+		Assert.Equal("WAIT_EXTEND", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		Assert.Null(fishing.line.Speech);
+		Assert.True(TouchController.m_TouchableFlag);
+		Assert.Equal("", m_Errors.ToString());
+	}
+	#endregion
+}
