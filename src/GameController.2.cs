@@ -252,6 +252,7 @@ public partial class GameController : MonoBehaviour
 				}
 				try
 				{
+					GameController.OpenLogInBonus();
 					this.CheckPresentBox();
 				}
 				catch (Exception message10)

@@ -201,4 +201,89 @@ public class EventTests : IDisposable
 		Assert.Equal("", m_Errors.ToString());
 	}
 	#endregion
+
+	#region Functions
+
+	[Fact]
+	public void TheServersFunctionNoteOpensTheTramForGood()
+	{
+		m_Server.Data.functions.Clear();
+		Start();
+		GameObject tram = MapController.sInstance.m_tramObject.gameObject;
+		Assert.False(tram.activeSelf);
+
+		// The server releases the second island: the next start reads the note and shows the tram.
+		lock (m_Server.State.Lock)
+			m_Server.Data.functions.Add("SECOND_ISLAND");
+		Restart();
+		Until(() => MapController.sInstance.m_tramObject.gameObject.activeSelf);
+		Assert.True(FunctionController.I.IsFunctionUnlocked(FunctionType.SECOND_ISLAND));
+
+		// A released function stays released when the note no longer names it.
+		lock (m_Server.State.Lock)
+			m_Server.Data.functions.Clear();
+		Restart();
+		Assert.True(MapController.sInstance.m_tramObject.gameObject.activeSelf);
+		Assert.False(FunctionController.I.IsFunctionUnlocked(FunctionType.EXPLORER));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	#endregion
+
+	#region Achievements
+
+	[Fact]
+	public void CropsCountToTheFarmAchievementAndItsRewardIsDepositedOnce()
+	{
+		UserRecord user = Start();
+		m_Server.Data.achievementRewardGold = 3;
+		Singleton<NativeReceiver>.I.onSignInSucceeded("{}");
+
+		// Crops come in (as a harvest adds them); the goal of five is reached.
+		PlayerController.AddItemCount(ItemList.WHEAT, 2);
+		PlayerController.AddItemCount(ItemList.CORN, 3);
+		Assert.Equal(5, AchievementController.GetSaveData().records["FARM"].c);
+
+		// The platform reports a failure first: no reward is asked for.
+		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":7,\"percent\":100}");
+		Frames(30);
+		lock (m_Server.State.Lock)
+			Assert.Empty(user.presents);
+
+		// Then the unlock: the reward is deposited into the present box, once.
+		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":0,\"percent\":100}");
+		Until(() => AchievementController.GetSaveData().records["FARM"].u);
+		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":0,\"percent\":100}");
+		Frames(30);
+		lock (m_Server.State.Lock)
+			Assert.Single(user.presents);
+
+		// The progress is kept in the save.
+		Restart();
+		Assert.True(AchievementController.GetSaveData().records["FARM"].u);
+		Assert.Equal(5, AchievementController.GetSaveData().records["FARM"].c);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	#endregion
+
+	#region Login bonus
+
+	[Fact]
+	public void TheLoginBonusIsGivenAtTheFirstStartOfTheDay()
+	{
+		UserRecord user = Start();
+		m_Server.Data.loginBonus.Add(new ServerData.BonusItem { id = 0, name = "ruby", count = 2 });
+		Restart();
+		Until(() => { lock (m_Server.State.Lock) return user.presents.Count == 1; });
+		Until(() => UIController.sInstance.transform.FindChild("PresentIcon").gameObject.activeSelf);
+
+		Restart();
+		Frames(30);
+		lock (m_Server.State.Lock)
+			Assert.Single(user.presents);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	#endregion
 }
