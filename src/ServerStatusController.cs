@@ -17,6 +17,8 @@ public class ServerStatusController
 			return;
 		}
 		m_Requesting = true;
+		// The shop's shelves as the game lays them out; the server's answer names no others.
+		ShopLayoutSettings.I.SetServerShopLayoutParameters();
 		Singleton<HTTPRequest2>.I.RequestAPI<ServerParameterModel>(API_SERVER_PARAMETER, delegate(ServerParameterModel result)
 		{
 			m_Requesting = false;

@@ -14,6 +14,8 @@ public class TouchController : MonoBehaviour
 	private const float LONG_PRESS_TIME = 0.8f;
 	private const float MIN_CAMERA_SIZE = 6.0f;
 	private const float MAX_CAMERA_SIZE = 20.0f;
+	/// <summary>How far (world units) the assist buttons sit below the footprint of the object being placed.</summary>
+	private const float ASSIST_BELOW = 1.0f;
 
 	public static TouchController sInstance = null;
 	/// <summary>False while a dialog, a speech or a sequence holds the island's touches.</summary>
@@ -170,10 +172,13 @@ public class TouchController : MonoBehaviour
 
 	#region Placing
 
-	/// <summary>The grid point nearest a world point, and its coordinate.</summary>
+	/// <summary>The grid point of the cell under a world point, and its coordinate.</summary>
 	public Vector3 CheckNearPoint(Vector3 position, out Vector2Int coord)
 	{
-		coord = MapController.sInstance.Position2NearCoord(position);
+		// A cell's own point lies in its middle in grid space (Position2NearCoord measures from
+		// where the cats stand, two units to the left).
+		Vector2 grid = MapController.sInstance.WorldPosition2GridPosition(position);
+		coord = MapController.sInstance.ClampCoord(new Vector2Int(Mathf.FloorToInt(grid.x), Mathf.FloorToInt(grid.y)));
 		return MapController.sInstance.GetPositionByCoord(coord);
 	}
 
@@ -211,6 +216,15 @@ public class TouchController : MonoBehaviour
 		}
 		objManager.SetOnMap(objManager.m_Coord);
 		objManager.m_OldCoord = Vector2Int.minValue;
+		if (m_PurchaseFlag)
+		{
+			Pay(objManager);
+		}
+		else if (m_RepositFlag)
+		{
+			// Set down again, it leaves the box.
+			PlayerController.AddBoxItemList(objManager.m_Item, -1);
+		}
 
 		if (AssistButtons.sInstance != null)
 		{
@@ -224,6 +238,33 @@ public class TouchController : MonoBehaviour
 		s_RubyPurchase = false;
 		GameController.sInstance.m_ConnectDecoPart.AllDecoPartCheck();
 		GameController.sInstance.m_ConnectTileDecoPart.AllDecoPartCheck();
+		AutoSave.SaveWhenNextFrame(true);
+	}
+
+	/// <summary>
+	/// A bought object is paid for once it is set down (its price now counts it among its kind);
+	/// a facility then starts being built.
+	/// </summary>
+	private static void Pay(ObjectManager objManager)
+	{
+		ItemList item = objManager.m_Item;
+		int price = GameController.GetCoinPriceAfterFixed(item);
+		if (price > 0 && PlayerController.AddMoney(-price))
+		{
+			PlayerController.AddDummyMoney(-price, true);
+			WebRequest.sInstance.sendUseMoneyActionLog(price, item.ToString());
+		}
+		int catCoin = GameController.GetCatCoinPrice(item);
+		if (catCoin > 0 && PlayerController.SubCatCoin(catCoin, ((int)item).ToString()))
+		{
+			PlayerController.AddDisplayCatCoin(-catCoin, true);
+		}
+		ProcessingFacilityManager facility = objManager.GetComponent<ProcessingFacilityManager>();
+		if (facility != null)
+		{
+			facility.SetBuilding();
+			CatController.Build(objManager.gameObject);
+		}
 	}
 
 	/// <summary>Puts a picked up object back where it was and ends placing.</summary>
@@ -282,7 +323,8 @@ public class TouchController : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 screen = gameCamera.WorldToScreenPoint(objManager.transform.position);
+		// Below the footprint, clear of the object so that it can still be dragged.
+		Vector3 screen = gameCamera.WorldToScreenPoint(objManager.transform.position + Vector3.down * (objManager.EdgeLength() + ASSIST_BELOW));
 		Vector3 world = uiCamera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0.0f));
 		assist.transform.position = new Vector3(world.x, world.y, assist.transform.position.z);
 	}

@@ -122,7 +122,7 @@ public class UIController : MonoBehaviour
 			{
 				dialog = (GameObject)Instantiate(prefab);
 				dialog.name = name;
-				dialog.transform.parent = sInstance.transform;
+				dialog.transform.SetParent(sInstance.transform, false);
 				dialog.SetActive(false);
 				s_DialogList[name] = dialog;
 				return dialog;

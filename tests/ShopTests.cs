@@ -1,0 +1,204 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Buying and building as the player does it: the shop's shelves, a purchase set down on the island
+// with the assist buttons, the box, a facility built and making a product, and the save.
+[Collection("Engine")]
+public class ShopTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "shoptests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public ShopTests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Console.SetError(m_Errors);
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Player.Scene.Start("Main");
+		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		Run(30);
+		// The requests sent before the account existed were refused: the player reads and closes it.
+		while (DialogBase.sInstance is CautionDialog)
+		{
+			Tap(DialogBase.sInstance.transform.Find("OkButton"));
+			Run(15);
+		}
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(200);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+		{
+			Directory.Delete(m_Data, true);
+		}
+	}
+
+	private static void Run(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	// Steps frames until done holds (at most ten seconds).
+	private static void Until(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "not in time");
+	}
+
+	// A finger put down on what the camera shows at world and lifted again.
+	private static void Tap(Camera camera, Vector3 world)
+	{
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Run(3);
+	}
+
+	private static void Tap(Transform target)
+	{
+		Tap(UICamera.Get(), target.position);
+	}
+
+	// A finger put down on from, moved over to to, and lifted there.
+	private static void Drag(Camera camera, Vector3 from, Vector3 to)
+	{
+		Vector3 start = camera.WorldToScreenPoint(from);
+		Vector3 end = camera.WorldToScreenPoint(to);
+		Input.SimulateTouch(start, TouchPhase.Began);
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.SimulateTouch(Vector3.Lerp(start, end, i / 5f), TouchPhase.Moved);
+		}
+		Input.SimulateTouch(end, TouchPhase.Ended);
+		Run(8);
+	}
+
+	// Drags the object being placed onto the cell, then taps the decide button.
+	private static void PlaceAt(Vector2Int cell)
+	{
+		ObjectManager placing = ObjectManager.m_MovingObject;
+		Drag(Camera.main, placing.transform.position, MapController.sInstance.GetPositionByCoord(cell));
+		Tap(AssistButtons.sInstance.m_DecideButton.transform);
+	}
+
+	private static ShopDialog OpenShop()
+	{
+		UIController.OpenDialog("DialogSHOP");
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		return shop;
+	}
+
+	private static ShopItem ShelfItem(ShopDialog shop, ItemList item)
+	{
+		return shop.GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)item);
+	}
+
+	// Taps the item on the shelf, then the shopkeeper's buy button.
+	private static void Buy(ShopDialog shop, ItemList item)
+	{
+		Tap(ShelfItem(shop, item).transform.Find("Unlocked/Icon"));
+		Run(5);
+		Tap(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+	}
+
+	private static ObjectManager Placed(ItemList item)
+	{
+		return GameController.sInstance.m_Game.GetComponentsInChildren<ObjectManager>().SingleOrDefault(o => o.m_Item == item);
+	}
+
+	private static int Cell(int x, int y)
+	{
+		return MapController.sInstance.GetMapGrid(x, y).m_ObjectType;
+	}
+
+	#region Shop
+
+	[Fact]
+	public void TheShopShowsTheItemsOnItsShelvesWithTheirPrices()
+	{
+		ShopDialog shop = OpenShop();
+		ShopItem arch = ShelfItem(shop, ItemList.CIRCUSARCH);
+		Assert.Equal("300", arch.transform.Find("Unlocked/Board/Price").GetComponent<TextMeshHelper>().text);
+		Assert.True(arch.transform.Find("Unlocked").gameObject.activeInHierarchy);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void ADecorationBoughtWithCoinsIsPaidForWhenItIsSetDown()
+	{
+		PlayerController.AddMoney(1000, true);
+		Buy(OpenShop(), ItemList.CIRCUSARCH);
+		ObjectManager arch = ObjectManager.m_MovingObject;
+		Assert.Equal(ItemList.CIRCUSARCH, arch.m_Item);
+		Assert.Equal(1000, PlayerController.GetMoney());
+
+		PlaceAt(new Vector2Int(18, 11));
+		Assert.Equal(700, PlayerController.GetMoney());
+		Assert.True(ObjectManager.m_MovingObject == null);
+		Assert.True(arch.IsFixed());
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(18, 11));
+		Assert.False(AssistButtons.sInstance.gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void TooFewCoinsAreRefused()
+	{
+		PlayerController.AddMoney(100, true);
+		ShopDialog shop = OpenShop();
+		Buy(shop, ItemList.CIRCUSARCH);
+		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
+		Assert.True(ObjectManager.m_MovingObject == null);
+		Assert.Null(Placed(ItemList.CIRCUSARCH));
+		Assert.Equal(100, PlayerController.GetMoney());
+	}
+
+	#endregion
+
+	#region Placing
+
+	[Fact]
+	public void AnObjectIsNotSetDownOnATakenCellAndACancelledPurchaseCostsNothing()
+	{
+		PlayerController.AddMoney(1000, true);
+		Buy(OpenShop(), ItemList.CIRCUSARCH);
+		// The chicken coop stands there.
+		PlaceAt(new Vector2Int(12, 8));
+		ObjectManager arch = ObjectManager.m_MovingObject;
+		Assert.NotNull(arch);
+		Assert.Equal((int)ItemList.CHICKENCOOP, Cell(12, 8));
+
+		Tap(AssistButtons.sInstance.m_CancelButton.transform);
+		Run(15);
+		Assert.True(ObjectManager.m_MovingObject == null);
+		Assert.Equal(1000, PlayerController.GetMoney());
+		Assert.Equal(PanelState.OPENED, UIController.GetDialog<ShopDialog>("DialogSHOP").GetState());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	#endregion
+}
