@@ -69,8 +69,8 @@ public class Balanco : DecopartsManager
 	public float jumpDecelerate;
 	public float flySpeed = 4f;
 	public float timeScale = 0.5f;
-	public float angularForce = 0.1f;
-	public float maxAngularSpeed = 20f;
+	public float angularForce = 60f;
+	public float maxAngularSpeed = 60f;
 	public float startAngularSpeed = 60f;
 	public float acceleForceMultipier = 3f;
 	public float deceleForceMultipier = 2f;

@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The decorations cats play on, as the game runs them: a decoration placed on the island calls
+// free cats (or a walking cat finds it), IsUsable hands the cat its state, the cat plays through
+// the decoration's entry points and leaves through Finish.
+[Collection("Engine")]
+public class DecorationTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "decos-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+
+	public DecorationTests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		// The first start makes the account (the island's requests before it are refused, with
+		// messages); the game is played from the next start on.
+		Player.Scene.Start("Main");
+		Run(600, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; });
+		Run(30);
+		Engine.Quit();
+		Engine.Reset();
+		// A new process: the messages' dialogs took touch away in the one before.
+		TouchController.m_TouchableFlag = true;
+		Player.Scene.Start("Main");
+		Run(60);
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+	}
+
+	private static void Run(int frames, Func<bool> done = null)
+	{
+		for (int i = 0; i < frames && (done == null || !done()); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	// Frames until done holds, at most the game seconds given.
+	private static void Until(Func<bool> done, float seconds = 60f)
+	{
+		Run((int)(seconds * 30), done);
+		Assert.True(done(), "not within " + seconds + " s");
+	}
+
+	// Bought and set down where the player puts it.
+	private static T Place<T>(ItemList item, Vector2Int coord) where T : DecopartsManager
+	{
+		ObjectManager placed = GameController.sInstance.ItemPurchase(item, false, false, coord);
+		TouchController.sInstance.OnPushDecideButton();
+		Assert.True(placed.IsFixed());
+		return placed.GetComponent<T>();
+	}
+
+	// A bought cat, once it walks the island freely.
+	private static Character FreeCat()
+	{
+		Character cat = CatController.PurchaseNewCat();
+		Until(() => cat.State == CharacterState.Walk, 20f);
+		return cat;
+	}
+
+	private static void Touch(Vector3 world, TouchPhase phase)
+	{
+		Input.SimulateTouch(Camera.main.WorldToScreenPoint(world), phase);
+		Run(1);
+	}
+
+	private static void Tap(Vector3 world)
+	{
+		Touch(world, TouchPhase.Began);
+		Touch(world, TouchPhase.Ended);
+	}
+
+	private static Vector3 Local(Character cat, DecopartsManager decoparts)
+	{
+		return cat.transform.localPosition - decoparts.transform.localPosition;
+	}
+
+	#region The shared machinery
+
+	[Fact]
+	public void ATireCallsAFreeCatThatJumpsAcrossAndLeavesItFree()
+	{
+		Tire tire = Place<Tire>(ItemList.TIRERED, new Vector2Int(18, 6));
+		Character cat = FreeCat();
+
+		// The tire calls the cat; it runs to an entry point and takes the tire.
+		Until(() => cat.State == CharacterState.GotoDecoparts);
+		Until(() => cat.State == CharacterState.Decoparts_Tire, 20f);
+		Vector3 entry = Local(cat, tire);
+		Assert.Contains(tire.GetEntryPoints(), p => (p - entry).sqrMagnitude < 0.01f);
+		Assert.True(tire.IsBusy());
+		Assert.True(cat.IsPlaying());
+
+		// Across the tire to the opposite entry point, and the tire is free again.
+		Until(() => cat.State != CharacterState.Decoparts_Tire, 10f);
+		Vector3 end = Local(cat, tire);
+		Assert.Equal(-entry.x, end.x, 2);
+		Assert.False(tire.IsBusy());
+		Assert.Same(tire, cat.LastUseDecoparts);
+		// The same cat, at an entry point, does not take it again so soon.
+		Assert.Null(DecopartsManager.IsUsableDecoparts(cat, tire));
+	}
+
+	[Fact]
+	public void TappingADecorationPlaysItsTapActionOncePerInterval()
+	{
+		ClockTower tower = Place<ClockTower>(ItemList.CLOCKTOWER, new Vector2Int(18, 6));
+		Animation bell = tower.transform.Find("Bell").GetComponent<Animation>();
+		exSprite light = tower.transform.Find("Light").GetComponent<exSprite>();
+		Vector3 at = tower.transform.position + new Vector3(0, 3, 0);
+		// The player brings the tower into view.
+		Camera.main.transform.position = new Vector3(at.x, at.y, Camera.main.transform.position.z);
+
+		Tap(at);
+		Assert.True(bell.isPlaying);
+		// A second tap within the interval is not taken.
+		bell.Stop();
+		Tap(at);
+		Assert.False(bell.isPlaying);
+
+		// The lights go up, then down and out.
+		Run(30);
+		Assert.True(light.enabled);
+		Assert.InRange(light.color.a, 0.1f, 0.9f);
+		Run(8 * 30);
+		Assert.False(light.enabled);
+		Tap(at);
+		Assert.True(bell.isPlaying);
+	}
+
+	#endregion
+
+	#region Decorations with their own rules
+
+	[Fact]
+	public void ASwingCarriesACatToAndFroAndComesToRestWhenItLeaves()
+	{
+		Balanco swing = Place<Balanco>(ItemList.REDLEAVESSWING, new Vector2Int(18, 6));
+		Transform board = swing.transform.Find("Board");
+		Vector3 hanging = board.localPosition;
+		Character cat = FreeCat();
+
+		Until(() => cat.State == CharacterState.Decoparts_Balanco, 30f);
+		Assert.True(swing.IsBusy());
+		float reach = 0f;
+		Run(4 * 30, () => { reach = Mathf.Max(reach, Mathf.Abs(board.localPosition.x - hanging.x)); return false; });
+		Assert.True(reach > 0.3f, "the board does not swing");
+
+		Until(() => cat.State != CharacterState.Decoparts_Balanco, 30f);
+		Assert.Equal(0f, cat.transform.localEulerAngles.z, 2);
+		Until(() => swing.IsStoped(), 30f);
+		Assert.Equal(hanging, board.localPosition);
+	}
+
+	#endregion
+}
