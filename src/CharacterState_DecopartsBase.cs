@@ -86,11 +86,15 @@ public class CharacterState_DecopartsBase : CharacterStateBase
 	protected Vector3 GetNearWalkPosition(Vector3 p)
 	{
 		var map = MapController.sInstance;
-		if (map == null || IsMovable(p))
+		if (map == null)
 		{
 			return p;
 		}
 		Vector2Int center = map.Position2NearCoord(p);
+		if (IsMovable(p))
+		{
+			return map.GetCharaWalkPositionByCoord(center);
+		}
 		for (int r = 1; r < 8; r++)
 		{
 			for (int x = -r; x <= r; x++)

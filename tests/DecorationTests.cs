@@ -146,6 +146,37 @@ public class DecorationTests : IDisposable
 		Assert.True(bell.isPlaying);
 	}
 
+	[Fact]
+	public void ACatOnADecorationThePlayerPicksUpJumpsOffAndLeavesItFree()
+	{
+		Balanco swing = Place<Balanco>(ItemList.REDLEAVESSWING, new Vector2Int(18, 6));
+		Transform board = swing.transform.Find("Board");
+		Vector3 hanging = board.localPosition;
+		Character cat = FreeCat();
+		Until(() => cat.State == CharacterState.Decoparts_Balanco, 30f);
+		Run(3 * 30);
+
+		// A long press picks the swing up from under the cat.
+		Vector3 at = swing.transform.position + new Vector3(0, 3, 0);
+		Camera.main.transform.position = new Vector3(at.x, at.y, Camera.main.transform.position.z);
+		Touch(at, TouchPhase.Began);
+		Run(30);
+		Assert.False(swing.GetComponent<ObjectManager>().IsFixed());
+		Until(() => cat.State != CharacterState.Decoparts_Balanco, 10f);
+		Assert.Equal(0f, cat.transform.localEulerAngles.z, 2);
+		Vector3 landing = cat.transform.localPosition;
+		MapController map = MapController.sInstance;
+		Assert.Equal(map.GetCharaWalkPositionByCoord(map.Position2NearCoord(landing)), landing);
+		Assert.False(swing.IsBusy());
+		Assert.Equal(hanging, board.localPosition);
+
+		// Set down again, it takes cats again.
+		Touch(at, TouchPhase.Ended);
+		TouchController.sInstance.OnPushDecideButton();
+		Assert.True(swing.GetComponent<ObjectManager>().IsFixed());
+		Until(() => cat.State == CharacterState.Decoparts_Balanco, 30f);
+	}
+
 	#endregion
 
 	#region Decorations with their own rules
