@@ -483,6 +483,15 @@ public enum ItemList
 	EXPLORERGOLD = 471,
 	EXPLORERDIAMOND = 472,
 
+	// Fishing: rods, bait and fish; the fishery's boat and route.
+	FISHINGROD = 473,
+	FISHINGRODGOOD = 474,
+	FISHINGBAIT = 475,
+	SARDINE = 476,
+	SEABREAM = 477,
+	FISHERYBOAT = 478,
+	FISHERYROUTE = 479,
+
 	// Flower beds and the florist.
 	TULIPBED = 1101,
 	COSMOSBED = 1102,

@@ -67,14 +67,19 @@ namespace UnityEngine
 		}
 
 		// Once (and Clamp) stop and rewind at the end of the clip, or at its start when playing
-		// backwards; Loop, PingPong and ClampForever play on.
+		// backwards, keeping the pose of that end; Loop, PingPong and ClampForever play on.
 		internal void Advance(float deltaTime)
 		{
 			m_Time += deltaTime * m_Speed;
 			WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : m_Owner.wrapMode;
-			if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever)
+			if (mode == WrapMode.Loop || mode == WrapMode.PingPong)
+			{
+				float at = length <= 0f ? 0f : mode == WrapMode.Loop ? Mathf.Repeat(m_Time, length) : Mathf.PingPong(m_Time, length);
+				clip.SampleAnimation(m_Owner.gameObject, at);
 				return;
-			if (m_Speed >= 0f ? m_Time >= length : m_Time <= 0f)
+			}
+			clip.SampleAnimation(m_Owner.gameObject, Mathf.Clamp(m_Time, 0f, length));
+			if (mode != WrapMode.ClampForever && (m_Speed >= 0f ? m_Time >= length : m_Time <= 0f))
 				Stop();
 		}
 	}

@@ -1,0 +1,256 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The fishing jobs as the player does them on the island: taps on the fishing spot, its popups and
+// the fight, the fishery's harbour, the explorer's cave and the mini games.
+[Collection("Engine")]
+public class FishingTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "fishing-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server = Player.Program.StartLocalServer();
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public FishingTests()
+	{
+		Console.SetError(m_Errors);
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Property.debugMenu = false;
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+		{
+			Directory.Delete(m_Data, true);
+		}
+	}
+
+	// Steps frames (with a little real time each, for the server's answers) until done holds.
+	private static bool Run(int frames, Func<bool> done = null)
+	{
+		for (int i = 0; i < frames && (done == null || !done()); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		return done == null || done();
+	}
+
+	// The island as the player finds it on the first start, with a cat.
+	private void StartIsland()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Player.Scene.Start("Main");
+		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
+		Run(30);
+		// The messages of the requests refused before the account existed are closed.
+		for (int i = 0; i < 10 && Singleton<DialogManager>.I.ForefrontPanel != null; i++)
+		{
+			Tap(UICamera.Get(), Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton").position);
+			Run(20);
+		}
+		CatController.PurchaseNewCat();
+		Run(60);
+	}
+
+	private static void Tap(Camera camera, Vector3 world)
+	{
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Engine.Step();
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Engine.Step();
+	}
+
+	// A tap on the screen's UI, then a moment as the player waits for what it opens.
+	private static void TapUI(string path)
+	{
+		Tap(UICamera.Get(), GameObject.Find("UI").transform.Find(path).position);
+		Run(10);
+	}
+
+	// Drags the island, a screen at a time, until the point is in the middle of the screen.
+	private static void LookAt(Vector3 world)
+	{
+		Camera camera = GameCamera.Get();
+		Vector3 middle = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		for (int drag = 0; drag < 20; drag++)
+		{
+			Vector3 way = middle - camera.WorldToScreenPoint(world);
+			way.z = 0;
+			if (way.magnitude < 20)
+			{
+				break;
+			}
+			Vector3 to = middle + Vector3.ClampMagnitude(way, Screen.width / 3);
+			Input.SimulateTouch(middle, TouchPhase.Began);
+			Engine.Step();
+			for (int i = 1; i <= 5; i++)
+			{
+				Input.SimulateTouch(Vector3.Lerp(middle, to, i / 5.0f), TouchPhase.Moved);
+				Engine.Step();
+			}
+			Input.SimulateTouch(to, TouchPhase.Ended);
+			Engine.Step();
+		}
+	}
+
+	// Time goes by on the game's clock (its debug offset).
+	private static void Later(int seconds)
+	{
+		Property.debugMenu = true;
+		GameController.sInstance.m_DeltaTime += seconds * 10000000L;
+	}
+
+	// Nothing the game reported as an error.
+	private void NoErrors()
+	{
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	private static FishingPoint Point
+	{
+		get { return FishingController.sInstance.m_FishingPoint; }
+	}
+
+	// Taps the fishing spot and picks the bait: the cat goes and casts until a fish bites.
+	private static FightController CastUntilBite()
+	{
+		LookAt(Point.transform.position);
+		Tap(GameCamera.Get(), Point.transform.position);
+		TapUI("BaitPopUp/FISHINGBAIT");
+		FightController fight = Point.GetComponentInChildren<FightController>();
+		Assert.True(Run(3000, () => fight.IsFighting));
+		return fight;
+	}
+
+	// Taps as the fish swims: inside a ring of the circle, or (miss) outside them all.
+	private static void Fight(FightController fight, bool hit)
+	{
+		for (int i = 0; i < 3000 && fight.IsFighting; i++)
+		{
+			FishingCircleController circle = fight.GetComponentsInChildren<FishingCircleController>().LastOrDefault();
+			Fish fish = FishingController.m_TargetFish;
+			if (circle != null && fish != null && (circle.GetStarCount(fish.transform) > 0) == hit)
+			{
+				Tap(GameCamera.Get(), circle.transform.position);
+				Run(10);
+			}
+			else
+			{
+				Engine.Step();
+			}
+		}
+	}
+
+	#region Rod fishing
+
+	[Fact]
+	public void ACaughtFishGoesToTheItemsWithFishingExperience()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 3);
+		FightController fight = CastUntilBite();
+		Fish fish = FishingController.m_TargetFish;
+		ItemList kind = fish.m_FishInfo.Name;
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+
+		Fight(fight, true);
+		Assert.True(Run(300, () => PlayerController.GetItemCount(kind) == 1));
+		Assert.Equal(fish.m_FishInfo.Exp, FishingController.GetExp());
+		Assert.Equal(1, FishingController.sInstance.m_FishRecordList[kind.ToString()].count);
+		Assert.Equal(4, FishingController.GetRodCount("FISHINGROD"));
+		Assert.True(FishingPoint.IsActive);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TapsOutsideTheRingsLetTheFishGetAwayAndTheCatCastsAgain()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 2);
+		FightController fight = CastUntilBite();
+		Fish fish = FishingController.m_TargetFish;
+
+		Fight(fight, false);
+		Assert.Equal(3, fish.m_MissCount);
+		Assert.True(fish.IsEscaping);
+		Assert.Equal(0, PlayerController.GetItemCount(fish.m_FishInfo.Name));
+		Assert.Equal(0, FishingController.GetExp());
+		Assert.Equal(4, FishingController.GetRodCount("FISHINGROD"));
+		Assert.True(Run(300, () => Point.IsFishing()));
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AnotherRodIsEquippedInTheRodPopupAndTheFightsWearIt()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		// As the shop sells them: the first one bought is equipped.
+		FishingController.BuyRod("FISHINGROD");
+		FishingController.BuyRod("FISHINGRODGOOD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 3);
+		LookAt(Point.transform.position);
+		Tap(GameCamera.Get(), Point.transform.position);
+		TapUI("BaitPopUp/FISHINGBAIT");
+		TapUI("FishingUI/FishingRodButton");
+		TapUI("FishingRodPopUp/Menu/FrontPage/Button_1");
+		TapUI("FishingRodPopUp/Info/EquipButton");
+		Assert.Equal(ItemList.FISHINGRODGOOD, FishingController.GetEquipRod());
+		Assert.True(Run(30, () => !FishingRodDialog._sInstance.gameObject.activeSelf));
+
+		FightController fight = Point.GetComponentInChildren<FightController>();
+		Assert.True(Run(3000, () => fight.IsFighting));
+		Fight(fight, true);
+		Assert.Equal(9, FishingController.GetRodCount("FISHINGRODGOOD"));
+		Assert.Equal(5, FishingController.GetRodCount("FISHINGROD"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ARodAtItsLastUseBreaksAndACatMendsItAtTheRodBox()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		FishingController.sInstance.m_RodList["FISHINGROD"].count = 1;
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 3);
+		Fight(CastUntilBite(), true);
+		Assert.True(Run(300, () => FishingRodDialog._sInstance != null && FishingRodDialog._sInstance.gameObject.activeSelf));
+		Assert.True(FishingController.IsRodBroken("FISHINGROD"));
+		Assert.False(FishingPoint.IsActive);
+		Run(30);
+
+		TapUI("FishingRodPopUp/Menu/FrontPage/Button_0");
+		TapUI("FishingRodPopUp/Info/RepairButton");
+		Assert.True(FishingController.IsRodRepairing("FISHINGROD"));
+		Assert.True(Run(10, () => PlayerController.GetFreeCatCount() == 0));
+
+		Later(590);
+		Run(30);
+		Assert.True(FishingController.IsRodBroken("FISHINGROD"));
+		Later(10);
+		Assert.True(Run(30, () => !FishingController.IsRodRepairing("FISHINGROD")));
+		Assert.Equal(5, FishingController.GetRodCount("FISHINGROD"));
+		Assert.True(Run(30, () => PlayerController.GetFreeCatCount() == 1));
+		NoErrors();
+	}
+
+	#endregion
+}
