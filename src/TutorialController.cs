@@ -122,6 +122,8 @@ public class TutorialController : MonoBehaviour
 	void Awake()
 	{
 		s_Instance = this;
+		// The saved tutorials are read again from the device when the scene starts.
+		s_SaveData = null;
 	}
 
 	void OnDestroy()

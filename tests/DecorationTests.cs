@@ -19,6 +19,7 @@ public class DecorationTests : IDisposable
 		m_Server = Player.Program.StartLocalServer();
 		Engine.Reset();
 		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		// The first start makes the account (the island's requests before it are refused, with
 		// messages); the game is played from the next start on.

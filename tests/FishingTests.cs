@@ -49,6 +49,7 @@ public class FishingTests : IDisposable
 	{
 		Engine.Reset();
 		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Player.Scene.Start("Main");
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));

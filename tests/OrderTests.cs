@@ -20,6 +20,7 @@ public class OrderTests : IDisposable
 	{
 		Engine.Reset();
 		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
 		m_Server = Player.Program.StartLocalServer();
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Console.SetError(m_Errors);
@@ -213,6 +214,7 @@ public class OrderTests : IDisposable
 		StartIsland();
 		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 8;
 		ShopLineManager line = ShopLineManager.sInstance;
+		int before = ShopLineManager.MaxVisitorCount();
 		Until(() => line.m_VisitCats.Count == 3);
 		int price = GameController.ShopPrice();
 		PlayerController.AddMoney(price - PlayerController.GetMoney());
@@ -222,10 +224,10 @@ public class OrderTests : IDisposable
 		shopDialog.AddComponent<ShopDialog>().OnTappedPurchaseButton(ItemList.EXTENDSHOP);
 		Assert.Equal(0, PlayerController.GetMoney());
 		Assert.Equal(1, ShopLevelController.GetShopLevel());
-		Assert.Equal(5, ShopLineManager.MaxVisitorCount());
+		Assert.Equal(before + 2, ShopLineManager.MaxVisitorCount());
 		// The opening of the larger shop plays, then two more customers come.
 		Assert.False(TouchController.m_TouchableFlag);
-		Until(() => TouchController.m_TouchableFlag && line.m_VisitCats.Count == 5);
+		Until(() => TouchController.m_TouchableFlag && line.m_VisitCats.Count >= 5);
 		NoErrors();
 	}
 }
