@@ -12,7 +12,7 @@ public class CharacterState_TreeGrow : CharacterStateWorkBase
 
 	protected override IEnumerator WorkRoutine(object param_, bool resumed)
 	{
-		var targets = FindObjects(GameController.sInstance.m_TreeBox, (ItemList)param_);
+		var targets = FindObjects(GameController.sInstance.m_ValuableTreeBox, (ItemList)param_);
 		foreach (var target in targets)
 		{
 			if (RequestingAbort())

@@ -18,7 +18,10 @@ public class FarmTests : IDisposable
 		Console.SetError(m_Errors);
 		m_Server = Player.Program.StartLocalServer();
 		Engine.Reset();
+		// The game starts afresh: no fields of an earlier start are growing.
+		FieldManager.ResetStaticValues();
 		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 	}
 
@@ -154,6 +157,116 @@ public class FarmTests : IDisposable
 		Drag(PopUpIcon("WHEAT"), fields[2]);
 		Assert.Equal(3, FieldManager.GetGrowingField(ItemList.WHEAT).Count);
 		Assert.Equal(CharacterState.Farming, cat.State);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// Time passes on the island: the debug menu's button (+1m, +10m, +1h ...) puts the game's
+	// clock forward.
+	static void TimePasses(string button)
+	{
+		Property.debugMenu = true;
+		if (UnityEngine.Object.FindObjectOfType<DebugMenu>() == null)
+			new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click(button);
+		Run(1);
+	}
+
+	[Fact]
+	public void TheWheatRipensWhenItsTimeHasPassed()
+	{
+		StartIsland();
+		FieldManager[] fields = Fields();
+		Character cat = HarvestTheWheatAndBuyACat();
+		Tap(fields[0]);
+		Drag(PopUpIcon("WHEAT"), fields[0]);
+		Run(30);
+		Assert.Equal("farm_WHEAT00", fields[0].m_Texture.textureName);
+		Assert.Equal(CharacterState.Farming, cat.State);
+
+		TimePasses("+10m");
+		Run(5);
+		Assert.Equal(FieldManager.FieldState.FINISH, fields[0].m_State);
+		Assert.Equal("farm_WHEAT03", fields[0].m_Texture.textureName);
+		Assert.Empty(FieldManager.GetGrowingField(ItemList.WHEAT));
+		// The cat has nothing left to tend and goes back to walking.
+		Run(1500, () => cat.State == CharacterState.Walk);
+		Assert.Equal(CharacterState.Walk, cat.State);
+		Assert.Equal(1, PlayerController.GetFreeCatCount());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The first wheat is harvested and the level up read; a cat is bought and waits for work.
+	static Character HarvestTheWheatAndBuyACat()
+	{
+		FieldManager[] fields = Fields();
+		Tap(fields[0]);
+		Drag(PopUpIcon("HARVEST"), fields);
+		Run(60);
+		CloseDialogs();
+		Character cat = CatController.PurchaseNewCat();
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		return cat;
+	}
+
+	[Fact]
+	public void TheChickenIsFedWithWheatAndGivesAnEgg()
+	{
+		StartIsland();
+		Character cat = HarvestTheWheatAndBuyACat();
+		DomesticAnimalManager coop = GameController.sInstance.m_ChickenCoopBox.GetComponentInChildren<DomesticAnimalManager>();
+		AnimalManager chicken = coop.GetComponentInChildren<AnimalManager>();
+		GameCamera.InstantMove(coop.transform.position);
+
+		// The first island's chicken has its egg ready.
+		Tap(coop);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EGG));
+		Assert.Equal(AnimalManager.AnimalState.NONE, chicken.m_State);
+		Run(30);
+		Assert.Equal(2 + 4, PlayerController.GetExperience());
+
+		Tap(chicken);
+		Assert.Equal(AnimalManager.AnimalState.WAITING, chicken.m_State);
+		Assert.Equal(7, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal(CharacterState.CareAnimal, cat.State);
+
+		TimePasses("+1h");
+		Run(5);
+		Assert.Equal(AnimalManager.AnimalState.FINISH, chicken.m_State);
+		Tap(coop);
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.EGG));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void ABoughtBananaTreeIsWateredAndItsBananasPicked()
+	{
+		StartIsland();
+		Character cat = HarvestTheWheatAndBuyACat();
+		// Bought in the shop, the tree is put down where the camera looks.
+		GameCamera.InstantMove(MapController.sInstance.GetPositionByCoord(new Vector2Int(10, 2)));
+		ObjectManager bought = GameController.sInstance.ItemPurchase(ItemList.BANANATREE);
+		TouchController.sInstance.OnPushDecideButton();
+		Run(5);
+		Assert.Equal((int)ItemList.BANANATREE, MapController.sInstance.GetMapGrid(bought.m_Coord).m_ObjectType);
+		TreeManager tree = bought.GetComponent<TreeManager>();
+
+		Tap(tree);
+		Assert.Equal(TreeManager.TreeState.Step2, tree.m_State);
+		Assert.Equal(CharacterState.TreeGrow, cat.State);
+		TimePasses("+10h");
+		Run(5);
+		Assert.Equal(TreeManager.TreeState.FINISH, tree.m_State);
+		FruitManager fruit = tree.GetComponentInChildren<FruitManager>();
+		Assert.NotNull(fruit);
+
+		Tap(fruit);
+		Assert.Equal(3, PlayerController.GetItemCount(ItemList.BANANA));
+		Assert.Equal(TreeManager.TreeState.WAIT, tree.m_State);
+		Assert.False(fruit.gameObject.activeSelf);
+		Run(30);
+		Assert.Equal(2 + 5, PlayerController.GetExperience());
 		Assert.Equal("", m_Errors.ToString());
 	}
 }
