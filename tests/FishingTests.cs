@@ -254,4 +254,92 @@ public class FishingTests : IDisposable
 	}
 
 	#endregion
+
+	#region Fishery
+
+	// The fishery as built, with a boat bought in the shop (the first one goes into use).
+	private static void BuyBoat()
+	{
+		FisheryController.sInstance.UnlockFishery();
+		FisheryController.BuyBoat("FISHERYBOAT");
+	}
+
+	// A tap on the boat in use: its popup opens, or its haul is taken in.
+	private static void TapBoat()
+	{
+		Transform boat = FisheryController.sInstance.GetUsingBoatObject().transform;
+		LookAt(boat.position);
+		Tap(GameCamera.Get(), boat.position);
+		Run(20);
+	}
+
+	[Fact]
+	public void ABoatSentOnARouteComesBackAfterItsTimeWithAHaul()
+	{
+		StartIsland();
+		BuyBoat();
+		TapBoat();
+		TapUI("FisheryPopup/Menu/FrontPage/Button_0");
+		TapUI("FisheryPopup/Info/StartButton");
+		FisheryManager harbour = FisheryManager.sInstance;
+		Assert.Equal(FisheryManager.FisheryState.SAILING, harbour.m_FisheryState);
+		Assert.Equal(ItemList.FISHERYROUTE, FisheryController.sInstance.m_UsingRoute);
+		Assert.True(Run(60, () => PlayerController.GetFreeCatCount() == 0));
+
+		Later(3590);
+		Run(30);
+		Assert.Equal(FisheryManager.FisheryState.SAILING, harbour.m_FisheryState);
+		Later(10);
+		Assert.True(Run(300, () => harbour.m_FisheryState == FisheryManager.FisheryState.FINISH));
+		ItemList[] haul = harbour.m_Catches.ToArray();
+		Assert.InRange(haul.Length, 2, 4);
+		Assert.Equal(2, FisheryController.GetUsingBoatCount());
+		Assert.True(Run(30, () => PlayerController.GetFreeCatCount() == 1));
+
+		TapBoat();
+		Assert.Equal(FisheryManager.FisheryState.NONE, harbour.m_FisheryState);
+		foreach (ItemList fish in new[] { ItemList.SARDINE, ItemList.SEABREAM })
+		{
+			Assert.Equal(haul.Count(f => f == fish), PlayerController.GetItemCount(fish));
+		}
+		Assert.Equal(haul.Length, FishingController.sInstance.m_FishRecordList.Values.Sum(r => r.count));
+		// Each fish's experience; level 1 takes 10 to level 2.
+		int exp = haul.Sum(f => GameController.sInstance.m_FishList.GetParamByName(f).Exp);
+		Assert.Equal(exp, FishingController.GetExp() + 10 * (FishingController.GetLevel() - 1));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ABoatWithNoUsesLeftIsMendedByACatWithItsMaterials()
+	{
+		StartIsland();
+		BuyBoat();
+		FisheryController.sInstance.m_BoatList["FISHERYBOAT"].count = 0;
+		// One silver of the two it takes: nothing is used up and no cat goes.
+		PlayerController.AddItemCount(ItemList.EXPLORERSILVER, 1);
+		TapBoat();
+		TapUI("FisheryPopup/Info/RepairButton");
+		Assert.False(FisheryManager.IsUsingBoatRepairing());
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EXPLORERSILVER));
+		Assert.False(Run(30, () => PlayerController.GetFreeCatCount() == 0));
+
+		PlayerController.AddItemCount(ItemList.EXPLORERSILVER, 2);
+		TapBoat();
+		TapUI("FisheryPopup/Info/RepairButton");
+		Assert.True(FisheryManager.IsUsingBoatRepairing());
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EXPLORERSILVER));
+		Assert.True(Run(60, () => PlayerController.GetFreeCatCount() == 0));
+
+		Later(1790);
+		Run(30);
+		Assert.True(FisheryManager.IsBrokenUsingBoat());
+		Later(10);
+		Assert.True(Run(30, () => !FisheryManager.IsUsingBoatRepairing()));
+		Assert.Equal(3, FisheryController.GetUsingBoatCount());
+		Assert.False(FisheryManager.IsBrokenUsingBoat());
+		Assert.True(Run(30, () => PlayerController.GetFreeCatCount() == 1));
+		NoErrors();
+	}
+
+	#endregion
 }
