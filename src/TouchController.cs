@@ -606,6 +606,12 @@ public class TouchController : MonoBehaviour
 		{
 			return;
 		}
+		// A finger lifted ends the pinch and the touch: what fingers stay do not pan.
+		if (IsLifted(Input.GetTouch(0)) || IsLifted(Input.GetTouch(1)))
+		{
+			s_Touching = false;
+			return;
+		}
 		s_Touching = true;
 		m_Dragging = true;
 		float distance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
@@ -619,6 +625,11 @@ public class TouchController : MonoBehaviour
 			}
 		}
 		m_PinchDistance = distance;
+	}
+
+	private static bool IsLifted(Touch touch)
+	{
+		return touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
 	}
 
 	private Camera GameCameraOrMain()

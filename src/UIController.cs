@@ -54,6 +54,10 @@ public class UIController : MonoBehaviour
 	[SerializeField]
 	private GameObject[] m_ShopBadges = new GameObject[0];
 	[SerializeField]
+	private TextMeshHelper m_MoneyText = null;
+	[SerializeField]
+	private TextMeshHelper m_RubyText = null;
+	[SerializeField]
 	private TextMeshHelper m_CatCountText = null;
 	[SerializeField]
 	private TextMeshHelper m_LevelText = null;
@@ -84,6 +88,35 @@ public class UIController : MonoBehaviour
 		if (sInstance == this)
 		{
 			sInstance = null;
+		}
+	}
+
+	void Update()
+	{
+		// The shown money runs on to the player's money, a tenth of the gap a frame.
+		PlayerController player = PlayerController.sInstance;
+		int gap = player.m_Money - player.m_DummyMoney;
+		if (gap != 0)
+		{
+			PlayerController.AddDummyMoney((gap / 10 != 0) ? gap / 10 : Math.Sign(gap), false);
+		}
+		if (m_MoneyText != null)
+		{
+			m_MoneyText.SetText(Util.Number2StringComma(player.m_DummyMoney));
+		}
+		if (m_RubyText != null)
+		{
+			m_RubyText.SetText(Util.Number2StringComma(player.m_Ruby));
+		}
+	}
+
+	/// <summary>The screen's order line button opens the list of the waiting customers.</summary>
+	public void ButtonReleased(ButtonManager iButton)
+	{
+		if (iButton.name == "OrderLineButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog(OrderLineDialog.DIALOG_NAME);
 		}
 	}
 

@@ -1,0 +1,366 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+// The screen as the player uses it: taps, drags, pinches and keys on the started island, read
+// through the game's own state.
+[Collection("Engine")]
+public class UITests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "uitests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameHttpServer m_Server;
+
+	// The island's first start; the messages of the requests refused before the account existed
+	// are tapped away as the player does.
+	public UITests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Player.Scene.Start("Main");
+		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		while (Run(60, () => Front() != null && Front().GetState() == PanelState.OPENED))
+		{
+			Tap(OnScreen(Front().transform.Find("OkButton")));
+			Run(15);
+		}
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+	}
+
+	// Steps frames until done holds; false when it did not within the frames.
+	private static bool Run(int frames, Func<bool> done = null)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			if (done != null && done())
+				return true;
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		return done != null && done();
+	}
+
+	// Steps frames until done holds (at most ten seconds, for the server's replies).
+	private static void Until(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "not in time");
+	}
+
+	private static DialogBase Front()
+	{
+		return Singleton<DialogManager>.I.ForefrontPanel;
+	}
+
+	private static Transform UI(string path)
+	{
+		return UIController.sInstance.transform.Find(path);
+	}
+
+	private static Vector2 OnScreen(Transform uiObject)
+	{
+		return UICamera.Get().WorldToScreenPoint(uiObject.position);
+	}
+
+	private static Vector2 OnIsland(Transform islandObject)
+	{
+		return Camera.main.WorldToScreenPoint(islandObject.position);
+	}
+
+	private static void Tap(Vector2 point)
+	{
+		Input.SimulateTouch(point, TouchPhase.Began);
+		Input.SimulateTouch(point, TouchPhase.Ended);
+		Run(2);
+	}
+
+	// A finger put down at from and moved to to in steps, one a frame; lifted in the next frame
+	// when release.
+	private static void Drag(Vector2 from, Vector2 to, int steps, bool release = true)
+	{
+		Input.SimulateTouch(from, TouchPhase.Began);
+		for (int i = 1; i <= steps; i++)
+			Input.SimulateTouch(Vector2.Lerp(from, to, (float)i / steps), TouchPhase.Moved);
+		if (release)
+			Input.SimulateTouch(to, TouchPhase.Ended);
+		Run(1 + steps + (release ? 1 : 0));
+	}
+
+	// Two fingers about the middle of the screen, their gap going from one width to another.
+	private static void Pinch(float fromGap, float toGap)
+	{
+		Vector2 middle = new Vector2(Screen.width / 2, Screen.height / 2);
+		for (int i = 0; i <= 4; i++)
+		{
+			Vector2 half = new Vector2(Mathf.Lerp(fromGap, toGap, i / 4f) / 2, 0);
+			TouchPhase phase = (i == 0) ? TouchPhase.Began : TouchPhase.Moved;
+			Input.SimulateTouch(middle - half, phase, 0);
+			Input.SimulateTouch(middle + half, phase, 1);
+		}
+		Input.SimulateTouch(middle, TouchPhase.Ended, 0);
+		Input.SimulateTouch(middle, TouchPhase.Ended, 1);
+		Run(7);
+	}
+
+	private static DialogBase OpenOrderLine()
+	{
+		Tap(OnScreen(UI("OrderLineButton")));
+		Assert.True(Run(30, () => Front() is OrderLineDialog && Front().GetState() == PanelState.OPENED));
+		return Front();
+	}
+
+	private static SoundManager Sound
+	{
+		get { return EL_Singleton<SoundManager>.GetInstance(); }
+	}
+
+	private static Transform Coop()
+	{
+		return GameController.sInstance.m_Game.GetComponentInChildren<DomesticAnimalManager>().transform;
+	}
+
+	[Fact]
+	public void AScreenButtonTakesTheTapAndHidesTheIslandBeneath()
+	{
+		// The coop lies under the button on the screen: the button's dialog opens, the coop's
+		// message does not.
+		Transform coop = Coop();
+		Vector2 button = OnScreen(UI("OrderLineButton"));
+		Camera island = Camera.main;
+		GameCamera.InstantMove(coop.position - (island.ScreenToWorldPoint(button) - island.transform.position));
+		AnimalManager hen = coop.GetComponentInChildren<AnimalManager>();
+		AnimalManager.AnimalState state = hen.m_State;
+
+		Tap(button);
+		Assert.True(Sound.IsPlayingSE(SoundManager.SE.CommonTap));
+		Assert.True(Run(30, () => Front() != null && Front().GetState() == PanelState.OPENED));
+		Assert.IsType<OrderLineDialog>(Front());
+		Assert.Equal(state, hen.m_State);
+	}
+
+	[Fact]
+	public void ATapOnTheIslandReachesTheObjectUnderTheFinger()
+	{
+		Transform coop = Coop();
+		AnimalManager hen = coop.GetComponentInChildren<AnimalManager>();
+		AnimalManager.AnimalState state = hen.m_State;
+		GameCamera.InstantMove(coop.position);
+		Run(2);
+
+		// A drag that starts on the coop pans the island; it taps nothing.
+		Drag(OnIsland(coop), OnIsland(coop) + new Vector2(0, 100), 4);
+		Assert.Equal(state, hen.m_State);
+
+		// A tap near the edge tends the hen (her egg is taken, or she is fed), and the camera
+		// brings the coop a tenth of the view in from the edge.
+		Camera island = Camera.main;
+		GameCamera.InstantMove(coop.position - (island.ViewportToWorldPoint(new Vector3(0.05f, 0.5f, 0)) - island.transform.position));
+		Tap(OnIsland(coop));
+		Assert.NotEqual(state, hen.m_State);
+		Run(40);
+		Assert.Equal(0.1f, island.WorldToViewportPoint(coop.position).x, 3);
+	}
+
+	[Fact]
+	public void DialogsOpenInOrderOverTheDarkBackground()
+	{
+		Transform background = UI("BackGround");
+		DialogBase list = OpenOrderLine();
+		Run(10);
+		Assert.Equal(list.transform.position.z + 3, background.position.z);
+		Assert.True(BackGroundAnimation.sInstance.IsDark);
+		Assert.False(TouchController.m_TouchableFlag);
+
+		// A message comes over the list, and the background under it.
+		bool read = false;
+		UIController.OpenOkDialogStartCoroutine(string.Empty, "Hello", () => read = true, null, false);
+		Assert.True(Run(30, () => Front() is CautionDialog && Front().GetState() == PanelState.OPENED));
+		Assert.Equal(Front().transform.position.z + 3, background.position.z);
+		Assert.NotEqual(list.transform.position.z + 3, background.position.z);
+
+		// Closing it brings the list back to the front with the background behind it.
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Assert.True(Run(30, () => Front() == list));
+		Assert.True(read);
+		Assert.Equal(list.transform.position.z + 3, background.position.z);
+		Assert.False(TouchController.m_TouchableFlag);
+
+		// The last one closed: the background goes back and clears, the island takes touches.
+		Tap(OnScreen(list.transform.Find("CloseButton")));
+		Assert.True(Run(30, () => Front() == null));
+		Run(15);
+		Assert.Equal(440, background.localPosition.z);
+		Assert.False(BackGroundAnimation.sInstance.IsDark);
+		Assert.True(TouchController.m_TouchableFlag);
+		Assert.False(list.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void EscapeClosesTheFrontDialogAndWithNoneQuitsTheGame()
+	{
+		OpenOrderLine();
+		PlayerController.AddMoney(777);
+		Input.SimulateKey(KeyCode.Escape, true);
+		Input.SimulateKey(KeyCode.Escape, false);
+		Assert.True(Run(30, () => Front() == null));
+		Assert.DoesNotContain("\"money\":777", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
+
+		// Quitting saves the island first.
+		Input.SimulateKey(KeyCode.Escape, true);
+		Run(2);
+		Assert.Contains("\"money\":777", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
+	}
+
+	[Fact]
+	public void AListInADialogFollowsTheFingerAndGlidesOn()
+	{
+		DialogBase list = OpenOrderLine();
+		Transform scroll = list.transform.Find("StartPoint/ScrollObj");
+		Assert.Equal(0, scroll.localPosition.y);
+
+		// Let go while moving, the list runs on and slows to a stop.
+		Vector2 from = OnScreen(list.transform.Find("ScrollArea")) - new Vector2(0, 100);
+		Drag(from, from + new Vector2(0, 200), 4, false);
+		Assert.Equal(200, scroll.localPosition.y, 2);
+		Input.SimulateTouch(from + new Vector2(0, 200), TouchPhase.Ended);
+		Run(90);
+		float stopped = scroll.localPosition.y;
+		Run(10);
+		Assert.Equal(stopped, scroll.localPosition.y);
+		Assert.True(stopped > 500);
+
+		// Held still before it is let go, it stays about where the finger left it.
+		Drag(from, from - new Vector2(0, 200), 4, false);
+		Run(5);
+		Input.SimulateTouch(from - new Vector2(0, 200), TouchPhase.Ended);
+		Run(90);
+		Assert.Equal(stopped - 200, scroll.localPosition.y, 0);
+	}
+
+	[Fact]
+	public void DraggingPansTheIslandAndPinchingZoomsItWithinLimits()
+	{
+		Camera island = Camera.main;
+		Camera assist = island.transform.Find("TouchAssistCamera").GetComponent<Camera>();
+		Vector2 from = new Vector2(300, 500), to = new Vector2(420, 300);
+		Vector3 grabbed = island.ScreenToWorldPoint(from);
+		Drag(from, to, 5);
+		Vector3 under = island.ScreenToWorldPoint(to);
+		Assert.Equal(grabbed.x, under.x, 3);
+		Assert.Equal(grabbed.y, under.y, 3);
+
+		// Fingers apart zoom in, down to the nearest view; together, out to the farthest; then
+		// the island takes touches again.
+		Assert.Equal(10, island.orthographicSize);
+		Pinch(200, 250);
+		Assert.Equal(8, island.orthographicSize, 3);
+		Pinch(100, 400);
+		Assert.Equal(6, island.orthographicSize);
+		Pinch(400, 50);
+		Assert.Equal(20, island.orthographicSize);
+		Assert.Equal(island.orthographicSize, assist.orthographicSize);
+		Assert.True(GameController.sInstance.IsTouchFree());
+	}
+
+	[Fact]
+	public void CountersFollowTheMoneyRubiesAndExperience()
+	{
+		TextMeshHelper money = UI("MoneyText").GetComponent<TextMeshHelper>();
+		TextMeshHelper rubies = UI("RubyText").GetComponent<TextMeshHelper>();
+		Assert.Equal("0", money.text);
+
+		// Money counts up on the screen to what was paid.
+		PlayerController.AddMoney(1000);
+		Run(1);
+		Assert.NotEqual("1,000", money.text);
+		Assert.True(Run(60, () => money.text == "1,000"));
+
+		// Rubies show what the server holds.
+		lock (m_Server.State.Lock)
+			m_Server.State.FindById(PlayerController.GetUserId()).gold = 25;
+		bool read = false;
+		WebRequest.sInstance.GetUserData(r => read = true);
+		Until(() => read);
+		Run(1);
+		Assert.Equal("25", rubies.text);
+
+		// A broken rock's star rises and flies into the gauge, which then shows its experience.
+		Transform coop = Coop();
+		GameCamera.InstantMove(coop.position);
+		GameController.CreateExpStar(coop.gameObject, ItemList.ROCK);
+		Assert.Equal(5, PlayerController.GetExperience());
+		Run(10);
+		Assert.Equal(0, PlayerController.GetDummyExperience());
+		UIExpStarAnimation flying = null;
+		Assert.True(Run(60, () => (flying = UI("ExperienceGauge").GetComponentInChildren<UIExpStarAnimation>()) != null));
+		Assert.True(Run(60, () => flying == null));
+		Assert.Equal(0.5f, UI("ExperienceGauge/Bar").GetComponent<exSprite>().scale.x);
+		Assert.Equal("1", UI("ExperienceGauge/LevelText").GetComponent<TextMeshHelper>().text);
+	}
+
+	[Fact]
+	public void TheIslandsMusicPlaysAndComesBackToItsVolumeAfterTheLevelUpJingle()
+	{
+		AudioSource music = Sound.getCurrentBGM().GetComponent<AudioSource>();
+		Assert.Equal("BGM_Game", music.clip.name);
+		Assert.Equal(SoundManager.DefaultBGMVolume, music.volume);
+
+		// Two rock stars fill the first level: the jingle plays over lowered music.
+		Transform coop = Coop();
+		GameController.CreateExpStar(coop.gameObject, ItemList.ROCK);
+		GameController.CreateExpStar(coop.gameObject, ItemList.ROCK);
+		Assert.True(Run(120, () => PlayerController.GetDummyLevel() == 2));
+		Run(2);
+		Assert.True(music.volume < SoundManager.DefaultBGMVolume);
+		Assert.True(music.isPlaying);
+		Assert.True(Run(150, () => music.volume == SoundManager.DefaultBGMVolume));
+	}
+
+	[Fact]
+	public void TheKeyboardTypesTheMailAndPasswordThatTakeOverAnAccount()
+	{
+		UserRecord owner;
+		lock (m_Server.State.Lock)
+		{
+			owner = m_Server.State.CreateUser("another-device");
+			owner.account = new UserRecord.Account { id = m_Server.State.NewAccountId(), email = "tama@example.com", password = "nyanko" };
+			owner.backup = new System.Collections.Generic.Dictionary<string, string> { { "common", "{\"player\":{}}" }, { "island_1", "{}" } };
+		}
+		UIController.OpenDialog("DialogModelChange");
+		Assert.True(Run(30, () => Front() is ModelChangeDialog && Front().GetState() == PanelState.OPENED));
+		Transform mail = Front().transform.Find("Mail");
+
+		Tap(OnScreen(mail.Find("MailInputButton")));
+		TouchScreenKeyboard.Submit("tama@example.com");
+		Tap(OnScreen(mail.Find("PassWordInputButton")));
+		TouchScreenKeyboard.Submit("nyanko");
+		Run(2);
+		Assert.Equal("tama@example.com", mail.Find("MailInputButton/Text").GetComponent<TextMeshHelper>().text);
+		Assert.Equal("●●●●●●", mail.Find("PassWordInputButton/Text").GetComponent<TextMeshHelper>().text);
+
+		Tap(OnScreen(mail.Find("LoginButton")));
+		Until(() => Front() == null);
+		Assert.Equal(owner.token, CookieManager.I.MainToken);
+		Assert.Equal("{\"player\":{}}", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
+	}
+}
