@@ -152,7 +152,7 @@ public class OrderTests : IDisposable
 		int exp = PlayerController.GetExperience();
 		var presents = cat.m_SpecialItemList.Where(p => p.ItemId >= 0).ToList();
 		Assert.NotEmpty(presents);
-		var had = presents.ToDictionary(p => p.ItemId, p => PlayerController.GetItemCount((ItemList)p.ItemId));
+		var had = presents.Select(p => p.ItemId).Distinct().ToDictionary(id => id, id => PlayerController.GetItemCount((ItemList)id));
 
 		ShopOrderDialog dialog = OpenOrder();
 		Assert.Same(cat, dialog.GetOrderCat());
