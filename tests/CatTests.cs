@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The cats as the game runs them: bought, walking the island, handed a rock, a tree or a field
+// to work at, and back free.
+[Collection("Engine")]
+public class CatTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "cats-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public CatTests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Console.SetError(m_Errors);
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(200);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// Steps frames until done holds; with wait, real time passes too (for the server's replies).
+	private static void Run(int frames, Func<bool> done = null, bool wait = false)
+	{
+		for (int i = 0; i < frames && (done == null || !done()); i++)
+		{
+			Engine.Step();
+			if (wait)
+				Thread.Sleep(2);
+		}
+	}
+
+	// The island started, its first messages read and closed.
+	private static void StartGame()
+	{
+		Player.Scene.Start("Main");
+		Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0, true);
+		Run(30, null, true);
+		for (int i = 0; i < 20 && Singleton<DialogManager>.I.ForefrontPanel is CautionDialog; i++)
+		{
+			TapButton(Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton").gameObject);
+			Run(20);
+		}
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+	}
+
+	// A cat bought as the shop buys it, once it walks free.
+	private static Character BuyCat()
+	{
+		Character cat = CatController.PurchaseNewCat();
+		Run(300, () => cat.State == CharacterState.Walk);
+		Assert.Equal(CharacterState.Walk, cat.State);
+		return cat;
+	}
+
+	private static void Touch(Vector3 screen)
+	{
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Run(1);
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Run(1);
+	}
+
+	// The player's finger on the thing, as the game camera shows it.
+	private static void Tap(Component target)
+	{
+		Touch(Camera.main.WorldToScreenPoint(target.transform.position));
+	}
+
+	// The player's finger on a button of the screen.
+	private static void TapButton(GameObject button)
+	{
+		Touch(UICamera.Get().WorldToScreenPoint(button.transform.position));
+	}
+
+	// The nearest thing of that name on the opened land (where it can be tapped).
+	private static T Nearest<T>(Component from, string name) where T : Component
+	{
+		return GameController.sInstance.m_Game.GetComponentsInChildren<T>()
+			.Where(t => t.name == name && t.GetComponent<Collider>().enabled)
+			.OrderBy(t => (t.transform.position - from.transform.position).sqrMagnitude).First();
+	}
+
+	private static void AssertBackFree(params Character[] cats)
+	{
+		Run(600, () => cats.All(c => c.State == CharacterState.Walk));
+		Assert.All(cats, c => Assert.Equal("FreeBox", c.transform.parent.name));
+		Assert.Equal(0, PlayerController.GetWarkingCatCount());
+	}
+
+	[Fact]
+	public void BoughtCatsComeOutThenWalkFromCellToFreeCell()
+	{
+		StartGame();
+		Character[] cats = { CatController.PurchaseNewCat(), CatController.PurchaseNewCat(), CatController.PurchaseNewCat() };
+		Assert.Equal(3, PlayerController.GetWarkingCatCount());
+		AssertBackFree(cats);
+
+		// Where each cat stops, from cell to cell: every step is one the map lets it take.
+		MapController map = MapController.sInstance;
+		var stops = cats.Select(c => new List<Vector2Int> { map.Position2NearCoord(c.transform.localPosition) }).ToArray();
+		for (int i = 0; i < 9000 && stops.Any(s => s.Count < 20); i++)
+		{
+			Run(1);
+			for (int n = 0; n < cats.Length; n++)
+			{
+				Vector2Int c = map.Position2NearCoord(cats[n].transform.localPosition);
+				if (c != stops[n].Last() && cats[n].transform.localPosition == map.GetCharaWalkPositionByCoord(c))
+					stops[n].Add(c);
+			}
+		}
+		foreach (List<Vector2Int> s in stops)
+		{
+			Assert.True(s.Count >= 20);
+			for (int i = 1; i < s.Count; i++)
+			{
+				bool jump, highCost;
+				Assert.True(map.IsMovable(s[i - 1], s[i], out jump, out highCost), s[i - 1] + " to " + s[i]);
+			}
+		}
+	}
+
+	[Fact]
+	public void ATappedRockAndTreeAreClearedByFreeCatsWhoComeBackFree()
+	{
+		StartGame();
+		Character[] cats = { BuyCat(), BuyCat() };
+		MapController.sInstance.OpenArea1(2);
+		PlayerController.AddItemCount(ItemList.PICKAX, 1);
+		PlayerController.AddItemCount(ItemList.AX, 1);
+		RockManager rock = Nearest<RockManager>(cats[0], "ROCK");
+		ObstacleTreeManager tree = Nearest<ObstacleTreeManager>(cats[0], "TREE1");
+		Tap(rock);
+		Tap(tree);
+		Run(5);
+		Assert.Equal(new[] { CharacterState.RockDestroy, CharacterState.TreeDestroy }, cats.Select(c => c.State).OrderBy(s => s).ToArray());
+		Assert.Equal(2, PlayerController.GetWarkingCatCount());
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.PICKAX) + PlayerController.GetItemCount(ItemList.AX));
+		Run(900, () => rock == null && tree == null);
+		Assert.True(rock == null && tree == null);
+		AssertBackFree(cats);
+	}
+
+	[Fact]
+	public void ARockTappedWithoutAPickaxOrAgainWhileBrokenTakesNoCatAndNoMorePickaxes()
+	{
+		StartGame();
+		Character cat = BuyCat();
+		MapController.sInstance.OpenArea1(2);
+		RockManager rock = Nearest<RockManager>(cat, "ROCK");
+		Tap(rock);
+		Run(5);
+		Assert.Equal(CharacterState.Walk, cat.State);
+		Assert.Equal(0, PlayerController.GetWarkingCatCount());
+		Run(150);
+		Assert.True(rock != null);
+
+		PlayerController.AddItemCount(ItemList.PICKAX, 2);
+		Tap(rock);
+		Tap(rock);
+		Assert.Equal(CharacterState.RockDestroy, cat.State);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.PICKAX));
+		Assert.Equal(1, PlayerController.GetWarkingCatCount());
+	}
+
+	[Fact]
+	public void APlantedFieldIsTendedUntilItsCropHasGrown()
+	{
+		StartGame();
+		Character cat = BuyCat();
+		FieldManager field = GameController.sInstance.m_FieldBox.GetComponentsInChildren<FieldManager>().First();
+		field.CheckType("HARVEST");
+		field.CheckType("WHEAT");
+		Run(5);
+		Assert.Equal(CharacterState.Farming, cat.State);
+		Assert.Equal(1, PlayerController.GetWarkingCatCount());
+		Run(300, () => (cat.transform.position - field.transform.position).magnitude < 3);
+		Assert.Equal(CharacterState.Farming, cat.State);
+		field.SkipTime();
+		Run(1000, () => field.m_State == FieldManager.FieldState.FINISH, true);
+		AssertBackFree(cat);
+	}
+}
