@@ -311,6 +311,7 @@ public static class SaveDataManager
 		{
 			ExtendFieldManager.m_ExtendedFieldIds = new HashSet<string>(first.extendedFieldIds ?? new List<string>());
 			ExtendFieldManager.m_ExtendingStartTimes = new Dictionary<string, long>(first.extendingStartTimes ?? new Dictionary<string, long>());
+			LoadOrderCustomers(first);
 		}
 		SaveDataModel_2.SecondIslandData second = island as SaveDataModel_2.SecondIslandData;
 		if (second != null)
@@ -338,6 +339,26 @@ public static class SaveDataManager
 				AutoSave.WatchPendingObjects();
 			}
 		}
+	}
+
+	// The customers come back into the shop line with their orders (an order changed since is
+	// drawn anew), and the next ones keep their times.
+	private static void LoadOrderCustomers(SaveDataModel_2.FirstIslandData first)
+	{
+		ShopLineManager line = ShopLineManager.sInstance;
+		if (line == null || first.orderCustomers == null)
+		{
+			return;
+		}
+		OrderList.InnerClass[] orders = GameController.sInstance.m_OrderList.Param;
+		foreach (SaveDataModel_2.OrderCustomerData saved in first.orderCustomers)
+		{
+			ulong hash;
+			bool same = saved.orderId >= 0 && saved.orderId < orders.Length
+				&& GameController.OrderHashList.TryGetValue(orders[saved.orderId].OrderId, out hash) && hash == saved.orderHash;
+			line.SetVisitor(line.TutorialSpawnPos, same ? saved.orderId : -1, true, saved.looks, saved.presents, saved.isOnline);
+		}
+		line.m_CatWaitTimeList = new List<long>(first.orderWaitTimes ?? new List<long>());
 	}
 
 	// The cells of a saved map of the size the map has now; false when there are none.
@@ -538,6 +559,7 @@ public static class SaveDataManager
 		{
 			first.extendedFieldIds = new List<string>(ExtendFieldManager.m_ExtendedFieldIds);
 			first.extendingStartTimes = new Dictionary<string, long>(ExtendFieldManager.m_ExtendingStartTimes);
+			SaveOrderCustomers(first);
 		}
 		SaveDataModel_2.SecondIslandData second = island as SaveDataModel_2.SecondIslandData;
 		if (second != null)
@@ -548,6 +570,29 @@ public static class SaveDataManager
 				second.customerBook = CustomerBookManager.sInstance.CreateSaveData();
 			}
 		}
+	}
+
+	private static void SaveOrderCustomers(SaveDataModel_2.FirstIslandData first)
+	{
+		ShopLineManager line = ShopLineManager.sInstance;
+		if (line == null)
+		{
+			return;
+		}
+		OrderList.InnerClass[] orders = GameController.sInstance.m_OrderList.Param;
+		first.orderCustomers = new List<SaveDataModel_2.OrderCustomerData>();
+		foreach (OrderIsland1CatManager cat in line.m_VisitCats)
+		{
+			first.orderCustomers.Add(new SaveDataModel_2.OrderCustomerData
+			{
+				orderId = cat.m_OrderId,
+				orderHash = (cat.m_OrderId >= 0 && cat.m_OrderId < orders.Length) ? Island1OrderUtil.GenerateOrderHash(orders[cat.m_OrderId]) : 0UL,
+				looks = cat.m_CatLooks,
+				presents = cat.m_SpecialItemList,
+				isOnline = cat.m_IsOnline,
+			});
+		}
+		first.orderWaitTimes = new List<long>(line.m_CatWaitTimeList);
 	}
 
 	private static SaveDataModel_2.MapData SaveCells(MapController map)

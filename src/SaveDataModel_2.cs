@@ -88,6 +88,21 @@ public class SaveDataModel_2
 		/// <summary>ExtendFieldManager's opened phases, and the phases under way with their start.</summary>
 		public List<string> extendedFieldIds = new List<string>();
 		public Dictionary<string, long> extendingStartTimes = new Dictionary<string, long>();
+		/// <summary>The customers in the shop line, and when the next ones come (ShopLineManager).</summary>
+		public List<OrderCustomerData> orderCustomers = new List<OrderCustomerData>();
+		public List<long> orderWaitTimes = new List<long>();
+	}
+
+	/// <summary>A customer of the first island's shop with its order.</summary>
+	[Serializable]
+	public class OrderCustomerData
+	{
+		/// <summary>The order's index in the order table, and its fingerprint then (a changed order is drawn anew).</summary>
+		public int orderId;
+		public ulong orderHash;
+		public CatLooks looks;
+		public List<OrderShopModel.SpecialPresent> presents;
+		public bool isOnline;
 	}
 
 	[Serializable]

@@ -230,4 +230,34 @@ public class OrderTests : IDisposable
 		Until(() => TouchController.m_TouchableFlag && line.m_VisitCats.Count >= 5);
 		NoErrors();
 	}
+
+	private static string Describe(OrderIsland1CatManager cat)
+	{
+		return cat.m_OrderId + " " + cat.m_CatLooks.m_Color + " " + string.Join(",", cat.m_CatLooks.m_OptionList)
+			+ " " + string.Join(",", cat.m_SpecialItemList.Select(p => p.ItemId + "x" + p.ItemCount));
+	}
+
+	[Fact]
+	public void TheCustomersInLineAndTheirTimesAreKeptOverARestart()
+	{
+		StartIsland();
+		ShopLineManager line = ShopLineManager.sInstance;
+		Until(() => line.m_VisitCats.Count == 2);
+		string[] customers = line.m_VisitCats.Select(Describe).ToArray();
+		long[] times = line.m_CatWaitTimeList.ToArray();
+		Assert.NotEmpty(times);
+
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		ShopLineManager before = line;
+		Until(() => ShopLineManager.sInstance != before && SaveDataManager.GetLoadFinishFlag());
+		line = ShopLineManager.sInstance;
+		Assert.Equal(customers, line.m_VisitCats.Select(Describe).ToArray());
+		Assert.Equal(times, line.m_CatWaitTimeList.ToArray());
+		// They walk back to their places and the next ones come as they were to come.
+		Until(() => line.m_VisitCats.Count == 3 && line.m_VisitCats.All(c => c.m_Character.CharaState == OrderIsland1Character.State.WAITSHOP));
+		Assert.Equal(customers, line.m_VisitCats.Take(2).Select(Describe).ToArray());
+		NoErrors();
+	}
 }
