@@ -29,6 +29,10 @@ public class EventTests : IDisposable
 	public void Dispose()
 	{
 		Console.SetError(m_Stderr);
+		if (FriendIslandController.In())
+			FriendIslandController.BackToHome(true);
+		GameController.BackToHome = false;
+		GameController.DontOpenMoveFriendIslandDialog = false;
 		Engine.Reset();
 		Thread.Sleep(100);
 		m_Server.Stop();
@@ -282,6 +286,54 @@ public class EventTests : IDisposable
 		Frames(30);
 		lock (m_Server.State.Lock)
 			Assert.Single(user.presents);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	#endregion
+
+	#region Friends' islands
+
+	[Fact]
+	public void AFriendsIslandIsVisitedWithItsOwnDataAndNothingIsSavedTillHome()
+	{
+		// The friend plays on their device: a cat is bought and the game put aside (saved and
+		// backed up).
+		UserRecord friend = Start();
+		CatController.PurchaseNewCat();
+		Frames(60);
+		Engine.Pause(true);
+		Until(() => { lock (m_Server.State.Lock) return friend.backup != null; });
+
+		Engine.Reset();
+		Application.persistentDataPath = Path.Combine(m_Data, "mine");
+		UserRecord user = Start();
+		Assert.Equal(0, PlayerController.GetAllCatCount());
+
+		// As the friends' list moves the player (the player's island is saved first): the scene is
+		// loaded again with the friend's island.
+		GameController home = GameController.sInstance;
+		FriendIslandController.MoveIsland(friend.userId.ToString(), null, false);
+		Until(() => GameController.sInstance != home && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Assert.True(FriendIslandController.In());
+		Frames(30);
+		Assert.Equal(1, PlayerController.GetAllCatCount());
+		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		string mine = SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON];
+		Assert.Contains("\"userId\":" + user.userId, mine);
+		Engine.Pause(true);
+		Frames(30);
+		Assert.Equal(mine, SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
+		lock (m_Server.State.Lock)
+			Assert.Null(user.backup);
+
+		GameController visited = GameController.sInstance;
+		FriendIslandController.BackToHome(false);
+		Until(() => GameController.sInstance != visited && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Assert.False(FriendIslandController.In());
+		Frames(30);
+		Assert.Equal(0, PlayerController.GetAllCatCount());
+		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(user.userId, PlayerController.GetUserId());
 		Assert.Equal("", m_Errors.ToString());
 	}
 
