@@ -111,18 +111,38 @@ public class ShopTests : IDisposable
 		return shop;
 	}
 
-	private static ShopItem ShelfItem(ShopDialog shop, ItemList item)
+	// The item on the shelves of the top page or of the category page.
+	private static ShopItem ShelfItem(ShopDialog shop, ItemList item, string page = "Top")
 	{
-		return shop.GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)item);
+		return shop.transform.Find("Shelves/" + page).GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)item);
 	}
 
 	// Taps the item on the shelf, then the shopkeeper's buy button.
-	private static void Buy(ShopDialog shop, ItemList item)
+	private static void Buy(ShopDialog shop, ItemList item, string page = "Top")
 	{
-		Tap(ShelfItem(shop, item).transform.Find("Unlocked/Icon"));
+		Tap(ShelfItem(shop, item, page).transform.Find("Unlocked/Icon"));
 		Run(5);
 		Tap(shop.AkindoDialog.m_BuyButton.transform);
 		Run(15);
+	}
+
+	// Buys the item in the shop and sets it down on the cell.
+	private static ObjectManager BuyAndPlace(ItemList item, Vector2Int cell)
+	{
+		Buy(OpenShop(), item);
+		ObjectManager bought = ObjectManager.m_MovingObject;
+		PlaceAt(cell);
+		return bought;
+	}
+
+	// A finger held on the placed object until it is picked up, then lifted.
+	private static void LongPress(ObjectManager target)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Run(30);
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Run(3);
 	}
 
 	private static ObjectManager Placed(ItemList item)
@@ -197,6 +217,47 @@ public class ShopTests : IDisposable
 		Assert.True(ObjectManager.m_MovingObject == null);
 		Assert.Equal(1000, PlayerController.GetMoney());
 		Assert.Equal(PanelState.OPENED, UIController.GetDialog<ShopDialog>("DialogSHOP").GetState());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void APlacedObjectIsPickedUpAndMovedForFree()
+	{
+		PlayerController.AddMoney(1000, true);
+		ObjectManager arch = BuyAndPlace(ItemList.CIRCUSARCH, new Vector2Int(18, 11));
+		LongPress(arch);
+		Assert.True(ObjectManager.m_MovingObject == arch);
+		Assert.Equal(-1, Cell(18, 11));
+		Assert.True(AssistButtons.sInstance.m_InBoxButton.activeSelf);
+
+		PlaceAt(new Vector2Int(17, 9));
+		Assert.Equal(-1, Cell(18, 11));
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(17, 9));
+		Assert.Equal(700, PlayerController.GetMoney());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void AStoredObjectGoesIntoTheBoxAndComesBackOutOfItThroughTheShop()
+	{
+		PlayerController.AddMoney(1000, true);
+		ObjectManager arch = BuyAndPlace(ItemList.CIRCUSARCH, new Vector2Int(18, 11));
+		LongPress(arch);
+		Tap(AssistButtons.sInstance.m_InBoxButton.transform);
+		Run(3);
+		Assert.True(arch == null);
+		Assert.Equal(-1, Cell(18, 11));
+		Assert.Equal(1, PlayerController.GetCountInBox(ItemList.CIRCUSARCH));
+
+		// The box's shelf: the stored arch is set down again, for nothing.
+		ShopDialog shop = OpenShop();
+		Tap(shop.transform.Find("HeaderTop/BoxSign"));
+		Run(30);
+		Buy(shop, ItemList.CIRCUSARCH, "Category");
+		PlaceAt(new Vector2Int(17, 9));
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(17, 9));
+		Assert.Equal(0, PlayerController.GetCountInBox(ItemList.CIRCUSARCH));
+		Assert.Equal(700, PlayerController.GetMoney());
 		Assert.Equal("", m_Errors.ToString());
 	}
 
