@@ -202,5 +202,45 @@ public class DecorationTests : IDisposable
 		Assert.Equal(hanging, board.localPosition);
 	}
 
+	[Fact]
+	public void AHouseTakesCatsInAndOnItWithItsDoorAndLightFollowingThoseInside()
+	{
+		TallHouse house = Place<TallHouse>(ItemList.WATERSIDEHIGHTOWER, new Vector2Int(18, 6));
+		GameObject lightOn = house.transform.Find("LightOn").gameObject;
+		GameObject doorOpen = house.transform.Find("DoorOpen").gameObject;
+		Character[] cats = { FreeCat(), FreeCat() };
+		Func<int, bool> held = i => house.IsBusyByEntryPoint(i);
+
+		// Two slots go in (entering, with the light on inside), two onto the roof.
+		bool together = false, rideLeftWhileInside = false, doorSeenOpen = false, closedInside = false;
+		bool lightBefore = false, insideBefore = false, rideBefore = false;
+		Run(240 * 30, () =>
+		{
+			bool inside = held(0) || held(1);
+			bool ride = held(2) || held(3);
+			together |= inside && ride;
+			doorSeenOpen |= doorOpen.activeSelf;
+			closedInside |= inside && lightOn.activeSelf && !doorOpen.activeSelf;
+			if (rideBefore && !ride && insideBefore && inside && lightBefore)
+			{
+				// A cat off the roof does not put out the light of the cat inside.
+				Assert.True(lightOn.activeSelf);
+				rideLeftWhileInside = true;
+			}
+			if (!inside)
+				Assert.False(lightOn.activeSelf);
+			lightBefore = lightOn.activeSelf;
+			insideBefore = inside;
+			rideBefore = ride;
+			return rideLeftWhileInside;
+		});
+		Assert.True(together && rideLeftWhileInside && doorSeenOpen && closedInside);
+
+		// Once all have left, the house is free, dark and shut.
+		Until(() => !house.IsBusy(), 120f);
+		Assert.False(lightOn.activeSelf);
+		Assert.False(doorOpen.activeSelf);
+	}
+
 	#endregion
 }
