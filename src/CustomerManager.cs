@@ -176,7 +176,7 @@ public class CustomerManager : MonoBehaviour
 		m_Loaded = true;
 		foreach (var data in m_SaveData.orders)
 		{
-			Customer customer = Spawn(data);
+			Customer customer = Spawn(data, false);
 			if (customer == null)
 			{
 				continue;
@@ -349,9 +349,10 @@ public class CustomerManager : MonoBehaviour
 
 	/// <summary>
 	/// Puts the order's customer aboard the ship: a customer never met before shows itself with
-	/// the new customer event, the others wait aboard to be welcomed.
+	/// the new customer event, the others wait aboard to be welcomed (unless not aboard: those
+	/// coming back into line).
 	/// </summary>
-	private Customer Spawn(OrderShopModel.CustomerData data)
+	private Customer Spawn(OrderShopModel.CustomerData data, bool aboard = true)
 	{
 		CustomerCatSetting setting = GameController.sInstance != null ? GameController.sInstance.CustomerCatSetting : null;
 		CustomerCatSetting.InnerClass param = (setting != null) ? setting.GetParam(data.CustomerId) : null;
@@ -379,7 +380,7 @@ public class CustomerManager : MonoBehaviour
 		{
 			customer.ChangeState(CharacterState.Customer_EventNewCustomerWait);
 		}
-		else
+		else if (aboard)
 		{
 			customer.ChangeState(CharacterState.Hide);
 			Singleton<WelComeManager>.I.AddCustomer(customer);

@@ -1,0 +1,230 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The second island's customers as the player meets them: the player goes over to the second
+// island, customers come by the cruise ship and queue at the cat shop, an order is served or the
+// customer sent away; those waiting come back into line after a restart and call the tram on
+// the first island.
+[Collection("Engine")]
+public class Island2Tests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "island2tests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public Island2Tests()
+	{
+		Engine.Reset();
+		// A new start of the game: the order table is read afresh.
+		OrderListIsland2.Initialize = false;
+		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
+		m_Server = Player.Program.StartLocalServer();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Console.SetError(m_Errors);
+	}
+
+	public void Dispose()
+	{
+		// The server's answer to the island's start is in, so no request is left pending for
+		// the next start in this process.
+		FieldInfo requesting = typeof(ServerStatusController).GetField("m_Requesting", BindingFlags.NonPublic | BindingFlags.Instance);
+		Until(() => !(bool)requesting.GetValue(ServerStatusController.sInstance));
+		Console.SetError(m_Stderr);
+		Property.debugMenu = false;
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+	}
+
+	// Steps frames until done holds (at most seconds of real time).
+	private void Until(Func<bool> done, float seconds = 10f)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < seconds * 1000)
+		{
+			Engine.Step();
+			Thread.Sleep(2);
+		}
+		Assert.True(done(), "not done in time\n" + m_Errors + string.Join("; ", CustomerManager.GetCustomerList().Select(c => c.State + " " + c.transform.localPosition)));
+	}
+
+	private static void Tap(Vector3 screen)
+	{
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Engine.Step();
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Engine.Step();
+	}
+
+	private static void TapUI(Transform target)
+	{
+		Tap(UICamera.Get().WorldToScreenPoint(target.position));
+	}
+
+	private static void TapShop()
+	{
+		Tap(Camera.main.WorldToScreenPoint(GameObject.Find("Game/CatShopBox/CATSHOP2_RED").transform.position));
+	}
+
+	// The island's account is made on the first island, then the player goes over to the second,
+	// as the game does it: the island to load is named and the scene loaded again.
+	private void StartSecondIsland()
+	{
+		Player.Scene.Start("Main");
+		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		Engine.Run(30);
+		for (int i = 0; i < 20 && Singleton<DialogManager>.I.ForefrontPanel is CautionDialog; i++)
+		{
+			TapUI(Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton"));
+			Engine.Run(30);
+		}
+		m_Errors.GetStringBuilder().Clear();
+		GameController.LoadMapNo = (int)MAP_TYPE.SECOND_MAP;
+		Application.LoadLevel(Application.loadedLevelName);
+		Engine.Run(30);
+		Assert.True(PlayerController.sInstance.IsSecondMap());
+	}
+
+	// Time passes on the island (the debug menu's button puts the game's clock forward).
+	private static void TimePasses(string button)
+	{
+		Property.debugMenu = true;
+		if (UnityEngine.Object.FindObjectOfType<DebugMenu>() == null)
+			new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		GUI.Click("DebugMenu");
+		Engine.Run(1);
+		GUI.Click(button);
+		Engine.Run(1);
+	}
+
+	// The next customer comes by the ship and stands at the counter.
+	private Customer CustomerAtCounter()
+	{
+		TimePasses("+10m");
+		Until(() => CustomerManager.GetCustomerList().Any(c => c.State == CharacterState.Customer_WaitLine));
+		return CustomerManager.GetCustomerList().Single(c => c.State == CharacterState.Customer_WaitLine);
+	}
+
+	private ShopOrderIsland2Dialog OpenOrder()
+	{
+		TapShop();
+		var dialog = UIController.GetDialog<ShopOrderIsland2Dialog>(ShopOrderIsland2Dialog.DIALOG_NAME);
+		Until(() => dialog.GetState() == PanelState.OPENED);
+		return dialog;
+	}
+
+	[Fact]
+	public void ACustomerComesItsOrderIsServedItPaysIsCountedInTheBookAndSailsAway()
+	{
+		StartSecondIsland();
+		// No one stands at the counter yet: the shop takes no order.
+		TapShop();
+		Engine.Run(10);
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+
+		Customer customer = CustomerAtCounter();
+		Assert.Equal(0, customer.Island2StackInfoIndex);
+		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(customer.Data.OrderId);
+		for (int i = 0; i < order.ItemList.Count; i++)
+			PlayerController.AddItemCount(order.ItemList[i], order.CountList[i]);
+		int money = PlayerController.GetMoney();
+		int exp = PlayerController.GetExperience();
+		int coins = PlayerController.GetCatCoin();
+
+		ShopOrderIsland2Dialog dialog = OpenOrder();
+		for (int i = 0; i < order.ItemList.Count; i++)
+			for (int n = 0; n < order.CountList[i]; n++)
+			{
+				Assert.Equal(money, PlayerController.GetMoney());
+				TapUI(dialog.transform.Find("UserItem_" + i));
+			}
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
+		Assert.Equal(exp + order.ExperiencePoint, PlayerController.GetExperience());
+		Assert.Equal(coins + customer.Data.NyanCoin, PlayerController.GetCatCoin());
+		Assert.All(order.ItemList, item => Assert.Equal(0, PlayerController.GetItemCount(item)));
+		Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(customer.CustomerId));
+		Assert.Equal(CustomerCatBookSetting.RANK.RANK2, CustomerBookManager.sInstance.GetRank(customer.CustomerId));
+		Assert.True(CustomerManager.IsLeaving(customer));
+		Assert.Null(CustomerManager.sInstance.CurrentCustomerData());
+
+		// The clear is shown and the dialog closes; the customer walks back aboard and sails.
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+		Assert.Equal(-1, customer.Island2StackInfoIndex);
+		Until(() => customer == null, 30f);
+		Assert.Empty(CustomerManager.GetCustomerList());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void ACustomerSentAwayPaysNothingAndTheNextIsWelcomedOffTheShip()
+	{
+		StartSecondIsland();
+		Customer customer = CustomerAtCounter();
+		int money = PlayerController.GetMoney();
+		int coins = PlayerController.GetCatCoin();
+
+		ShopOrderIsland2Dialog dialog = OpenOrder();
+		TapUI(dialog.transform.Find("ButtonByeBye"));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+		Assert.Equal(CharacterState.Customer_OrderCancel, customer.State);
+		Assert.Equal(-1, customer.Island2StackInfoIndex);
+		Assert.Equal(money, PlayerController.GetMoney());
+		Assert.Equal(coins, PlayerController.GetCatCoin());
+		Assert.Equal(CustomerCatBookSetting.RANK.LOCK, CustomerBookManager.sInstance.GetRank(customer.CustomerId));
+
+		// The next customer, met before, gets off the ship without the new customer's show and
+		// takes the free place at the counter.
+		Customer next = CustomerAtCounter();
+		Assert.NotSame(customer, next);
+		Assert.Equal(0, next.Island2StackInfoIndex);
+		Until(() => customer == null, 30f);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void ACustomerInLineIsBackInLineAfterARestart()
+	{
+		StartSecondIsland();
+		Customer customer = CustomerAtCounter();
+		OrderShopModel.CustomerData order = customer.Data;
+
+		Engine.Quit();
+		Engine.Reset();
+		OrderListIsland2.Initialize = false;
+		Player.Scene.Start("Main");
+		Engine.Run(30);
+		Assert.True(PlayerController.sInstance.IsSecondMap());
+		Customer back = Assert.Single(CustomerManager.GetCustomerList());
+		Assert.Equal(order.OrderId, back.Data.OrderId);
+		Assert.Equal(order.NyanCoin, back.Data.NyanCoin);
+		Assert.Equal(0, back.Island2StackInfoIndex);
+		Until(() => back.State == CharacterState.Customer_WaitLine);
+		Engine.Run(300);
+		Assert.Equal(CharacterState.Customer_WaitLine, back.State);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void ACustomerWaitingOnTheSecondIslandCallsTheTramOnTheFirst()
+	{
+		StartSecondIsland();
+		CustomerAtCounter();
+		GameController.LoadMapNo = (int)MAP_TYPE.FIRST_MAP;
+		Application.LoadLevel(Application.loadedLevelName);
+		Engine.Run(2);
+		Assert.True(PlayerController.sInstance.IsFirstMap());
+		TramController tram = MapController.I.GetTramObject();
+		Until(() => tram.GetSaveData().isApron);
+		Assert.Equal("", m_Errors.ToString());
+	}
+}
