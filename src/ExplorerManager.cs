@@ -44,11 +44,7 @@ public class ExplorerManager : MonoBehaviour {
 	}	
 
     #region ExplorerMemberValu
-    /// <summary>
-    /// This name has no CL prefix. The name passed to SetWearAccessory when the helmet goes on does
-    /// have that prefix.
-    /// </summary>
-    private const string WORKING_HELMET_NAME = "HEADEXPLORERHELMETDUMMY";
+    private const string WORKING_HELMET_NAME = "CLHEADEXPLORERHELMETDUMMY";
 
     public enum ExplorerState {
         NONE = -1,
@@ -214,8 +210,8 @@ public class ExplorerManager : MonoBehaviour {
                 Tutorial_LetsExplorer.OnTapUseScoop();
             }
 
-            // The helmet is put on only when the worker has no head accessory. WORKING_HELMET_NAME
-            // is removed again in FinishExploring.
+            // The helmet is put on only when the worker has no head accessory; FinishExploring
+            // takes it off again.
             m_IsWearHead = false;
             if (!m_IsWearHead) {
                 List<WearAccessoryInfo> infoHas = m_Cat.m_AccessoryManager.GetWearAccessoryInfos();

@@ -7,7 +7,8 @@ using UnityEngine;
 /// (cats, decorations, and the objects that answer OnTap); a drag pans the camera; two fingers
 /// zoom; a long press on a placed object picks it up. While an object is being placed (moving
 /// mode) dragging it moves it over the grid, and the assist buttons decide, cancel, store or turn it.
-/// A tap on a field opens its popup, whose icon is dragged over the fields to harvest or plant them.
+/// A tap on a field opens its popup, whose icon is dragged over the fields to harvest or plant them;
+/// a tap on the idle explorer opens the tools' popup, whose tool dragged onto it starts a dig.
 /// Buttons and the screen's UI read their own touches.
 /// </summary>
 public class TouchController : MonoBehaviour
@@ -34,6 +35,9 @@ public class TouchController : MonoBehaviour
 	/// crop, and dragging one over the fields harvests or plants them (FieldManager.CheckType).</summary>
 	[SerializeField]
 	private GameObject m_FieldPopUp = null;
+	/// <summary>The popup over the idle explorer: its icons are named after the digging tools.</summary>
+	[SerializeField]
+	private GameObject m_ExplorerPopUp = null;
 
 	private static bool s_MovingMode = false;
 	private static bool s_RubyPurchase = false;
@@ -429,7 +433,8 @@ public class TouchController : MonoBehaviour
 		Camera uiCamera = (m_UICamera != null) ? m_UICamera : UICamera.Get();
 		if (uiCamera != null && Physics.Raycast(uiCamera.ScreenPointToRay(position), out hit) && UIController.IsUIObject(hit.transform))
 		{
-			if (m_FieldPopUp != null && hit.transform.parent == m_FieldPopUp.transform)
+			if ((m_FieldPopUp != null && hit.transform.parent == m_FieldPopUp.transform)
+			||	(m_ExplorerPopUp != null && hit.transform.parent == m_ExplorerPopUp.transform))
 			{
 				m_DragIcon = hit.transform.name;
 				s_Touching = true;
@@ -542,6 +547,11 @@ public class TouchController : MonoBehaviour
 		{
 			OpenFieldPopUp(field);
 		}
+		ExplorerManager explorer = obj.GetComponent<ExplorerManager>();
+		if (explorer != null && explorer.m_ExplorerState == ExplorerManager.ExplorerState.NONE)
+		{
+			OpenPopUp(m_ExplorerPopUp, explorer.transform);
+		}
 		obj.SendMessage("OnTap", SendMessageOptions.DontRequireReceiver);
 		if (obj.GetComponent<ObjectManager>() != null || obj.GetComponent<ExplorerManager>() != null)
 		{
@@ -564,10 +574,21 @@ public class TouchController : MonoBehaviour
 				field.m_State == FieldManager.FieldState.NONE && GameController.GetItemParam(CropOf(icon.name)).UnLockLevel <= PlayerController.GetLevel();
 			icon.gameObject.SetActive(show);
 		}
-		Vector3 screen = GameCameraOrMain().WorldToScreenPoint(field.transform.position);
+		OpenPopUp(m_FieldPopUp, field.transform);
+	}
+
+	/// <summary>Shows the popup on the screen over the island's object.</summary>
+	private void OpenPopUp(GameObject popUp, Transform target)
+	{
+		Camera uiCamera = (m_UICamera != null) ? m_UICamera : UICamera.Get();
+		if (popUp == null || uiCamera == null)
+		{
+			return;
+		}
+		Vector3 screen = GameCameraOrMain().WorldToScreenPoint(target.position);
 		Vector3 world = uiCamera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0.0f));
-		m_FieldPopUp.transform.position = new Vector3(world.x, world.y, m_FieldPopUp.transform.position.z);
-		m_FieldPopUp.SetActive(true);
+		popUp.transform.position = new Vector3(world.x, world.y, popUp.transform.position.z);
+		popUp.SetActive(true);
 	}
 
 	private void CloseFieldPopUp()
@@ -577,14 +598,28 @@ public class TouchController : MonoBehaviour
 		{
 			m_FieldPopUp.SetActive(false);
 		}
+		if (m_ExplorerPopUp != null)
+		{
+			m_ExplorerPopUp.SetActive(false);
+		}
 	}
 
-	/// <summary>The icon dragged over a field harvests it, or plants it while the player has the crop.</summary>
+	/// <summary>The icon dragged over a field harvests it, or plants it while the player has the crop;
+	/// a tool dragged onto the explorer starts a dig while the player has one.</summary>
 	private void DragIcon(Camera camera, Vector3 position)
 	{
 		RaycastHit hit;
 		if (camera == null || !Physics.Raycast(camera.ScreenPointToRay(position), out hit))
 		{
+			return;
+		}
+		if (m_ExplorerPopUp != null && m_ExplorerPopUp.activeSelf)
+		{
+			ExplorerManager explorer = hit.transform.GetComponent<ExplorerManager>();
+			if (explorer != null && PlayerController.GetItemCount(CropOf(m_DragIcon)) > 0)
+			{
+				explorer.StartExploring(m_DragIcon);
+			}
 			return;
 		}
 		FieldManager field = hit.transform.GetComponent<FieldManager>();
