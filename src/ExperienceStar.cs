@@ -50,6 +50,24 @@ public class ExperienceStar : MonoBehaviour
 		{
 			exp = param.ExperiencePoint;
 		}
+		// The stars of animals and fish carry the fixed experience that CreateExpStar gave by their
+		// holder's name.
+		switch (transform.parent != null ? transform.parent.name : null)
+		{
+		case "Mole(Clone)":
+		case "BigMole(Clone)":
+		case "Butterfly(Clone)":
+			exp = 1;
+			break;
+		case "Crab(Clone)":
+		case "BigCrab(Clone)":
+			exp = 2;
+			break;
+		case "Fish(Clone)":
+		case "BigFish(Clone)":
+			exp = 3;
+			break;
+		}
 		UIController ui = UIController.sInstance;
 		Camera gameCamera = GameCamera.Get();
 		if (m_UIExpStar == null || ui == null || ui.m_ExperienceGauge == null || ui.m_UICamera == null || gameCamera == null)
