@@ -106,6 +106,28 @@ public class CatTests : IDisposable
 		Assert.Equal(0, PlayerController.GetWarkingCatCount());
 	}
 
+	// As the shop sells a cat: its price is paid, a balloon brings it down onto its cell, and it walks free.
+	[Fact]
+	public void ACatBoughtInTheShopComesDownByBalloonAndWalksFree()
+	{
+		StartGame();
+		int cats = PlayerController.GetAllCatCount();
+		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.NYANKO) - PlayerController.GetMoney());
+		GameObject shop = new GameObject("DialogSHOP");
+		UIController.AddDialog(shop);
+		shop.AddComponent<ShopDialog>().OnTappedPurchaseButton(ItemList.NYANKO);
+		CatBalloonAnimationManager balloon = UnityEngine.Object.FindObjectOfType<CatBalloonAnimationManager>();
+		Assert.NotNull(balloon);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal(cats, PlayerController.GetAllCatCount());
+		Run(300, () => PlayerController.GetAllCatCount() > cats);
+		Assert.Equal(cats + 1, PlayerController.GetAllCatCount());
+		Run(1);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<CatBalloonAnimationManager>());
+		Character cat = GameController.sInstance.m_Game.GetComponentsInChildren<Character>().OrderBy(c => (c.transform.localPosition - MapController.sInstance.GetCharaWalkPositionByCoord(new Vector2Int(13, 5))).sqrMagnitude).First();
+		AssertBackFree(cat);
+	}
+
 	[Fact]
 	public void BoughtCatsComeOutThenWalkFromCellToFreeCell()
 	{
