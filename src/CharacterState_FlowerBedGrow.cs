@@ -1,7 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A cat watering each flower bed of one kind once.</summary>
+/// <summary>A cat watering once each flower bed where the seed grows.</summary>
 public class CharacterState_FlowerBedGrow : CharacterStateWorkBase
 {
 	public CharacterState_FlowerBedGrow(Character chara, CharacterAnimeManager anime, object param, bool resume)
@@ -11,7 +12,15 @@ public class CharacterState_FlowerBedGrow : CharacterStateWorkBase
 
 	protected override IEnumerator WorkRoutine(object param_, bool resumed)
 	{
-		var targets = CharacterState_TreeGrow.FindObjects(GameController.sInstance.m_FlowerBedBox, (ItemList)param_);
+		// The beds where the seed grows.
+		var targets = new List<GameObject>();
+		foreach (FlowerBedManager bed in GameController.sInstance.m_FlowerBedBox.GetComponentsInChildren<FlowerBedManager>())
+		{
+			if (bed.m_GrowState == FlowerBedManager.GrowState.GROWING && bed.m_GrowItem == (ItemList)param_)
+			{
+				targets.Add(bed.gameObject);
+			}
+		}
 		foreach (var target in targets)
 		{
 			if (RequestingAbort())

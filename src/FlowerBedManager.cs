@@ -79,9 +79,6 @@ public class FlowerBedManager : MonoBehaviour
 		case GrowState.GROWING:
 			OpenGrowMeter();
 			break;
-		default:
-			Plant(MostOwnedSeed());
-			break;
 		}
 	}
 
@@ -166,22 +163,5 @@ public class FlowerBedManager : MonoBehaviour
 		{
 			m_Texture.textureName = bloom ? m_FlowerItem.ToString() : m_GrowItem.ToString();
 		}
-	}
-
-	/// <summary>The unlocked seed the player has most of.</summary>
-	private static ItemList MostOwnedSeed()
-	{
-		ItemList best = ItemList.NONE;
-		int bestCount = 0;
-		foreach (ItemList seed in FlowerBedSettingsUtil.I.FlowerSeedList)
-		{
-			int count = PlayerController.GetItemCount(seed);
-			if (count > bestCount)
-			{
-				best = seed;
-				bestCount = count;
-			}
-		}
-		return best;
 	}
 }

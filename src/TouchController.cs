@@ -8,7 +8,8 @@ using UnityEngine;
 /// zoom; a long press on a placed object picks it up. While an object is being placed (moving
 /// mode) dragging it moves it over the grid, and the assist buttons decide, cancel, store or turn it.
 /// A tap on a field opens its popup, whose icon is dragged over the fields to harvest or plant them;
-/// a tap on the idle explorer opens the tools' popup, whose tool dragged onto it starts a dig.
+/// a tap on the idle explorer opens the tools' popup, whose tool dragged onto it starts a dig;
+/// a tap on an empty flower bed opens the seeds' popup, whose seed dragged over the beds plants them.
 /// Buttons and the screen's UI read their own touches.
 /// </summary>
 public class TouchController : MonoBehaviour
@@ -38,6 +39,10 @@ public class TouchController : MonoBehaviour
 	/// <summary>The popup over the idle explorer: its icons are named after the digging tools.</summary>
 	[SerializeField]
 	private GameObject m_ExplorerPopUp = null;
+	/// <summary>The popup over an empty flower bed: its icons are named after the flower seeds, and
+	/// dragging one over the beds plants them (FlowerBedManager.Plant).</summary>
+	[SerializeField]
+	private GameObject m_FlowerBedPopUp = null;
 
 	private static bool s_MovingMode = false;
 	private static bool s_RubyPurchase = false;
@@ -434,7 +439,8 @@ public class TouchController : MonoBehaviour
 		if (uiCamera != null && Physics.Raycast(uiCamera.ScreenPointToRay(position), out hit) && UIController.IsUIObject(hit.transform))
 		{
 			if ((m_FieldPopUp != null && hit.transform.parent == m_FieldPopUp.transform)
-			||	(m_ExplorerPopUp != null && hit.transform.parent == m_ExplorerPopUp.transform))
+			||	(m_ExplorerPopUp != null && hit.transform.parent == m_ExplorerPopUp.transform)
+			||	(m_FlowerBedPopUp != null && hit.transform.parent == m_FlowerBedPopUp.transform))
 			{
 				m_DragIcon = hit.transform.name;
 				s_Touching = true;
@@ -552,6 +558,17 @@ public class TouchController : MonoBehaviour
 		{
 			OpenPopUp(m_ExplorerPopUp, explorer.transform);
 		}
+		FlowerBedManager flowerBed = obj.GetComponent<FlowerBedManager>();
+		if (flowerBed != null && flowerBed.m_GrowState == FlowerBedManager.GrowState.NONE && m_FlowerBedPopUp != null)
+		{
+			// The seeds whose season and level are unlocked.
+			HashSet<ItemList> seeds = FlowerBedSettingsUtil.I.FlowerSeedList;
+			foreach (Transform icon in m_FlowerBedPopUp.transform)
+			{
+				icon.gameObject.SetActive(seeds.Contains(CropOf(icon.name)));
+			}
+			OpenPopUp(m_FlowerBedPopUp, flowerBed.transform);
+		}
 		obj.SendMessage("OnTap", SendMessageOptions.DontRequireReceiver);
 		if (obj.GetComponent<ObjectManager>() != null || obj.GetComponent<ExplorerManager>() != null)
 		{
@@ -602,6 +619,10 @@ public class TouchController : MonoBehaviour
 		{
 			m_ExplorerPopUp.SetActive(false);
 		}
+		if (m_FlowerBedPopUp != null)
+		{
+			m_FlowerBedPopUp.SetActive(false);
+		}
 	}
 
 	/// <summary>The icon dragged over a field harvests it, or plants it while the player has the crop;
@@ -620,6 +641,12 @@ public class TouchController : MonoBehaviour
 			{
 				explorer.StartExploring(m_DragIcon);
 			}
+			return;
+		}
+		FlowerBedManager flowerBed = hit.transform.GetComponent<FlowerBedManager>();
+		if (flowerBed != null && m_FlowerBedPopUp != null && m_FlowerBedPopUp.activeSelf)
+		{
+			flowerBed.Plant(CropOf(m_DragIcon));
 			return;
 		}
 		FieldManager field = hit.transform.GetComponent<FieldManager>();
