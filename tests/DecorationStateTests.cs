@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Each decoration's own play state, as the game runs it: the decoration placed on the island calls
+// a free cat, IsUsable hands it the decoration's state, the cat plays through it and leaves free,
+// the decoration free again.
+[Collection("Engine")]
+public class DecorationStateTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "decostates-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public DecorationStateTests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		// The first start makes the account; the game is played from the next start on.
+		Player.Scene.Start("Main");
+		Run(600, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; });
+		Run(30);
+		Engine.Quit();
+		Engine.Reset();
+		TouchController.m_TouchableFlag = true;
+		Player.Scene.Start("Main");
+		Run(60);
+		Console.SetError(m_Errors);
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+			Directory.Delete(m_Data, true);
+	}
+
+	private static void Run(int frames, Func<bool> done = null)
+	{
+		for (int i = 0; i < frames && (done == null || !done()); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	private static void Until(Func<bool> done, float seconds, string what)
+	{
+		Run((int)(seconds * 30), done);
+		Assert.True(done(), what + " not within " + seconds + " s");
+	}
+
+	[Theory]
+	[InlineData(ItemList.BIGUMBRELLA, CharacterState.Decoparts_BigUmbrella)]
+	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
+	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
+	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
+	[InlineData(ItemList.HALLOWEENPUMPKINBOX, CharacterState.Decoparts_HalloweenPumpkinBox)]
+	[InlineData(ItemList.WEDDINGCAKE2, CharacterState.Decoparts_WeddingCake2)]
+	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
+	{
+		// Bought and set down where the player puts it.
+		ObjectManager placed = GameController.sInstance.ItemPurchase(item, false, false, new Vector2Int(18, 6));
+		TouchController.sInstance.OnPushDecideButton();
+		Assert.True(placed.IsFixed());
+		DecopartsManager decoparts = placed.GetComponent<DecopartsManager>();
+		Character cat = CatController.PurchaseNewCat();
+		Until(() => cat.State == CharacterState.Walk, 20f, "a free cat");
+
+		Until(() => cat.State == state, 60f, "the decoration's state");
+		Assert.True(decoparts.IsBusy());
+		Until(() => cat.State != state, 120f, "the end of the state");
+		Until(() => cat.State == CharacterState.Walk, 10f, "walking again");
+		Assert.False(cat.IsPlaying());
+		Assert.False(decoparts.IsBusy());
+		Assert.Equal("", m_Errors.ToString());
+	}
+}
