@@ -53,10 +53,10 @@ public class DecorationStateTests : IDisposable
 		}
 	}
 
-	private static void Until(Func<bool> done, float seconds, string what)
+	private void Until(Func<bool> done, float seconds, string what)
 	{
 		Run((int)(seconds * 30), done);
-		Assert.True(done(), what + " not within " + seconds + " s");
+		Assert.True(done(), what + " not within " + seconds + " s\n" + m_Errors);
 	}
 
 	[Theory]
@@ -66,6 +66,14 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
 	[InlineData(ItemList.HALLOWEENPUMPKINBOX, CharacterState.Decoparts_HalloweenPumpkinBox)]
 	[InlineData(ItemList.WEDDINGCAKE2, CharacterState.Decoparts_WeddingCake2)]
+	[InlineData(ItemList.SALARDEUYUNI, CharacterState.Decoparts_SalarDeUyuni)]
+	[InlineData(ItemList.NORTHEUROPICNICSEAT, CharacterState.Decoparts_Picnicseat)]
+	[InlineData(ItemList.SHAVEDICEMACHINE, CharacterState.Decoparts_ShavedIceMachine)]
+	[InlineData(ItemList.ABOLISHEDSCHOOL, CharacterState.Decoparts_AbolishedSchool)]
+	[InlineData(ItemList.ALICEBOTTLE, CharacterState.Decoparts_AliceBottle)]
+	[InlineData(ItemList.TOYBLOCKHOUSE, CharacterState.Decoparts_ToyBlockHouse)]
+	[InlineData(ItemList.STARFESCASTLE, CharacterState.Decoparts_StarFesCastle)]
+	[InlineData(ItemList.NEWYEAR16SHRINE, CharacterState.Decoparts_Shrine)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
@@ -82,6 +90,6 @@ public class DecorationStateTests : IDisposable
 		Until(() => cat.State == CharacterState.Walk, 10f, "walking again");
 		Assert.False(cat.IsPlaying());
 		Assert.False(decoparts.IsBusy());
-		Assert.Equal("", m_Errors.ToString());
+		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
 	}
 }
