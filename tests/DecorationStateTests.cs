@@ -74,6 +74,13 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.TOYBLOCKHOUSE, CharacterState.Decoparts_ToyBlockHouse)]
 	[InlineData(ItemList.STARFESCASTLE, CharacterState.Decoparts_StarFesCastle)]
 	[InlineData(ItemList.NEWYEAR16SHRINE, CharacterState.Decoparts_Shrine)]
+	[InlineData(ItemList.HALLOWEEN15CLOCK, CharacterState.Decoparts_DecoHouse)]
+	[InlineData(ItemList.FROGSLIDE, CharacterState.Decoparts_FrogSlide)]
+	[InlineData(ItemList.FESLOGHOUSE, CharacterState.Decoparts_FirePlace)]
+	[InlineData(ItemList.HOTSPRINGSINN, CharacterState.Decoparts_Hearth)]
+	[InlineData(ItemList.SCHOOLFLAGPOLE, CharacterState.Decoparts_StepLadder)]
+	[InlineData(ItemList.SCHOOLFENCE, CharacterState.Decoparts_SchoolGate)]
+	[InlineData(ItemList.PONDANDBRIDGE, CharacterState.Decoparts_SteppingStone)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
