@@ -81,6 +81,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.SCHOOLFLAGPOLE, CharacterState.Decoparts_StepLadder)]
 	[InlineData(ItemList.SCHOOLFENCE, CharacterState.Decoparts_SchoolGate)]
 	[InlineData(ItemList.PONDANDBRIDGE, CharacterState.Decoparts_SteppingStone)]
+	[InlineData(ItemList.REDLEAVES2, CharacterState.Decoparts_AutamnBonFire)]
+	[InlineData(ItemList.AUTAMNHUGEREDLEAVES, CharacterState.Decoparts_AutamnLeavesBed)]
+	[InlineData(ItemList.NYANKORIDE, CharacterState.Decoparts_BabyCarriage)]
+	[InlineData(ItemList.WATERMELONSEAT, CharacterState.Decoparts_BeachChair)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
