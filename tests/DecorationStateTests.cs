@@ -85,6 +85,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.AUTAMNHUGEREDLEAVES, CharacterState.Decoparts_AutamnLeavesBed)]
 	[InlineData(ItemList.NYANKORIDE, CharacterState.Decoparts_BabyCarriage)]
 	[InlineData(ItemList.WATERMELONSEAT, CharacterState.Decoparts_BeachChair)]
+	[InlineData(ItemList.FRUITSTREEHOUSE, CharacterState.Decoparts_AppleHouse)]
+	[InlineData(ItemList.PLAYHOUSESHEET, CharacterState.Decoparts_Bench)]
+	[InlineData(ItemList.HYDRANGEAPOND, CharacterState.Decoparts_BigPuddle)]
+	[InlineData(ItemList.WATERPARK, CharacterState.Decoparts_BeachHouse)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
