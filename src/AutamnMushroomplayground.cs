@@ -230,6 +230,7 @@ public class AutamnMushroomPlayground : DecopartsManager
             // Counted here at hand-out time, so a character that never finishes keeps the slot
             // counted.
             m_EnteringCount++;
+            used |= flag;
 
 
             return CreateParam(changeState, routineParam);

@@ -89,6 +89,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.PLAYHOUSESHEET, CharacterState.Decoparts_Bench)]
 	[InlineData(ItemList.HYDRANGEAPOND, CharacterState.Decoparts_BigPuddle)]
 	[InlineData(ItemList.WATERPARK, CharacterState.Decoparts_BeachHouse)]
+	[InlineData(ItemList.MUSHROOMHOUSEAUTUMN, CharacterState.Decoparts_AutamnMushroomPlayground)]
+	[InlineData(ItemList.CASTLE, CharacterState.Decoparts_Castle)]
+	[InlineData(ItemList.MACARONTOWER, CharacterState.Decoparts_ChocolateFountain)]
+	[InlineData(ItemList.WEDDINGPLACE, CharacterState.Decoparts_ChurchHouse)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
@@ -100,7 +104,7 @@ public class DecorationStateTests : IDisposable
 		Until(() => cat.State == CharacterState.Walk, 20f, "a free cat");
 
 		Until(() => cat.State == state, 60f, "the decoration's state");
-		Assert.True(decoparts.IsBusy());
+		Until(() => decoparts.IsBusy(), 1f, "the decoration busy");
 		Until(() => cat.State != state, 120f, "the end of the state");
 		Until(() => cat.State == CharacterState.Walk, 10f, "walking again");
 		Assert.False(cat.IsPlaying());
