@@ -93,6 +93,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.CASTLE, CharacterState.Decoparts_Castle)]
 	[InlineData(ItemList.MACARONTOWER, CharacterState.Decoparts_ChocolateFountain)]
 	[InlineData(ItemList.WEDDINGPLACE, CharacterState.Decoparts_ChurchHouse)]
+	[InlineData(ItemList.CASTLEPLAYEQUIP2, CharacterState.Decoparts_CinderellaBed)]
+	[InlineData(ItemList.CINDERELLACASTLE, CharacterState.Decoparts_CinderellaClockTower)]
+	[InlineData(ItemList.GHOSTHAMMOCK, CharacterState.Decoparts_FesSleepingBag)]
+	[InlineData(ItemList.MUSHROOMTABLE, CharacterState.Decoparts_FesTable)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
