@@ -97,6 +97,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.CINDERELLACASTLE, CharacterState.Decoparts_CinderellaClockTower)]
 	[InlineData(ItemList.GHOSTHAMMOCK, CharacterState.Decoparts_FesSleepingBag)]
 	[InlineData(ItemList.MUSHROOMTABLE, CharacterState.Decoparts_FesTable)]
+	[InlineData(ItemList.EASTEREGGHOUSE, CharacterState.Decoparts_FesTent)]
+	[InlineData(ItemList.FLOWERBASKET, CharacterState.Decoparts_Flower)]
+	[InlineData(ItemList.PKIDSFOUNTAIN, CharacterState.Decoparts_Fountain2)]
+	[InlineData(ItemList.SNOOPYFOUNTAIN, CharacterState.Decoparts_Fountain3)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
