@@ -101,6 +101,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.FLOWERBASKET, CharacterState.Decoparts_Flower)]
 	[InlineData(ItemList.PKIDSFOUNTAIN, CharacterState.Decoparts_Fountain2)]
 	[InlineData(ItemList.SNOOPYFOUNTAIN, CharacterState.Decoparts_Fountain3)]
+	[InlineData(ItemList.EUROPEANHOUSE, CharacterState.Decoparts_FrenchShop)]
+	[InlineData(ItemList.BIGPOND, CharacterState.Decoparts_FrogFountain)]
+	[InlineData(ItemList.FRUITSCHERRYHOUSE, CharacterState.Decoparts_FruitsDecoHouse15)]
+	[InlineData(ItemList.PUMPKINWAGON, CharacterState.Decoparts_HalloweenPan)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
