@@ -105,6 +105,9 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.BIGPOND, CharacterState.Decoparts_FrogFountain)]
 	[InlineData(ItemList.FRUITSCHERRYHOUSE, CharacterState.Decoparts_FruitsDecoHouse15)]
 	[InlineData(ItemList.PUMPKINWAGON, CharacterState.Decoparts_HalloweenPan)]
+	[InlineData(ItemList.APPLECUSHION, CharacterState.Decoparts_PaintsSofa)]
+	[InlineData(ItemList.CIRCUSCUSHION, CharacterState.Decoparts_PaletteSeat)]
+	[InlineData(ItemList.ORGEL, CharacterState.Decoparts_Piano)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
