@@ -108,6 +108,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.APPLECUSHION, CharacterState.Decoparts_PaintsSofa)]
 	[InlineData(ItemList.CIRCUSCUSHION, CharacterState.Decoparts_PaletteSeat)]
 	[InlineData(ItemList.ORGEL, CharacterState.Decoparts_Piano)]
+	[InlineData(ItemList.HINAPOOL, CharacterState.Decoparts_PlasticPool)]
+	[InlineData(ItemList.TOYAIRTUNNEL, CharacterState.Decoparts_RopeClimbing)]
+	[InlineData(ItemList.NYANKOPOT, CharacterState.Decoparts_RunningWheel)]
+	[InlineData(ItemList.HYDRANGEATEMPLE, CharacterState.Decoparts_SakuraAndPond)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
