@@ -112,6 +112,9 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.TOYAIRTUNNEL, CharacterState.Decoparts_RopeClimbing)]
 	[InlineData(ItemList.NYANKOPOT, CharacterState.Decoparts_RunningWheel)]
 	[InlineData(ItemList.HYDRANGEATEMPLE, CharacterState.Decoparts_SakuraAndPond)]
+	[InlineData(ItemList.HUGETREE, CharacterState.Decoparts_SakuraBig)]
+	[InlineData(ItemList.SCHOOLBLACKBOARD, CharacterState.Decoparts_School)]
+	[InlineData(ItemList.HOTSPRINGSOPENAIRBATH, CharacterState.Decoparts_SandBath)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
