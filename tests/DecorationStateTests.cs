@@ -115,6 +115,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.HUGETREE, CharacterState.Decoparts_SakuraBig)]
 	[InlineData(ItemList.SCHOOLBLACKBOARD, CharacterState.Decoparts_School)]
 	[InlineData(ItemList.HOTSPRINGSOPENAIRBATH, CharacterState.Decoparts_SandBath)]
+	[InlineData(ItemList.STARFESHOUSE, CharacterState.Decoparts_StarFesDome)]
+	[InlineData(ItemList.GHOSTPOND, CharacterState.Decoparts_StarFesPond)]
+	[InlineData(ItemList.TURRET, CharacterState.Decoparts_StarFesTelescope)]
+	[InlineData(ItemList.FLOWERARCH, CharacterState.Decoparts_WeddingArch)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
