@@ -119,6 +119,10 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.GHOSTPOND, CharacterState.Decoparts_StarFesPond)]
 	[InlineData(ItemList.TURRET, CharacterState.Decoparts_StarFesTelescope)]
 	[InlineData(ItemList.FLOWERARCH, CharacterState.Decoparts_WeddingArch)]
+	[InlineData(ItemList.ICECASTLE, CharacterState.Decoparts_SnowCatsle)]
+	[InlineData(ItemList.WINTER15SNOWYMOUNTAIN, CharacterState.Decoparts_SnowDome)]
+	[InlineData(ItemList.HALLOWEENGAZEBO, CharacterState.Decoparts_WeddingGazebo)]
+	[InlineData(ItemList.GRAMOPHONE, CharacterState.Decoparts_WeddingPiano)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
