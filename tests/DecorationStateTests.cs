@@ -123,6 +123,8 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.WINTER15SNOWYMOUNTAIN, CharacterState.Decoparts_SnowDome)]
 	[InlineData(ItemList.HALLOWEENGAZEBO, CharacterState.Decoparts_WeddingGazebo)]
 	[InlineData(ItemList.GRAMOPHONE, CharacterState.Decoparts_WeddingPiano)]
+	[InlineData(ItemList.PKIDSMUKKUTRAMPOLINE, CharacterState.Decoparts_TrampolineMulti)]
+	[InlineData(ItemList.MAIDENHAIRTREE, CharacterState.Decoparts_HanasakaCherryTree)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
 	{
 		// Bought and set down where the player puts it.
