@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -125,22 +126,27 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.GRAMOPHONE, CharacterState.Decoparts_WeddingPiano)]
 	[InlineData(ItemList.PKIDSMUKKUTRAMPOLINE, CharacterState.Decoparts_TrampolineMulti)]
 	[InlineData(ItemList.MAIDENHAIRTREE, CharacterState.Decoparts_HanasakaCherryTree)]
-	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state)
+	[InlineData(ItemList.WINTER15SNOWMANHOUSE, CharacterState.Decoparts_SnowBrickHouse)]
+	[InlineData(ItemList.BALLOONARCH, CharacterState.Decoparts_EnterCloudHouse)]
+	[InlineData(ItemList.BALLOONARCH, CharacterState.Decoparts_RideCloudHouse, 2)]
+	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
 		ObjectManager placed = GameController.sInstance.ItemPurchase(item, false, false, new Vector2Int(18, 6));
 		TouchController.sInstance.OnPushDecideButton();
 		Assert.True(placed.IsFixed());
 		DecopartsManager decoparts = placed.GetComponent<DecopartsManager>();
-		Character cat = CatController.PurchaseNewCat();
-		Until(() => cat.State == CharacterState.Walk, 20f, "a free cat");
+		Character[] all = Enumerable.Range(0, cats).Select(i => CatController.PurchaseNewCat()).ToArray();
+		Until(() => all.All(c => c.State == CharacterState.Walk), 20f, "free cats");
 
-		Until(() => cat.State == state, 60f, "the decoration's state");
+		Character cat = null;
+		Until(() => (cat = all.FirstOrDefault(c => c.State == state)) != null, 60f, "the decoration's state");
 		Until(() => decoparts.IsBusy(), 1f, "the decoration busy");
 		Until(() => cat.State != state, 120f, "the end of the state");
 		Until(() => cat.State == CharacterState.Walk, 10f, "walking again");
 		Assert.False(cat.IsPlaying());
-		Assert.False(decoparts.IsBusy());
+		// The others leave too, and the decoration is free.
+		Until(() => all.All(c => !c.IsPlaying()) && !decoparts.IsBusy(), 120f, "the decoration free");
 		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
 	}
 }
