@@ -129,6 +129,9 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.WINTER15SNOWMANHOUSE, CharacterState.Decoparts_SnowBrickHouse)]
 	[InlineData(ItemList.BALLOONARCH, CharacterState.Decoparts_EnterCloudHouse)]
 	[InlineData(ItemList.BALLOONARCH, CharacterState.Decoparts_RideCloudHouse, 2)]
+	[InlineData(ItemList.PKIDSGACHABALLOON, CharacterState.Decoparts_Balloon, 2)]
+	[InlineData(ItemList.NEWYEAR16SHRINEUPLAND, CharacterState.Decoparts_Shrine2, 2)]
+	[InlineData(ItemList.BICYCLE2015, CharacterState.Decoparts_Rickhaw, 2)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
