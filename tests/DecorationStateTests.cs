@@ -132,6 +132,8 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.PKIDSGACHABALLOON, CharacterState.Decoparts_Balloon, 2)]
 	[InlineData(ItemList.NEWYEAR16SHRINEUPLAND, CharacterState.Decoparts_Shrine2, 2)]
 	[InlineData(ItemList.BICYCLE2015, CharacterState.Decoparts_Rickhaw, 2)]
+	[InlineData(ItemList.NEWYEAR16BATTLEDORE, CharacterState.Decoparts_Battledore, 2)]
+	[InlineData(ItemList.FUNASSYISTAND, CharacterState.Decoparts_StreetStall, 2)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
