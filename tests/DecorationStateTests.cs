@@ -135,6 +135,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.NEWYEAR16BATTLEDORE, CharacterState.Decoparts_Battledore, 2)]
 	[InlineData(ItemList.FUNASSYISTAND, CharacterState.Decoparts_StreetStall, 2)]
 	[InlineData(ItemList.SANTA_SOCKS, CharacterState.Decoparts_HandBells)]
+	[InlineData(ItemList.FRUITSBANANASLIDE, CharacterState.Decoparts_AutamnAthletic)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
