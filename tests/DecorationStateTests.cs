@@ -136,6 +136,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.FUNASSYISTAND, CharacterState.Decoparts_StreetStall, 2)]
 	[InlineData(ItemList.SANTA_SOCKS, CharacterState.Decoparts_HandBells)]
 	[InlineData(ItemList.FRUITSBANANASLIDE, CharacterState.Decoparts_AutamnAthletic)]
+	[InlineData(ItemList.FRUITSTREESWING, CharacterState.Decoparts_AutamnAthleticBig)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
