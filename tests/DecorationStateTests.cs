@@ -137,6 +137,9 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.SANTA_SOCKS, CharacterState.Decoparts_HandBells)]
 	[InlineData(ItemList.FRUITSBANANASLIDE, CharacterState.Decoparts_AutamnAthletic)]
 	[InlineData(ItemList.FRUITSTREESWING, CharacterState.Decoparts_AutamnAthleticBig)]
+	[InlineData(ItemList.CIRCUSSTAGE, CharacterState.Decoparts_CircusFireRing)]
+	[InlineData(ItemList.TEACUPRED, CharacterState.Decoparts_BabyMerry)]
+	[InlineData(ItemList.SUNFLOWERSHOWER, CharacterState.Decoparts_CloudRain)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
