@@ -140,6 +140,9 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.CIRCUSSTAGE, CharacterState.Decoparts_CircusFireRing)]
 	[InlineData(ItemList.TEACUPRED, CharacterState.Decoparts_BabyMerry)]
 	[InlineData(ItemList.SUNFLOWERSHOWER, CharacterState.Decoparts_CloudRain)]
+	[InlineData(ItemList.HUGEMAZE, CharacterState.Decoparts_HugeMaze)]
+	[InlineData(ItemList.TANGLEDHOUSE, CharacterState.Decoparts_TangledPond)]
+	[InlineData(ItemList.CIRCUSTENTMINI, CharacterState.Decoparts_CircusBalanceBall)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
