@@ -143,6 +143,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.HUGEMAZE, CharacterState.Decoparts_HugeMaze)]
 	[InlineData(ItemList.TANGLEDHOUSE, CharacterState.Decoparts_TangledPond)]
 	[InlineData(ItemList.CIRCUSTENTMINI, CharacterState.Decoparts_CircusBalanceBall)]
+	[InlineData(ItemList.HOTSPRINGSFUJI, CharacterState.Decoparts_ClimbMt)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
