@@ -79,7 +79,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.FROGSLIDE, CharacterState.Decoparts_FrogSlide)]
 	[InlineData(ItemList.FESLOGHOUSE, CharacterState.Decoparts_FirePlace)]
 	[InlineData(ItemList.HOTSPRINGSINN, CharacterState.Decoparts_Hearth)]
-	[InlineData(ItemList.SCHOOLFLAGPOLE, CharacterState.Decoparts_StepLadder)]
+	[InlineData(ItemList.PUBCHAIR, CharacterState.Decoparts_StepLadder)]
 	[InlineData(ItemList.SCHOOLFENCE, CharacterState.Decoparts_SchoolGate)]
 	[InlineData(ItemList.PONDANDBRIDGE, CharacterState.Decoparts_SteppingStone)]
 	[InlineData(ItemList.REDLEAVES2, CharacterState.Decoparts_AutamnBonFire)]
@@ -144,6 +144,12 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.TANGLEDHOUSE, CharacterState.Decoparts_TangledPond)]
 	[InlineData(ItemList.CIRCUSTENTMINI, CharacterState.Decoparts_CircusBalanceBall)]
 	[InlineData(ItemList.HOTSPRINGSFUJI, CharacterState.Decoparts_ClimbMt)]
+	[InlineData(ItemList.SCHOOLFLAGPOLE, CharacterState.Decoparts_SportsSmallDeco1)]
+	[InlineData(ItemList.SPORTSPLATFORM, CharacterState.Decoparts_SportsSmallDeco1)]
+	[InlineData(ItemList.SPORTSTRACK, CharacterState.Decoparts_SportsSmallDeco1)]
+	[InlineData(ItemList.SPORTSTOBIBAKO, CharacterState.Decoparts_SportsSmallDeco1)]
+	[InlineData(ItemList.NEWYEAR16SEVENNYANKO, CharacterState.Decoparts_SportsSmallDeco1)]
+	[InlineData(ItemList.HOTSPRINGSREFRIGERATOR, CharacterState.Decoparts_SportsSmallDeco1)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
