@@ -60,6 +60,8 @@ public class DecorationStateTests : IDisposable
 		Assert.True(done(), what + " not within " + seconds + " s\n" + m_Errors);
 	}
 
+	// The decorations whose play states were written recently, each with its item; cats is how many
+	// free cats it needs (two for those played in pairs, or where a second cat takes the state).
 	[Theory]
 	[InlineData(ItemList.BIGUMBRELLA, CharacterState.Decoparts_BigUmbrella)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
