@@ -773,5 +773,7 @@ public partial class GameController : MonoBehaviour
         // Objects that FirstObjectSet has just placed are not made again from the map.
         if (m_FieldList.Count == 0)
             MapSet();
+        // The saved state goes back into the objects before the cats and tutorials look at them.
+        SaveDataManager.ApplyPendingObjects();
     }
 }

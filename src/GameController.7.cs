@@ -557,9 +557,14 @@ public partial class GameController : MonoBehaviour
 			yield return child;
 		}
 
-		// The two factories are yielded after the box children.
-		yield return FishingController.GetBaitFactory ();
-		yield return ExplorerController.GetScoopFactory ();
+		// The two factories are yielded after the box children, where the island has them.
+		foreach (Transform factory in new[] { FishingController.GetBaitFactory (), ExplorerController.GetScoopFactory () })
+		{
+			if (factory != null)
+			{
+				yield return factory;
+			}
+		}
 	}
 
 	public void CreateFieldText (Transform hitObj, string text, Color color, FieldText.IconType iconType)	// test_ver_up

@@ -1174,6 +1174,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
 		// 50.
 		PlayerController.AddExperience(param.Param[(int)itemName].ExperiencePoint * 10);
 		SetBuildingCompletionFlag( false );
+		m_BuildingStartTime = 0;
 		
 		StartCoroutine( OpenFacility() );
 

@@ -417,6 +417,12 @@ public static class SaveDataManager
 					ApplyValues(component, state.values);
 				}
 			}
+			// A facility sets itself up again from its restored times (under construction or open).
+			ProcessingFacilityManager facility = obj.GetComponent<ProcessingFacilityManager>();
+			if (facility != null)
+			{
+				facility.StartSet();
+			}
 			s_PendingObjects.RemoveAt(index);
 		}
 		return s_PendingObjects.Count > 0;

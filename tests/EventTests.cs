@@ -165,7 +165,13 @@ public class EventTests : IDisposable
 		TutorialController.OnShopButtonReleased("AcceptButton", "BAKERY", true);
 		Assert.Equal("WAIT_PURCHASE", Step(bakery));
 
-		// The bought bakery is placed with the decide button.
+		// The bought bakery is placed with the decide button; a cat is free to build it, as the
+		// shop asks for a facility.
+		CatController.PurchaseNewCat();
+		for (int i = 0; i < 600 && PlayerController.GetFreeCatCount() == 0; i++)
+		{
+			Frames(1);
+		}
 		DragToFreeCell(GameController.sInstance.ItemPurchase(ItemList.BAKERY));
 		Assert.Equal("WAIT_PURCHASE", Step(bakery));
 		TouchController.sInstance.OnPushDecideButton();

@@ -1,0 +1,305 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The processing facilities as the player meets them: a bakery bought in the shop and set down is
+// built by a cat over its time and opened with a tap; its panel queues bread from wheat, a cat
+// makes it over its time, and a tap collects it.
+[Collection("Engine")]
+public class FacilityTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "facility-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public FacilityTests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Console.SetError(m_Errors);
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		Player.Scene.Start("Main");
+		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		Run(30);
+		CloseDialogs();
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(200);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+		{
+			Directory.Delete(m_Data, true);
+		}
+	}
+
+	private static void Run(int frames, Func<bool> done = null)
+	{
+		for (int i = 0; i < frames && (done == null || !done()); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	// Steps frames until done holds (at most ten seconds).
+	private static void Until(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "not in time");
+	}
+
+	// A finger put down on what the camera shows at world and lifted again.
+	private static void Tap(Camera camera, Vector3 world)
+	{
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Run(5);
+	}
+
+	private static void TapUI(Transform target)
+	{
+		Tap(UICamera.Get(), target.position);
+	}
+
+	// The player reads the dialogs in front and closes them with their OK buttons.
+	private static void CloseDialogs()
+	{
+		for (int i = 0; i < 20 && DialogBase.sInstance != null; i++)
+		{
+			TapUI(DialogBase.sInstance.transform.Find("OkButton"));
+			Run(15);
+		}
+		Assert.Null(DialogBase.sInstance);
+	}
+
+	// Time passes on the island: the debug menu's button puts the game's clock forward.
+	private static void TimePasses(string button)
+	{
+		Property.debugMenu = true;
+		if (UnityEngine.Object.FindObjectOfType<DebugMenu>() == null)
+		{
+			new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		}
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click(button);
+		Run(5);
+	}
+
+	private static Character BuyACat()
+	{
+		Character cat = CatController.PurchaseNewCat();
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		return cat;
+	}
+
+	// The bakery is bought in the shop and set down on the cell.
+	private static ProcessingFacilityManager BuyBakery(Vector2Int cell)
+	{
+		UIController.OpenDialog("DialogSHOP");
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.BAKERY);
+		TapUI(item.transform.Find("Unlocked/Icon"));
+		Run(5);
+		TapUI(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+		ObjectManager bought = ObjectManager.m_MovingObject;
+		Vector3 from = Camera.main.WorldToScreenPoint(bought.transform.position);
+		Vector3 to = Camera.main.WorldToScreenPoint(MapController.sInstance.GetPositionByCoord(cell));
+		Input.SimulateTouch(from, TouchPhase.Began);
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.SimulateTouch(Vector3.Lerp(from, to, i / 5f), TouchPhase.Moved);
+		}
+		Input.SimulateTouch(to, TouchPhase.Ended);
+		Run(8);
+		TapUI(AssistButtons.sInstance.m_DecideButton.transform);
+		GameCamera.InstantMove(bought.transform.position);
+		Run(3);
+		return bought.GetComponent<ProcessingFacilityManager>();
+	}
+
+	private static void TapFacility(ProcessingFacilityManager facility)
+	{
+		Tap(Camera.main, facility.transform.position);
+	}
+
+	// Built over its time, then opened with a tap.
+	private static ProcessingFacilityManager OpenBakery()
+	{
+		ProcessingFacilityManager bakery = BuyBakery(new Vector2Int(18, 11));
+		TimePasses("+10m");
+		TapFacility(bakery);
+		Run(300, () => bakery.IsOpening && TouchController.m_TouchableFlag);
+		CloseDialogs();
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		return bakery;
+	}
+
+	private static Transform PanelButton(int index)
+	{
+		return UIController.sInstance.transform.Find("FacilityPanel/Button_" + index);
+	}
+
+	[Fact]
+	public void ABoughtBakeryIsBuiltByACatOverItsTimeAndOpenedWithATap()
+	{
+		PlayerController.AddMoney(1000, true);
+		Character cat = BuyACat();
+		ProcessingFacilityManager bakery = BuyBakery(new Vector2Int(18, 11));
+		Assert.Equal(500, PlayerController.GetMoney());
+		Assert.Equal((int)ItemList.BAKERY, MapController.sInstance.GetMapGrid(18, 11).m_ObjectType);
+		Assert.True(bakery.IsBuilding);
+		Assert.True(bakery.transform.Find("BuildingCover").gameObject.activeSelf);
+		Run(30);
+		Assert.Equal(CharacterState.Build, cat.State);
+
+		// Not yet built after a minute.
+		TimePasses("+1m");
+		Assert.True(bakery.IsBuilding);
+		TimePasses("+10m");
+		Assert.False(bakery.IsBuilding);
+		Assert.True(bakery.GetBuildingCompletionFlag());
+		Run(600, () => cat.State == CharacterState.Walk);
+		Assert.Equal(1, PlayerController.GetFreeCatCount());
+
+		// The opening: ten times the bakery's experience, the ten of level 1.
+		TapFacility(bakery);
+		Assert.Equal(2, PlayerController.GetLevel());
+		Assert.Equal(0, PlayerController.GetExperience());
+		Run(300, () => TouchController.m_TouchableFlag);
+		Assert.True(bakery.IsOpening);
+		Assert.False(bakery.transform.Find("BuildingCover").gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void BreadIsMadeFromWheatByACatAndCollectedWithItsExperience()
+	{
+		PlayerController.AddMoney(1000, true);
+		Character cat = BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		PlayerController.AddItemCount(ItemList.WHEAT, 5);
+
+		TapFacility(bakery);
+		Assert.True(UIController.IsOpenProcessingFacilityUI());
+		TapUI(PanelButton(0));
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal(new[] { ItemList.BREAD }, bakery.GetWaitItemList().ToArray());
+		Run(30);
+		Assert.Equal(CharacterState.Facility, cat.State);
+
+		TimePasses("+10m");
+		Assert.False(bakery.IsBaking);
+		Assert.Equal(new[] { ItemList.BREAD }, bakery.GetCompletionItemList().ToArray());
+		Assert.False(UIController.IsOpenProcessingFacilityUI());
+		Run(600, () => cat.State == CharacterState.Walk);
+		Assert.Equal(1, PlayerController.GetFreeCatCount());
+
+		int experience = PlayerController.GetExperience();
+		TapFacility(bakery);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.BREAD));
+		Assert.Empty(bakery.GetCompletionItemList());
+		Assert.Equal(experience + 2, PlayerController.GetExperience());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void TheQueueTakesAsManyAsItsSlotsAndTheTimeAwayCountsForAllOfThem()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		PlayerController.AddItemCount(ItemList.WHEAT, 9);
+
+		// Two slots: the third bread is refused and keeps its wheat.
+		TapFacility(bakery);
+		TapUI(PanelButton(0));
+		TapUI(PanelButton(0));
+		TapUI(PanelButton(0));
+		Assert.Equal(new[] { ItemList.BREAD, ItemList.BREAD }, bakery.GetWaitItemList().ToArray());
+		Assert.Equal(3, PlayerController.GetItemCount(ItemList.WHEAT));
+
+		// Time passed away from the island counts for the whole queue: the second bread counts
+		// from when the first was done, not from when the first was seen done.
+		TimePasses("+10m");
+		Assert.Equal(2, bakery.GetCompletionItemList().Count);
+		Assert.False(bakery.IsBaking);
+
+		// One a tap.
+		TapFacility(bakery);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.BREAD));
+		TapFacility(bakery);
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.BREAD));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The island is saved and the game started again.
+	private static void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		Run(60);
+	}
+
+	[Fact]
+	public void ABakeryUnderConstructionIsBuiltOnAfterARestartAndAnOpenedOneStaysOpen()
+	{
+		PlayerController.AddMoney(1000, true);
+		Character cat = BuyACat();
+		BuyBakery(new Vector2Int(18, 11));
+		Run(30);
+		Assert.Equal(CharacterState.Build, cat.State);
+		Restart();
+		ProcessingFacilityManager bakery = GameController.sInstance.m_FacilityBox.GetComponentInChildren<ProcessingFacilityManager>();
+		Assert.True(bakery.IsBuilding);
+		Assert.Contains(GameController.sInstance.m_Game.GetComponentsInChildren<Character>(), c => c.State == CharacterState.Build);
+		TimePasses("+10m");
+		Assert.True(bakery.GetBuildingCompletionFlag());
+
+		TapFacility(bakery);
+		Run(300, () => TouchController.m_TouchableFlag);
+		int experience = PlayerController.GetExperience();
+		Restart();
+		bakery = GameController.sInstance.m_FacilityBox.GetComponentInChildren<ProcessingFacilityManager>();
+		TimePasses("+10m");
+		Assert.True(bakery.IsOpening);
+		Assert.False(bakery.GetBuildingCompletionFlag());
+		Assert.Equal(experience, PlayerController.GetExperience());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void BreadWithoutItsWheatIsRefused()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		PlayerController.AddItemCount(ItemList.WHEAT, 2);
+
+		TapFacility(bakery);
+		TapUI(PanelButton(0));
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.False(bakery.IsBaking);
+		Assert.Equal("", m_Errors.ToString());
+	}
+}
