@@ -25,13 +25,13 @@ public class DecorationStateTests : IDisposable
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		// The first start makes the account; the game is played from the next start on.
 		Player.Scene.Start("Main");
-		Run(600, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; });
-		Run(30);
+		Run(600, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; }, true);
+		Run(30, null, true);
 		Engine.Quit();
 		Engine.Reset();
 		TouchController.m_TouchableFlag = true;
 		Player.Scene.Start("Main");
-		Run(60);
+		Run(60, null, true);
 		Console.SetError(m_Errors);
 	}
 
@@ -45,12 +45,14 @@ public class DecorationStateTests : IDisposable
 			Directory.Delete(m_Data, true);
 	}
 
-	private static void Run(int frames, Func<bool> done = null)
+	// Steps frames until done holds; with wait, real time passes too (for the server's replies).
+	private static void Run(int frames, Func<bool> done = null, bool wait = false)
 	{
 		for (int i = 0; i < frames && (done == null || !done()); i++)
 		{
 			Engine.Step();
-			Thread.Sleep(1);
+			if (wait)
+				Thread.Sleep(1);
 		}
 	}
 
