@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The miniature train: the first cat to come dances on the platform, the others ride the little train.
-/// The train runs while someone rides it; after a ride's time everybody gets off.
+/// The train runs while someone rides it; after a ride's time everybody gets off (a dancer alone too).
 /// </summary>
 public class TrainMini : DecopartsManager
 {
@@ -162,13 +162,16 @@ public class TrainMini : DecopartsManager
 	{
 		base.Update();
 		bool riding = false;
+		bool aboard = false;
 		foreach (var chara in charas) {
-			if (chara != null && chara.DoesGetOn && !chara.Dancing) {
-				riding = true;
+			if (chara != null && chara.DoesGetOn) {
+				aboard = true;
+				riding |= !chara.Dancing;
 			}
 		}
 		Working = riding;
-		if (!riding) {
+		// A dancer alone dances for a ride's time too.
+		if (!aboard) {
 			runningTime = 0f;
 			return;
 		}

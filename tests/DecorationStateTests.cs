@@ -154,6 +154,12 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.SPORTSTOBIBAKO, CharacterState.Decoparts_SportsSmallDeco1)]
 	[InlineData(ItemList.NEWYEAR16SEVENNYANKO, CharacterState.Decoparts_SportsSmallDeco1)]
 	[InlineData(ItemList.HOTSPRINGSREFRIGERATOR, CharacterState.Decoparts_SportsSmallDeco1)]
+	[InlineData(ItemList.DEPTSPRINGPANDA, CharacterState.Decoparts_Seesaw, 2)]
+	[InlineData(ItemList.DEPTSPRINGNYANKO, CharacterState.Decoparts_RockingReindeer)]
+	[InlineData(ItemList.LOVEOBJET, CharacterState.Decoparts_Picnicseat)]
+	[InlineData(ItemList.HUGEPOOL, CharacterState.Decoparts_HugePool)]
+	[InlineData(ItemList.TRAINLOCOMOTIVE, CharacterState.Decoparts_TrainMini)]
+	[InlineData(ItemList.TRAINLOCOMOTIVE, CharacterState.Decoparts_TrainMini, 2)]
 	public void ADecorationCarriesAFreeCatThroughItsStateAndLetsItGo(ItemList item, CharacterState state, int cats = 1)
 	{
 		// Bought and set down where the player puts it.
