@@ -343,7 +343,8 @@ public class CharacterState_Decoparts_IceStagePerfomer : CharacterState_Decopart
 				}
 			}
 			if (!animeManager.IsPlaying()) {
-				PlayAnimeAsync(AbortPerformance || m_Wipeout ? CharaAnime.Heartbroken2 : CharaAnime.Glad, 1, true);
+				// Not waited for, so the grace runs out on time.
+				animeManager.Play(AbortPerformance || m_Wipeout ? CharaAnime.Heartbroken2 : CharaAnime.Glad);
 			}
 			yield return null;
 		}

@@ -267,7 +267,8 @@ public class CharacterState_Decoparts_StagePerfomer : CharacterState_DecopartsBa
 				}
 			}
 			if (!animeManager.IsPlaying()) {
-				PlayAnimeAsync(AbortPerformance ? CharaAnime.Heartbroken2 : CharaAnime.Glad, 1, true);
+				// Not waited for, so the grace runs out on time.
+				animeManager.Play(AbortPerformance ? CharaAnime.Heartbroken2 : CharaAnime.Glad);
 			}
 			yield return null;
 		}

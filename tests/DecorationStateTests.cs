@@ -180,4 +180,28 @@ public class DecorationStateTests : IDisposable
 		Until(() => all.All(c => !c.IsPlaying()) && !decoparts.IsBusy(), 120f, "the decoration free");
 		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
 	}
+
+	// A stage is never busy: its show calls free cats to its performers' places and the others
+	// to watch; after the show (and its encores, each by chance, hence the long bound) the audience is
+	// sent away and the performers leave.
+	[Theory]
+	[InlineData(ItemList.MINISTAGE, CharacterState.Decoparts_StagePerfomer, CharacterState.Decoparts_Stage)]
+	[InlineData(ItemList.HALLOWEEN15STAGE, CharacterState.Decoparts_IceStagePerfomer, CharacterState.Decoparts_IceStage)]
+	public void AStageGathersPerformersAndAnAudienceForItsShowAndLetsThemGo(ItemList item, CharacterState performer, CharacterState audience)
+	{
+		ObjectManager placed = GameController.sInstance.ItemPurchase(item, false, false, new Vector2Int(18, 6));
+		TouchController.sInstance.OnPushDecideButton();
+		Assert.True(placed.IsFixed());
+		Stage stage = placed.GetComponent<Stage>();
+		IceStage iceStage = placed.GetComponent<IceStage>();
+		Func<bool> show = () => stage != null ? stage.NowPerformance : iceStage.NowPerformance;
+		Character[] all = Enumerable.Range(0, 3).Select(i => CatController.PurchaseNewCat()).ToArray();
+		Until(() => all.All(c => c.State == CharacterState.Walk), 20f, "free cats");
+
+		Until(() => all.Count(c => c.State == performer) == 2 && all.Any(c => c.State == audience), 60f, "two performers and an audience");
+		Until(show, 60f, "the show");
+		Until(() => !show() && all.All(c => c.State != performer && c.State != audience && !c.IsPlaying()), 600f, "all gone after the show");
+		Assert.Equal(0, stage != null ? stage.GetPerformers().Count + stage.GetVisitors() : iceStage.GetPerformers().Count + iceStage.GetVisitors());
+		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
+	}
 }
