@@ -123,6 +123,28 @@ public class Island2Tests : IDisposable
 		return dialog;
 	}
 
+	// The player hands over every item of the customer's order at the shop.
+	private void Serve(Customer customer)
+	{
+		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(customer.Data.OrderId);
+		for (int i = 0; i < order.ItemList.Count; i++)
+			PlayerController.AddItemCount(order.ItemList[i], order.CountList[i]);
+		ShopOrderIsland2Dialog dialog = OpenOrder();
+		for (int i = 0; i < order.ItemList.Count; i++)
+			for (int n = 0; n < order.CountList[i]; n++)
+				TapUI(dialog.transform.Find("UserItem_" + i));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+	}
+
+	// The next customer comes by the ship.
+	private Customer NextCustomer()
+	{
+		int count = CustomerManager.GetCustomerList().Count;
+		TimePasses("+10m");
+		Until(() => CustomerManager.GetCustomerList().Count > count);
+		return CustomerManager.GetCustomerList().Last();
+	}
+
 	[Fact]
 	public void ACustomerComesItsOrderIsServedItPaysIsCountedInTheBookAndSailsAway()
 	{
@@ -225,6 +247,22 @@ public class Island2Tests : IDisposable
 		Assert.True(PlayerController.sInstance.IsFirstMap());
 		TramController tram = MapController.I.GetTramObject();
 		Until(() => tram.GetSaveData().isApron);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// PATTERN002 starts to come once one order is cleared on the island: before, with PATTERN001
+	// already there, the draw falls back on PATTERN001; after, PATTERN002 comes.
+	[Fact]
+	public void ACustomerWhoseOrderCountIsReachedComesOnlyThen()
+	{
+		StartSecondIsland();
+		Customer first = CustomerAtCounter();
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN001, first.CustomerId);
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN001, NextCustomer().CustomerId);
+
+		Serve(first);
+		Assert.Equal(1, CustomerManager.sInstance.LotContoller.TotalOrder);
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN002, NextCustomer().CustomerId);
 		Assert.Equal("", m_Errors.ToString());
 	}
 }
