@@ -328,6 +328,11 @@ public static class SaveDataManager
 			if (CustomerBookManager.sInstance != null && second.customerBook != null)
 			{
 				CustomerBookManager.sInstance.LoadSaveData(second.customerBook);
+				// The map made the book hidden; a book already shown stands on the island again.
+				if (second.customerBook.isUnlocked)
+				{
+					CustomerBookManager.sInstance.ApperCustomerBook();
+				}
 			}
 		}
 

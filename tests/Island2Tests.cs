@@ -265,4 +265,46 @@ public class Island2Tests : IDisposable
 		Assert.Equal(Customer.CUSTOMER_ID.PATTERN002, NextCustomer().CustomerId);
 		Assert.Equal("", m_Errors.ToString());
 	}
+
+	// The book, shown on the island as the opening tutorial shows it, is tapped; a friend's photo
+	// opens its page, and the reward of the title its first cleared order reached is taken into
+	// the items, and the book keeps it taken after a restart.
+	[Fact]
+	public void AFriendsTitleRewardIsTakenFromItsPageInTheBook()
+	{
+		StartSecondIsland();
+		CustomerBookManager.sInstance.ApperCustomerBook();
+		Serve(CustomerAtCounter());
+		Customer.CUSTOMER_ID id = Customer.CUSTOMER_ID.PATTERN001;
+		Assert.Equal(CustomerCatBookSetting.RANK.RANK1, CustomerBookManager.sInstance.GetNotReceiveAchievement(id));
+		int wheat = PlayerController.GetItemCount(ItemList.WHEAT);
+
+		GameCamera.InstantMove(CustomerBookManager.sInstance.transform.position);
+		Engine.Run(2);
+		Tap(Camera.main.WorldToScreenPoint(CustomerBookManager.sInstance.transform.position));
+		var book = UIController.GetDialog<CustomerBookDialog>(CustomerBookDialog.DIALOG_NAME);
+		Until(() => book.GetState() == PanelState.OPENED);
+		TapUI(book.GetPhotoObject(id).transform.Find("Photo"));
+		var page = UIController.GetDialog<CustomerBookDetailDialog>(CustomerBookDetailDialog.DIALOG_NAME);
+		Until(() => page.GetState() == PanelState.OPENED);
+		Assert.Equal(id, page.CustomerId);
+		TapUI(page.transform.Find("AcceptButton"));
+		var accept = UIController.GetDialog<CustomerBookAchieveAcceptDialog>(CustomerBookAchieveAcceptDialog.DIALOG_NAME);
+		Until(() => accept.GetState() == PanelState.OPENED);
+		TapUI(accept.transform.Find("OkButton"));
+		Until(() => accept.GetState() == PanelState.FINISH_CLOSE);
+		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal(CustomerCatBookSetting.RANK.LOCK, CustomerBookManager.sInstance.GetNotReceiveAchievement(id));
+		Assert.False(page.transform.Find("AcceptButton").gameObject.activeSelf);
+
+		Engine.Quit();
+		Engine.Reset();
+		OrderListIsland2.Initialize = false;
+		Player.Scene.Start("Main");
+		Engine.Run(30);
+		Assert.Equal(CustomerCatBookSetting.RANK.RANK1, CustomerBookManager.sInstance.GetReceivedRank(id));
+		Assert.Equal(Vector3.one, CustomerBookManager.sInstance.transform.localScale);
+		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal("", m_Errors.ToString());
+	}
 }
