@@ -19,5 +19,6 @@ public class CruiseShipInfo
 		SS = LEVEL_03,
 	}
 
-	public KIND cruiseShipLevel = KIND.NONE;
+	// The island starts with the first ship.
+	public KIND cruiseShipLevel = KIND.LEVEL_01;
 }

@@ -307,4 +307,32 @@ public class Island2Tests : IDisposable
 		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
 		Assert.Equal("", m_Errors.ToString());
 	}
+
+	// The shop's shelf shows the cruise ship extension; the player taps it and buys it from the
+	// shopkeeper: its coins and cat coins are taken, the level is kept in the save and, after the
+	// show, the larger ship lies at the pier.
+	[Fact]
+	public void TheCruiseShipIsExtendedFromTheShop()
+	{
+		StartSecondIsland();
+		Assert.Equal("CRUISESHIP_01", CruiseShipManager.sInstance.CurrentCruiseShip().name);
+		PlayerController.AddMoney(1500, true);
+		PlayerController.AddCatCoin(15, "test");
+		int money = PlayerController.GetMoney();
+		int coins = PlayerController.GetCatCoin();
+		UIController.OpenDialog("DialogSHOP");
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CRUISESHIP_EXTEND);
+		TapUI(item.GetComponentInChildren<ExtendCruiseShipIconManager>().transform);
+		Engine.Run(5);
+		TapUI(shop.AkindoDialog.m_BuyButton.transform);
+		Assert.Equal(money - 1000, PlayerController.GetMoney());
+		Assert.Equal(coins - 10, PlayerController.GetCatCoin());
+		Assert.Equal(CruiseShipInfo.KIND.LEVEL_02, SaveDataManager.GetSaveData().m_secondIslandData.cruiseShipInfo.cruiseShipLevel);
+		Assert.True(CustomerManager.sInstance.IsLock());
+		Until(() => !CustomerManager.sInstance.IsLock());
+		Assert.Equal("CRUISESHIP_02", CruiseShipManager.sInstance.CurrentCruiseShip().name);
+		Assert.Equal("", m_Errors.ToString());
+	}
 }
