@@ -556,7 +556,7 @@ public class ShopDialog : DialogBase
 			{
 				// Every cruise ship case is priced from the current cruise ship level, not from
 				// the tapped item.
-				ItemListParam.InnerClass param = GameController.GetCruiseShipData( MapController.GetCruiseShipLevel( 1 ) );
+				ItemListParam.InnerClass param = GameController.GetCruiseShipData( MapController.GetCruiseShipLevel( 0 ) );
 				// Both currencies are checked before either is deducted, so a shortage of one
 				// takes neither.
 				if( PlayerController.CheckCoin( -param.BuyMoney ) && PlayerController.CheckCatCoin( -param.CatCoin ) )

@@ -266,9 +266,10 @@ public class Island2Tests : IDisposable
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// The book, shown on the island as the opening tutorial shows it, is tapped; a friend's photo
-	// opens its page, and the reward of the title its first cleared order reached is taken into
-	// the items, and the book keeps it taken after a restart.
+	// The book, shown on the island as the opening tutorial shows it, marks the news of a title
+	// reached by a customer's first cleared order; tapped, a friend's photo opens its page, and
+	// the title's reward is taken into the items; the news is gone, and the book keeps the reward
+	// taken after a restart.
 	[Fact]
 	public void AFriendsTitleRewardIsTakenFromItsPageInTheBook()
 	{
@@ -277,6 +278,8 @@ public class Island2Tests : IDisposable
 		Serve(CustomerAtCounter());
 		Customer.CUSTOMER_ID id = Customer.CUSTOMER_ID.PATTERN001;
 		Assert.Equal(CustomerCatBookSetting.RANK.RANK1, CustomerBookManager.sInstance.GetNotReceiveAchievement(id));
+		GameObject news = CustomerBookManager.sInstance.transform.Find("EventMark").gameObject;
+		Assert.True(news.activeSelf);
 		int wheat = PlayerController.GetItemCount(ItemList.WHEAT);
 
 		GameCamera.InstantMove(CustomerBookManager.sInstance.transform.position);
@@ -296,6 +299,7 @@ public class Island2Tests : IDisposable
 		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
 		Assert.Equal(CustomerCatBookSetting.RANK.LOCK, CustomerBookManager.sInstance.GetNotReceiveAchievement(id));
 		Assert.False(page.transform.Find("AcceptButton").gameObject.activeSelf);
+		Assert.False(news.activeSelf);
 
 		Engine.Quit();
 		Engine.Reset();
@@ -308,8 +312,8 @@ public class Island2Tests : IDisposable
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// The shop's shelf shows the cruise ship extension; the player taps it and buys it from the
-	// shopkeeper: its coins and cat coins are taken, the level is kept in the save and, after the
+	// The shop's shelf shows the cruise ship extension with its price; the player taps it and buys
+	// it from the shopkeeper: the coins shown and the cat coins are taken, the level is kept in the save and, after the
 	// show, the larger ship lies at the pier.
 	[Fact]
 	public void TheCruiseShipIsExtendedFromTheShop()
@@ -326,6 +330,8 @@ public class Island2Tests : IDisposable
 		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CRUISESHIP_EXTEND);
 		TapUI(item.GetComponentInChildren<ExtendCruiseShipIconManager>().transform);
 		Engine.Run(5);
+		Assert.Equal("1,000", item.transform.Find("Unlocked/Board/Price").GetComponent<TextMeshHelper>().text);
+		Assert.Equal("1,000", shop.AkindoDialog.m_PriceText.text);
 		TapUI(shop.AkindoDialog.m_BuyButton.transform);
 		Assert.Equal(money - 1000, PlayerController.GetMoney());
 		Assert.Equal(coins - 10, PlayerController.GetCatCoin());
