@@ -250,8 +250,9 @@ public class Island2Tests : IDisposable
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// PATTERN002 starts to come once one order is cleared on the island: before, with PATTERN001
-	// already there, the draw falls back on PATTERN001; after, PATTERN002 comes.
+	// PATTERN002 starts to come once one order is cleared on the island, and the special PATTERN003
+	// only once unlocked by hand: before, with PATTERN001 already there, the draw falls back on
+	// PATTERN001; after, PATTERN002 comes.
 	[Fact]
 	public void ACustomerWhoseOrderCountIsReachedComesOnlyThen()
 	{
