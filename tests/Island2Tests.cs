@@ -123,6 +123,28 @@ public class Island2Tests : IDisposable
 		return dialog;
 	}
 
+	// The player hands over every item of the customer's order at the shop.
+	private void Serve(Customer customer)
+	{
+		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(customer.Data.OrderId);
+		for (int i = 0; i < order.ItemList.Count; i++)
+			PlayerController.AddItemCount(order.ItemList[i], order.CountList[i]);
+		ShopOrderIsland2Dialog dialog = OpenOrder();
+		for (int i = 0; i < order.ItemList.Count; i++)
+			for (int n = 0; n < order.CountList[i]; n++)
+				TapUI(dialog.transform.Find("UserItem_" + i));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+	}
+
+	// The next customer comes by the ship.
+	private Customer NextCustomer()
+	{
+		int count = CustomerManager.GetCustomerList().Count;
+		TimePasses("+10m");
+		Until(() => CustomerManager.GetCustomerList().Count > count);
+		return CustomerManager.GetCustomerList().Last();
+	}
+
 	[Fact]
 	public void ACustomerComesItsOrderIsServedItPaysIsCountedInTheBookAndSailsAway()
 	{
@@ -225,6 +247,99 @@ public class Island2Tests : IDisposable
 		Assert.True(PlayerController.sInstance.IsFirstMap());
 		TramController tram = MapController.I.GetTramObject();
 		Until(() => tram.GetSaveData().isApron);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// PATTERN002 starts to come once one order is cleared on the island, and the special PATTERN003
+	// only once unlocked by hand: before, with PATTERN001 already there, the draw falls back on
+	// PATTERN001; after, PATTERN002 comes.
+	[Fact]
+	public void ACustomerWhoseOrderCountIsReachedComesOnlyThen()
+	{
+		StartSecondIsland();
+		Customer first = CustomerAtCounter();
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN001, first.CustomerId);
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN001, NextCustomer().CustomerId);
+
+		Serve(first);
+		Assert.Equal(1, CustomerManager.sInstance.LotContoller.TotalOrder);
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN002, NextCustomer().CustomerId);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The book, shown on the island as the opening tutorial shows it, marks the news of a title
+	// reached by a customer's first cleared order; tapped, a friend's photo opens its page, and
+	// the title's reward is taken into the items; the news is gone, and the book keeps the reward
+	// taken after a restart.
+	[Fact]
+	public void AFriendsTitleRewardIsTakenFromItsPageInTheBook()
+	{
+		StartSecondIsland();
+		CustomerBookManager.sInstance.ApperCustomerBook();
+		Serve(CustomerAtCounter());
+		Customer.CUSTOMER_ID id = Customer.CUSTOMER_ID.PATTERN001;
+		Assert.Equal(CustomerCatBookSetting.RANK.RANK1, CustomerBookManager.sInstance.GetNotReceiveAchievement(id));
+		GameObject news = CustomerBookManager.sInstance.transform.Find("EventMark").gameObject;
+		Assert.True(news.activeSelf);
+		int wheat = PlayerController.GetItemCount(ItemList.WHEAT);
+
+		GameCamera.InstantMove(CustomerBookManager.sInstance.transform.position);
+		Engine.Run(2);
+		Tap(Camera.main.WorldToScreenPoint(CustomerBookManager.sInstance.transform.position));
+		var book = UIController.GetDialog<CustomerBookDialog>(CustomerBookDialog.DIALOG_NAME);
+		Until(() => book.GetState() == PanelState.OPENED);
+		TapUI(book.GetPhotoObject(id).transform.Find("Photo"));
+		var page = UIController.GetDialog<CustomerBookDetailDialog>(CustomerBookDetailDialog.DIALOG_NAME);
+		Until(() => page.GetState() == PanelState.OPENED);
+		Assert.Equal(id, page.CustomerId);
+		TapUI(page.transform.Find("AcceptButton"));
+		var accept = UIController.GetDialog<CustomerBookAchieveAcceptDialog>(CustomerBookAchieveAcceptDialog.DIALOG_NAME);
+		Until(() => accept.GetState() == PanelState.OPENED);
+		TapUI(accept.transform.Find("OkButton"));
+		Until(() => accept.GetState() == PanelState.FINISH_CLOSE);
+		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal(CustomerCatBookSetting.RANK.LOCK, CustomerBookManager.sInstance.GetNotReceiveAchievement(id));
+		Assert.False(page.transform.Find("AcceptButton").gameObject.activeSelf);
+		Assert.False(news.activeSelf);
+
+		Engine.Quit();
+		Engine.Reset();
+		OrderListIsland2.Initialize = false;
+		Player.Scene.Start("Main");
+		Engine.Run(30);
+		Assert.Equal(CustomerCatBookSetting.RANK.RANK1, CustomerBookManager.sInstance.GetReceivedRank(id));
+		Assert.Equal(Vector3.one, CustomerBookManager.sInstance.transform.localScale);
+		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The shop's shelf shows the cruise ship extension with its price; the player taps it and buys
+	// it from the shopkeeper: the coins shown and the cat coins are taken, the level is kept in the save and, after the
+	// show, the larger ship lies at the pier.
+	[Fact]
+	public void TheCruiseShipIsExtendedFromTheShop()
+	{
+		StartSecondIsland();
+		Assert.Equal("CRUISESHIP_01", CruiseShipManager.sInstance.CurrentCruiseShip().name);
+		PlayerController.AddMoney(1500, true);
+		PlayerController.AddCatCoin(15, "test");
+		int money = PlayerController.GetMoney();
+		int coins = PlayerController.GetCatCoin();
+		UIController.OpenDialog("DialogSHOP");
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CRUISESHIP_EXTEND);
+		TapUI(item.GetComponentInChildren<ExtendCruiseShipIconManager>().transform);
+		Engine.Run(5);
+		Assert.Equal("1,000", item.transform.Find("Unlocked/Board/Price").GetComponent<TextMeshHelper>().text);
+		Assert.Equal("1,000", shop.AkindoDialog.m_PriceText.text);
+		TapUI(shop.AkindoDialog.m_BuyButton.transform);
+		Assert.Equal(money - 1000, PlayerController.GetMoney());
+		Assert.Equal(coins - 10, PlayerController.GetCatCoin());
+		Assert.Equal(CruiseShipInfo.KIND.LEVEL_02, SaveDataManager.GetSaveData().m_secondIslandData.cruiseShipInfo.cruiseShipLevel);
+		Assert.True(CustomerManager.sInstance.IsLock());
+		Until(() => !CustomerManager.sInstance.IsLock());
+		Assert.Equal("CRUISESHIP_02", CruiseShipManager.sInstance.CurrentCruiseShip().name);
 		Assert.Equal("", m_Errors.ToString());
 	}
 }
