@@ -66,6 +66,8 @@ public class DecorationStateTests : IDisposable
 	// free cats it needs (two for those played in pairs, or where a second cat takes the state).
 	[Theory]
 	[InlineData(ItemList.BIGUMBRELLA, CharacterState.Decoparts_BigUmbrella)]
+	[InlineData(ItemList.CIRCUSTIGHTROPE, CharacterState.Decoparts_CircusTightRope)]
+	[InlineData(ItemList.GOLDENPAVILION, CharacterState.Decoparts_Pavilion)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
