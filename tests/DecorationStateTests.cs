@@ -69,6 +69,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.CIRCUSTIGHTROPE, CharacterState.Decoparts_CircusTightRope)]
 	[InlineData(ItemList.GOLDENPAVILION, CharacterState.Decoparts_Pavilion)]
 	[InlineData(ItemList.RYOTEI, CharacterState.Decoparts_Ryotei)]
+	[InlineData(ItemList.SNOWCASTLE2, CharacterState.Decoparts_SnowCastle2)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
