@@ -71,6 +71,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.RYOTEI, CharacterState.Decoparts_Ryotei)]
 	[InlineData(ItemList.SNOWCASTLE2, CharacterState.Decoparts_SnowCastle2)]
 	[InlineData(ItemList.XMAS2015SKATINGRINK, CharacterState.Decoparts_Xmas2015SkatingRink)]
+	[InlineData(ItemList.XMAS2015BIGCHURCH, CharacterState.Decoparts_Xmas2015BigChurchSinger, 2)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
