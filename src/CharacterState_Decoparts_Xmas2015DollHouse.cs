@@ -152,10 +152,9 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 		m_Decoparts.SetSmog(true);
 		GotoRunningLinerNoNormalize(toActionPoints.ToArray(), false);
 		yield return null;
-		float t = 0f;
-		float time = m_ActionTime;
-		// Each frame picks a fresh animation, so the loop ends after time seconds or on abort.
-		while (t < time && !RequestingAbort()) {
+		// Each pass lasts as long as its animation, so the action is timed by the clock.
+		float end = Time.time + m_ActionTime;
+		while (Time.time < end && !RequestingAbort()) {
 			switch (UnityEngine.Random.Range(0, 10)) {
 			default:
 				PlayAnimeAsync(CharaAnime.Wait, 3, false);
@@ -167,7 +166,6 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 				PlayAnimeAsync(CharaAnime.Kone, 2, false);
 				break;
 			}
-			t += Time.deltaTime;
 			yield return null;
 		}
 		m_Decoparts.PlayPhenomAnimation();
@@ -221,9 +219,9 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 		m_Decoparts.SetSmog(true);
 		GotoRunningLinerNoNormalize(toActionPoints.ToArray(), false);
 		yield return null;
-		float t = 0f;
-		float time = m_ActionTime;
-		while (t < time && !RequestingAbort()) {
+		// Each pass lasts as long as its animation, so the action is timed by the clock.
+		float end = Time.time + m_ActionTime;
+		while (Time.time < end && !RequestingAbort()) {
 			switch (UnityEngine.Random.Range(0, 10)) {
 			default:
 				PlayAnimeAsync(CharaAnime.Wait, 3, false);
@@ -234,7 +232,6 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 				PlayAnimeAsync(CharaAnime.Sing, 4, false);
 				break;
 			}
-			t += Time.deltaTime;
 			yield return null;
 		}
 		m_Decoparts.PlayPhenomAnimation();
@@ -304,9 +301,9 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 		animeManager.PlayLoop(CharaAnime.Sit, false);
 		SetPosition(toPosition);
 		m_Decoparts.PlayFoodAnimation(true, m_FoodId);
-		float t = 0f;
-		float time = m_ActionTime;
-		while (t < time && !RequestingAbort()) {
+		// Each pass lasts as long as its animation, so the action is timed by the clock.
+		float end = Time.time + m_ActionTime;
+		while (Time.time < end && !RequestingAbort()) {
 			switch (UnityEngine.Random.Range(0, 10)) {
 			default:
 				PlayAnimeAsync(CharaAnime.SitShake, 4, false);
@@ -316,13 +313,10 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 			case 1:
 			case 2:
 				PlayLoop(CharaAnime.Sit2);
-				// On this branch one pass takes over 2 seconds, but t only gains a frame's
-				// deltaTime, so the eat time runs longer than m_ActionTime.
 				yield return new WaitForSeconds(2f);
 				yield return null;
 				break;
 			}
-			t += Time.deltaTime;
 			yield return null;
 		}
 		m_Decoparts.PlayPhenomAnimation();
@@ -442,9 +436,9 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 		m_Decoparts.SetSmog(true);
 		GotoRunningLinerNoNormalize(toActionPoints.ToArray(), false);
 		yield return null;
-		float t = 0f;
-		float time = m_ActionTime;
-		while (t < time && !RequestingAbort()) {
+		// Each pass lasts as long as its animation, so the action is timed by the clock.
+		float end = Time.time + m_ActionTime;
+		while (Time.time < end && !RequestingAbort()) {
 			// Out of 0..9: four values sing, two dance, two turn, and the remaining two play Wait.
 			switch (UnityEngine.Random.Range(0, 10)) {
 			default:
@@ -465,7 +459,6 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 				PlayAnimeAsync(CharaAnime.Turn, 3, false);
 				break;
 			}
-			t += Time.deltaTime;
 			yield return null;
 		}
 		m_Decoparts.PlayPhenomAnimation();

@@ -72,6 +72,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.SNOWCASTLE2, CharacterState.Decoparts_SnowCastle2)]
 	[InlineData(ItemList.XMAS2015SKATINGRINK, CharacterState.Decoparts_Xmas2015SkatingRink)]
 	[InlineData(ItemList.XMAS2015BIGCHURCH, CharacterState.Decoparts_Xmas2015BigChurchSinger, 2)]
+	[InlineData(ItemList.XMAS2015GLITTERCASTLE, CharacterState.Decoparts_Xmas2015DollHouse)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
