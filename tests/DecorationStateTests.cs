@@ -73,6 +73,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.XMAS2015SKATINGRINK, CharacterState.Decoparts_Xmas2015SkatingRink)]
 	[InlineData(ItemList.XMAS2015BIGCHURCH, CharacterState.Decoparts_Xmas2015BigChurchSinger, 2)]
 	[InlineData(ItemList.XMAS2015GLITTERCASTLE, CharacterState.Decoparts_Xmas2015DollHouse)]
+	[InlineData(ItemList.HALLOWEEN15CASTLE1, CharacterState.Decoparts_Halloween15Castle1)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
