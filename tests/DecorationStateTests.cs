@@ -74,6 +74,8 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.XMAS2015BIGCHURCH, CharacterState.Decoparts_Xmas2015BigChurchSinger, 2)]
 	[InlineData(ItemList.XMAS2015GLITTERCASTLE, CharacterState.Decoparts_Xmas2015DollHouse)]
 	[InlineData(ItemList.HALLOWEEN15CASTLE1, CharacterState.Decoparts_Halloween15Castle1)]
+	[InlineData(ItemList.MUSHROOMHOUSE, CharacterState.Decoparts_HouseWithWindow)]
+	[InlineData(ItemList.WOODHOUSE, CharacterState.Decoparts_HouseWithWindow2)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
