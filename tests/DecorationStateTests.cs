@@ -76,6 +76,7 @@ public class DecorationStateTests : IDisposable
 	[InlineData(ItemList.HALLOWEEN15CASTLE1, CharacterState.Decoparts_Halloween15Castle1)]
 	[InlineData(ItemList.MUSHROOMHOUSE, CharacterState.Decoparts_HouseWithWindow)]
 	[InlineData(ItemList.WOODHOUSE, CharacterState.Decoparts_HouseWithWindow2)]
+	[InlineData(ItemList.CIRCUSHOUSELOUD, CharacterState.Decoparts_CircusHouseLoud)]
 	[InlineData(ItemList.SCHOOLCHAIRBACK, CharacterState.Decoparts_SchoolChairBack)]
 	[InlineData(ItemList.FROGPOND, CharacterState.Decoparts_FrogPond)]
 	[InlineData(ItemList.CHRISTMASPRESENTBOX, CharacterState.Decoparts_ChristmasPresentBox)]
