@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Asks whether to repair a broken building (the explorer cave): OK pays the building's price in
+/// Asks whether to repair a broken building (the explorer cave, the fishing spot): OK pays the building's price in
 /// coins (its BuyMoney) and starts the repair; with too few coins the shortage is shown.
 /// </summary>
 public class ExtendBuildingDialog : DialogBase

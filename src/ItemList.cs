@@ -491,6 +491,8 @@ public enum ItemList
 	SEABREAM = 477,
 	FISHERYBOAT = 478,
 	FISHERYROUTE = 479,
+	// The fishing spot's hut, repaired for coins before the spot opens.
+	FISHINGPOINT = 480,
 
 	// Flower beds and the florist.
 	TULIPBED = 1101,

@@ -98,7 +98,12 @@ public class EventTests : IDisposable
 			for (int y = 0; y < 64; y++)
 			{
 				MapGridController grid = map.Inside(new Vector2Int(x, y)) ? map.GetMapGrid(x, y) : null;
-				Vector2Int coord = (grid != null) ? map.Position2NearCoord(grid.m_MapPoint) : Vector2Int.zero;
+				// The cell the drag lands on, as the game snaps the finger's point.
+				Vector2Int coord = Vector2Int.zero;
+				if (grid != null)
+				{
+					TouchController.sInstance.CheckNearPoint(grid.m_MapPoint, out coord);
+				}
 				float distance = (grid != null) ? Vector3.Distance(grid.m_MapPoint, moving.transform.position) : 0f;
 				if (grid != null && distance < best && map.GetMapGrid(coord).m_IsExtended && map.IsSpaced(coord, moving.EdgeLength(), moving))
 				{
@@ -195,7 +200,7 @@ public class EventTests : IDisposable
 		TutorialBase fishing = TutorialController.GetRunningTutorial("LetsFishing");
 		Assert.Equal("MSG0", Tutorial_LetsFishing.GetStateName(fishing.Progress));
 		Tap();
-		Assert.Equal("WAIT_EXTEND", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
 
 		// The bakery's tutorial saved nothing and speaks again; the fishing one goes on where it
 		// saved, without its speech.
@@ -205,7 +210,7 @@ public class EventTests : IDisposable
 		Tap();
 		Frames(2);
 		fishing = TutorialController.GetRunningTutorial("LetsFishing");
-		Assert.Equal("WAIT_EXTEND", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
 		Assert.Null(fishing.line.Speech);
 		Assert.True(TouchController.m_TouchableFlag);
 		Assert.Equal("", m_Errors.ToString());

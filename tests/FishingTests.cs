@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The fishing jobs as the player does them on the island: taps on the fishing spot, its popups and
-// the fight, the fishery's harbour, the explorer's cave and the mini games.
+// the fight, the repair of the broken spot that opens it, and the fishery's harbour.
 [Collection("Engine")]
 public class FishingTests : IDisposable
 {
@@ -25,6 +25,7 @@ public class FishingTests : IDisposable
 		Console.SetError(m_Stderr);
 		Property.debugMenu = false;
 		Engine.Reset();
+		ExtendFieldManager.m_ExtendedFieldIds.Clear();
 		Thread.Sleep(100);
 		m_Server.Stop();
 		if (Directory.Exists(m_Data))
@@ -250,6 +251,52 @@ public class FishingTests : IDisposable
 		Assert.True(Run(30, () => !FishingController.IsRodRepairing("FISHINGROD")));
 		Assert.Equal(5, FishingController.GetRodCount("FISHINGROD"));
 		Assert.True(Run(30, () => PlayerController.GetFreeCatCount() == 1));
+		NoErrors();
+	}
+
+	#endregion
+
+	#region The broken spot
+
+	[Fact]
+	public void TheBrokenSpotIsRepairedForItsPriceOnceTheSeasideIsOpenAndThenFishes()
+	{
+		StartIsland();
+		Transform broken = GameObject.Find("Game").transform.Find("FishingPointLocater/BrokenFishingPoint");
+		Assert.True(broken.gameObject.activeSelf);
+		LookAt(broken.position);
+		Tap(GameCamera.Get(), broken.position);
+		Run(30);
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+
+		// The first seaside signboard opened to its end, as the player pays its phases.
+		ExtendFieldManager seaside = MapController.sInstance.GetBushManager().GetSignBoards()[0];
+		PlayerController.AddMoney(200000);
+		for (int i = 0; i < 5; i++)
+		{
+			seaside.RequestStartExtend();
+			seaside.SkipTime();
+		}
+		PlayerController.sInstance.m_Money = 5000;
+		Tap(GameCamera.Get(), broken.position);
+		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Assert.Equal("DialogFishingExtend", DialogBase.sInstance.name);
+		TapUI("DialogFishingExtend/OkButton");
+		Assert.Equal(4000, PlayerController.GetMoney());
+		Assert.True(broken.GetComponent<ExtendBuildingObject>().IsExtending());
+
+		Later(590);
+		Run(10);
+		Assert.False(FishingController.sInstance.HasExtended());
+		Later(10);
+		Assert.True(Run(10, () => FishingController.sInstance.HasExtended()));
+		Assert.False(broken.gameObject.activeSelf);
+
+		// A tap on the spot now offers the bait.
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 1);
+		Tap(GameCamera.Get(), Point.transform.position);
+		Assert.True(Point.IsFishingPopup);
 		NoErrors();
 	}
 
