@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A building for the cats' amusement (the accessory shop). Bought, it is built once it is set
 /// down, over its item's wait time, under its cover while cats hammer at it; then a tap opens it
-/// (with ten times its experience) and it can be used. The save data reads and gives back the
-/// build start and the pending opening.
+/// (with ten times its experience) and from then on a tap opens the shop for a free cat. The save
+/// data reads and gives back the build start and the pending opening.
 /// </summary>
 public class AmuseBuildingManager : MonoBehaviour
 {
@@ -103,6 +103,10 @@ public class AmuseBuildingManager : MonoBehaviour
 		else if (m_BuildingFlag)
 		{
 			OpenGrowMeter();
+		}
+		else if (AccessoryUtil.IsShopReady())
+		{
+			AccessoryUtil.OpenAccessoryShopDialog(gameObject);
 		}
 	}
 

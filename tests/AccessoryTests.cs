@@ -1,0 +1,147 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The accessory shop and the closet as the player uses them: the shop building tapped on the
+// island opens the shop for a free cat, an outfit is tried on a mannequin and bought, and the
+// closet puts an owned outfit on the cat or takes it off, kept in the save.
+[Collection("Engine")]
+public class AccessoryTests : IDisposable
+{
+	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "accessorytests-" + Guid.NewGuid().ToString("N"));
+	private readonly GameServer.GameHttpServer m_Server;
+	private readonly TextWriter m_Stderr = Console.Error;
+	private readonly StringWriter m_Errors = new StringWriter();
+
+	public AccessoryTests()
+	{
+		m_Server = Player.Program.StartLocalServer();
+		Engine.Reset();
+		Application.persistentDataPath = m_Data;
+		TutorialsDone.Mark();
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		// The first start makes the account; the game is played from the next start on.
+		Player.Scene.Start("Main");
+		Until(() => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; });
+		Run(30);
+		Restart();
+		Console.SetError(m_Errors);
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(m_Stderr);
+		Engine.Reset();
+		Thread.Sleep(100);
+		m_Server.Stop();
+		if (Directory.Exists(m_Data))
+		{
+			Directory.Delete(m_Data, true);
+		}
+	}
+
+	private static void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		TouchController.m_TouchableFlag = true;
+		Player.Scene.Start("Main");
+		Run(60);
+	}
+
+	private static void Run(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	// Steps frames until done holds (at most ten seconds).
+	private static void Until(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < 10000)
+		{
+			Engine.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "not in time");
+	}
+
+	private static void Tap(Camera camera, Vector3 world)
+	{
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Run(3);
+	}
+
+	// A button of an open dialog.
+	private static void Tap(DialogBase dialog, string path)
+	{
+		Tap(UICamera.Get(), dialog.transform.Find(path).position);
+		Run(15);
+	}
+
+	// The shop bought, set down and built, its opening tapped; a free cat when cat is set.
+	private static AmuseBuildingManager BuildShop(bool cat)
+	{
+		PlayerController.AddMoney(1000, true);
+		GameController.sInstance.ItemPurchase(ItemList.ACCESSORYSHOP, false, false, new Vector2Int(18, 11));
+		TouchController.sInstance.OnPushDecideButton();
+		AmuseBuildingManager shop = GameController.sInstance.AmuseBox.GetComponentInChildren<AmuseBuildingManager>();
+		Until(() => shop.HasBuildingCompletion);
+		TapBuilding(shop);
+		Assert.False(shop.HasBuildingCompletion);
+		if (cat)
+		{
+			CatController.PurchaseNewCat();
+		}
+		Until(() => PlayerController.GetFreeCatCount() == (cat ? 1 : 0));
+		Run(30);
+		return shop;
+	}
+
+	private static void TapBuilding(AmuseBuildingManager shop)
+	{
+		Tap(Camera.main, shop.transform.position);
+		Run(15);
+	}
+
+	private static T Opened<T>(string name) where T : DialogBase
+	{
+		T dialog = UIController.GetDialog<T>(name);
+		Until(() => dialog.GetState() == PanelState.OPENED);
+		return dialog;
+	}
+
+	private static Character Cat()
+	{
+		return GameController.sInstance.m_Game.GetComponentsInChildren<Character>().Single();
+	}
+
+	[Fact]
+	public void TheShopBuildingOpensTheShopForAFreeCatOrSaysNoCatIsFree()
+	{
+		AmuseBuildingManager building = BuildShop(false);
+		TapBuilding(building);
+		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
+		Tap(DialogBase.sInstance, "OkButton");
+
+		CatController.PurchaseNewCat();
+		Until(() => PlayerController.GetFreeCatCount() == 1);
+		TapBuilding(building);
+		AccessoryShopDialog shop = Opened<AccessoryShopDialog>("DialogAccessoryShop");
+		Assert.Equal(CharacterState.AccessoryShop, Cat().State);
+		// The apron on the body shelf, for its price.
+		Assert.Equal("300", shop.transform.Find("Scroll").GetComponentsInChildren<AccessoryMannequin>()
+			.Single(m => m.name == "CLBODYAPRON1BLUE").transform.Find("InStock/Price").GetComponent<TextMeshHelper>().text);
+		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
+	}
+}
