@@ -145,11 +145,16 @@ public class AccessoryDialogBase : DialogBase
 		CheckTouch();
 	}
 
+	/// <summary>The cat waiting at the shop while the dialog was open is let go.</summary>
 	protected override void FinishClose()
 	{
 		m_CachedWearingWear.Clear();
 		m_IsAutoScrolling = false;
 		m_AutoScrollCallback = null;
+		if (m_GameCharacter != null && m_GameCharacter.State == CharacterState.AccessoryShop)
+		{
+			m_GameCharacter.ChangeState(CharacterState.Walk);
+		}
 	}
 
 	public override void ButtonReleased(ButtonManager iButton)

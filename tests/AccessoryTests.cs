@@ -144,4 +144,73 @@ public class AccessoryTests : IDisposable
 			.Single(m => m.name == "CLBODYAPRON1BLUE").transform.Find("InStock/Price").GetComponent<TextMeshHelper>().text);
 		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
 	}
+
+	private static AccessoryMannequin Mannequin(DialogBase dialog, ItemList outfit)
+	{
+		return dialog.transform.Find("Scroll").GetComponentsInChildren<AccessoryMannequin>().Single(m => m.name == outfit.ToString());
+	}
+
+	// Tried on a mannequin in the shop, bought with the tailor and worn.
+	private static AccessoryShopDialog BuyApron(AmuseBuildingManager building)
+	{
+		TapBuilding(building);
+		AccessoryShopDialog shop = Opened<AccessoryShopDialog>("DialogAccessoryShop");
+		Tap(UICamera.Get(), Mannequin(shop, ItemList.CLBODYAPRON1BLUE).NormalCharacterButton.transform.position);
+		Tap(shop, "PositiveButton");
+		Tap(Opened<AccessorySpeechDialog>("DialogAccessorySpeech"), "PositiveButton");
+		return shop;
+	}
+
+	[Fact]
+	public void AnOutfitBoughtInTheShopIsPaidOwnedAndWornByTheCat()
+	{
+		AmuseBuildingManager building = BuildShop(true);
+		PlayerController.AddMoney(500, true);
+		AccessoryShopDialog shop = BuyApron(building);
+		Assert.Equal(200, PlayerController.GetMoney());
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.CLBODYAPRON1BLUE));
+		Assert.True(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+		Assert.True(Mannequin(shop, ItemList.CLBODYAPRON1BLUE).transform.Find("SoldOut").gameObject.activeSelf);
+		Tap(shop, "PositiveButton");
+		Until(() => !shop.gameObject.activeSelf);
+		Assert.True(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+		// The cat that waited at the shop is free again.
+		Until(() => Cat().State == CharacterState.Walk);
+		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
+	}
+
+	// Through the shop to the closet; the mannequin of the apron tapped, then the change button.
+	private static void ChangeInCloset(AmuseBuildingManager building)
+	{
+		TapBuilding(building);
+		Tap(Opened<AccessoryShopDialog>("DialogAccessoryShop"), "AnchorButton_Closet");
+		AccessoryClosetDialog closet = Opened<AccessoryClosetDialog>("DialogAccessoryCloset");
+		Tap(UICamera.Get(), Mannequin(closet, ItemList.CLBODYAPRON1BLUE).NormalCharacterButton.transform.position);
+		Tap(closet, "ChangeButton");
+		Until(() => !closet.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheClosetTakesAnOwnedOutfitOffAndPutsItOnAndTheSaveKeepsIt()
+	{
+		AmuseBuildingManager building = BuildShop(true);
+		PlayerController.AddMoney(500, true);
+		Tap(BuyApron(building), "PositiveButton");
+		Run(30);
+
+		ChangeInCloset(building);
+		Assert.False(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+		Run(30);
+		Restart();
+		Assert.False(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.CLBODYAPRON1BLUE));
+
+		building = GameController.sInstance.AmuseBox.GetComponentInChildren<AmuseBuildingManager>();
+		ChangeInCloset(building);
+		Assert.True(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+		Run(30);
+		Restart();
+		Assert.True(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
+	}
 }
