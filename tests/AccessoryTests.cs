@@ -213,4 +213,14 @@ public class AccessoryTests : IDisposable
 		Assert.True(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
 		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
 	}
+
+	[Fact]
+	public void TooFewCoinsBuyNothingAndTheCatKeepsWhatItWore()
+	{
+		BuyApron(BuildShop(true));
+		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.CLBODYAPRON1BLUE));
+		Assert.False(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
+	}
 }
