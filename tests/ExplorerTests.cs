@@ -7,7 +7,8 @@ using Xunit;
 
 // The explorer's jobs as the player meets them on the island: the cave the server releases, its
 // repair paid for and waited out, a tool dragged onto the dig that sends a cat digging, and the
-// finds (with the server's ruby lottery) taken with a tap once the dig's time has passed.
+// finds (with the server's ruby lottery) taken with a tap once the dig's time has passed, shown
+// in a dialog.
 [Collection("Engine")]
 public class ExplorerTests : IDisposable
 {
@@ -254,9 +255,20 @@ public class ExplorerTests : IDisposable
 
 		int gold = User.gold;
 		TapIsland(explorer.transform);
+		Assert.True(Run(60, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Transform rows = DialogBase.sInstance.transform.Find("Items");
+		Assert.True(Run(300, () => rows.Find("RUBY") != null));
+		Assert.Equal("x3", rows.Find("RUBY/Count").GetComponent<TextMeshHelper>().text);
+		ItemList[] minerals = { ItemList.EXPLORERSILVER, ItemList.EXPLORERGOLD, ItemList.EXPLORERDIAMOND };
+		foreach (ItemList mineral in minerals)
+		{
+			Transform row = rows.Find(mineral.ToString());
+			Assert.Equal(PlayerController.GetItemCount(mineral), row == null ? 0 : int.Parse(row.Find("Count").GetComponent<TextMeshHelper>().text.Substring(1)));
+		}
+		TapUI("DialogExplorerItem/CloseButton");
 		Assert.True(Run(300, () => explorer.m_ExplorerState == ExplorerManager.ExplorerState.NONE));
-		Assert.Equal(6, new[] { ItemList.EXPLORERSILVER, ItemList.EXPLORERGOLD, ItemList.EXPLORERDIAMOND }
-			.Sum(m => PlayerController.GetItemCount(m)));
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+		Assert.Equal(6, minerals.Sum(m => PlayerController.GetItemCount(m)));
 		Assert.Equal(gold + 3, User.gold);
 		Assert.True(ExplorerController.GetLotteryRubyResult());
 		Assert.Equal(3, ExplorerController.GetLotteryRubyCount());
