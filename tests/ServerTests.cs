@@ -245,33 +245,30 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void TheRubyShopShowsTheServersPacksAndAPurchaseAddsNothing()
+	public void APlayerShortOfRubiesIsLedToTheRubyShopWhosePurchaseAddsNothing()
 	{
-		UserRecord user = StartGame();
-		AddRubyDialog shop = Dialog("DialogAddRuby").AddComponent<AddRubyDialog>();
-		foreach (FieldInfo field in typeof(AddRubyDialog).GetFields().Where(f => f.FieldType == typeof(TextMeshHelper)))
-		{
-			field.SetValue(shop, new GameObject(field.Name).AddComponent<TextMeshHelper>());
-		}
-		shop.m_PanalProtect2 = new GameObject("Protect");
-		shop.m_PanalProtect2.SetActive(false);
-		UIController.OpenDialog("DialogAddRuby");
-		Until(() => shop.m_Item06AmountFont.text == "650");
+		UserRecord user = StartGame(2);
+		new GameObject("UI").AddComponent<UIController>();
+		Wait wait = new GameObject("Field").AddComponent<Wait>();
+		UIController.OpenUseRubyDialog(3, wait.gameObject, CautionDetailType.SKIPTIME);
+		Engine.Run(15);
+		UIController.GetDialog<UseRubyDialog>(UseRubyDialog.DIALOG_NAME).ButtonReleased(Button("OkButton"));
+		AddRubyDialog shop = null;
+		Until(() => (shop = UIController.GetDialog<AddRubyDialog>("DialogAddRuby")) != null && shop.GetState() == PanelState.OPENED);
+		Assert.Equal("5", shop.m_Item01AmountFont.text);
 		Assert.EndsWith("120", shop.m_Item01NedanFont.text);
+		Assert.Equal("650", shop.m_Item06AmountFont.text);
 
+		// The birth date that the age dialog would send.
 		bool aged = false;
 		WebRequest.sInstance.UpdateUserAge(1990, 1, r => aged = true, null);
 		Until(() => aged);
-		shop.ButtonReleased(Button("Button_item01"));
+		shop.ButtonReleased(shop.transform.Find("Button_item01").GetComponent<ButtonManager>());
 		Until(() => shop.m_PanalProtect2.activeSelf);
-
-		// The store's report of the purchase, as the device sends it: nothing was paid.
-		UserMyModel report = null;
-		Singleton<HTTPRequest2>.I.RequestAPI<UserMyModel>("/purchase/receipt",
-			new Dictionary<string, string> { { "productId", "com.example.catisland.ruby01" } }, r => report = r);
-		Until(() => report != null);
-		Assert.Equal(0, report.my.gold);
-		Assert.Equal(0, user.gold);
+		Engine.Run(30);
+		Assert.False(wait.skipped);
+		Assert.Equal(2, PlayerController.GetRuby());
+		Assert.Equal(2, user.gold);
 	}
 
 	#endregion
