@@ -117,6 +117,25 @@ public class ShopTests : IDisposable
 		return shop.transform.Find("Shelves/" + page).GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)item);
 	}
 
+	// Drags the shelves up, from the lowest item in view, until the item's shelf is in view.
+	private static ShopItem ScrollTo(ShopDialog shop, ItemList item)
+	{
+		Camera ui = UICamera.Get();
+		for (int i = 0; i < 20; i++)
+		{
+			ShopItem[] items = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>();
+			ShopItem found = items.FirstOrDefault(s => s.ItemId == (int)item);
+			if (found != null && ui.WorldToScreenPoint(found.transform.position).y > 300)
+			{
+				return found;
+			}
+			Vector3 low = items.Select(s => ui.WorldToScreenPoint(s.transform.position)).Where(p => p.y > 150).OrderBy(p => p.y).First();
+			Drag(ui, ui.ScreenToWorldPoint(low), ui.ScreenToWorldPoint(low + new Vector3(0, 800, 0)));
+			Run(30);
+		}
+		return null;
+	}
+
 	// Taps the item on the shelf, then the shopkeeper's buy button.
 	private static void Buy(ShopDialog shop, ItemList item, string page = "Top")
 	{
@@ -195,6 +214,29 @@ public class ShopTests : IDisposable
 		Assert.True(ObjectManager.m_MovingObject == null);
 		Assert.Null(Placed(ItemList.CIRCUSARCH));
 		Assert.Equal(100, PlayerController.GetMoney());
+	}
+
+	[Fact]
+	public void ARodBoughtInTheShopIsShownInItsDialogAndOfferedToEquip()
+	{
+		FishingController.sInstance.UnlockFishing();
+		PlayerController.AddMoney(1000, true);
+		ShopDialog shop = OpenShop();
+		Tap(ScrollTo(shop, ItemList.FISHINGROD).transform.Find("Unlocked/Icon"));
+		Run(5);
+		Tap(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
+		GetFishingRodDialog got = UIController.GetDialog<GetFishingRodDialog>("DialogGetFishingRod");
+		Until(() => got.GetState() == PanelState.OPENED);
+		Assert.Equal(SpriteUtility.GetItemTextureName(ItemList.FISHINGROD), got.transform.Find("Item").GetComponent<exSprite>().textureName);
+		Assert.True(FishingController.GetRodBuyStatus("FISHINGROD"));
+		Assert.Equal(500, PlayerController.GetMoney());
+
+		Tap(got.transform.Find("CloseButton"));
+		Until(() => !got.gameObject.activeSelf && shop.transform.Find("FishingEquipSpeech").gameObject.activeSelf);
+		Tap(shop.transform.Find("FishingEquipSpeech/Info/FishingEquipButton"));
+		Assert.Equal(ItemList.FISHINGROD, FishingController.GetEquipRod());
+		Until(() => !shop.gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	#endregion
