@@ -7,8 +7,9 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// The game's progress jobs: tutorials, unlocked functions, events, achievements, the login bonus
-// and visits to a friend's island, on the Main scene against the server stand-in.
+// The game's progress jobs: tutorials, unlocked functions, events, achievements, the login bonus,
+// visits to a friend's island and friends made through an invitation link, on the Main scene against
+// the server stand-in.
 [Collection("Engine")]
 public class EventTests : IDisposable
 {
@@ -345,6 +346,94 @@ public class EventTests : IDisposable
 		Assert.Equal(0, PlayerController.GetAllCatCount());
 		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
 		Assert.Equal(user.userId, PlayerController.GetUserId());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	private static DialogBase Front()
+	{
+		return Singleton<DialogManager>.I.ForefrontPanel;
+	}
+
+	private static void TapOn(Transform uiObject)
+	{
+		Vector2 point = UICamera.Get().WorldToScreenPoint(uiObject.position);
+		Input.SimulateTouch(point, TouchPhase.Began);
+		Engine.Step();
+		Input.SimulateTouch(point, TouchPhase.Ended);
+		Frames(2);
+	}
+
+	// The friends' islands as laid out in the opened list.
+	private static FriendIslandIcon[] OpenedIslands()
+	{
+		MoveFriendIslandDialog list = Front() as MoveFriendIslandDialog;
+		return (list != null && list.GetState() == PanelState.OPENED) ? list.GetComponentsInChildren<FriendIslandIcon>() : new FriendIslandIcon[0];
+	}
+
+	[Fact]
+	public void BackHomeTheFriendsIslandsAreListedAndATapVisitsOne()
+	{
+		UserRecord friend = Start();
+		Engine.Pause(true);
+		Until(() => { lock (m_Server.State.Lock) return friend.backup != null; });
+		Engine.Reset();
+		Application.persistentDataPath = Path.Combine(m_Data, "mine");
+		UserRecord user = Start();
+		UserRecord other;
+		lock (m_Server.State.Lock)
+		{
+			other = m_Server.State.CreateUser("other device");
+			m_Server.State.CreateUser("stranger");
+			foreach (UserRecord f in new[] { friend, other })
+			{
+				user.following.Add(f.userId);
+				f.following.Add(user.userId);
+			}
+		}
+		GameController home = GameController.sInstance;
+		FriendIslandController.MoveIsland(friend.userId.ToString(), null, false);
+		Until(() => GameController.sInstance != home && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Frames(30);
+
+		GameController visited = GameController.sInstance;
+		FriendIslandController.BackToHome(false);
+		Until(() => GameController.sInstance != visited && OpenedIslands().Length == 3);
+		FriendIslandIcon[] islands = OpenedIslands();
+		Assert.Equal(new[] { user.userId, friend.userId, other.userId }.OrderBy(id => id), islands.Select(i => i.userId).OrderBy(id => id));
+		Assert.Equal(user.userId, islands.Single(i => i.MyIsland).userId);
+
+		home = GameController.sInstance;
+		TapOn(islands.Single(i => i.userId == friend.userId).transform);
+		Until(() => GameController.sInstance != home && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Assert.True(FriendIslandController.In());
+		Assert.Equal(friend.userId.ToString(), FriendIslandController.UserId);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void YesToAnInvitationLinksPartnerMakesFriendsAndOpensTheList()
+	{
+		UserRecord user = Start();
+		UserRecord partner;
+		lock (m_Server.State.Lock)
+			partner = m_Server.State.CreateUser("other device");
+		// The partner's invitation link opens the game: the device keeps the link's token.
+		Engine.Quit();
+		Engine.Reset();
+		string link = LINEMatching.GetInvitationUrl(partner.userId.ToString());
+		PlayerPrefs.SetString("lt", link.Substring(link.LastIndexOf("k=lt&v=") + 7));
+		Start();
+		Until(() => Front() is LineMatchingMenuDialog && Front().GetState() == PanelState.OPENED);
+
+		TapOn(Front().transform.Find("YesButton"));
+		Until(() => OpenedIslands().Length == 2);
+		lock (m_Server.State.Lock)
+		{
+			Assert.Contains(partner.userId, user.following);
+			Assert.Contains(user.userId, partner.following);
+		}
+		Assert.Contains(OpenedIslands(), i => i.userId == partner.userId);
+		Assert.False(LINEMatching.CheckLineMatchingToken());
 		Assert.Equal("", m_Errors.ToString());
 	}
 
