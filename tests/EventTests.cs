@@ -34,6 +34,8 @@ public class EventTests : IDisposable
 			FriendIslandController.BackToHome(true);
 		GameController.BackToHome = false;
 		GameController.DontOpenMoveFriendIslandDialog = false;
+		// A visit stops the tutorials until the home island has started again; the next test is a new start.
+		TutorialLine.StopTutorial = false;
 		Engine.Reset();
 		Thread.Sleep(100);
 		m_Server.Stop();
