@@ -16,6 +16,8 @@ public class CharacterStateWorkBase : CharacterStateBase
 	{
 	}
 
+	// Counted from the first step on: a cat resumed while the island loads stays in the wait box
+	// until the free cats are made.
 	public override IEnumerator Routine(object param_, bool resumed)
 	{
 		if (State != CharacterState.Purchase)
@@ -23,7 +25,11 @@ public class CharacterStateWorkBase : CharacterStateBase
 			CatController.BeginWork(character, State, param_, resumed);
 		}
 		m_Working = true;
-		return WorkRoutine(param_, resumed);
+		IEnumerator work = WorkRoutine(param_, resumed);
+		while (work.MoveNext())
+		{
+			yield return work.Current;
+		}
 	}
 
 	protected virtual IEnumerator WorkRoutine(object param_, bool resumed)

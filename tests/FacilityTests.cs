@@ -302,4 +302,19 @@ public class FacilityTests : IDisposable
 		Assert.False(bakery.IsBaking);
 		Assert.Equal("", m_Errors.ToString());
 	}
+
+	// The cat building when the game closes builds on after the restart, and is not made a
+	// second time as a free cat.
+	[Fact]
+	public void ACatBuildingWhenTheGameClosesIsTheOnlyCatAfterARestart()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		BuyBakery(new Vector2Int(18, 11));
+		Run(30);
+		Restart();
+		Character[] cats = GameController.sInstance.m_Game.GetComponentsInChildren<Character>();
+		Assert.Equal(1, PlayerController.GetAllCatCount());
+		Assert.Equal(CharacterState.Build, Assert.Single(cats).State);
+	}
 }
