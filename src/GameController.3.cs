@@ -775,5 +775,7 @@ public partial class GameController : MonoBehaviour
             MapSet();
         // The saved state goes back into the objects before the cats and tutorials look at them.
         SaveDataManager.ApplyPendingObjects();
+        // The cats tending the fields still growing go back to them before the free cats are made.
+        FieldManager.ReloadFieldList();
     }
 }

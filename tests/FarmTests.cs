@@ -210,6 +210,36 @@ public class FarmTests : IDisposable
 		return cat;
 	}
 
+	// The game is closed and started again on the same data: the fields of the process before
+	// are gone with it.
+	static void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		FieldManager.ResetStaticValues();
+		Player.Scene.Start("Main");
+		Run(60);
+	}
+
+	// The cat tending a growing field when the game closes tends it again after the restart, no
+	// cat more is made, and the wheat ripens.
+	[Fact]
+	public void TheCatTendingAFieldTendsItAgainAfterARestart()
+	{
+		StartIsland();
+		HarvestTheWheatAndBuyACat();
+		Tap(Fields()[0]);
+		Drag(PopUpIcon("WHEAT"), Fields()[0]);
+		Restart();
+		Character[] cats = GameController.sInstance.m_Game.GetComponentsInChildren<Character>();
+		Assert.Equal(CharacterState.Farming, Assert.Single(cats).State);
+		Assert.Equal(1, PlayerController.GetAllCatCount());
+		TimePasses("+10m");
+		Run(5);
+		Assert.Equal(FieldManager.FieldState.FINISH, Fields()[0].m_State);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void TheChickenIsFedWithWheatAndGivesAnEgg()
 	{
