@@ -74,7 +74,7 @@ public class ExplorerItemDialog : DialogBase
 
 	public override void ButtonReleased(ButtonManager iButton)
 	{
-		if (iButton.name == "CloseButton" || iButton.name == "OkButton")
+		if (iButton.name == "CloseButton")
 		{
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonClose);
 			UIController.CloseDialog(name);
