@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -9,40 +7,11 @@ using Xunit;
 // peek out of free cells and crabs walk the beach of the first island; a tap on one gives seeds
 // and experience and sends it away.
 [Collection("Engine")]
-public class AnimalTests : IDisposable
+public class AnimalTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "animals-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public AnimalTests()
 	{
-		Console.SetError(m_Errors);
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
-	}
-
-	private static void Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames && (done == null || !done()); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
 	}
 
 	// Frames until done holds, at most the game seconds given.

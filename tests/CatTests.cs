@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -9,31 +8,16 @@ using Xunit;
 // The cats as the game runs them: bought, walking the island, handed a rock, a tree or a field
 // to work at, and back free.
 [Collection("Engine")]
-public class CatTests : IDisposable
+public class CatTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "cats-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public CatTests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Console.SetError(m_Errors);
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(200);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
+		base.Dispose();
 		Assert.Equal("", m_Errors.ToString());
 	}
 
