@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -9,18 +7,11 @@ using Xunit;
 // free cats (or a walking cat finds it), IsUsable hands the cat its state, the cat plays through
 // the decoration's entry points and leaves through Finish.
 [Collection("Engine")]
-public class DecorationTests : IDisposable
+public class DecorationTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "decos-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-
 	public DecorationTests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		// The first start makes the account (the island's requests before it are refused, with
 		// messages); the game is played from the next start on.
 		Player.Scene.Start("Main");
@@ -33,24 +24,6 @@ public class DecorationTests : IDisposable
 		Player.Scene.Start("Main");
 		Run(60);
 		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
-	}
-
-	private static void Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames && (done == null || !done()); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
 	}
 
 	// Frames until done holds, at most the game seconds given.
