@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -9,20 +8,11 @@ using Xunit;
 // a free cat, IsUsable hands it the decoration's state, the cat plays through it and leaves free,
 // the decoration free again.
 [Collection("Engine")]
-public class DecorationStateTests : IDisposable
+public class DecorationStateTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "decostates-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public DecorationStateTests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		// The first start makes the account; the game is played from the next start on.
 		Player.Scene.Start("Main");
 		Run(600, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; }, true);
@@ -32,17 +22,6 @@ public class DecorationStateTests : IDisposable
 		TouchController.m_TouchableFlag = true;
 		Player.Scene.Start("Main");
 		Run(60, null, true);
-		Console.SetError(m_Errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
 	}
 
 	// Steps frames until done holds; with wait, real time passes too (for the server's replies).
