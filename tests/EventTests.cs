@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -11,48 +9,17 @@ using Xunit;
 // visits to a friend's island and friends made through an invitation link, on the Main scene against
 // the server stand-in.
 [Collection("Engine")]
-public class EventTests : IDisposable
+public class EventTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "eventtests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
-	public EventTests()
+	public override void Dispose()
 	{
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
-		m_Server = Player.Program.StartLocalServer();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
-		Console.SetError(m_Errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
 		if (FriendIslandController.In())
 			FriendIslandController.BackToHome(true);
 		GameController.BackToHome = false;
 		GameController.DontOpenMoveFriendIslandDialog = false;
 		// A visit stops the tutorials until the home island has started again; the next test is a new start.
 		TutorialLine.StopTutorial = false;
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
-	}
-
-	// Steps frames until done holds (at most ten seconds).
-	private static void Until(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "not reached in time");
+		base.Dispose();
 	}
 
 	private static void Frames(int count)

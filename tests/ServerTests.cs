@@ -1,10 +1,7 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -12,37 +9,17 @@ using Xunit;
 // The game's server jobs, through its own client (WebRequest, HTTPRequest2, CookieManager) against
 // the server stand-in, frames stepped until the replies have come.
 [Collection("Engine")]
-public class ServerTests : IDisposable
+public class ServerTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameHttpServer m_Server;
-
 	public ServerTests()
 	{
 		Directory.CreateDirectory(m_Data);
-		Application.persistentDataPath = m_Data;
-		m_Server = Player.Program.StartLocalServer();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		Engine.Reset();
 		WebRequest.m_CheckingRubyFlag = false;
-		m_Server.Stop();
-		Directory.Delete(m_Data, true);
-	}
-
-	// Steps frames until done holds (at most ten seconds).
-	private static void Until(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "no reply in time");
+		base.Dispose();
 	}
 
 	// The start of the game: the account, then the player's record; gold rubies on the server.
