@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -12,38 +11,23 @@ using Xunit;
 // customer sent away; those waiting come back into line after a restart and call the tram on
 // the first island.
 [Collection("Engine")]
-public class Island2Tests : IDisposable
+public class Island2Tests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "island2tests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public Island2Tests()
 	{
-		Engine.Reset();
 		// A new start of the game: the order table is read afresh.
 		OrderListIsland2.Initialize = false;
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		m_Server = Player.Program.StartLocalServer();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
-		Console.SetError(m_Errors);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		// The server's answer to the island's start is in, so no request is left pending for
 		// the next start in this process.
 		FieldInfo requesting = typeof(ServerStatusController).GetField("m_Requesting", BindingFlags.NonPublic | BindingFlags.Instance);
 		Until(() => !(bool)requesting.GetValue(ServerStatusController.sInstance));
-		Console.SetError(m_Stderr);
 		Property.debugMenu = false;
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
+		base.Dispose();
 	}
 
 	// Steps frames until done holds (at most seconds of real time).

@@ -1,8 +1,4 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -10,20 +6,13 @@ using Xunit;
 // The screen as the player uses it: taps, drags, pinches and keys on the started island, read
 // through the game's own state.
 [Collection("Engine")]
-public class UITests : IDisposable
+public class UITests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "uitests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameHttpServer m_Server;
-
 	// The island's first start; the messages of the requests refused before the account existed
 	// are tapped away as the player does.
 	public UITests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		while (Run(60, () => Front() != null && Front().GetState() == PanelState.OPENED))
@@ -31,40 +20,6 @@ public class UITests : IDisposable
 			Tap(OnScreen(Front().transform.Find("OkButton")));
 			Run(15);
 		}
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
-	}
-
-	// Steps frames until done holds; false when it did not within the frames.
-	private static bool Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			if (done != null && done())
-				return true;
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		return done != null && done();
-	}
-
-	// Steps frames until done holds (at most ten seconds, for the server's replies).
-	private static void Until(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "not in time");
 	}
 
 	private static DialogBase Front()
