@@ -1,8 +1,4 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,38 +6,16 @@ using Xunit;
 // island opens the shop for a free cat, an outfit is tried on a mannequin and bought, and the
 // closet puts an owned outfit on the cat or takes it off, kept in the save.
 [Collection("Engine")]
-public class AccessoryTests : IDisposable
+public class AccessoryTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "accessorytests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public AccessoryTests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		// The first start makes the account; the game is played from the next start on.
 		Player.Scene.Start("Main");
 		Until(() => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.sInstance.m_UserId) != null; });
 		Run(30);
 		Restart();
-		Console.SetError(m_Errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-		{
-			Directory.Delete(m_Data, true);
-		}
 	}
 
 	private static void Restart()
@@ -51,27 +25,6 @@ public class AccessoryTests : IDisposable
 		TouchController.m_TouchableFlag = true;
 		Player.Scene.Start("Main");
 		Run(60);
-	}
-
-	private static void Run(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-	}
-
-	// Steps frames until done holds (at most ten seconds).
-	private static void Until(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "not in time");
 	}
 
 	private static void Tap(Camera camera, Vector3 world)

@@ -1,28 +1,14 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // Buying and building as the player does it: the shop's shelves, a purchase set down on the island
 // with the assist buttons, the box, a facility built and making a product, and the save.
 [Collection("Engine")]
-public class ShopTests : IDisposable
+public class ShopTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "shoptests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public ShopTests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Console.SetError(m_Errors);
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		Run(30);
@@ -32,39 +18,6 @@ public class ShopTests : IDisposable
 			Tap(DialogBase.sInstance.transform.Find("OkButton"));
 			Run(15);
 		}
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(200);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-		{
-			Directory.Delete(m_Data, true);
-		}
-	}
-
-	private static void Run(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-	}
-
-	// Steps frames until done holds (at most ten seconds).
-	private static void Until(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "not in time");
 	}
 
 	// A finger put down on what the camera shows at world and lifted again.
