@@ -1,8 +1,4 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,58 +6,15 @@ using Xunit;
 // built by a cat over its time and opened with a tap; its panel queues bread from wheat, a cat
 // makes it over its time, and a tap collects it.
 [Collection("Engine")]
-public class FacilityTests : IDisposable
+public class FacilityTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "facility-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public FacilityTests()
 	{
-		m_Server = Player.Program.StartLocalServer();
-		Console.SetError(m_Errors);
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		Run(30);
 		CloseDialogs();
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(200);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-		{
-			Directory.Delete(m_Data, true);
-		}
-	}
-
-	private static void Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames && (done == null || !done()); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-	}
-
-	// Steps frames until done holds (at most ten seconds).
-	private static void Until(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.ElapsedMilliseconds < 10000)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "not in time");
 	}
 
 	// A finger put down on what the camera shows at world and lifted again.

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -9,31 +8,11 @@ using Xunit;
 // The customers' jobs as the player does them: the first island's shop line and order dialog,
 // the shop level, the second island's customers and their book, and their save over a restart.
 [Collection("Engine")]
-public class OrderTests : IDisposable
+public class OrderTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "ordertests-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public OrderTests()
 	{
-		Engine.Reset();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		m_Server = Player.Program.StartLocalServer();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
-		Console.SetError(m_Errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
 	}
 
 	// Steps frames until done holds (at most seconds of real time).
