@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,40 +7,13 @@ using Xunit;
 // finds (with the server's ruby lottery) taken with a tap once the dig's time has passed, shown
 // in a dialog.
 [Collection("Engine")]
-public class ExplorerTests : IDisposable
+public class ExplorerTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "explorer-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server = Player.Program.StartLocalServer();
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
-	public ExplorerTests()
+	public override void Dispose()
 	{
-		Console.SetError(m_Errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
 		Property.debugMenu = false;
-		Engine.Reset();
 		ExtendFieldManager.m_ExtendedFieldIds.Clear();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-		{
-			Directory.Delete(m_Data, true);
-		}
-	}
-
-	private static bool Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames && (done == null || !done()); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		return done == null || done();
+		base.Dispose();
 	}
 
 	// The island with a cat, at its second start: the first made the account, so the server's

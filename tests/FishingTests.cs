@@ -1,48 +1,17 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // The fishing jobs as the player does them on the island: taps on the fishing spot, its popups and
 // the fight, the repair of the broken spot that opens it, and the fishery's harbour.
 [Collection("Engine")]
-public class FishingTests : IDisposable
+public class FishingTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "fishing-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server = Player.Program.StartLocalServer();
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
-	public FishingTests()
+	public override void Dispose()
 	{
-		Console.SetError(m_Errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
 		Property.debugMenu = false;
-		Engine.Reset();
 		ExtendFieldManager.m_ExtendedFieldIds.Clear();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-		{
-			Directory.Delete(m_Data, true);
-		}
-	}
-
-	// Steps frames (with a little real time each, for the server's answers) until done holds.
-	private static bool Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames && (done == null || !done()); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		return done == null || done();
+		base.Dispose();
 	}
 
 	// The island as the player finds it on the first start, with a cat.
