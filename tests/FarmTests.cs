@@ -1,41 +1,20 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class FarmTests : IDisposable
+public class FarmTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "farm-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	public FarmTests()
 	{
-		Console.SetError(m_Errors);
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
 		// The game starts afresh: no fields of an earlier start are growing.
 		FieldManager.ResetStaticValues();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 	}
 
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
-	}
-
-	static void Run(int frames, Func<bool> done = null)
+	new static void Run(int frames, Func<bool> done = null)
 	{
 		for (int i = 0; i < frames && (done == null || !done()); i++)
 		{

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,44 +7,15 @@ using Xunit;
 // seed's time has passed, picked into the items and counted in the flower dictionary (kept in the
 // save), and the butterflies that come to the beds and give seeds when tapped.
 [Collection("Engine")]
-public class FlowerTests : IDisposable
+public class FlowerTests : EngineTest
 {
-	private readonly string m_Data = Path.Combine(Path.GetTempPath(), "flowers-" + Guid.NewGuid().ToString("N"));
-	private readonly GameServer.GameHttpServer m_Server;
-	private readonly TextWriter m_Stderr = Console.Error;
-	private readonly StringWriter m_Errors = new StringWriter();
-
 	private static readonly Vector2Int BED_CELL = new Vector2Int(18, 11);
 
 	public FlowerTests()
 	{
-		Console.SetError(m_Errors);
-		m_Server = Player.Program.StartLocalServer();
-		Engine.Reset();
 		// The game starts afresh: no flowers counted by an earlier start.
 		FlowerBedController.I.Achieve.Clear();
-		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
-		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(m_Stderr);
-		Engine.Reset();
-		Thread.Sleep(100);
-		m_Server.Stop();
-		if (Directory.Exists(m_Data))
-			Directory.Delete(m_Data, true);
-	}
-
-	private static void Run(int frames, Func<bool> done = null)
-	{
-		for (int i = 0; i < frames && (done == null || !done()); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
 	}
 
 	// The island of a player at level 15, once the account is made and its notices read.
