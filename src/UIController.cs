@@ -118,6 +118,11 @@ public class UIController : MonoBehaviour
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
 			OpenDialog(OrderLineDialog.DIALOG_NAME);
 		}
+		else if (iButton.name == "ShopButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog("DialogSHOP");
+		}
 	}
 
 	#region Dialogs

@@ -58,7 +58,7 @@ public class ShopTests : EngineTest
 
 	private static ShopDialog OpenShop()
 	{
-		UIController.OpenDialog("DialogSHOP");
+		Tap(UIController.sInstance.transform.Find("ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
 		return shop;
