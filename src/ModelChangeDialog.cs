@@ -174,6 +174,11 @@ public class ModelChangeDialog : DialogBase
 				LoginCheck();
 				break;
 
+			//アカウント作成: the typed mail and password make the account, which then takes the island's backup
+			case "RegisterButton":
+				GameController.CreateAdvancedAccount(m_MailInputButton.GetText(), m_PassWordInputButton.GetText(), m_PassWordInputButton.GetText(), m_QuestionsNum.ToString(), m_ForgetQuestionAnswerInputButton.GetText(), GameController.AdvancedBackup);
+				break;
+
 			//パスワード忘れた方ボタン
 			case "InquiryButton":
 				ForgetUISet();
@@ -356,6 +361,11 @@ public class ModelChangeDialog : DialogBase
 		PrefsAccessor.SetAdvanced(true);
 		BootController.m_IsFirstPlay = false;
 		WebRequest.sInstance.m_CreateFlag = true;
+
+		// The island running until now is not saved over the restored data; the game starts
+		// again on it.
+		SaveDataManager.LoadFinishFlag = false;
+		FriendIslandController.BackToHome(false);
 	}
 
 	/*********************

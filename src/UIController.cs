@@ -50,6 +50,9 @@ public class UIController : MonoBehaviour
 	private ProcessingFacilityUI m_FacilityUI = null;
 	[SerializeField]
 	private GameObject m_PresentIcon = null;
+	/// <summary>Takes the player home from a friend's island; shown only there.</summary>
+	[SerializeField]
+	private GameObject m_HomeButton = null;
 	/// <summary>The shop button's badges, one for each BadgeType.</summary>
 	[SerializeField]
 	private GameObject[] m_ShopBadges = new GameObject[0];
@@ -81,6 +84,10 @@ public class UIController : MonoBehaviour
 		{
 			m_UICamera = UICamera.Get();
 		}
+		if (m_HomeButton != null)
+		{
+			m_HomeButton.SetActive(FriendIslandController.In());
+		}
 	}
 
 	void OnDestroy()
@@ -110,7 +117,7 @@ public class UIController : MonoBehaviour
 		}
 	}
 
-	/// <summary>The screen's order line button opens the list of the waiting customers.</summary>
+	/// <summary>The screen's buttons: the waiting customers, the shop, friends, the account and the way home.</summary>
 	public void ButtonReleased(ButtonManager iButton)
 	{
 		if (iButton.name == "OrderLineButton")
@@ -122,6 +129,31 @@ public class UIController : MonoBehaviour
 		{
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
 			OpenDialog("DialogSHOP");
+		}
+		else if (iButton.name == "FriendButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog("DialogFriend");
+		}
+		else if (iButton.name == "FriendIslandButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog("DialogMoveFriendIsland", false);
+		}
+		else if (iButton.name == "FriendListButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			WebRequest.sInstance.GetFriendList(result => OpenDialog("DialogSearchMeowing", result.friends), null);
+		}
+		else if (iButton.name == "AccountButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog("DialogModelChange");
+		}
+		else if (iButton.name == "HomeButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			FriendIslandController.BackToHome(false);
 		}
 	}
 

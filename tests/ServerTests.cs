@@ -105,27 +105,6 @@ public class ServerTests : EngineTest
 	}
 
 	[Fact]
-	public void AnAccountTakesTheIslandToAnotherDevice()
-	{
-		UserRecord user = StartGame();
-		SaveDataManager.WriteStringData("{\"player\":{}}", new List<string> { "{}", null });
-		bool backedUp = false, made = false;
-		SaveDataManager.Backup(SaveDataManager.GetAllSaveData(), ok => backedUp = ok, false);
-		GameController.CreateAdvancedAccount("tama@example.com", "nyanko", "nyanko", "1", "fish", () => made = true);
-		Until(() => backedUp && made);
-
-		Engine.Reset();
-		Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(m_Data, "other")).FullName;
-		StartGame();
-		Assert.NotEqual(user.userId, PlayerController.GetUserId());
-		bool restored = false;
-		GameController.AuthAdvancedAccount("tama@example.com", "nyanko", () => restored = true, null);
-		Until(() => restored);
-		Assert.Equal(user.token, CookieManager.I.MainToken);
-		Assert.Equal("{\"player\":{}}", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
-	}
-
-	[Fact]
 	public void AServerUnderMaintenanceRefusesRequests()
 	{
 		StartGame();

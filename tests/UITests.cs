@@ -12,6 +12,11 @@ public class UITests : EngineTest
 	// are tapped away as the player does.
 	public UITests()
 	{
+		StartDevice();
+	}
+
+	private static void StartDevice()
+	{
 		TutorialsDone.Mark();
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
@@ -291,31 +296,47 @@ public class UITests : EngineTest
 		Assert.True(Run(150, () => music.volume == SoundManager.DefaultBGMVolume));
 	}
 
-	[Fact]
-	public void TheKeyboardTypesTheMailAndPasswordThatTakeOverAnAccount()
+	// The account dialog from the screen's account button, the mail and the password typed.
+	private static Transform TypeAccount(string mail, string password)
 	{
-		UserRecord owner;
+		Tap(OnScreen(UI("AccountButton")));
+		Assert.True(Run(30, () => Front() is ModelChangeDialog && Front().GetState() == PanelState.OPENED));
+		Transform view = Front().transform.Find("Mail");
+		Tap(OnScreen(view.Find("MailInputButton")));
+		TouchScreenKeyboard.Submit(mail);
+		Tap(OnScreen(view.Find("PassWordInputButton")));
+		TouchScreenKeyboard.Submit(password);
+		Run(2);
+		return view;
+	}
+
+	[Fact]
+	public void AnAccountMadeHereTakesTheIslandToAnotherDeviceAndARestartKeepsIt()
+	{
+		// The account is made and the island backed up to it, its money set aside on the server.
+		UserRecord owner = m_Server.State.FindById(PlayerController.GetUserId());
+		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("RegisterButton")));
+		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok");
 		lock (m_Server.State.Lock)
 		{
-			owner = m_Server.State.CreateUser("another-device");
-			owner.account = new UserRecord.Account { id = m_Server.State.NewAccountId(), email = "tama@example.com", password = "nyanko" };
-			owner.backup = new System.Collections.Generic.Dictionary<string, string> { { "common", "{\"player\":{}}" }, { "island_1", "{}" } };
+			Assert.Equal("nyanko", owner.account.password);
+			owner.backup["common"] = System.Text.RegularExpressions.Regex.Replace(owner.backup["common"], "\"money\":\\d+", "\"money\":4321");
 		}
-		UIController.OpenDialog("DialogModelChange");
-		Assert.True(Run(30, () => Front() is ModelChangeDialog && Front().GetState() == PanelState.OPENED));
-		Transform mail = Front().transform.Find("Mail");
 
-		Tap(OnScreen(mail.Find("MailInputButton")));
-		TouchScreenKeyboard.Submit("tama@example.com");
-		Tap(OnScreen(mail.Find("PassWordInputButton")));
-		TouchScreenKeyboard.Submit("nyanko");
-		Run(2);
+		// Another device logs in: the island restored from the account runs, and stays after a restart.
+		Engine.Reset();
+		Application.persistentDataPath = System.IO.Path.Combine(m_Data, "other");
+		StartDevice();
+		Transform mail = TypeAccount("tama@example.com", "nyanko");
 		Assert.Equal("tama@example.com", mail.Find("MailInputButton/Text").GetComponent<TextMeshHelper>().text);
 		Assert.Equal("●●●●●●", mail.Find("PassWordInputButton/Text").GetComponent<TextMeshHelper>().text);
-
 		Tap(OnScreen(mail.Find("LoginButton")));
-		Until(() => Front() == null);
-		Assert.Equal(owner.token, CookieManager.I.MainToken);
-		Assert.Equal("{\"player\":{}}", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
+		Until(() => CookieManager.I.MainToken == owner.token && PlayerController.sInstance != null && PlayerController.sInstance.m_Money == 4321);
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		Until(() => PlayerController.sInstance.m_UserId != 0 && SaveDataManager.GetLoadFinishFlag());
+		Assert.Equal(4321, PlayerController.sInstance.m_Money);
+		Assert.Equal(owner.userId, PlayerController.GetUserId());
 	}
 }
