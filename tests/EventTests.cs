@@ -290,10 +290,27 @@ public class EventTests : EngineTest
 		UserRecord user = Start();
 		Assert.Equal(0, PlayerController.GetAllCatCount());
 
-		// As the friends' list moves the player (the player's island is saved first): the scene is
-		// loaded again with the friend's island.
+		// The friend dialog shows the player's own invitation code; the friend's code typed in it
+		// makes them friends.
+		TapOn(ScreenButton("FriendButton"));
+		Until(() => PanelManager.m_CurrentPanel is FriendDialog && PanelManager.GetState() == PanelState.OPENED
+			&& PanelManager.m_CurrentPanel.transform.Find("Invite/Code").GetComponent<TextMeshHelper>().text == user.inviteCode);
+		Transform dialog = PanelManager.m_CurrentPanel.transform;
+		TapOn(dialog.Find("SerialInputButton"));
+		TapOn(dialog.Find("InputSerial/InputButton"));
+		TouchScreenKeyboard.Submit(friend.inviteCode);
+		Frames(2);
+		TapOn(dialog.Find("InputSerial/OkButton"));
+		Until(() => { lock (m_Server.State.Lock) return user.following.Contains(friend.userId) && friend.following.Contains(user.userId); });
+		TapOn(dialog.Find("CloseButton"));
+		Until(() => !PanelManager.IsVisible());
+
+		// A tap on the friend in the friends' list moves the player (the player's island is saved
+		// first): the scene is loaded again with the friend's island.
 		GameController home = GameController.sInstance;
-		FriendIslandController.MoveIsland(friend.userId.ToString(), null, false);
+		TapOn(ScreenButton("FriendListButton"));
+		Until(() => Front() is SearchMeowingDialog && Front().GetState() == PanelState.OPENED);
+		TapOn(Front().GetComponentInChildren<MeowingFriendList>().transform);
 		Until(() => GameController.sInstance != home && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
 		Assert.True(FriendIslandController.In());
 		Frames(30);
@@ -301,16 +318,20 @@ public class EventTests : EngineTest
 		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
 		string mine = SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON];
 		Assert.Contains("\"userId\":" + user.userId, mine);
+		object backup;
+		lock (m_Server.State.Lock)
+			backup = user.backup;
 		Engine.Pause(true);
 		Frames(30);
 		Assert.Equal(mine, SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
 		lock (m_Server.State.Lock)
-			Assert.Null(user.backup);
+			Assert.Same(backup, user.backup);
 
 		GameController visited = GameController.sInstance;
-		FriendIslandController.BackToHome(false);
+		TapOn(ScreenButton("HomeButton"));
 		Until(() => GameController.sInstance != visited && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
 		Assert.False(FriendIslandController.In());
+		Assert.False(ScreenButton("HomeButton").gameObject.activeSelf);
 		Frames(30);
 		Assert.Equal(0, PlayerController.GetAllCatCount());
 		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
@@ -330,6 +351,18 @@ public class EventTests : EngineTest
 		Engine.Step();
 		Input.SimulateTouch(point, TouchPhase.Ended);
 		Frames(2);
+	}
+
+	// A button of the screen, once the messages of the requests refused before the account existed
+	// are tapped away.
+	private static Transform ScreenButton(string button)
+	{
+		while (Run(60, () => Front() is CautionDialog && Front().GetState() == PanelState.OPENED))
+		{
+			TapOn(Front().transform.Find("OkButton"));
+			Frames(15);
+		}
+		return UIController.sInstance.transform.Find(button);
 	}
 
 	// The friends' islands as laid out in the opened list.
@@ -360,12 +393,14 @@ public class EventTests : EngineTest
 			}
 		}
 		GameController home = GameController.sInstance;
-		FriendIslandController.MoveIsland(friend.userId.ToString(), null, false);
+		TapOn(ScreenButton("FriendIslandButton"));
+		Until(() => OpenedIslands().Length == 3);
+		TapOn(OpenedIslands().Single(i => i.userId == friend.userId).transform);
 		Until(() => GameController.sInstance != home && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
 		Frames(30);
 
 		GameController visited = GameController.sInstance;
-		FriendIslandController.BackToHome(false);
+		TapOn(ScreenButton("HomeButton"));
 		Until(() => GameController.sInstance != visited && OpenedIslands().Length == 3);
 		FriendIslandIcon[] islands = OpenedIslands();
 		Assert.Equal(new[] { user.userId, friend.userId, other.userId }.OrderBy(id => id), islands.Select(i => i.userId).OrderBy(id => id));
