@@ -390,12 +390,13 @@ public partial class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Going home reloads the scene. With InAdvancedBackup set, the backup in _BackupRoutine
-	/// reports its result in a dialog.
+	/// Going home reloads the scene, which reads back the island saved here. With InAdvancedBackup
+	/// set, the backup in _BackupRoutine reports its result in a dialog.
 	/// </summary>
 	public static void AdvancedBackup()
 	{
 		GameController.InAdvancedBackup = true;
+		GameController.SaveAll();
 		FriendIslandController.BackToHome(false);
 	}
 

@@ -313,15 +313,13 @@ public class UITests : EngineTest
 	[Fact]
 	public void AnAccountMadeHereTakesTheIslandToAnotherDeviceAndARestartKeepsIt()
 	{
-		// The account is made and the island backed up to it, its money set aside on the server.
+		// The account is made and the island, with the money earned, backed up to it.
 		UserRecord owner = m_Server.State.FindById(PlayerController.GetUserId());
+		PlayerController.AddMoney(4321);
 		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("RegisterButton")));
 		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok");
 		lock (m_Server.State.Lock)
-		{
 			Assert.Equal("nyanko", owner.account.password);
-			owner.backup["common"] = System.Text.RegularExpressions.Regex.Replace(owner.backup["common"], "\"money\":\\d+", "\"money\":4321");
-		}
 
 		// Another device logs in: the island restored from the account runs, and stays after a restart.
 		Engine.Reset();
