@@ -174,7 +174,7 @@ public class ModelChangeDialog : DialogBase
 				LoginCheck();
 				break;
 
-			//アカウント作成: the typed mail and password make the account, which then takes the island's backup
+			// The typed mail and password make the account, which then takes the island's backup.
 			case "RegisterButton":
 				GameController.CreateAdvancedAccount(m_MailInputButton.GetText(), m_PassWordInputButton.GetText(), m_PassWordInputButton.GetText(), m_QuestionsNum.ToString(), m_ForgetQuestionAnswerInputButton.GetText(), GameController.AdvancedBackup);
 				break;
