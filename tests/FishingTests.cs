@@ -227,6 +227,18 @@ public class FishingTests : EngineTest
 
 	#region The broken spot
 
+	// The first seaside signboard opened to its end, as the player pays its phases.
+	private static void OpenSeaside()
+	{
+		ExtendFieldManager seaside = MapController.sInstance.GetBushManager().GetSignBoards()[0];
+		PlayerController.AddMoney(200000);
+		for (int i = 0; i < 5; i++)
+		{
+			seaside.RequestStartExtend();
+			seaside.SkipTime();
+		}
+	}
+
 	[Fact]
 	public void TheBrokenSpotIsRepairedForItsPriceOnceTheSeasideIsOpenAndThenFishes()
 	{
@@ -238,14 +250,7 @@ public class FishingTests : EngineTest
 		Run(30);
 		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
 
-		// The first seaside signboard opened to its end, as the player pays its phases.
-		ExtendFieldManager seaside = MapController.sInstance.GetBushManager().GetSignBoards()[0];
-		PlayerController.AddMoney(200000);
-		for (int i = 0; i < 5; i++)
-		{
-			seaside.RequestStartExtend();
-			seaside.SkipTime();
-		}
+		OpenSeaside();
 		PlayerController.sInstance.m_Money = 5000;
 		Tap(GameCamera.Get(), broken.position);
 		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
@@ -273,11 +278,44 @@ public class FishingTests : EngineTest
 
 	#region Fishery
 
+	// The broken harbour repaired for its price (that of the fishing spot's hut), once the seaside is open.
+	private static void RepairHarbour()
+	{
+		OpenSeaside();
+		PlayerController.sInstance.m_Money = 5000;
+		Transform broken = FisheryManager.sInstance.transform.Find("BrokenFishery");
+		LookAt(broken.position);
+		Tap(GameCamera.Get(), broken.position);
+		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		TapUI("DialogFishingExtend/OkButton");
+		Assert.Equal(4000, PlayerController.GetMoney());
+		Later(600);
+		Assert.True(Run(10, () => FisheryController.sInstance.m_HasExtended));
+		Assert.False(broken.gameObject.activeSelf);
+	}
+
 	// The fishery as built, with a boat bought in the shop (the first one goes into use).
 	private static void BuyBoat()
 	{
-		FisheryController.sInstance.UnlockFishery();
+		RepairHarbour();
 		FisheryController.BuyBoat("FISHERYBOAT");
+	}
+
+	[Fact]
+	public void TheBrokenHarbourIsRepairedForItsPriceAndThenItsTapOpensTheBoatPopup()
+	{
+		StartIsland();
+		Transform harbour = FisheryManager.sInstance.transform;
+		LookAt(harbour.position);
+		Tap(GameCamera.Get(), harbour.position);
+		Run(30);
+		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+
+		BuyBoat();
+		Tap(GameCamera.Get(), harbour.position);
+		Run(20);
+		Assert.True(FisheryBoatDialog.sInstance.gameObject.activeSelf);
+		NoErrors();
 	}
 
 	// A tap on the boat in use: its popup opens, or its haul is taken in.
