@@ -43,7 +43,17 @@ public class LevelUpDialog : DialogBase
 		if (iButton.name == "OkButton")
 		{
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonClose);
-			UIController.CloseDialog(name);
+			UIController.CloseDialog(name, OpenShop);
+		}
+	}
+
+	// The level at which customers come (ShopLineManager) opens the first island's shop.
+	private static void OpenShop()
+	{
+		if (PlayerController.GetDummyLevel() >= 5 && ShopLevelController.GetShopLevel() == ShopLevelController.CLOSED_LEVEL
+			&& PlayerController.sInstance.IsFirstMap() && ShopOrderManager.sInstance != null)
+		{
+			ShopOrderManager.sInstance.OpenShop();
 		}
 	}
 }

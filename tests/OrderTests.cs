@@ -37,7 +37,8 @@ public class OrderTests : EngineTest
 			+ string.Join(";", line.m_VisitCats.Select(c => c.m_OrderId + " " + c.m_Character.CharaState + " " + c.m_Character.transform.localPosition));
 	}
 
-	// The first island, its account made, the player at level 5 with the shop open.
+	// The first island, its account made, the player reaching level 5: the level up is closed and
+	// the shop opens.
 	private void StartIsland()
 	{
 		// The first start makes the account; the refusals of what was sent before are shown and
@@ -47,8 +48,15 @@ public class OrderTests : EngineTest
 		Engine.Run(30);
 		CloseCautions();
 		m_Errors.GetStringBuilder().Clear();
-		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 5;
-		ShopLevelController.Open();
+		PlayerController player = PlayerController.sInstance;
+		player.m_Level = player.m_DummyLevel = 4;
+		player.m_Experience = player.m_DummyExperience = 95;
+		GameController.CreateExpStar(GameObject.Find("Game/CATHOUSE"), ItemList.ROCK);
+		LevelUpDialog levelUp = UIController.GetDialog<LevelUpDialog>("DialogLevelUp");
+		Until(() => levelUp.GetState() == PanelState.OPENED);
+		Assert.Equal(-1, ShopLevelController.GetShopLevel());
+		TapUI(levelUp.transform.Find("OkButton"));
+		Until(() => ShopLevelController.GetShopLevel() == 0 && TouchController.m_TouchableFlag);
 	}
 
 	private void Restart()
@@ -157,6 +165,25 @@ public class OrderTests : EngineTest
 		// Its place is taken by the next customer shortly after.
 		int waiting = line.m_VisitCats.Count;
 		Until(() => line.m_VisitCats.Count > waiting);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheOrderLineButtonListsTheWaitingCustomersAndALineOpensItsOrder()
+	{
+		StartIsland();
+		ShopLineManager line = ShopLineManager.sInstance;
+		Until(() => line.m_VisitCats.Count == ShopLineManager.MaxVisitorCount() && line.m_CatWaitTimeList.Count == 0);
+		OrderLineDialog list = UIController.GetDialog<OrderLineDialog>(OrderLineDialog.DIALOG_NAME);
+		TapUI(GameObject.Find("UI/OrderLineButton").transform);
+		Until(() => list.GetState() == PanelState.OPENED);
+		OrderLineDialogIsland1Cat[] lines = list.GetComponentsInChildren<OrderLineDialogIsland1Cat>();
+		Assert.Equal(line.m_VisitCats.Select(c => Util.Number2StringComma(line.GetOrderMoney(c.m_OrderId))), lines.Select(l => l.m_UI.m_Money.text));
+
+		TapUI(lines[1].transform);
+		ShopOrderDialog dialog = UIController.sInstance.GetShopOrderDialog();
+		Until(() => dialog.GetState() == PanelState.OPENED);
+		Assert.Same(line.m_VisitCats[1], dialog.GetOrderCat());
 		NoErrors();
 	}
 
