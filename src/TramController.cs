@@ -5,6 +5,7 @@ using UnityEngine;
 /// The tram between the islands. When something waits on the other island (a building done, a
 /// new customer) the apron tram is summoned: it rides in from m_StartOffset to its stop and waits
 /// there with its apron shown until it is tapped. Whether it waits is kept in the map's save data.
+/// A tap takes the player over to the other island.
 /// </summary>
 public class TramController : MonoBehaviour
 {
@@ -75,13 +76,19 @@ public class TramController : MonoBehaviour
 		}
 	}
 
+	/// <summary>A tap on the tram at its stop takes the player to the other island, saved first
+	/// as for a friend's visit.</summary>
 	void OnTap()
 	{
-		if (m_IsApron && m_RideElapsed < 0f)
+		if (m_RideElapsed >= 0f || FriendIslandController.In())
 		{
-			m_IsApron = false;
-			ShowApron();
+			return;
 		}
+		m_IsApron = false;
+		ShowApron();
+		SaveDataManager.Save();
+		GameController.LoadMapNo = (int)(PlayerController.sInstance.IsFirstMap() ? MAP_TYPE.SECOND_MAP : MAP_TYPE.FIRST_MAP);
+		Application.LoadLevel(Application.loadedLevelName);
 	}
 
 	private void ShowApron()

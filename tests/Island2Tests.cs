@@ -60,8 +60,8 @@ public class Island2Tests : EngineTest
 		Tap(Camera.main.WorldToScreenPoint(GameObject.Find("Game/CatShopBox/CATSHOP2_RED").transform.position));
 	}
 
-	// The island's account is made on the first island, then the player goes over to the second,
-	// as the game does it: the island to load is named and the scene loaded again.
+	// The island's account is made on the first island; at the next start the server's note has
+	// opened the second island, and the player taps the tram to go over.
 	private void StartSecondIsland()
 	{
 		Player.Scene.Start("Main");
@@ -72,11 +72,31 @@ public class Island2Tests : EngineTest
 			TapUI(Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton"));
 			Engine.Run(30);
 		}
+		Restart();
+		Until(() => MapController.I.GetTramObject().gameObject.activeInHierarchy);
 		m_Errors.GetStringBuilder().Clear();
-		GameController.LoadMapNo = (int)MAP_TYPE.SECOND_MAP;
-		Application.LoadLevel(Application.loadedLevelName);
-		Engine.Run(30);
+		TapTram();
 		Assert.True(PlayerController.sInstance.IsSecondMap());
+	}
+
+	// The game is closed (it saves) and started again on the same device.
+	private static void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		OrderListIsland2.Initialize = false;
+		Player.Scene.Start("Main");
+		Engine.Run(30);
+	}
+
+	// The player looks at the island's tram and taps it.
+	private static void TapTram()
+	{
+		Transform tram = MapController.I.GetTramObject().transform;
+		GameCamera.InstantMove(tram.position);
+		Engine.Run(2);
+		Tap(Camera.main.WorldToScreenPoint(tram.GetComponent<Collider>().bounds.center));
+		Engine.Run(30);
 	}
 
 	// Time passes on the island (the debug menu's button puts the game's clock forward).
@@ -127,6 +147,56 @@ public class Island2Tests : EngineTest
 		TimePasses("+10m");
 		Until(() => CustomerManager.GetCustomerList().Count > count);
 		return CustomerManager.GetCustomerList().Last();
+	}
+
+	// A new player takes the tram over: the second island is laid out with its shops, trees and
+	// rocks, its opening tutorials run from their first step, the tutorial customer is served;
+	// the player takes the tram back, and after a restart both islands are as they were left.
+	[Fact]
+	public void TheTramTakesThePlayerToTheSecondIslandWhoseOpeningRunsAndBack()
+	{
+		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.RemoveAll(name => name.StartsWith("Island2_"));
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
+		StartSecondIsland();
+		Assert.True(SaveDataManager.GetSaveData().m_commonData.systemData.isCreateSecondMap);
+		int trees = GameController.sInstance.m_TreeBox.transform.childCount;
+		int rocks = GameController.sInstance.m_RockBox.transform.childCount;
+		Assert.True(trees > 0 && rocks > 0);
+		TutorialBase opening = TutorialController.GetRunningTutorial("Island2_Opening1");
+		Assert.Equal("SPEECH60", Tutorial_Island2_Opening1.GetStateName(opening.Progress));
+
+		// The speech is tapped away; the ship brings the customer to the counter, the shop is
+		// tapped and the items the tutorial gave are handed over.
+		Tap(new Vector3(10, 10, 0));
+		Until(() => CustomerManager.GetCustomerList().Any(c => c.State == CharacterState.Customer_WaitLine), 30f);
+		int money = PlayerController.GetMoney();
+		ShopOrderIsland2Dialog dialog = OpenOrder();
+		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(CustomerManager.GetCustomerList()[0].Data.OrderId);
+		for (int i = 0; i < order.ItemList.Count; i++)
+			for (int n = 0; n < order.CountList[i]; n++)
+				TapUI(dialog.transform.Find("UserItem_" + i));
+		Until(() => TutorialController.IsTutorialEnd("Island2_Opening1"));
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
+		Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(Customer.CUSTOMER_ID.PATTERN006));
+
+		// The next opening follows the customer aboard and speaks; then the tram takes the player back.
+		Until(() => { Tap(new Vector3(10, 10, 0)); return TutorialController.IsTutorialEnd("Island2_Opening2"); }, 60f);
+		TapTram();
+		Assert.True(PlayerController.sInstance.IsFirstMap());
+		int firstTrees = GameController.sInstance.m_TreeBox.transform.childCount;
+
+		Restart();
+		Assert.True(PlayerController.sInstance.IsFirstMap());
+		Assert.Equal(firstTrees, GameController.sInstance.m_TreeBox.transform.childCount);
+		TapTram();
+		Assert.True(PlayerController.sInstance.IsSecondMap());
+		Assert.Equal(trees, GameController.sInstance.m_TreeBox.transform.childCount);
+		Assert.Equal(rocks, GameController.sInstance.m_RockBox.transform.childCount);
+		Assert.Equal(1, GameObject.Find("Game/CatShopBox").transform.childCount);
+		Assert.Null(TutorialController.GetRunningTutorial("Island2_Opening1"));
+		Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(Customer.CUSTOMER_ID.PATTERN006));
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	[Fact]
@@ -204,11 +274,7 @@ public class Island2Tests : EngineTest
 		Customer customer = CustomerAtCounter();
 		OrderShopModel.CustomerData order = customer.Data;
 
-		Engine.Quit();
-		Engine.Reset();
-		OrderListIsland2.Initialize = false;
-		Player.Scene.Start("Main");
-		Engine.Run(30);
+		Restart();
 		Assert.True(PlayerController.sInstance.IsSecondMap());
 		Customer back = Assert.Single(CustomerManager.GetCustomerList());
 		Assert.Equal(order.OrderId, back.Data.OrderId);
@@ -225,9 +291,7 @@ public class Island2Tests : EngineTest
 	{
 		StartSecondIsland();
 		CustomerAtCounter();
-		GameController.LoadMapNo = (int)MAP_TYPE.FIRST_MAP;
-		Application.LoadLevel(Application.loadedLevelName);
-		Engine.Run(2);
+		TapTram();
 		Assert.True(PlayerController.sInstance.IsFirstMap());
 		TramController tram = MapController.I.GetTramObject();
 		Until(() => tram.GetSaveData().isApron);
@@ -286,11 +350,7 @@ public class Island2Tests : EngineTest
 		Assert.False(page.transform.Find("AcceptButton").gameObject.activeSelf);
 		Assert.False(news.activeSelf);
 
-		Engine.Quit();
-		Engine.Reset();
-		OrderListIsland2.Initialize = false;
-		Player.Scene.Start("Main");
-		Engine.Run(30);
+		Restart();
 		Assert.Equal(CustomerCatBookSetting.RANK.RANK1, CustomerBookManager.sInstance.GetReceivedRank(id));
 		Assert.Equal(Vector3.one, CustomerBookManager.sInstance.transform.localScale);
 		Assert.Equal(wheat + 5, PlayerController.GetItemCount(ItemList.WHEAT));
