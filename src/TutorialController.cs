@@ -173,9 +173,10 @@ public class TutorialController : MonoBehaviour
 
 	#region Start and end
 
+	/// <summary>A tutorial this version does not hold counts as ended.</summary>
 	public static bool IsTutorialEnd(string name)
 	{
-		return Save().ended.Contains(name);
+		return Save().ended.Contains(name) || Array.Find(TUTORIALS, t => t.Name == name) == null;
 	}
 
 	/// <summary>The running tutorial of that name, or null.</summary>

@@ -160,14 +160,6 @@ public class FlowerTests : EngineTest
 		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
 	}
 
-	// The player has been through the seed search: butterflies may come.
-	private static void SeedSearchDone()
-	{
-		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
-		save.ended.Add("SearchSeed");
-		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
-	}
-
 	private static int Seeds()
 	{
 		return FlowerBedSettings.FLOWER_POP_RATE.Keys.Sum(s => PlayerController.GetItemCount(s));
@@ -176,7 +168,6 @@ public class FlowerTests : EngineTest
 	[Fact]
 	public void AButterflyComesToTheFlowerBedAndATapGivesSeedsAndExperience()
 	{
-		SeedSearchDone();
 		StartIsland();
 		FlowerBedManager bed = BuyAndSetDownABed();
 		Transform butterflies = AnimalController.sInstance.m_ButterflyBox;
@@ -198,7 +189,6 @@ public class FlowerTests : EngineTest
 	[Fact]
 	public void NoButterflyComesToAnIslandWithoutAFlowerBed()
 	{
-		SeedSearchDone();
 		StartIsland();
 		Run(90 * 30);
 		Assert.Equal(0, AnimalController.sInstance.m_ButterflyBox.childCount);
