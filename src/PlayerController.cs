@@ -331,7 +331,7 @@ public class PlayerController : MonoBehaviour
 			}
 			if (unlock.Value > 0)
 			{
-				AddItemCount(unlock.Key, unlock.Value);
+				AddItemCount(unlock.Key, unlock.Value, false);
 			}
 			if (param.ShopType != ShopType.NONE && param.ShopType != ShopType.DUMMY)
 			{
@@ -427,8 +427,9 @@ public class PlayerController : MonoBehaviour
 		return counts[(int)item];
 	}
 
-	/// <summary>Changes an item's count; fails, changing nothing, when there are not enough.</summary>
-	public static bool AddItemCount(ItemList item, int count)
+	/// <summary>Changes an item's count; fails, changing nothing, when there are not enough. Gains
+	/// count to the achievements unless achieve is false (items given, not made).</summary>
+	public static bool AddItemCount(ItemList item, int count, bool achieve = true)
 	{
 		int[] counts = sInstance.m_ItemCount;
 		if ((int)item < 0 || (int)item >= counts.Length)
@@ -441,7 +442,7 @@ public class PlayerController : MonoBehaviour
 			return false;
 		}
 		counts[(int)item] = (int)Math.Min(int.MaxValue, result);
-		if (count > 0 && AchievementController.sInstance != null)
+		if (count > 0 && achieve && AchievementController.sInstance != null)
 		{
 			AchievementController.sInstance.CountUpItem(item, count);
 		}

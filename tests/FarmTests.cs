@@ -14,6 +14,12 @@ public class FarmTests : EngineTest
 		TutorialsDone.Mark();
 	}
 
+	public override void Dispose()
+	{
+		Property.debugMenu = false;
+		base.Dispose();
+	}
+
 	new static void Run(int frames, Func<bool> done = null)
 	{
 		for (int i = 0; i < frames && (done == null || !done()); i++)
@@ -106,6 +112,8 @@ public class FarmTests : EngineTest
 		Assert.Equal("2", dialog.transform.Find("Level").GetComponent<TextMeshHelper>().text);
 		Assert.Equal(2, PlayerController.GetDummyLevel());
 		Assert.Equal(2, PlayerController.GetItemCount(ItemList.CORN));
+		// The farm achievement counts the eight wheat harvested, not the corn the level gave.
+		Assert.Equal(8, AchievementController.GetSaveData().records["FARM"].c);
 		Assert.Equal("CORN", dialog.transform.Find("Items").GetComponent<TextMeshHelper>().text);
 		Tap(dialog.transform.Find("OkButton"));
 		Assert.Null(DialogBase.sInstance);
@@ -198,6 +206,25 @@ public class FarmTests : EngineTest
 		FieldManager.ResetStaticValues();
 		Player.Scene.Start("Main");
 		Run(60);
+	}
+
+	// The levels go on to the highest that the game waits for (the pig pen's 42): a debug build's
+	// menu takes the player up forty levels, experience the last one, and the save loads at it.
+	[Fact]
+	public void TheLevelsGoOnToTheHighestUnlockLevel()
+	{
+		Property.debugMenu = true;
+		StartIsland();
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click("+40");
+		Run(1);
+		Assert.Equal(41, PlayerController.GetLevel());
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		Assert.Equal(42, PlayerController.GetLevel());
+		Restart();
+		Assert.Equal(42, PlayerController.GetLevel());
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	// The cat tending a growing field when the game closes tends it again after the restart, no
