@@ -70,9 +70,19 @@ public static class PrefsAccessor
 		return GetBool(KEY_USE_BGM, true);
 	}
 
+	public static void SetUseBGM(bool use)
+	{
+		SetBool(KEY_USE_BGM, use);
+	}
+
 	public static bool GetUsePush()
 	{
 		return GetBool(KEY_USE_PUSH, true);
+	}
+
+	public static void SetUsePush(bool use)
+	{
+		SetBool(KEY_USE_PUSH, use);
 	}
 
 	/// <summary>

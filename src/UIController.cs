@@ -123,6 +123,11 @@ public class UIController : MonoBehaviour
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
 			OpenDialog("DialogSHOP");
 		}
+		else if (iButton.name == "SettingButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog(SettingDialog.DIALOG_NAME);
+		}
 	}
 
 	#region Dialogs

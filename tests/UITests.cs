@@ -22,6 +22,12 @@ public class UITests : EngineTest
 		}
 	}
 
+	public override void Dispose()
+	{
+		Property.debugMenu = false;
+		base.Dispose();
+	}
+
 	private static DialogBase Front()
 	{
 		return Singleton<DialogManager>.I.ForefrontPanel;
@@ -289,6 +295,51 @@ public class UITests : EngineTest
 		Assert.True(music.volume < SoundManager.DefaultBGMVolume);
 		Assert.True(music.isPlaying);
 		Assert.True(Run(150, () => music.volume == SoundManager.DefaultBGMVolume));
+	}
+
+	[Fact]
+	public void TheSettingsSwitchesTurnTheMusicAndThePushNoticesOffAndOn()
+	{
+		AudioSource music = Sound.getCurrentBGM().GetComponent<AudioSource>();
+		Tap(OnScreen(UI("SettingButton")));
+		Assert.True(Run(30, () => Front() is SettingDialog && Front().GetState() == PanelState.OPENED));
+		Transform bgm = Front().transform.Find("BGMButton");
+		Tap(OnScreen(bgm));
+		Assert.False(PrefsAccessor.GetUseBGM());
+		Assert.False(music.isPlaying);
+		Tap(OnScreen(bgm));
+		Assert.True(PrefsAccessor.GetUseBGM());
+		Assert.True(music.isPlaying);
+		Tap(OnScreen(Front().transform.Find("PushButton")));
+		Assert.False(PrefsAccessor.GetUsePush());
+	}
+
+	// A debug build (the player's --debug) has the debug menu and info on the screen; a game
+	// without the flag has neither.
+	[Fact]
+	public void TheDebugMenuAndInfoAreOnTheScreenOfADebugBuildOnly()
+	{
+		Assert.Null(Object.FindObjectOfType<DebugMenu>());
+		Assert.Null(Object.FindObjectOfType<DebugInfo>());
+		Engine.Quit();
+		Engine.Reset();
+		Property.debugMenu = true;
+		Player.Scene.Start("Main");
+		Until(() => PlayerController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+
+		int money = PlayerController.GetMoney();
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click("1K");
+		Run(1);
+		Assert.Equal(money + 1000, PlayerController.GetMoney());
+		long before = GameController.GetNowTime();
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click("+1h");
+		Run(1);
+		Assert.True(GameController.GetNowTime() - before >= 3600L * 10000000L);
+		Assert.NotNull(Object.FindObjectOfType<DebugInfo>());
 	}
 
 	[Fact]

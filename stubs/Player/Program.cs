@@ -1,9 +1,10 @@
 // Stand-in for the Unity player: starts the game outside Unity and steps its frames, feeding the
 // player's taps, keys, button clicks and typing from standard input.
-//   Player.exe [--data DIR] [--assets DIR] [--server URL] [--scene NAME] [--frames N]
+//   Player.exe [--data DIR] [--assets DIR] [--server URL] [--scene NAME] [--frames N] [--debug]
 // --data: the device's storage (Application.persistentDataPath; default ./PlayerData).
 // --server: the game server's address; without it the game server stand-in is started on a free
 // port of 127.0.0.1 and the game is pointed at it.
+// --debug: a debug build (Property.debugMenu): the debug menu and info are on the screen.
 // Standard input, a command a line: "step N", "tap X Y", "key NAME", "click LABEL",
 // "type TEXT", "cancel", "quit". At its end the player runs --frames frames (default 300).
 using System;
@@ -31,8 +32,9 @@ namespace Player
 				case "--server": server = args[++i]; break;
 				case "--scene": scene = args[++i]; break;
 				case "--frames": frames = int.Parse(args[++i]); break;
+				case "--debug": Property.debugMenu = true; break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--assets DIR] [--server URL] [--scene NAME] [--frames N]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--assets DIR] [--server URL] [--scene NAME] [--frames N] [--debug]");
 					return 2;
 				}
 			}
