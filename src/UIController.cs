@@ -117,7 +117,7 @@ public class UIController : MonoBehaviour
 		}
 	}
 
-	/// <summary>The screen's buttons: the waiting customers, the shop, friends, the account and the way home.</summary>
+	/// <summary>The screen's buttons: the waiting customers, the shop, friends, the account, the way home and the settings.</summary>
 	public void ButtonReleased(ButtonManager iButton)
 	{
 		if (iButton.name == "OrderLineButton")
@@ -154,6 +154,11 @@ public class UIController : MonoBehaviour
 		{
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
 			FriendIslandController.BackToHome(false);
+		}
+		else if (iButton.name == "SettingButton")
+		{
+			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			OpenDialog(SettingDialog.DIALOG_NAME);
 		}
 	}
 
