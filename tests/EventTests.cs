@@ -57,6 +57,14 @@ public class EventTests : EngineTest
 		Frames(2);
 	}
 
+	private static void TapOnScreen(Transform uiObject)
+	{
+		Vector2 point = UICamera.Get().WorldToScreenPoint(uiObject.position);
+		Input.SimulateTouch(point, TouchPhase.Began);
+		Input.SimulateTouch(point, TouchPhase.Ended);
+		Frames(2);
+	}
+
 	// The player drags the object being placed onto a free cell of the opened land.
 	private static void DragToFreeCell(ObjectManager moving)
 	{
@@ -262,6 +270,12 @@ public class EventTests : EngineTest
 		Restart();
 		Until(() => { lock (m_Server.State.Lock) return user.presents.Count == 1; });
 		Until(() => UIController.sInstance.transform.FindChild("PresentIcon").gameObject.activeSelf);
+		// Its dialog shows the day's gift; a tap on its button closes it.
+		LoginBonusDialog bonus = UIController.GetDialog<LoginBonusDialog>("DialogLoginBonus");
+		Until(() => PanelManager.m_CurrentPanel == bonus && PanelManager.GetState() == PanelState.OPENED);
+		Assert.Equal("x2", bonus.transform.Find("Count").GetComponent<TextMeshHelper>().text);
+		TapOnScreen(bonus.transform.Find("OkButton"));
+		Until(() => !bonus.gameObject.activeSelf);
 
 		Restart();
 		Frames(30);

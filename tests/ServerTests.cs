@@ -287,16 +287,19 @@ public class ServerTests : EngineTest
 	{
 		UserRecord user = StartGame();
 		m_Server.Data.loginBonus.Add(new ServerData.BonusItem { id = 0, name = "ruby", count = 2 });
-		GameObject bonus = Dialog("DialogLoginBonus");
+		new GameObject("UI").AddComponent<UIController>();
 		GameController.OpenLogInBonus();
-		Until(() => bonus.activeSelf);
+		LoginBonusDialog bonus = null;
+		Until(() => (bonus = UIController.GetDialog<LoginBonusDialog>("DialogLoginBonus")) != null && bonus.gameObject.activeSelf);
+		Assert.Equal("x2", bonus.transform.Find("Count").GetComponent<TextMeshHelper>().text);
 		Assert.Single(user.presents);
 
-		bonus.SetActive(false);
+		bonus.ButtonReleased(Button("OkButton"));
+		Until(() => !bonus.gameObject.activeSelf);
 		user.gold = 4;
 		GameController.OpenLogInBonus();
 		Until(() => PlayerController.GetRuby() == 4);
-		Assert.False(bonus.activeSelf);
+		Assert.False(bonus.gameObject.activeSelf);
 		Assert.Single(user.presents);
 	}
 
