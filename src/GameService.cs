@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The platform's game service (sign-in and achievements) through the device's helper: sign-in
-/// answers come back through NativeReceiver. Once the player has signed in, later starts sign in
-/// by themselves.
+/// answers come back through NativeReceiver. Each start signs in by itself until a sign-in has
+/// failed (the player declined it).
 /// </summary>
 public class GameService : Singleton<GameService>
 {
@@ -19,7 +19,7 @@ public class GameService : Singleton<GameService>
 
 	public bool IsAutoLoginEnable()
 	{
-		return PlayerPrefs.GetInt(PREFS_KEY_AUTO_LOGIN, 0) != 0;
+		return PlayerPrefs.GetInt(PREFS_KEY_AUTO_LOGIN, 1) != 0;
 	}
 
 	public bool IsUserAuthenticated()
@@ -28,7 +28,7 @@ public class GameService : Singleton<GameService>
 	}
 
 	/// <summary>
-	/// Signs in again when the player has signed in before.
+	/// Signs in unless the player has declined it.
 	/// </summary>
 	public void AutoLogInGameService()
 	{

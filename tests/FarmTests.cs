@@ -278,4 +278,37 @@ public class FarmTests : EngineTest
 		Assert.Equal(2 + 5, PlayerController.GetExperience());
 		Assert.Equal("", m_Errors.ToString());
 	}
+	[Fact]
+	public void PuttingTheGameAsideTellsTheDeviceWhenTheWheatWillBeRipe()
+	{
+		StartIsland();
+		FieldManager[] fields = Fields();
+		Tap(fields[0]);
+		Drag(PopUpIcon("HARVEST"), fields);
+		Run(60);
+		CloseDialogs();
+		Tap(fields[0]);
+		Drag(PopUpIcon("WHEAT"), fields[0]);
+
+		Engine.Pause(true);
+		Assert.True(Device.Notifications.ContainsKey(1));
+		Assert.InRange((int)Device.Notifications[1][2], 1, 600);
+		Engine.Pause(false);
+		Assert.Empty(Device.Notifications);
+	}
+
+	[Fact]
+	public void HarvestingUpToTheFarmAchievementDepositsItsRewardOnce()
+	{
+		m_Server.Data.achievementRewardGold = 3;
+		StartIsland();
+		FieldManager[] fields = Fields();
+		Tap(fields[0]);
+		Drag(PopUpIcon("HARVEST"), fields);
+		Run(600, () => AchievementController.GetSaveData().records["FARM"].u);
+		Assert.True(AchievementController.GetSaveData().records["FARM"].u);
+		Run(60);
+		lock (m_Server.State.Lock)
+			Assert.Single(m_Server.State.FindById(PlayerController.GetUserId()).presents);
+	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the device, as Unity's API reaches it: AndroidJavaClass, a Java class by name, whose
-// static calls answer their return type's default (the billing helper thus reports nothing paid).
+// static calls go to the device stand-in (Device) and answer their return type's default.
 namespace UnityEngine
 {
 	public class AndroidJavaClass : AndroidJavaObject
