@@ -230,21 +230,18 @@ public class EventTests : EngineTest
 	{
 		UserRecord user = Start();
 		m_Server.Data.achievementRewardGold = 3;
-		Singleton<NativeReceiver>.I.onSignInSucceeded("{}");
 
-		// Crops come in (as a harvest adds them); the goal of five is reached.
-		PlayerController.AddItemCount(ItemList.WHEAT, 2);
-		PlayerController.AddItemCount(ItemList.CORN, 3);
-		Assert.Equal(5, AchievementController.GetSaveData().records["FARM"].c);
-
-		// The platform reports a failure first: no reward is asked for.
+		// The platform reports a failure: no reward is asked for.
 		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":7,\"percent\":100}");
 		Frames(30);
 		lock (m_Server.State.Lock)
 			Assert.Empty(user.presents);
 
-		// Then the unlock: the reward is deposited into the present box, once.
-		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":0,\"percent\":100}");
+		// Crops come in (as a harvest adds them); the goal of five is reached, the device (signed in
+		// at the start) reports the unlock and the reward is deposited into the present box, once.
+		PlayerController.AddItemCount(ItemList.WHEAT, 2);
+		PlayerController.AddItemCount(ItemList.CORN, 3);
+		Assert.Equal(5, AchievementController.GetSaveData().records["FARM"].c);
 		Until(() => AchievementController.GetSaveData().records["FARM"].u);
 		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":0,\"percent\":100}");
 		Frames(30);
