@@ -18,6 +18,7 @@ public class WebRequest : MonoBehaviour
 	private const string API_USER_AGE = "/user/age";
 	private const string API_USER_AGE_UPDATE = "/user/age/update";
 	private const string API_USER_SETTING = "/user/setting";
+	private const string API_USER_SETTING_CHECK_PASSWORD = "/user/setting/checkpassword";
 	private const string API_RUBY_CHECK = "/ruby/check";
 	private const string API_RUBY_ADD = "/ruby/add";
 	private const string API_PURCHASE_LIST = "/purchase/itemlist";
@@ -181,6 +182,12 @@ public class WebRequest : MonoBehaviour
 	public void GetUserSetting(Action<UserSettingModel> onSuccess, Action onFailure)
 	{
 		Request<UserSettingModel>(API_USER_SETTING, null, onSuccess, onFailure);
+	}
+
+	/// <summary>The server checks the purchase password of the player's safety setting.</summary>
+	public void CheckSettingPassword(string password, Action<UserSettingCheckPasswordModel> onSuccess, Action onFailure)
+	{
+		Request<UserSettingCheckPasswordModel>(API_USER_SETTING_CHECK_PASSWORD, Params("password", password), onSuccess, onFailure);
 	}
 
 	public void GetAdvancedStatus(Action<AdvancedModel> onSuccess, bool visible)

@@ -318,4 +318,106 @@ public class UITests : EngineTest
 		Assert.Equal(owner.token, CookieManager.I.MainToken);
 		Assert.Equal("{\"player\":{}}", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
 	}
+	// The player short of rubies is led from the ruby dialog to the ruby shop and taps its first pack.
+	private AddRubyDialog TapTheFirstRubyPack()
+	{
+		UIController.OpenUseRubyDialog(3, Coop().gameObject, CautionDetailType.SKIPTIME);
+		Assert.True(Run(30, () => Front() is UseRubyDialog && Front().GetState() == PanelState.OPENED));
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() is AddRubyDialog && Front().GetState() == PanelState.OPENED);
+		AddRubyDialog shop = (AddRubyDialog)Front();
+		Tap(OnScreen(shop.transform.Find("Button_item01")));
+		return shop;
+	}
+
+	private UserRecord User()
+	{
+		return m_Server.State.FindById(PlayerController.GetUserId());
+	}
+
+	[Fact]
+	public void ARubyPackAsksTheBirthMonthFirstAndThenGoesToTheBillingWhichAddsNothing()
+	{
+		AddRubyDialog shop = TapTheFirstRubyPack();
+		Until(() => Front() is BirthDialog && Front().GetState() == PanelState.OPENED);
+		Transform birth = Front().transform;
+		Tap(OnScreen(birth.Find("YearInputButton")));
+		TouchScreenKeyboard.Submit("1990");
+		Tap(OnScreen(birth.Find("MonthInputButton")));
+		TouchScreenKeyboard.Submit("4");
+		Run(2);
+		Tap(OnScreen(birth.Find("OkButton")));
+		Until(() => Front() == shop);
+		lock (m_Server.State.Lock)
+			Assert.Equal(1990, User().birthYear);
+		Assert.False(shop.m_PanalProtect2.activeSelf);
+
+		// The pack again: the age allows it and the billing is asked, which pays nothing.
+		Run(15);
+		Tap(OnScreen(shop.transform.Find("Button_item01")));
+		Until(() => shop.m_PanalProtect2.activeSelf);
+		Run(30);
+		Assert.Equal(0, PlayerController.GetRuby());
+		lock (m_Server.State.Lock)
+			Assert.Equal(0, User().gold);
+	}
+
+	[Fact]
+	public void ARubyPackOverTheMonthsCapIsRefusedWithItsMessage()
+	{
+		// A child who has spent up to the cap is told so.
+		lock (m_Server.State.Lock)
+		{
+			User().birthYear = System.DateTime.Now.Year - 10;
+			User().birthMonth = 1;
+			User().thisMonthYen = 4950;
+		}
+		AddRubyDialog shop = TapTheFirstRubyPack();
+		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() == shop);
+
+		// An adult over the cap is offered the unlock.
+		lock (m_Server.State.Lock)
+		{
+			User().birthYear = 1990;
+			User().thisMonthYen = 49950;
+			m_Server.Data.unlockLimitYen = 100000;
+		}
+		Run(15);
+		Tap(OnScreen(shop.transform.Find("Button_item01")));
+		Until(() => Front() is HardProtectionDialog && Front().GetState() == PanelState.OPENED);
+		Assert.Equal("100,000", Front().transform.Find("UnlockLimit").GetComponent<TextMeshHelper>().text);
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() == shop);
+		Assert.False(shop.m_PanalProtect2.activeSelf);
+	}
+
+	[Fact]
+	public void TheSafetyPasswordLetsARubyPurchaseThrough()
+	{
+		lock (m_Server.State.Lock)
+		{
+			User().birthYear = 1990;
+			User().birthMonth = 1;
+			User().safety = "on";
+			User().safetyPassword = "tama";
+		}
+		AddRubyDialog shop = TapTheFirstRubyPack();
+		Until(() => Front() is PasswordDialog && Front().GetState() == PanelState.OPENED);
+		Transform password = Front().transform;
+		Tap(OnScreen(password.Find("PasswordInputButton")));
+		TouchScreenKeyboard.Submit("pochi");
+		Run(2);
+		Tap(OnScreen(password.Find("OkButton")));
+		Run(30);
+		Assert.Equal("", password.Find("PasswordInputButton/Text").GetComponent<TextMeshHelper>().text);
+		Assert.False(shop.m_PanalProtect2.activeSelf);
+
+		Tap(OnScreen(password.Find("PasswordInputButton")));
+		TouchScreenKeyboard.Submit("tama");
+		Run(2);
+		Tap(OnScreen(password.Find("OkButton")));
+		Until(() => shop.m_PanalProtect2.activeSelf);
+	}
 }

@@ -17,6 +17,7 @@ namespace GameServer
 			server.Map("/user/age", r => Age(server, r));
 			server.Map("/user/age/update", r => UpdateAge(server, r));
 			server.Map("/user/setting", Setting);
+			server.Map("/user/setting/checkpassword", r => new JObject { { "status", r.Get("password") == r.User.safetyPassword ? "ok" : "ng" } });
 			server.Map("/register/advancedstatus", AdvancedStatus);
 			server.Map("/register/createnyankoaccount", r => CreateAccount(server, r));
 			server.Map("/register/authnyanko", r => Auth(server, r));

@@ -42,6 +42,8 @@ namespace GameServer
 		public int birthMonth;
 		public string stopper = "off";
 		public string safety = "off";
+		/// <summary>The password that purchases need while safety is "on" (set on the web).</summary>
+		public string safetyPassword = string.Empty;
 
 		// What friends see of the island.
 		public string islandName = string.Empty;
