@@ -180,14 +180,11 @@ public class EventFishDictionaryController
 
     /// <summary>
     /// If the saved data belongs to a different event than the server's, it is deleted instead of
-    /// sent.
+    /// sent. The server answers its running event with the player's records of it; before any
+    /// answer the empty name only asks for them.
     /// </summary>
     public void SendData()
     {
-        if (!EventFishDictionarySettings.I.IsEventEnable())
-        {
-            return;
-        }
         EventFishDictionaryModel model = GetEventFishDictionaryModel();
         EventFishDictionaryModel eventModel = EventFishDictionarySettings.I.GetEventModelFromServer();
         if (!model.EventName.Equals(eventModel.EventName))
@@ -216,7 +213,7 @@ public class EventFishDictionaryController
         }
         var settingJSONString = JSONSerializer.Serialize(list);
 
-        WebRequest.sInstance.setEventFishDictionaryData(eventName, settingJSONString, null, null);
+        WebRequest.sInstance.setEventFishDictionaryData(eventName, settingJSONString, EventFishDictionarySettings.I.SetServerModel, null);
     }
 
     /// <summary>

@@ -615,6 +615,7 @@ public partial class GameController : MonoBehaviour
 			EventController.sInstance.ResetCampaignParameter();
 		}
 		ServerStatusController.sInstance.SetServerStatus();
+		EventFishDictionaryController.I.SendData();
 	}
 
 	public void CheckPresentBox()

@@ -11,6 +11,7 @@ public class FishingTests : EngineTest
 	{
 		Property.debugMenu = false;
 		ExtendFieldManager.m_ExtendedFieldIds.Clear();
+		EventFishDictionarySettings.I.SetServerModel(null);
 		base.Dispose();
 	}
 
@@ -145,6 +146,33 @@ public class FishingTests : EngineTest
 		Assert.Equal(4, FishingController.GetRodCount("FISHINGROD"));
 		Assert.True(FishingPoint.IsActive);
 		NoErrors();
+	}
+
+	[Fact]
+	public void AFishCaughtDuringTheServersEventCountsInItsDictionary()
+	{
+		m_Server.Data.fishDictionaryEvent = "summer";
+		StartIsland();
+		// The game learns the event when it is taken up again (the first start asked before the
+		// account existed).
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Assert.True(Run(60, () => EventFishDictionarySettings.I.IsEventEnable()));
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 3);
+		FightController fight = CastUntilBite();
+		ItemList kind = FishingController.m_TargetFish.m_FishInfo.Name;
+		Fight(fight, true);
+		Assert.True(Run(300, () => PlayerController.GetItemCount(kind) == 1));
+		Assert.Equal(1, EventFishDictionaryController.I.GetFishRecord(kind).count);
+
+		// Put aside and taken up again, the game sends the event's records to the server.
+		Engine.Pause(true);
+		Engine.Pause(false);
+		string kept = null;
+		Assert.True(Run(300, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()).fishDictionary.TryGetValue("summer", out kept); }));
+		Assert.Contains("\"c\":1", kept);
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ namespace GameServer
 		{
 			server.Map("/server/parameter", r => Parameters(server));
 			server.Map("/function/note", r => FunctionNote(server));
-			server.Map("/event/fishdictionary", FishDictionary);
+			server.Map("/event/fishdictionary", r => FishDictionary(server, r));
 			server.Map("/event/itemgetcount", r => ItemGetCount(server, r));
 			server.Map("/resource/versiondic", r => new JObject { { "resources", JArray.FromObject(server.Data.resources) } });
 		}
@@ -39,14 +39,11 @@ namespace GameServer
 			return new JObject { { "elements", elements } };
 		}
 
-		// The player's catches of the event: kept, and given back (EventFishDictionaryServerModel).
-		private static JObject FishDictionary(ApiRequest request)
+		// The running fish dictionary event (fishDictionaryEvent, none when empty) with the player's
+		// records of it; records sent under its name replace the kept ones.
+		private static JObject FishDictionary(GameHttpServer server, ApiRequest request)
 		{
-			string eventName = request.Get("eventName");
-			if (eventName.Length == 0)
-			{
-				return Reply.Error(ErrorCode.ERR_INVALID_PARAMETER, "No event.");
-			}
+			string current = server.Data.fishDictionaryEvent ?? string.Empty;
 			JArray record;
 			try
 			{
@@ -56,8 +53,16 @@ namespace GameServer
 			{
 				return Reply.Error(ErrorCode.ERR_INVALID_PARAMETER, "The records cannot be read.");
 			}
-			request.User.fishDictionary[eventName] = record.ToString(Newtonsoft.Json.Formatting.None);
-			return new JObject { { "EventName", eventName }, { "record", record } };
+			string kept;
+			if (current.Length > 0 && request.Get("eventName") == current)
+			{
+				request.User.fishDictionary[current] = record.ToString(Newtonsoft.Json.Formatting.None);
+			}
+			else
+			{
+				record = request.User.fishDictionary.TryGetValue(current, out kept) ? JArray.Parse(kept) : new JArray();
+			}
+			return new JObject { { "EventName", current }, { "record", record } };
 		}
 
 		// Adds the tallies sent ({ "tallies": [ { "eid", "c" } ] }); an event whose goal the player

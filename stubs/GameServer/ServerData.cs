@@ -95,6 +95,8 @@ namespace GameServer
 		public List<string> functions = new List<string>();
 		public List<Resource> resources = new List<Resource>();
 		public List<ItemGetCountEvent> itemGetCountEvents = new List<ItemGetCountEvent>();
+		/// <summary>The running fish dictionary event's name; none when empty.</summary>
+		public string fishDictionaryEvent = string.Empty;
 		/// <summary>The game parameters as the client reads them (ServerParameterModel's fields).</summary>
 		public JObject parameters = new JObject();
 		/// <summary>While its status is on, every reply says the server is under maintenance.</summary>
