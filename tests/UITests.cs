@@ -318,16 +318,32 @@ public class UITests : EngineTest
 		Assert.Equal(owner.token, CookieManager.I.MainToken);
 		Assert.Equal("{\"player\":{}}", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON]);
 	}
-	// The player short of rubies is led from the ruby dialog to the ruby shop and taps its first pack.
-	private AddRubyDialog TapTheFirstRubyPack()
+	// The player short of rubies is led from the ruby dialog to the ruby shop.
+	private AddRubyDialog OpenRubyShop()
 	{
 		UIController.OpenUseRubyDialog(3, Coop().gameObject, CautionDetailType.SKIPTIME);
 		Assert.True(Run(30, () => Front() is UseRubyDialog && Front().GetState() == PanelState.OPENED));
 		Tap(OnScreen(Front().transform.Find("OkButton")));
 		Until(() => Front() is AddRubyDialog && Front().GetState() == PanelState.OPENED);
-		AddRubyDialog shop = (AddRubyDialog)Front();
+		return (AddRubyDialog)Front();
+	}
+
+	private AddRubyDialog TapTheFirstRubyPack()
+	{
+		AddRubyDialog shop = OpenRubyShop();
 		Tap(OnScreen(shop.transform.Find("Button_item01")));
 		return shop;
+	}
+
+	[Fact]
+	public void TheRubyShopsHelpOpensItsPageInTheWebView()
+	{
+		AddRubyDialog shop = OpenRubyShop();
+		Tap(OnScreen(shop.transform.Find("RubyButton")));
+		Assert.True(Run(30, () => Front() is WebViewDialog && Front().GetState() == PanelState.OPENED));
+		Assert.Equal(Property.ServerURL + "/help/termsgold", Front().transform.Find("Url").GetComponent<TextMeshHelper>().text);
+		Tap(OnScreen(Front().transform.Find("CloseButton")));
+		Assert.True(Run(30, () => Front() == shop));
 	}
 
 	private UserRecord User()
