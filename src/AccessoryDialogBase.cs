@@ -484,6 +484,23 @@ public class AccessoryDialogBase : DialogBase
 		}
 	}
 
+	/// <summary>Shown again with the outfits of another cat (the copy dialog's pick) tried on in place of the figure's.</summary>
+	public void CopyOutfit(List<WearAccessoryInfo> infos)
+	{
+		gameObject.SetActive(true);
+		m_CachedWearingWear.Clear();
+		if (m_UICharacterAccessory != null)
+		{
+			m_UICharacterAccessory.UnSetAccessoryAll();
+		}
+		foreach (WearAccessoryInfo info in infos)
+		{
+			TryOn(info);
+		}
+		SyncFigure();
+		UpdateBuyButton(GetNotHavingWearAccessoryInfo(m_CachedWearingWear.Values.ToList()));
+	}
+
 	private void SyncFigure()
 	{
 		if (m_UICharacterAnime != null)

@@ -176,4 +176,31 @@ public class AccessoryTests : EngineTest
 		Assert.Equal(0, PlayerController.GetItemCount(ItemList.CLBODYAPRON1BLUE));
 		Assert.False(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
 	}
+	[Fact]
+	public void TheCopyButtonTriesOnTheOutfitOfACatTappedOnTheIsland()
+	{
+		// One cat wears the apron, another is bought; the shop opens for the nearer.
+		AmuseBuildingManager building = BuildShop(true);
+		PlayerController.AddMoney(500, true);
+		Tap(BuyApron(building), "PositiveButton");
+		Run(30);
+		CatController.PurchaseNewCat();
+		Until(() => PlayerController.GetFreeCatCount() == 2);
+		TapBuilding(building);
+		AccessoryShopDialog shop = Opened<AccessoryShopDialog>("DialogAccessoryShop");
+		Character other = GameController.sInstance.m_Game.GetComponentsInChildren<Character>().Single(c => c.State != CharacterState.AccessoryShop);
+		CharacterAccessoryManager figure = shop.transform.Find("Figure").GetComponent<CharacterAccessoryManager>();
+		bool otherWears = other.m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE");
+		Assert.NotEqual(otherWears, figure.IsWearing("CLBODYAPRON1BLUE"));
+
+		// The shop steps aside while the player taps the other cat on the island.
+		Tap(shop, "CopyButton");
+		Assert.False(shop.gameObject.activeSelf);
+		Opened<AccessoryCopyDialog>("DialogAccessoryCopy");
+		GameCamera.InstantMove(other.transform.position);
+		Tap(Camera.main, other.transform.position);
+		Until(() => shop.gameObject.activeSelf);
+		Assert.Equal(otherWears, figure.IsWearing("CLBODYAPRON1BLUE"));
+		Assert.True(m_Errors.ToString() == "", m_Errors.ToString());
+	}
 }
