@@ -57,6 +57,14 @@ public class EventTests : EngineTest
 		Frames(2);
 	}
 
+	private static void TapOnScreen(Transform uiObject)
+	{
+		Vector2 point = UICamera.Get().WorldToScreenPoint(uiObject.position);
+		Input.SimulateTouch(point, TouchPhase.Began);
+		Input.SimulateTouch(point, TouchPhase.Ended);
+		Frames(2);
+	}
+
 	// The player drags the object being placed onto a free cell of the opened land.
 	private static void DragToFreeCell(ObjectManager moving)
 	{
@@ -222,21 +230,18 @@ public class EventTests : EngineTest
 	{
 		UserRecord user = Start();
 		m_Server.Data.achievementRewardGold = 3;
-		Singleton<NativeReceiver>.I.onSignInSucceeded("{}");
 
-		// Crops come in (as a harvest adds them); the goal of five is reached.
-		PlayerController.AddItemCount(ItemList.WHEAT, 2);
-		PlayerController.AddItemCount(ItemList.CORN, 3);
-		Assert.Equal(5, AchievementController.GetSaveData().records["FARM"].c);
-
-		// The platform reports a failure first: no reward is asked for.
+		// The platform reports a failure: no reward is asked for.
 		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":7,\"percent\":100}");
 		Frames(30);
 		lock (m_Server.State.Lock)
 			Assert.Empty(user.presents);
 
-		// Then the unlock: the reward is deposited into the present box, once.
-		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":0,\"percent\":100}");
+		// Crops come in (as a harvest adds them); the goal of five is reached, the device (signed in
+		// at the start) reports the unlock and the reward is deposited into the present box, once.
+		PlayerController.AddItemCount(ItemList.WHEAT, 2);
+		PlayerController.AddItemCount(ItemList.CORN, 3);
+		Assert.Equal(5, AchievementController.GetSaveData().records["FARM"].c);
 		Until(() => AchievementController.GetSaveData().records["FARM"].u);
 		Singleton<NativeReceiver>.I.onAchievementUpdated("{\"achievementId\":\"achievement_farm\",\"statusCode\":0,\"percent\":100}");
 		Frames(30);
@@ -262,6 +267,12 @@ public class EventTests : EngineTest
 		Restart();
 		Until(() => { lock (m_Server.State.Lock) return user.presents.Count == 1; });
 		Until(() => UIController.sInstance.transform.FindChild("PresentIcon").gameObject.activeSelf);
+		// Its dialog shows the day's gift; a tap on its button closes it.
+		LoginBonusDialog bonus = UIController.GetDialog<LoginBonusDialog>("DialogLoginBonus");
+		Until(() => PanelManager.m_CurrentPanel == bonus && PanelManager.GetState() == PanelState.OPENED);
+		Assert.Equal("x2", bonus.transform.Find("Count").GetComponent<TextMeshHelper>().text);
+		TapOnScreen(bonus.transform.Find("OkButton"));
+		Until(() => !bonus.gameObject.activeSelf);
 
 		Restart();
 		Frames(30);
