@@ -242,10 +242,9 @@ public partial class GameController : MonoBehaviour
                     GameObject gameObject3 = UnityEngine.Object.Instantiate(value);
                     gameObject3.transform.parent = m_RockBox.transform;
                     gameObject3.transform.name = gameObject3.transform.name.Replace("(Clone)", string.Empty);
-                    // The collider is set before SetOnMap, so it reflects what the cell held
-                    // beforehand: a rock is clickable only when its cell had m_ObjectType -1. The
+                    // A rock is tappable on opened land only, as when the island is loaded. The
                     // prefab must carry a MeshCollider, since a null result here throws.
-                    gameObject3.GetComponent<MeshCollider>().enabled = MapController.sInstance.GetMapGrid(array[j]).m_ObjectType == -1;
+                    gameObject3.GetComponent<MeshCollider>().enabled = MapController.sInstance.GetMapGrid(array[j]).m_IsExtended;
                     ObjectManager component5 = gameObject3.GetComponent<ObjectManager>();
                     if (component5 != null)
                     {

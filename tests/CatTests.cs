@@ -18,6 +18,9 @@ public class CatTests : EngineTest
 	public override void Dispose()
 	{
 		base.Dispose();
+		ExtendFieldManager.m_ExtendedFieldIds.Clear();
+		ExtendFieldManager.m_ExtendingStartTimes.Clear();
+		Property.debugMenu = false;
 		Assert.Equal("", m_Errors.ToString());
 	}
 
@@ -83,6 +86,28 @@ public class CatTests : EngineTest
 			.OrderBy(t => (t.transform.position - from.transform.position).sqrMagnitude).First();
 	}
 
+	// Seconds pass on the island's clock.
+	private static void Later(int seconds)
+	{
+		Property.debugMenu = true;
+		GameController.sInstance.m_DeltaTime += seconds * 10000000L;
+		Run(2);
+	}
+
+	// The seaside's right signboard (Kanban_1) is tapped and paid for phase after phase, each
+	// opening its land after its time.
+	private static ExtendFieldManager OpenLand(int phases)
+	{
+		ExtendFieldManager board = MapController.sInstance.GetBushManager().GetSignBoards()[1];
+		for (int i = 0; i < phases; i++)
+		{
+			PlayerController.AddMoney(board.m_ExtendCost[i], true);
+			Tap(board);
+			Later(board.GetExtendTime());
+		}
+		return board;
+	}
+
 	private static void AssertBackFree(params Character[] cats)
 	{
 		Run(600, () => cats.All(c => c.State == CharacterState.Walk));
@@ -144,12 +169,45 @@ public class CatTests : EngineTest
 		}
 	}
 
+	// A signboard's phase is paid with its coins (refused without them) and its land opens after
+	// its time: the tree standing there can then be tapped.
+	[Fact]
+	public void ASignboardOpensItsLandForItsCoinsAfterItsTime()
+	{
+		StartGame();
+		ExtendFieldManager board = MapController.sInstance.GetBushManager().GetSignBoards()[1];
+		ObstacleTreeManager tree = GameController.sInstance.m_TreeBox.GetComponentsInChildren<ObstacleTreeManager>()
+			.Single(t => t.GetComponent<ObjectManager>().m_Coord == new Vector2Int(22, 11));
+		// From the first start a rock can be tapped where its land is open (the tutorial's) only.
+		Assert.All(GameController.sInstance.m_RockBox.GetComponentsInChildren<ObjectManager>(),
+			r => Assert.Equal(MapController.sInstance.GetMapGrid(r.m_Coord).m_IsExtended, r.GetComponent<Collider>().enabled));
+		PlayerController.AddMoney(999, true);
+		Tap(board);
+		Run(20);
+		Assert.IsType<CautionDialog>(Singleton<DialogManager>.I.ForefrontPanel);
+		Assert.False(board.m_IsExtending);
+		Assert.Equal(999, PlayerController.GetMoney());
+		TapButton(Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton").gameObject);
+		Run(20);
+
+		PlayerController.AddMoney(1, true);
+		Tap(board);
+		Assert.True(board.m_IsExtending);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Later(59);
+		Assert.False(tree.GetComponent<Collider>().enabled);
+		Later(1);
+		Assert.False(board.m_IsExtending);
+		Assert.True(MapController.sInstance.GetMapGrid(new Vector2Int(22, 11)).m_IsExtended);
+		Assert.True(tree.GetComponent<Collider>().enabled);
+	}
+
 	[Fact]
 	public void ATappedRockAndTreeAreClearedByFreeCatsWhoComeBackFree()
 	{
 		StartGame();
 		Character[] cats = { BuyCat(), BuyCat() };
-		MapController.sInstance.OpenArea1(2);
+		OpenLand(2);
 		PlayerController.AddItemCount(ItemList.PICKAX, 1);
 		PlayerController.AddItemCount(ItemList.AX, 1);
 		RockManager rock = Nearest<RockManager>(cats[0], "ROCK");
@@ -170,7 +228,7 @@ public class CatTests : EngineTest
 	{
 		StartGame();
 		Character cat = BuyCat();
-		MapController.sInstance.OpenArea1(2);
+		OpenLand(2);
 		RockManager rock = Nearest<RockManager>(cat, "ROCK");
 		Tap(rock);
 		Run(5);
