@@ -41,6 +41,8 @@ public class GrowMeter : MonoBehaviour
 	void Awake()
 	{
 		sInstance = this;
+		// The meter waits hidden until a wait is tapped.
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>

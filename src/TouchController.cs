@@ -580,6 +580,18 @@ public class TouchController : MonoBehaviour
 	/// has unlocked when it is empty.</summary>
 	private void OpenFieldPopUp(FieldManager field)
 	{
+		GrowMeter meter = GrowMeter.sInstance;
+		if (meter != null && field.m_State == FieldManager.FieldState.GROWING)
+		{
+			// A growing field shows its meter, whose button ends the wait for rubies.
+			meter.ResetManager();
+			meter.Farm = field;
+			meter.transform.position = field.transform.position;
+			meter.Apply(field.m_GrowItem, 1.0f);
+			meter.CountFlag = true;
+			meter.gameObject.SetActive(true);
+			return;
+		}
 		Camera uiCamera = (m_UICamera != null) ? m_UICamera : UICamera.Get();
 		if (m_FieldPopUp == null || uiCamera == null || field.m_State == FieldManager.FieldState.GROWING)
 		{

@@ -248,6 +248,61 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	GameServer.UserRecord User
+	{
+		get { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()); }
+	}
+
+	// The player's rubies as the server holds them, read again by the game.
+	void GiveRubies(int count)
+	{
+		User.gold = count;
+		bool read = false;
+		WebRequest.sInstance.GetUserData(r => read = true);
+		Run(600, () => read);
+	}
+
+	// The waiting thing is tapped; its meter's button, over it on the island, asks to spend the
+	// rubies, and the dialog's OK spends them.
+	static void SkipWithRubies(Component waiting)
+	{
+		Tap(waiting);
+		Vector2 at = GameController.sInstance.m_MainCamera.WorldToScreenPoint(GrowMeter.sInstance.transform.Find("ShortageButton").position);
+		Input.SimulateTouch(at, TouchPhase.Began);
+		Input.SimulateTouch(at, TouchPhase.Ended);
+		Run(30);
+		Tap(UIController.GetDialog<UseRubyDialog>(UseRubyDialog.DIALOG_NAME).transform.Find("OkButton"));
+	}
+
+	[Fact]
+	public void AGrowingFieldShowsItsMeterWhoseButtonEndsTheWaitForTheRubiesTheServerTakes()
+	{
+		StartIsland();
+		FieldManager field = Fields()[0];
+		Tap(field);
+		Drag(PopUpIcon("HARVEST"), Fields());
+		Run(60);
+		CloseDialogs();
+		Tap(field);
+		Drag(PopUpIcon("WHEAT"), field);
+
+		// Too few rubies: the ruby shop is offered and the wheat grows on.
+		SkipWithRubies(field);
+		Assert.Same(field, GrowMeter.sInstance.Farm);
+		Assert.Equal("DialogAddRuby", DialogBase.sInstance.name);
+		Assert.Equal(FieldManager.FieldState.GROWING, field.m_State);
+		Tap(DialogBase.sInstance.transform.Find("CloseButton"));
+
+		GiveRubies(10);
+		SkipWithRubies(field);
+		Run(300, () => field.m_State == FieldManager.FieldState.FINISH);
+		Assert.Equal(FieldManager.FieldState.FINISH, field.m_State);
+		Assert.Equal(9, User.gold);
+		Assert.Equal(9, PlayerController.GetRuby());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// Watered, the tree's meter ends its growth for rubies; its bananas are picked.
 	[Fact]
 	public void ABoughtBananaTreeIsWateredAndItsBananasPicked()
 	{
@@ -264,9 +319,13 @@ public class FarmTests : EngineTest
 		Tap(tree);
 		Assert.Equal(TreeManager.TreeState.Step2, tree.m_State);
 		Assert.Equal(CharacterState.TreeGrow, cat.State);
-		TimePasses("+10h");
-		Run(5);
+		// The growing tree's meter ends the wait for rubies.
+		GiveRubies(10);
+		SkipWithRubies(tree);
+		Assert.Same(tree, GrowMeter.sInstance.Tree);
+		Run(300, () => tree.m_State == TreeManager.TreeState.FINISH);
 		Assert.Equal(TreeManager.TreeState.FINISH, tree.m_State);
+		Assert.Equal(7, User.gold);
 		FruitManager fruit = tree.GetComponentInChildren<FruitManager>();
 		Assert.NotNull(fruit);
 
