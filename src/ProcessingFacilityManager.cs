@@ -472,6 +472,10 @@ public class ProcessingFacilityManager : MonoBehaviour {
 		{
 			OnTapCompletionFacility();
 		}
+		else if(IsBuilding)
+		{
+			OpenGrowMeter();
+		}
 		else if(GetCompletionItemCount() == 0)
 		{
 			ShowFacilityDialog();
@@ -480,6 +484,21 @@ public class ProcessingFacilityManager : MonoBehaviour {
 		{
 			OnTapCompletionItem();
 		}
+	}
+	
+	// The build's meter, whose button ends the build for rubies.
+	private void OpenGrowMeter()
+	{
+		GrowMeter meter = GrowMeter.sInstance;
+		if(meter == null)
+		{
+			return;
+		}
+		meter.ResetManager();
+		meter.Facility = this;
+		meter.transform.position = transform.position;
+		meter.CountFlag = true;
+		meter.gameObject.SetActive(true);
 	}
 	
 	void ShowFacilityDialog()

@@ -47,7 +47,15 @@ public class ProcessingFacilityUI : MonoBehaviour
 	
 	void Update () 
 	{
-		
+		// The open panel counts down the head of the queue and shows its ruby button while it is made.
+		if(m_Manager != null)
+		{
+			SetWaitTime(m_Manager.m_WaitTimeList);
+			if(m_Manager.IsBaking)
+			{
+				SetCountDownWaitTime(m_Manager.m_WaitTime - m_Manager.m_FixedTime, m_Manager.m_WaitTime);
+			}
+		}
 	}
 	
 	 public void ButtonReleased(ButtonManager iButton)
@@ -208,23 +216,14 @@ public class ProcessingFacilityUI : MonoBehaviour
 	/// </summary>
 	private void UseShortTime()
 	{
-		// Nothing happens when the ruby balance is below the shown cost.
-		if(PlayerController.GetRuby() >= m_ShortTimeRubyCount)
-		{
-			m_Manager.SetShortTimeFlag();
-		}
+		UIController.OpenUseRubyDialog(m_ShortTimeRubyCount, m_Manager.gameObject, CautionDetailType.SKIPTIME);
 	}
 	/// <summary>
 	/// 空き枠追加ボタンを使用
 	/// </summary>
 	private void UseAddSpace()
 	{
-		if(PlayerController.GetRuby() >= m_AddSpaceRubyCount)
-		{
-			PlayerController.AddFacilityCount(m_FacilityId);
-			// Rebuilt so the new frame and the next, higher cost appear.
-			UISet(m_Manager);
-		}
+		UIController.OpenUseRubyDialog(m_AddSpaceRubyCount, m_Manager.gameObject, CautionDetailType.ADDSPACE);
 	}
 	/// <summary>
 	/// ふきだしの完成したものを表す

@@ -112,6 +112,14 @@ public class UseRubyDialog : DialogBase
 		{
 			Skip(m_Target, m_IsSkipAll, (useRubyCount > 0 ? useRubyCount : m_UsingRuby).ToString());
 		}
+		else if (m_DetailType == CautionDetailType.ADDSPACE && m_Target != null)
+		{
+			ProcessingFacilityManager facility = m_Target.GetComponent<ProcessingFacilityManager>();
+			facility.SendAddFacilityCountActionLog(m_UsingRuby.ToString());
+			facility.AddFacilityCount();
+			// The panel shows the new slot and the next, higher cost.
+			UIController.SetFacility(facility);
+		}
 		m_Target = null;
 	}
 
@@ -136,7 +144,7 @@ public class UseRubyDialog : DialogBase
 		m_IsPushOkButton = true;
 		m_IsSkipAll = skipAll;
 		m_UsingRuby = ruby;
-		m_UseRubyType = SkipType(m_Target);
+		m_UseRubyType = (m_DetailType == CautionDetailType.ADDSPACE) ? UseRubyType.add_facility_count : SkipType(m_Target);
 		WebRequest.sInstance.CheckRuby(m_UseRubyType.ToString(), ruby.ToString(), ItemList.NONE);
 		UIController.CloseDialog(name);
 	}
@@ -210,7 +218,15 @@ public class UseRubyDialog : DialogBase
 		if (facility != null)
 		{
 			facility.SendSkipTimeActionLog(skipAll, useRuby, m_UseRubyType);
-			facility.SkipTime();
+			// A build ends at once; while cooking, the product at the head of the queue is finished.
+			if (facility.IsBuilding)
+			{
+				facility.SkipTime();
+			}
+			else
+			{
+				facility.SetShortTimeFlag();
+			}
 			return;
 		}
 		ExplorerManager explorer = target.GetComponent<ExplorerManager>();

@@ -12,4 +12,5 @@ public enum UseRubyType
 	skiptime_visitor,
 	skiptime_explorer,
 	skiptime_facility,
+	add_facility_count,
 }

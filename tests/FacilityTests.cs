@@ -205,6 +205,82 @@ public class FacilityTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	private GameServer.UserRecord User
+	{
+		get { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()); }
+	}
+
+	// The player's rubies as the server holds them, read again by the game.
+	private void GiveRubies(int count)
+	{
+		User.gold = count;
+		bool read = false;
+		WebRequest.sInstance.GetUserData(r => read = true);
+		Until(() => read);
+	}
+
+	// The ruby dialog opened by a ruby button is answered with OK.
+	private static void SpendRubies()
+	{
+		UseRubyDialog dialog = UIController.GetDialog<UseRubyDialog>(UseRubyDialog.DIALOG_NAME);
+		Until(() => dialog.GetState() == PanelState.OPENED);
+		TapUI(dialog.transform.Find("OkButton"));
+		Run(30);
+	}
+
+	[Fact]
+	public void ABakeryUnderConstructionShowsItsMeterWhoseButtonEndsTheBuildForRubies()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = BuyBakery(new Vector2Int(18, 11));
+		GiveRubies(10);
+		TapFacility(bakery);
+		Assert.Same(bakery, GrowMeter.sInstance.Facility);
+		Tap(Camera.main, GrowMeter.sInstance.transform.Find("ShortageButton").position);
+		SpendRubies();
+		Assert.False(bakery.IsBuilding);
+		Assert.True(bakery.GetBuildingCompletionFlag());
+		Assert.Equal(8, User.gold);
+		Assert.Equal(8, PlayerController.GetRuby());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The panel's ruby buttons add a slot and finish the bread being made, each for the rubies the
+	// server takes; without them the ruby shop is offered.
+	[Fact]
+	public void ThePanelsRubyButtonsAddASlotAndFinishTheBreadForRubies()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		PlayerController.AddItemCount(ItemList.WHEAT, 3);
+		TapFacility(bakery);
+		TapUI(PanelButton(0));
+		Transform panel = UIController.sInstance.transform.Find("FacilityPanel");
+		TapUI(panel.Find("RubyBase"));
+		SpendRubies();
+		Until(() => DialogBase.sInstance is AddRubyDialog);
+		Assert.True(bakery.IsBaking);
+		TapUI(DialogBase.sInstance.transform.Find("CloseButton"));
+		Run(15);
+
+		GiveRubies(20);
+		int slots = PlayerController.GetFacilityCount(bakery.m_ProcessingFacilityId);
+		TapUI(panel.Find("AddSpace"));
+		SpendRubies();
+		Assert.Equal(slots + 1, PlayerController.GetFacilityCount(bakery.m_ProcessingFacilityId));
+		Assert.Equal(20 - slots * 3, User.gold);
+
+		TapUI(panel.Find("RubyBase"));
+		SpendRubies();
+		Assert.False(bakery.IsBaking);
+		Assert.Single(bakery.GetCompletionItemList());
+		Assert.Equal(18 - slots * 3, User.gold);
+		Assert.Equal(18 - slots * 3, PlayerController.GetRuby());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	// The island is saved and the game started again.
 	private static void Restart()
 	{

@@ -14,6 +14,7 @@ namespace GameServer
 		{
 			"buy_money", "buy_animal", "buy_fishingrod", "shortage_tools", "skiptime_crops",
 			"skiptime_fishingrod", "skiptime_visitor", "skiptime_explorer", "skiptime_facility",
+			"add_facility_count",
 		};
 
 		public static void Register(GameHttpServer server)
