@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Asks to spend rubies ("DialogUseRuby"), for now on a skip of the wait of a target object. OK
-/// sends the spend to the server's ruby check; when the server has taken the rubies,
-/// UseRubyResult carries out what was paid for: the skip, or the tools that a shop purchase stored
-/// here (m_TargetItemList, m_ToolCount). Without enough rubies OK opens the ruby shop.
+/// Asks to spend rubies ("DialogUseRuby") on a skip of the wait of a target object or a slot added
+/// to a facility. OK sends the spend to the server's ruby check; when the server has taken the
+/// rubies, UseRubyResult carries out what was paid for: the skip, the slot, or the tools that a
+/// shop purchase stored here (m_TargetItemList, m_ToolCount). Without enough rubies OK opens the
+/// ruby shop.
 /// </summary>
 public class UseRubyDialog : DialogBase
 {

@@ -96,7 +96,7 @@ public class CatTests : EngineTest
 
 	// The seaside's right signboard (Kanban_1) is tapped and paid for phase after phase, each
 	// opening its land after its time.
-	private static ExtendFieldManager OpenLand(int phases)
+	private static void OpenLand(int phases)
 	{
 		ExtendFieldManager board = MapController.sInstance.GetBushManager().GetSignBoards()[1];
 		for (int i = 0; i < phases; i++)
@@ -105,7 +105,6 @@ public class CatTests : EngineTest
 			Tap(board);
 			Later(board.GetExtendTime());
 		}
-		return board;
 	}
 
 	private static void AssertBackFree(params Character[] cats)
