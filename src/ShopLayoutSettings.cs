@@ -29,15 +29,15 @@ public class ShopLayoutSettings {
         // layout.
         List<ShopLayoutModel> layoutListDay = new List<ShopLayoutModel>();
         // Item ids are shown in list order; ShopShelf places item i at x = -360 + 240 * i.
-        layoutListDay.Add(new ShopLayoutModel( "BUILDING" ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,406,208,210,1361,209,213,212,211,1729,2805,1756,214,2291,215,1846,931,824,829,836,1521,847,855,1133,2506,1192,1455,1993,1139}));
+        layoutListDay.Add(new ShopLayoutModel( "BUILDING" ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,406,208,210,1361,209,213,824}));
         layoutListDay.Add(new ShopLayoutModel( "NYANKO"   ,true ,"にゃんこ" ,"NYANKO"   ,""              ,"NONE" ,"SHELF4", new List<int>(){402}));
-        layoutListDay.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300,203,302,204,303}));
-        layoutListDay.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100,101,1906,102}));
+        layoutListDay.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301}));
+        layoutListDay.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100}));
         layoutListDay.Add(new ShopLayoutModel( "TOOL"     ,true ,"どうぐ"   ,"TOOL"     ,""              ,"NONE" ,"DEFAULT",new List<int>(){403,404,825,826}));
-        layoutListDay.Add(new ShopLayoutModel( "FISHINGROD",true ,"つり"     ,"FISHING"  ,"つりざお"      ,"DEFAULT" ,"SHELF4",new List<int>(){900,901,902,903,904,925,926,927,928,2001,2002,3070,3071}));
+        layoutListDay.Add(new ShopLayoutModel( "FISHINGROD",true ,"つり"     ,"FISHING"  ,"つりざお"      ,"DEFAULT" ,"SHELF4",new List<int>(){900,901}));
         // An empty badge name hides the badge sprite, so this shelf shows only its label.
-        layoutListDay.Add(new ShopLayoutModel( "FISHERY"  ,true ,""         ,"NONE"     ,"つりぶね"      ,"DEFAULT" ,"SHELF4",new List<int>(){1975,1976,1977}));
-        layoutListDay.Add(new ShopLayoutModel( "FIXTURE"   ,true ,"かざり"    ,"DECOPART"  ,"ていばん"      ,"DEFAULT" ,"SHELF3",new List<int>(){1824,1520,1355,1806,1036,1032,1031,972,700,711,713,749,732,733,846,1044,1113,701,1052,1053,874,721,730,724,727,734,728,735,737,736,940,1025,1054,905,943,722,806,845,729,715,784,864,1026,738,739,743,865,1051,975,974,1241,1028,1804,1037,1242,1208,1209,789,790,788,791,798,799,800,801,979,981,983,986,987,988,989,794,795,796,797,999,990,991,751,752,753,817,818,819,708,705,771,772,773,707,774,919,920,921,706,775,704,709,723,720,718,716,939,1795,935,936,937,938,703,702,710,712,759,760,761,762,763,812,813,814,815,816,807,808,809,810,811,1029,1033,1034,1035,750,714,980,783,866,779,777,778,780,781,782,867,868,869,870,871,872,719,764,765,766,767,768,717,726,769,770,757,833,834,835,906,1030,976,1000,1001,1002,1003,1004,731,854,876,877,878}));
+        layoutListDay.Add(new ShopLayoutModel( "FISHERY"  ,true ,""         ,"NONE"     ,"つりぶね"      ,"DEFAULT" ,"SHELF4",new List<int>(){1975}));
+        layoutListDay.Add(new ShopLayoutModel( "FIXTURE"   ,true ,"かざり"    ,"DECOPART"  ,"ていばん"      ,"DEFAULT" ,"SHELF3",new List<int>(){1824,1520,1355,1806,1036,1032,1031,972,700,711,713,749,732,733,846,1044,1113,701,1052,1053,874,721,730,724,727,734,728,735,737,736,940,1025,1054,905,943,722,806,845,729,715,784,864,1026,738,739,743,865,1051,975,974,1241,1028,1804,1037,1242,1208,1209,789,790,788,791,798,799,800,801,979,981,983,986,987,988,989,794,795,796,797,999,990,991,751,752,753,817,818,819,708,705,771,772,773,707,774,919,920,921,706,775,704,709,723,720,718,716,939,1795,935,936,937,938,703}));
         // The deploy flag false makes ShopShelf show the category button instead of hiding it. The
         // empty id list gives a shelf with no items.
         layoutListDay.Add(new ShopLayoutModel( "BOXITEM"   ,false,""         ,"NONE"    ,"もちもの"      ,"DEFAULT" ,"SHELF3",new List<int>(){})); // 所持アイテム(倉庫)
@@ -49,12 +49,12 @@ public class ShopLayoutSettings {
         // A single id fills only the first slot, at x = -360.
         layoutListNigth.Add(new ShopLayoutModel( "CRUISESHIP"   ,true ,"ていきせん" ,"CRUISESHIP" ,"CRUISESHIP"            ,"NONE" ,"SHELF4", new List<int>(){2965}));
         layoutListNigth.Add(new ShopLayoutModel( "CATSHOP"   ,true ,"もようがえ" ,"COLOR_CHANGE" ,""            ,"NONE" ,"SHELF2", new List<int>(){ 2961 ,2962 ,2963 ,2964}));
-        layoutListNigth.Add(new ShopLayoutModel( "BUILDING"   ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,208,210,1361,209,213,212,211,1756,214,2291,215,1846,931,824,829,836,1521,847,855,1133,2506,1192,1455,1993,1139}));
-        layoutListNigth.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300,203,302,204,303}));
+        layoutListNigth.Add(new ShopLayoutModel( "BUILDING"   ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,208,210,1361,209,213,824}));
+        layoutListNigth.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301}));
         layoutListNigth.Add(new ShopLayoutModel( "NYANKO"   ,true ,"にゃんこ" ,"NYANKO"   ,""              ,"NONE" ,"SHELF4", new List<int>(){402}));
-        layoutListNigth.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){ 100 ,101,1906,102,2972}));
+        layoutListNigth.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100}));
         layoutListNigth.Add(new ShopLayoutModel( "TOOL"     ,true ,"どうぐ"   ,"TOOL"     ,""              ,"NONE" ,"DEFAULT",new List<int>(){403,404,825,826}));
-        layoutListNigth.Add(new ShopLayoutModel( "FIXTURE"   ,true ,"かざり"    ,"DECOPART"  ,"ていばん"      ,"DEFAULT" ,"SHELF3",new List<int>(){1824,1520,1355,1806,1036,1032,1031,972,700,711,713,749,732,733,846,1044,1113,701,1052,1053,874,721,730,724,727,734,728,735,737,736,940,1025,1054,905,943,722,806,845,729,715,784,864,1026,738,739,743,865,1051,975,974,1241,1028,1804,1037,1242,1208,1209,789,790,788,791,798,799,800,801,979,981,983,986,987,988,989,794,795,796,797,999,990,991,751,752,753,817,818,819,708,705,771,772,773,707,774,919,920,921,706,775,704,709,723,720,718,716,939,1795,935,936,937,938,703,702,710,712,759,760,761,762,763,812,813,814,815,816,807,808,809,810,811,1029,1033,1034,1035,750,714,980,783,866,779,777,778,780,781,782,867,868,869,870,871,872,719,764,765,766,767,768,717,726,769,770,757,833,834,835,906,1030,976,1000,1001,1002,1003,1004,731,854,876,877,878}));
+        layoutListNigth.Add(new ShopLayoutModel( "FIXTURE"   ,true ,"かざり"    ,"DECOPART"  ,"ていばん"      ,"DEFAULT" ,"SHELF3",new List<int>(){1824,1520,1355,1806,1036,1032,1031,972,700,711,713,749,732,733,846,1044,1113,701,1052,1053,874,721,730,724,727,734,728,735,737,736,940,1025,1054,905,943,722,806,845,729,715,784,864,1026,738,739,743,865,1051,975,974,1241,1028,1804,1037,1242,1208,1209,789,790,788,791,798,799,800,801,979,981,983,986,987,988,989,794,795,796,797,999,990,991,751,752,753,817,818,819,708,705,771,772,773,707,774,919,920,921,706,775,704,709,723,720,718,716,939,1795,935,936,937,938,703}));
         layoutListNigth.Add(new ShopLayoutModel( "BOXITEM"   ,false,""         ,"NONE"    ,"もちもの"      ,"DEFAULT" ,"SHELF3",new List<int>(){})); // 所持アイテム(倉庫)
 
         // デフォルトの棚データ差し替え用
