@@ -192,6 +192,84 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	[Fact]
+	public void ACatIsBoughtFromItsShelfAndComesDownOnTheIsland()
+	{
+		int cats = PlayerController.GetAllCatCount();
+		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.NYANKO), true);
+		Buy(OpenShop(), ItemList.NYANKO);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Run(300, () => PlayerController.GetAllCatCount() > cats);
+		Assert.Equal(cats + 1, PlayerController.GetAllCatCount());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void AChickenCoopAndAChickenAreBoughtFromTheAnimalShelf()
+	{
+		PlayerController.AddExperience(100);
+		PlayerController.AddMoney(560, true);
+		int chickens = ActiveChickens();
+		ObjectManager coop = BuyAndPlace(ItemList.CHICKENCOOP, new Vector2Int(17, 6));
+		Assert.True(coop.IsFixed());
+		Assert.Equal(60, PlayerController.GetMoney());
+
+		Buy(OpenShop(), ItemList.CHICKEN);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Until(() => ActiveChickens() == chickens + 1);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	private static int ActiveChickens()
+	{
+		return GameController.sInstance.m_ChickenCoopBox.GetComponentsInChildren<DomesticAnimalManager>().Sum(c => c.GetActiveAnimalCount());
+	}
+
+	[Fact]
+	public void AnAxeIsBoughtWithRubiesAndTooFewRubiesAreRefused()
+	{
+		PlayerController.AddExperience(350);
+		GameServer.UserRecord user = m_Server.State.FindById(PlayerController.GetUserId());
+		user.gold = 5;
+		ShopDialog shop = OpenShop();
+		ScrollTo(shop, ItemList.AX);
+		Buy(shop, ItemList.AX);
+		Until(() => PlayerController.GetItemCount(ItemList.AX) == 1);
+		Assert.Equal(2, user.gold);
+
+		shop = OpenShop();
+		ScrollTo(shop, ItemList.AX);
+		Buy(shop, ItemList.AX);
+		Run(60);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.AX));
+		Assert.Equal(2, user.gold);
+	}
+
+	[Fact]
+	public void ATreeIsBoughtFromItsShelfAndPlanted()
+	{
+		PlayerController.AddExperience(10);
+		PlayerController.AddMoney(300, true);
+		ObjectManager tree = BuyAndPlace(ItemList.BANANATREE, new Vector2Int(18, 11));
+		Assert.True(tree.IsFixed());
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal((int)ItemList.BANANATREE, Cell(18, 11));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
+	public void TwoDecorationsAreBoughtFromTheDecorationShelfForTheirPrices()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyAndPlace(ItemList.TIRERED, new Vector2Int(18, 11));
+		Assert.Equal(500, PlayerController.GetMoney());
+		BuyAndPlace(ItemList.WOODHOUSE, new Vector2Int(17, 7));
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.NotNull(Placed(ItemList.TIRERED));
+		Assert.True(Placed(ItemList.WOODHOUSE).IsFixed());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	#endregion
 
 	#region Placing
