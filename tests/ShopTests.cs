@@ -246,6 +246,22 @@ public class ShopTests : EngineTest
 	}
 
 	[Fact]
+	public void ABoatIsBoughtFromTheFisheryShelfThroughItsSpeech()
+	{
+		FishingController.sInstance.UnlockFishing();
+		FisheryController.sInstance.UnlockFishery();
+		PlayerController.AddMoney(5000, true);
+		ShopDialog shop = OpenShop();
+		Tap(ScrollTo(shop, ItemList.FISHERYBOAT).transform.Find("Unlocked/Icon"));
+		Run(5);
+		Tap(shop.transform.Find("FisheryBoatShopSpeech/Purchase/FisheryBoatBuyButton"));
+		Run(15);
+		Assert.True(FisheryController.GetBoatBuyStatus("FISHERYBOAT"));
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.False(shop.transform.Find("FisheryBoatShopSpeech").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ATreeIsBoughtFromItsShelfAndPlanted()
 	{
 		PlayerController.AddExperience(10);
