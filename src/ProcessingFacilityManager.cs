@@ -608,6 +608,14 @@ public class ProcessingFacilityManager : MonoBehaviour {
 			}
 		}
 		m_ItemMenuList.Sort( new ItemMenuComparer() );
+		// A flower good's flowers are drawn from those the player holds as the menu is shown.
+		foreach( ItemList goods in m_ItemMenuList )
+		{
+			if( param.Param[ (int)goods ].AnyThingShopType == ShopType.FLOWER )
+			{
+				FlowerBedSettingsUtil.I.SaveLotFloristGoods( goods, FlowerBedSettingsUtil.I.LotFloristGoods( goods ) );
+			}
+		}
 	}
 
 	class ItemMenuComparer : Comparer< ItemList > {
@@ -714,6 +722,11 @@ public class ProcessingFacilityManager : MonoBehaviour {
 			}
 			
 			m_WaitItemList.Add((ItemList) itemIndex);
+			// The next one of these goods draws its flowers afresh.
+			if( param.Param[ itemIndex ].AnyThingShopType == ShopType.FLOWER )
+			{
+				FlowerBedSettingsUtil.I.SaveLotFloristGoods( (ItemList)itemIndex, FlowerBedSettingsUtil.I.LotFloristGoods( (ItemList)itemIndex ) );
+			}
 			UIController.SetFacilityReserve( m_WaitItemList, this );
 			if(param.Param[(int) itemIndex].NewFacilityId == m_ProcessingFacilityId){
 				m_WaitTimeList.Add(param.Param[(int) itemIndex].NewWaitTime); // 新調理機用の製造時間

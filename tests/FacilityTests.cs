@@ -66,10 +66,15 @@ public class FacilityTests : EngineTest
 	// The bakery is bought in the shop and set down on the cell.
 	private static ProcessingFacilityManager BuyBakery(Vector2Int cell)
 	{
+		return BuyFacility(ItemList.BAKERY, cell);
+	}
+
+	private static ProcessingFacilityManager BuyFacility(ItemList facility, Vector2Int cell)
+	{
 		UIController.OpenDialog("DialogSHOP");
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
-		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.BAKERY);
+		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)facility);
 		TapUI(item.transform.Find("Unlocked/Icon"));
 		Run(5);
 		TapUI(shop.AkindoDialog.m_BuyButton.transform);
@@ -141,6 +146,34 @@ public class FacilityTests : EngineTest
 		Run(300, () => TouchController.m_TouchableFlag);
 		Assert.True(bakery.IsOpening);
 		Assert.False(bakery.transform.Find("BuildingCover").gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The florist's rose bouquet takes the three roses drawn from those the player holds.
+	[Fact]
+	public void AFloristMakesItsGoodsFromTheFlowersDrawnForThem()
+	{
+		PlayerController.AddExperience(200);
+		PlayerController.AddMoney(2000, true);
+		Character cat = BuyACat();
+		ProcessingFacilityManager florist = BuyFacility(ItemList.FLORIST, new Vector2Int(18, 11));
+		Assert.Equal(0, PlayerController.GetMoney());
+		TimePasses("+10m");
+		TapFacility(florist);
+		Run(300, () => florist.IsOpening && TouchController.m_TouchableFlag);
+		CloseDialogs();
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		PlayerController.AddItemCount(ItemList.FLORISTROSERED, 2);
+		PlayerController.AddItemCount(ItemList.FLORISTROSEPINK, 1);
+
+		TapFacility(florist);
+		TapUI(PanelButton(1));
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.FLORISTROSERED) + PlayerController.GetItemCount(ItemList.FLORISTROSEPINK));
+		Assert.Equal(new[] { ItemList.FLORISTROSEBOUQUET }, florist.GetWaitItemList().ToArray());
+		TimePasses("+10m");
+		Run(600, () => cat.State == CharacterState.Walk);
+		TapFacility(florist);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.FLORISTROSEBOUQUET));
 		Assert.Equal("", m_Errors.ToString());
 	}
 
