@@ -261,6 +261,21 @@ public class ShopTests : EngineTest
 		Assert.False(shop.transform.Find("FisheryBoatShopSpeech").gameObject.activeSelf);
 	}
 
+	// The shop building its tutorial points at is on the building shelf.
+	[Fact]
+	public void TheAccessoryShopIsBoughtFromTheBuildingShelf()
+	{
+		PlayerController.AddExperience(100);
+		PlayerController.AddMoney(1000, true);
+		CatController.PurchaseNewCat();
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		ObjectManager shop = BuyAndPlace(ItemList.ACCESSORYSHOP, new Vector2Int(18, 11));
+		Assert.True(shop.IsFixed());
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal((int)ItemList.ACCESSORYSHOP, Cell(18, 11));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void ATreeIsBoughtFromItsShelfAndPlanted()
 	{
