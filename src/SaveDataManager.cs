@@ -420,6 +420,7 @@ public static class SaveDataManager
 				if (component != null)
 				{
 					ApplyValues(component, state.values);
+					component.gameObject.SetActive(!state.inactive);
 				}
 			}
 			// A facility sets itself up again from its restored times (under construction or open).
@@ -653,7 +654,7 @@ public static class SaveDataManager
 			{
 				continue;
 			}
-			state.components.Add(new SaveDataModel_2.ComponentState { path = PathBelow(obj.transform, component.transform), type = component.GetType().FullName, values = values });
+			state.components.Add(new SaveDataModel_2.ComponentState { path = PathBelow(obj.transform, component.transform), type = component.GetType().FullName, values = values, inactive = !component.gameObject.activeSelf });
 		}
 		return state;
 	}

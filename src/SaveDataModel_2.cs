@@ -173,5 +173,7 @@ public class SaveDataModel_2
 		public string type;
 		/// <summary>The component's values as a JSON object.</summary>
 		public string values;
+		/// <summary>Its object was switched off (an animal not bought, ...).</summary>
+		public bool inactive;
 	}
 }

@@ -219,6 +219,37 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// Wheat planted while no cat is owned grows on over a restart, and no cat is made for it.
+	[Fact]
+	public void WheatPlantedWithNoCatGrowsOnAfterARestartWithNoCatMade()
+	{
+		StartIsland();
+		Tap(Fields()[0]);
+		Drag(PopUpIcon("HARVEST"), Fields());
+		Run(60);
+		CloseDialogs();
+		Tap(Fields()[0]);
+		Drag(PopUpIcon("WHEAT"), Fields()[0]);
+		Restart();
+		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(0, PlayerController.GetAllCatCount());
+		Assert.Equal(FieldManager.FieldState.GROWING, Fields()[0].m_State);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The first island's chicken is kept by the save: after a restart its egg is still ready.
+	[Fact]
+	public void TheChickenIsKeptOverARestart()
+	{
+		StartIsland();
+		Restart();
+		DomesticAnimalManager coop = GameController.sInstance.m_ChickenCoopBox.GetComponentInChildren<DomesticAnimalManager>();
+		GameCamera.InstantMove(coop.transform.position);
+		Tap(coop);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EGG));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void TheChickenIsFedWithWheatAndGivesAnEgg()
 	{
