@@ -326,11 +326,15 @@ public class CatController : MonoBehaviour
 
 	/// <summary>
 	/// Recreates the cat that held this job when the game was saved. Targets that are not
-	/// GameObjects spawn at the origin. A missing work key gives id -1, and _CreateCat then makes a
-	/// fresh id.
+	/// GameObjects spawn at the origin. A job that no cat held (none was free) makes none.
 	/// </summary>
 	private Character _Resume(CharacterState state, object param, bool checkAlreadyWorking = false)
 	{
+		string info = _CreateWorkInfo(state, param);
+		if (info != null && !m_WorkInfoTable.ContainsKey(info))
+		{
+			return null;
+		}
 		Vector3 vector = Vector3.zero;
 		if (param is GameObject)
 		{
