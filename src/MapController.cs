@@ -916,8 +916,9 @@ public class MapController : MonoBehaviour {
 		defaultGrid1.m_ObjectType = -1001;
 		defaultGrid1 = GetMapGrid(12, 5);
 		defaultGrid1.m_ObjectType = -1001;
+		// The admin road, where a bought cat's balloon sets it down (GameController.NyankoPurchase).
 		defaultGrid1 = GetMapGrid(13, 5);
-		defaultGrid1.m_ObjectType = -1001;
+		defaultGrid1.m_ObjectType = -1002;
 
 		defaultGrid1 = GetMapGrid(10, 6);
 		defaultGrid1.m_ObjectType = -1001;

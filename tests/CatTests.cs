@@ -110,6 +110,10 @@ public class CatTests : EngineTest
 		Assert.Null(UnityEngine.Object.FindObjectOfType<CatBalloonAnimationManager>());
 		Character cat = GameController.sInstance.m_Game.GetComponentsInChildren<Character>().OrderBy(c => (c.transform.localPosition - MapController.sInstance.GetCharaWalkPositionByCoord(new Vector2Int(13, 5))).sqrMagnitude).First();
 		AssertBackFree(cat);
+		// From the cell it was set down on, it walks away.
+		Vector3 landed = cat.transform.localPosition;
+		Run(900, () => cat.transform.localPosition != landed);
+		Assert.NotEqual(landed, cat.transform.localPosition);
 	}
 
 	[Fact]
@@ -185,6 +189,21 @@ public class CatTests : EngineTest
 		Assert.Equal(CharacterState.RockDestroy, cat.State);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.PICKAX));
 		Assert.Equal(1, PlayerController.GetWarkingCatCount());
+	}
+
+	[Fact]
+	public void ARockTappedWithAPickaxWhileNoCatIsFreeKeepsThePickaxAndStands()
+	{
+		StartGame();
+		MapController.sInstance.OpenArea1(2);
+		PlayerController.AddItemCount(ItemList.PICKAX, 1);
+		RockManager rock = Nearest<RockManager>(Camera.main, "ROCK");
+		Tap(rock);
+		Run(5);
+		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.PICKAX));
+		Run(150);
+		Assert.True(rock != null);
 	}
 
 	[Fact]
