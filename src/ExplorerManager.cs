@@ -190,6 +190,10 @@ public class ExplorerManager : MonoBehaviour {
     public void StartExploring(string toolName) {               //土を掘る
         // A dig starts only from NONE. Taps while a dig is running or waiting to be collected are
         // ignored.
+        if (m_ExplorerState == ExplorerState.NONE && PlayerController.GetFreeCatCount() <= 0) {
+            UIController.OpenCatEmptyDialog();
+            return;
+        }
         if (m_ExplorerState == ExplorerState.NONE) {    //NONEなら
             ItemListParam itemList = GameController.sInstance.m_ItemList;
             m_ExplorerState = ExplorerState.EXPLORING;

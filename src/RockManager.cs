@@ -50,6 +50,11 @@ public class RockManager : MonoBehaviour
 		if (Item != ItemList.ROCKSTAR)
 		{
 			int tools = IsBig ? BIG_TOOL_COUNT : 1;
+			if (PlayerController.GetFreeCatCount() <= 0)
+			{
+				UIController.OpenCatEmptyDialog();
+				return;
+			}
 			if (!PlayerController.AddItemCount(ItemList.PICKAX, -tools))
 			{
 				if (TouchController.sInstance != null)

@@ -18,10 +18,11 @@ public class ExplorerTests : EngineTest
 
 	// The island with a cat, at its second start: the first made the account, so the server's
 	// function note, which releases the explorer, is read.
-	private void StartIsland()
+	private void StartIsland(bool cat = true)
 	{
 		Start();
-		CatController.PurchaseNewCat();
+		if (cat)
+			CatController.PurchaseNewCat();
 		Run(60);
 		Restart();
 		PlayerController.sInstance.m_Level = ExplorerParameterBase.EXPLORER_UNLOCK_LV;
@@ -242,6 +243,20 @@ public class ExplorerTests : EngineTest
 		Assert.Equal(gold + 3, User.gold);
 		Assert.True(ExplorerController.GetLotteryRubyResult());
 		Assert.Equal(3, ExplorerController.GetLotteryRubyCount());
+	}
+
+	[Fact]
+	public void AScoopDraggedWhileNoCatIsFreeIsKeptAndNoDigStarts()
+	{
+		StartIsland(false);
+		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 1);
+		TapIsland(Explorer.transform);
+		Drag("ExplorerPopUp/EXPLORERSCOOP", Explorer.transform);
+		Assert.Equal(ExplorerManager.ExplorerState.NONE, Explorer.m_ExplorerState);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EXPLORERSCOOP));
+		Assert.True(Run(30, () => DialogBase.sInstance is CautionDialog));
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	[Fact]
