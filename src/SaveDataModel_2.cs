@@ -34,7 +34,8 @@ public class SaveDataModel_2
 	public class PlayerData
 	{
 		public int userId;
-		public int money;
+		/// <summary>A new player starts with the coins for the first tutorial's cat and bakery.</summary>
+		public int money = 1000;
 		public int ruby;
 		public int catCoin;
 		public int level = 1;

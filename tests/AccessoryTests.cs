@@ -45,7 +45,7 @@ public class AccessoryTests : EngineTest
 	// The shop bought, set down and built, its opening tapped; a free cat when cat is set.
 	private static AmuseBuildingManager BuildShop(bool cat)
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		GameController.sInstance.ItemPurchase(ItemList.ACCESSORYSHOP, false, false, new Vector2Int(18, 11));
 		TouchController.sInstance.OnPushDecideButton();
 		AmuseBuildingManager shop = GameController.sInstance.AmuseBox.GetComponentInChildren<AmuseBuildingManager>();

@@ -115,7 +115,7 @@ public class FacilityTests : EngineTest
 	[Fact]
 	public void ABoughtBakeryIsBuiltByACatOverItsTimeAndOpenedWithATap()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		Character cat = BuyACat();
 		ProcessingFacilityManager bakery = BuyBakery(new Vector2Int(18, 11));
 		Assert.Equal(500, PlayerController.GetMoney());

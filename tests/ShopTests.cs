@@ -142,7 +142,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void ADecorationBoughtWithCoinsIsPaidForWhenItIsSetDown()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		ObjectManager arch = ObjectManager.m_MovingObject;
 		Assert.Equal(ItemList.CIRCUSARCH, arch.m_Item);
@@ -160,7 +160,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void TooFewCoinsAreRefused()
 	{
-		PlayerController.AddMoney(100, true);
+		PlayerController.AddMoney(100 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Buy(shop, ItemList.CIRCUSARCH);
 		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
@@ -173,7 +173,7 @@ public class ShopTests : EngineTest
 	public void ARodBoughtInTheShopIsShownInItsDialogAndOfferedToEquip()
 	{
 		FishingController.sInstance.UnlockFishing();
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Tap(ScrollTo(shop, ItemList.FISHINGROD).transform.Find("Unlocked/Icon"));
 		Run(5);
@@ -192,6 +192,25 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// A new player goes through the first tutorial by taps: the shop button it points at, and the
+	// bakery bought with the coins the player starts with and set down on the island.
+	[Fact]
+	public void ANewPlayerGoesThroughTheBakeryTutorialByTaps()
+	{
+		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
+		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
+		// A facility is built by a free cat: one bought as the shop sells it.
+		CatController.PurchaseNewCat();
+		Until(() => PlayerController.GetFreeCatCount() > 0);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Buy(shop, ItemList.BAKERY);
+		PlaceAt(new Vector2Int(18, 11));
+		Assert.True(TutorialController.IsTutorialEnd("Bakery"));
+		Assert.NotNull(Placed(ItemList.BAKERY));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	#endregion
 
 	#region Placing
@@ -199,7 +218,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void AnObjectIsNotSetDownOnATakenCellAndACancelledPurchaseCostsNothing()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		// The chicken coop stands there.
 		PlaceAt(new Vector2Int(12, 8));
@@ -218,7 +237,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void APlacedObjectIsPickedUpAndMovedForFree()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ObjectManager arch = BuyAndPlace(ItemList.CIRCUSARCH, new Vector2Int(18, 11));
 		LongPress(arch);
 		Assert.True(ObjectManager.m_MovingObject == arch);
@@ -235,7 +254,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void AStoredObjectGoesIntoTheBoxAndComesBackOutOfItThroughTheShop()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ObjectManager arch = BuyAndPlace(ItemList.CIRCUSARCH, new Vector2Int(18, 11));
 		LongPress(arch);
 		Tap(AssistButtons.sInstance.m_InBoxButton.transform);

@@ -174,7 +174,7 @@ public class UITests : EngineTest
 	public void EscapeClosesTheFrontDialogAndWithNoneQuitsTheGame()
 	{
 		OpenOrderLine();
-		PlayerController.AddMoney(777);
+		PlayerController.AddMoney(777 - PlayerController.GetMoney());
 		Input.SimulateKey(KeyCode.Escape, true);
 		Input.SimulateKey(KeyCode.Escape, false);
 		Assert.True(Run(30, () => Front() == null));
@@ -242,13 +242,13 @@ public class UITests : EngineTest
 	{
 		TextMeshHelper money = UI("MoneyText").GetComponent<TextMeshHelper>();
 		TextMeshHelper rubies = UI("RubyText").GetComponent<TextMeshHelper>();
-		Assert.Equal("0", money.text);
+		Assert.Equal("1,000", money.text);
 
 		// Money counts up on the screen to what was paid.
 		PlayerController.AddMoney(1000);
 		Run(1);
-		Assert.NotEqual("1,000", money.text);
-		Assert.True(Run(60, () => money.text == "1,000"));
+		Assert.NotEqual("2,000", money.text);
+		Assert.True(Run(60, () => money.text == "2,000"));
 
 		// Rubies show what the server holds.
 		lock (m_Server.State.Lock)
