@@ -142,7 +142,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void ADecorationBoughtWithCoinsIsPaidForWhenItIsSetDown()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		ObjectManager arch = ObjectManager.m_MovingObject;
 		Assert.Equal(ItemList.CIRCUSARCH, arch.m_Item);
@@ -160,7 +160,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void TooFewCoinsAreRefused()
 	{
-		PlayerController.AddMoney(100, true);
+		PlayerController.AddMoney(100 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Buy(shop, ItemList.CIRCUSARCH);
 		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
@@ -173,7 +173,7 @@ public class ShopTests : EngineTest
 	public void ARodBoughtInTheShopIsShownInItsDialogAndOfferedToEquip()
 	{
 		FishingController.sInstance.UnlockFishing();
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Tap(ScrollTo(shop, ItemList.FISHINGROD).transform.Find("Unlocked/Icon"));
 		Run(5);
@@ -196,7 +196,7 @@ public class ShopTests : EngineTest
 	public void ACatIsBoughtFromItsShelfAndComesDownOnTheIsland()
 	{
 		int cats = PlayerController.GetAllCatCount();
-		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.NYANKO), true);
+		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.NYANKO) - PlayerController.GetMoney(), true);
 		Buy(OpenShop(), ItemList.NYANKO);
 		Assert.Equal(0, PlayerController.GetMoney());
 		Run(300, () => PlayerController.GetAllCatCount() > cats);
@@ -208,7 +208,7 @@ public class ShopTests : EngineTest
 	public void AChickenCoopAndAChickenAreBoughtFromTheAnimalShelf()
 	{
 		PlayerController.AddExperience(100);
-		PlayerController.AddMoney(560, true);
+		PlayerController.AddMoney(560 - PlayerController.GetMoney(), true);
 		int chickens = ActiveChickens();
 		ObjectManager coop = BuyAndPlace(ItemList.CHICKENCOOP, new Vector2Int(17, 6));
 		Assert.True(coop.IsFixed());
@@ -250,7 +250,7 @@ public class ShopTests : EngineTest
 	{
 		FishingController.sInstance.UnlockFishing();
 		FisheryController.sInstance.UnlockFishery();
-		PlayerController.AddMoney(5000, true);
+		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Tap(ScrollTo(shop, ItemList.FISHERYBOAT).transform.Find("Unlocked/Icon"));
 		Run(5);
@@ -266,7 +266,7 @@ public class ShopTests : EngineTest
 	public void TheAccessoryShopIsBoughtFromTheBuildingShelf()
 	{
 		PlayerController.AddExperience(100);
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		CatController.PurchaseNewCat();
 		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		ObjectManager shop = BuyAndPlace(ItemList.ACCESSORYSHOP, new Vector2Int(18, 11));
@@ -280,7 +280,7 @@ public class ShopTests : EngineTest
 	public void ATreeIsBoughtFromItsShelfAndPlanted()
 	{
 		PlayerController.AddExperience(10);
-		PlayerController.AddMoney(300, true);
+		PlayerController.AddMoney(300 - PlayerController.GetMoney(), true);
 		ObjectManager tree = BuyAndPlace(ItemList.BANANATREE, new Vector2Int(18, 11));
 		Assert.True(tree.IsFixed());
 		Assert.Equal(0, PlayerController.GetMoney());
@@ -291,13 +291,32 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void TwoDecorationsAreBoughtFromTheDecorationShelfForTheirPrices()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		BuyAndPlace(ItemList.TIRERED, new Vector2Int(18, 11));
 		Assert.Equal(500, PlayerController.GetMoney());
 		BuyAndPlace(ItemList.WOODHOUSE, new Vector2Int(17, 7));
 		Assert.Equal(0, PlayerController.GetMoney());
 		Assert.NotNull(Placed(ItemList.TIRERED));
 		Assert.True(Placed(ItemList.WOODHOUSE).IsFixed());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// A new player goes through the first tutorial by taps: the shop button it points at, and the
+	// bakery bought with the coins the player starts with and set down on the island.
+	[Fact]
+	public void ANewPlayerGoesThroughTheBakeryTutorialByTaps()
+	{
+		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
+		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
+		// A facility is built by a free cat: one bought as the shop sells it.
+		CatController.PurchaseNewCat();
+		Until(() => PlayerController.GetFreeCatCount() > 0);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Buy(shop, ItemList.BAKERY);
+		PlaceAt(new Vector2Int(18, 11));
+		Assert.True(TutorialController.IsTutorialEnd("Bakery"));
+		Assert.NotNull(Placed(ItemList.BAKERY));
 		Assert.Equal("", m_Errors.ToString());
 	}
 
@@ -308,7 +327,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void AnObjectIsNotSetDownOnATakenCellAndACancelledPurchaseCostsNothing()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		// The chicken coop stands there.
 		PlaceAt(new Vector2Int(12, 8));
@@ -327,7 +346,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void APlacedObjectIsPickedUpAndMovedForFree()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ObjectManager arch = BuyAndPlace(ItemList.CIRCUSARCH, new Vector2Int(18, 11));
 		LongPress(arch);
 		Assert.True(ObjectManager.m_MovingObject == arch);
@@ -344,7 +363,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void AStoredObjectGoesIntoTheBoxAndComesBackOutOfItThroughTheShop()
 	{
-		PlayerController.AddMoney(1000, true);
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ObjectManager arch = BuyAndPlace(ItemList.CIRCUSARCH, new Vector2Int(18, 11));
 		LongPress(arch);
 		Tap(AssistButtons.sInstance.m_InBoxButton.transform);
