@@ -53,6 +53,9 @@ public class UIController : MonoBehaviour
 	/// <summary>Takes the player home from a friend's island; shown only there.</summary>
 	[SerializeField]
 	private GameObject m_HomeButton = null;
+	/// <summary>The buttons of the player's own island (shop, friends, account, settings, ...); hidden on a friend's island.</summary>
+	[SerializeField]
+	private GameObject[] m_OwnIslandButtons = new GameObject[0];
 	/// <summary>The shop button's badges, one for each BadgeType.</summary>
 	[SerializeField]
 	private GameObject[] m_ShopBadges = new GameObject[0];
@@ -87,6 +90,10 @@ public class UIController : MonoBehaviour
 		if (m_HomeButton != null)
 		{
 			m_HomeButton.SetActive(FriendIslandController.In());
+		}
+		foreach (GameObject button in m_OwnIslandButtons)
+		{
+			button.SetActive(!FriendIslandController.In());
 		}
 	}
 

@@ -324,6 +324,7 @@ public class EventTests : EngineTest
 		TapOn(Front().GetComponentInChildren<MeowingFriendList>().transform);
 		Until(() => GameController.sInstance != home && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
 		Assert.True(FriendIslandController.In());
+		Assert.False(ScreenButton("FriendButton").gameObject.activeSelf);
 		Frames(30);
 		Assert.Equal(1, PlayerController.GetAllCatCount());
 		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
@@ -343,6 +344,7 @@ public class EventTests : EngineTest
 		Until(() => GameController.sInstance != visited && GameController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
 		Assert.False(FriendIslandController.In());
 		Assert.False(ScreenButton("HomeButton").gameObject.activeSelf);
+		Assert.True(ScreenButton("FriendButton").gameObject.activeSelf);
 		Frames(30);
 		Assert.Equal(0, PlayerController.GetAllCatCount());
 		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
