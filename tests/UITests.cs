@@ -388,6 +388,27 @@ public class UITests : EngineTest
 		Assert.Equal(4321, PlayerController.sInstance.m_Money);
 		Assert.Equal(owner.userId, PlayerController.GetUserId());
 	}
+	[Fact]
+	public void TheForgottenPasswordMailIsSentOnlyWithAQuestionPickedFromItsList()
+	{
+		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("InquiryButton")));
+		Transform forget = Front().transform.Find("Forget");
+		Tap(OnScreen(forget.Find("MailForgetInputButton")));
+		TouchScreenKeyboard.Submit("tama@example.com");
+		Tap(OnScreen(forget.Find("QuestionAnswerForgetInputButton")));
+		TouchScreenKeyboard.Submit("tora");
+		Tap(OnScreen(forget.Find("SendMailButton")));
+		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() is ModelChangeDialog);
+
+		Tap(OnScreen(forget.Find("QuestionForgetButton")));
+		Tap(OnScreen(forget.Find("Questions/Question2")));
+		Assert.False(forget.Find("Questions").gameObject.activeSelf);
+		Tap(OnScreen(forget.Find("SendMailButton")));
+		Assert.False(Run(30, () => Front() is CautionDialog));
+	}
+
 	// The player short of rubies is led from the ruby dialog to the ruby shop.
 	private AddRubyDialog OpenRubyShop()
 	{
