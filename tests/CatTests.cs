@@ -184,7 +184,7 @@ public class CatTests : EngineTest
 		// From the first start a rock can be tapped where its land is open (the tutorial's) only.
 		Assert.All(GameController.sInstance.m_RockBox.GetComponentsInChildren<ObjectManager>(),
 			r => Assert.Equal(MapController.sInstance.GetMapGrid(r.m_Coord).m_IsExtended, r.GetComponent<Collider>().enabled));
-		PlayerController.AddMoney(999, true);
+		PlayerController.AddMoney(999 - PlayerController.GetMoney(), true);
 		Tap(board);
 		Run(20);
 		Assert.IsType<CautionDialog>(Singleton<DialogManager>.I.ForefrontPanel);
