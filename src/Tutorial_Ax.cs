@@ -3,11 +3,12 @@ using UnityEngine;
 /// <summary>
 /// 斧とつるはし: an axe is bought and the tree at TreeCoord felled, then a pickaxe is bought and
 /// the rock at RockCoord broken. The tree and the rock are placed for this tutorial on the first
-/// island's cliff top (the rock's cell counts as opened).
+/// island's cliff top (the rock's cell counts as opened; the tree's opens with the first phase of
+/// the cliff top's right signboard, Kanban_5).
 /// </summary>
 public class Tutorial_Ax : TutorialBase2<Tutorial_Ax>
 {
-	public static readonly Vector2Int TreeCoord = new Vector2Int(23, 30);
+	public static readonly Vector2Int TreeCoord = new Vector2Int(22, 32);
 	public static readonly Vector2Int RockCoord = new Vector2Int(23, 55);
 
 	public void START()

@@ -20,6 +20,13 @@ public class ShopTests : EngineTest
 		}
 	}
 
+	public override void Dispose()
+	{
+		base.Dispose();
+		ExtendFieldManager.m_ExtendedFieldIds.Clear();
+		Property.debugMenu = false;
+	}
+
 	// A finger put down on what the camera shows at world and lifted again.
 	private static void Tap(Camera camera, Vector3 world)
 	{
@@ -243,6 +250,44 @@ public class ShopTests : EngineTest
 		Run(60);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.AX));
 		Assert.Equal(2, user.gold);
+	}
+
+	// The axe tutorial of a new player: the axe and the pickaxe are bought from the shelves it
+	// points at, its tree is tapped once the cliff top's right signboard has opened its land, then
+	// its rock, and the tutorial ends.
+	[Fact]
+	public void TheAxeTutorialIsFinishedByTapsOnItsTreeAndRock()
+	{
+		PlayerController.AddExperience(350);
+		m_Server.State.FindById(PlayerController.GetUserId()).gold = 6;
+		CatController.PurchaseNewCat();
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		System.Func<string> step = () => Tutorial_Ax.GetStateName(TutorialController.GetRunningTutorial("Ax").Progress);
+		// The speeches (the tutorials before it too) are tapped away.
+		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.GetRunningTutorial("Ax") != null && step() == "SHOP_AX0"; });
+		ShopDialog shop = OpenShop();
+		ScrollTo(shop, ItemList.AX);
+		Buy(shop, ItemList.AX);
+		Until(() => step() == "CUT_TREE");
+		ObjectManager tree = TutorialUtility.GetObjectOnCoord(Tutorial_Ax.TreeCoord);
+		Assert.False(tree.GetComponent<Collider>().enabled);
+
+		ExtendFieldManager board = MapController.sInstance.GetBushManager().GetSignBoards()[5];
+		PlayerController.AddMoney(board.m_ExtendCost[0], true);
+		Tap(Camera.main, board.transform.position);
+		Property.debugMenu = true;
+		GameController.sInstance.m_DeltaTime += board.GetExtendTime() * 10000000L;
+		Run(2);
+		Tap(Camera.main, tree.transform.position);
+		Until(() => { Tap(Camera.main, Vector3.zero); return step() == "SHOP_PICKAX0"; });
+
+		shop = OpenShop();
+		ScrollTo(shop, ItemList.PICKAX);
+		Buy(shop, ItemList.PICKAX);
+		Until(() => step() == "BREAK_ROCK");
+		Tap(Camera.main, TutorialUtility.GetObjectOnCoord(Tutorial_Ax.RockCoord).transform.position);
+		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.IsTutorialEnd("Ax"); });
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	[Fact]
