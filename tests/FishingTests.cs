@@ -255,16 +255,19 @@ public class FishingTests : EngineTest
 
 	#region The broken spot
 
-	// The first seaside signboard opened to its end, as the player pays its phases.
+	// The first seaside signboard opened to its end: the player taps it for each phase, pays it
+	// and waits its time out.
 	private static void OpenSeaside()
 	{
 		ExtendFieldManager seaside = MapController.sInstance.GetBushManager().GetSignBoards()[0];
-		PlayerController.AddMoney(200000);
 		for (int i = 0; i < 5; i++)
 		{
-			seaside.RequestStartExtend();
-			seaside.SkipTime();
+			PlayerController.AddMoney(seaside.m_ExtendCost[i]);
+			Tap(GameCamera.Get(), seaside.transform.position);
+			Later(seaside.GetExtendTime());
+			Engine.Step();
 		}
+		Assert.True(seaside.HasAllExtended());
 	}
 
 	[Fact]
