@@ -347,9 +347,10 @@ public class AddRubyDialog : DialogBase
     #endregion //コールバック
 
     /// <summary>生年月日入力ダイアログを開く.</summary>
-    public void OpneBirthDialog()
+    /// <param name="item">Its purchase goes on once the birth date is stored.</param>
+    public void OpneBirthDialog(PurchaseItemModel item)
     {
-        UIController.OpenDialog("DialogBirth", null);
+        UIController.OpenDialog("DialogBirth", (Action)(() => PurchaseItem(item)));
     }
     
     #region 内部メソッド
@@ -372,8 +373,13 @@ public class AddRubyDialog : DialogBase
             return;
         }
         // 商品情報の取得
-        PurchaseItemModel model = m_ItemList.goldItems[itemIndex];
+        PurchaseItem(m_ItemList.goldItems[itemIndex]);
+    }
 
+    /// <summary>The purchase of an item, from its age check on.</summary>
+    /// <param name="model">取得商品.</param>
+    private void PurchaseItem(PurchaseItemModel model)
+    {
         // Purchase chain: age info, then user settings, then limit check, then password, then
         // store purchase; failure at any step stops the chain.
         Action<UserAgeMyModel> successAction = (result) =>
@@ -420,8 +426,8 @@ public class AddRubyDialog : DialogBase
             return;
         }
 
-        // "notset" means no birth date is registered; the purchase is dropped and the birth-date
-        // dialog opens instead.
+        // "notset" means no birth date is registered; the birth-date dialog opens, and once it is
+        // stored the purchase starts again from the age check.
         if (userAge.ageLimit.name.CompareTo("notset") == 0)
         {
             // 生年月日未登録
@@ -430,11 +436,11 @@ public class AddRubyDialog : DialogBase
                 // With safety "on", the password is required before even entering a birth date.
                 Debug.Log("aaa");
                 //パスワード必要
-                UIController.OpenPasswordDialog(() => OpneBirthDialog());
+                UIController.OpenPasswordDialog(() => OpneBirthDialog(item));
             }
             else
             {
-                OpneBirthDialog();
+                OpneBirthDialog(item);
             }
         }
         else if (userAge.ageLimit.charge == false)

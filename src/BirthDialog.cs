@@ -1,9 +1,11 @@
+using System;
 using UnityEngine;
 
 /// <summary>
 /// Asks the player's birth year and month before a first ruby purchase ("DialogBirth"): each field
 /// opens the keyboard; OK sends them to the server (WebRequest.UpdateUserAge), whose age bracket
-/// then decides what the player may buy, and closes the dialog.
+/// then decides what the player may buy, closes the dialog and runs the action it was opened with
+/// (the purchase going on).
 /// </summary>
 public class BirthDialog : DialogBase
 {
@@ -12,7 +14,13 @@ public class BirthDialog : DialogBase
 	[SerializeField]
 	private Keyboard m_MonthInput = null;
 
+	private Action m_OnStored = null;
 	private bool m_Sending = false;
+
+	public override void SetParameter(params object[] args)
+	{
+		m_OnStored = args[0] as Action;
+	}
 
 	protected override void Opened()
 	{
@@ -52,7 +60,7 @@ public class BirthDialog : DialogBase
 		WebRequest.sInstance.UpdateUserAge(year, month, result =>
 		{
 			m_Sending = false;
-			UIController.CloseDialog(name);
+			UIController.CloseDialog(name, m_OnStored);
 		}, () => m_Sending = false);
 	}
 }

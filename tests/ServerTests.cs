@@ -154,24 +154,6 @@ public class ServerTests : EngineTest
 	}
 
 	[Fact]
-	public void TooFewRubiesOnTheServerFailAndOpenTheRubyShop()
-	{
-		UserRecord user = StartGame(10);
-		user.gold = 1;
-		UseRubyDialog dialog = Dialog(UseRubyDialog.DIALOG_NAME).AddComponent<UseRubyDialog>();
-		GameObject shop = Dialog("DialogAddRuby");
-		Wait wait = new GameObject("Field").AddComponent<Wait>();
-		UIController.OpenUseRubyDialog(3, wait.gameObject, CautionDetailType.SKIPTIME);
-		Engine.Run(3);
-		dialog.ButtonReleased(Button("OkButton"));
-		Until(() => shop.activeSelf);
-		Assert.False(wait.skipped);
-		Assert.False(dialog.m_IsPushOkButton);
-		Assert.Equal(1, user.gold);
-		Assert.Equal(1, PlayerController.GetRuby());
-	}
-
-	[Fact]
 	public void ToolsBoughtWithRubiesAreGivenOnceTheServerTookThem()
 	{
 		UserRecord user = StartGame(10);
@@ -198,33 +180,6 @@ public class ServerTests : EngineTest
 		Until(() => !dialog.m_IsPushOkButton);
 		Assert.False(WebRequest.m_CheckingRubyFlag);
 		Assert.Equal(10, PlayerController.GetRuby());
-	}
-
-	[Fact]
-	public void APlayerShortOfRubiesIsLedToTheRubyShopWhosePurchaseAddsNothing()
-	{
-		UserRecord user = StartGame(2);
-		new GameObject("UI").AddComponent<UIController>();
-		Wait wait = new GameObject("Field").AddComponent<Wait>();
-		UIController.OpenUseRubyDialog(3, wait.gameObject, CautionDetailType.SKIPTIME);
-		Engine.Run(15);
-		UIController.GetDialog<UseRubyDialog>(UseRubyDialog.DIALOG_NAME).ButtonReleased(Button("OkButton"));
-		AddRubyDialog shop = null;
-		Until(() => (shop = UIController.GetDialog<AddRubyDialog>("DialogAddRuby")) != null && shop.GetState() == PanelState.OPENED);
-		Assert.Equal("5", shop.m_Item01AmountFont.text);
-		Assert.EndsWith("120", shop.m_Item01NedanFont.text);
-		Assert.Equal("650", shop.m_Item06AmountFont.text);
-
-		// The birth date that the age dialog would send.
-		bool aged = false;
-		WebRequest.sInstance.UpdateUserAge(1990, 1, r => aged = true, null);
-		Until(() => aged);
-		shop.ButtonReleased(shop.transform.Find("Button_item01").GetComponent<ButtonManager>());
-		Until(() => shop.m_PanalProtect2.activeSelf);
-		Engine.Run(30);
-		Assert.False(wait.skipped);
-		Assert.Equal(2, PlayerController.GetRuby());
-		Assert.Equal(2, user.gold);
 	}
 
 	#endregion

@@ -388,11 +388,22 @@ public class UITests : EngineTest
 		Assert.Equal(4321, PlayerController.sInstance.m_Money);
 		Assert.Equal(owner.userId, PlayerController.GetUserId());
 	}
-	// The player short of rubies is led from the ruby dialog to the ruby shop.
-	private AddRubyDialog OpenRubyShop()
+
+	// The player short of rubies sows a field and asks its meter to end the wait: the ruby dialog
+	// leads to the ruby shop.
+	private static AddRubyDialog OpenRubyShop()
 	{
-		UIController.OpenUseRubyDialog(3, Coop().gameObject, CautionDetailType.SKIPTIME);
-		Assert.True(Run(30, () => Front() is UseRubyDialog && Front().GetState() == PanelState.OPENED));
+		Transform field = GameController.sInstance.m_FieldBox.GetComponentInChildren<FieldManager>().transform;
+		GameCamera.InstantMove(field.position);
+		foreach (string icon in new[] { "HARVEST", "WHEAT" })
+		{
+			Tap(OnIsland(field));
+			Run(30);
+			Drag(OnScreen(UI("FieldPopUp/" + icon)), OnIsland(field), 4);
+		}
+		Tap(OnIsland(field));
+		Tap(OnIsland(GrowMeter.sInstance.transform.Find("ShortageButton")));
+		Until(() => Front() is UseRubyDialog && Front().GetState() == PanelState.OPENED);
 		Tap(OnScreen(Front().transform.Find("OkButton")));
 		Until(() => Front() is AddRubyDialog && Front().GetState() == PanelState.OPENED);
 		return (AddRubyDialog)Front();
@@ -425,6 +436,8 @@ public class UITests : EngineTest
 	public void ARubyPackAsksTheBirthMonthFirstAndThenGoesToTheBillingWhichAddsNothing()
 	{
 		AddRubyDialog shop = TapTheFirstRubyPack();
+		Assert.Equal("5", shop.m_Item01AmountFont.text);
+		Assert.EndsWith("120", shop.m_Item01NedanFont.text);
 		Until(() => Front() is BirthDialog && Front().GetState() == PanelState.OPENED);
 		Transform birth = Front().transform;
 		Tap(OnScreen(birth.Find("YearInputButton")));
@@ -433,19 +446,35 @@ public class UITests : EngineTest
 		TouchScreenKeyboard.Submit("4");
 		Run(2);
 		Tap(OnScreen(birth.Find("OkButton")));
-		Until(() => Front() == shop);
-		lock (m_Server.State.Lock)
-			Assert.Equal(1990, User().birthYear);
-		Assert.False(shop.m_PanalProtect2.activeSelf);
 
-		// The pack again: the age allows it and the billing is asked, which pays nothing.
-		Run(15);
-		Tap(OnScreen(shop.transform.Find("Button_item01")));
+		// Once stored, the pack goes on by itself: the age allows it and the billing, asked, pays
+		// nothing.
 		Until(() => shop.m_PanalProtect2.activeSelf);
+		Assert.Same(shop, Front());
 		Run(30);
 		Assert.Equal(0, PlayerController.GetRuby());
 		lock (m_Server.State.Lock)
+		{
+			Assert.Equal(1990, User().birthYear);
 			Assert.Equal(0, User().gold);
+		}
+	}
+
+	[Fact]
+	public void ARubySkipTheServerRefusesLeavesTheWaitAndOffersTheRubyShop()
+	{
+		// The game shows a ruby that the server no longer holds.
+		lock (m_Server.State.Lock)
+			User().gold = 1;
+		bool read = false;
+		WebRequest.sInstance.GetUserData(r => read = true);
+		Until(() => read);
+		lock (m_Server.State.Lock)
+			User().gold = 0;
+		OpenRubyShop();
+		Assert.Equal(FieldManager.FieldState.GROWING, GameController.sInstance.m_FieldBox.GetComponentInChildren<FieldManager>().m_State);
+		Assert.Equal(0, PlayerController.GetRuby());
+		Assert.False(UIController.GetDialog<UseRubyDialog>(UseRubyDialog.DIALOG_NAME).m_IsPushOkButton);
 	}
 
 	[Fact]
