@@ -154,7 +154,7 @@ public class FacilityTests : EngineTest
 	public void AFloristMakesItsGoodsFromTheFlowersDrawnForThem()
 	{
 		PlayerController.AddExperience(200);
-		PlayerController.AddMoney(2000, true);
+		PlayerController.AddMoney(2000 - PlayerController.GetMoney(), true);
 		Character cat = BuyACat();
 		ProcessingFacilityManager florist = BuyFacility(ItemList.FLORIST, new Vector2Int(18, 11));
 		Assert.Equal(0, PlayerController.GetMoney());
