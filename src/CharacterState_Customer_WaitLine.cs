@@ -30,4 +30,14 @@ public class CharacterState_Customer_WaitLine : CharacterState_CustomerBase
 			}
 		}
 	}
+
+	/// <summary>The customer at the counter, tapped, is served as its shop is: its order opens.</summary>
+	protected override void TapReaction()
+	{
+		ShopOrderIsland2Manager shop = ShopOrderIsland2Manager.sInstance;
+		if (shop != null)
+		{
+			shop.ButtonReleased(shop.GetComponent<ButtonManager>());
+		}
+	}
 }

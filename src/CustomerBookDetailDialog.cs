@@ -60,19 +60,32 @@ public class CustomerBookDetailDialog : DialogBase
 	{
 		CustomerBookManager book = CustomerBookManager.sInstance;
 		CustomerCatBookSetting.InnerClass param = (book != null && book.BookSettings != null) ? book.BookSettings.GetParam(m_CustomerId) : null;
-		if (param == null || !book.IsFriend(m_CustomerId))
+		if (param == null)
 		{
 			return;
 		}
+		// A customer not met yet shows its shadow, no name and what it says before its first title.
+		bool friend = book.IsFriend(m_CustomerId);
 		CustomerCatBookSetting.RANK rank = book.GetRank(m_CustomerId);
 		int reached = (int)rank;
 		if (m_Photo != null && !string.IsNullOrEmpty(param.PhotoName))
 		{
 			m_Photo.textureName = param.PhotoName;
 		}
+		if (m_Photo != null)
+		{
+			m_Photo.color = friend ? Color.white : new Color(0.2f, 0.2f, 0.2f, 1f);
+		}
 		if (m_Name != null)
 		{
-			m_Name.SetTextByKeyString(param.NameKey);
+			if (friend)
+			{
+				m_Name.SetTextByKeyString(param.NameKey);
+			}
+			else
+			{
+				m_Name.SetText("???");
+			}
 		}
 		if (m_Title != null)
 		{
@@ -102,11 +115,11 @@ public class CustomerBookDetailDialog : DialogBase
 		}
 		if (m_Remaining != null)
 		{
-			m_Remaining.SetText(book.GetCountRemaining(m_CustomerId).ToString());
+			m_Remaining.SetText((friend ? book.GetCountRemaining(m_CustomerId) : 0).ToString());
 		}
 		if (m_Gauge != null)
 		{
-			m_Gauge.scale = new Vector2(book.GetCountPercent(m_CustomerId), 1f);
+			m_Gauge.scale = new Vector2(friend ? book.GetCountPercent(m_CustomerId) : 0f, 1f);
 		}
 		for (int i = 0; i < m_TitleMarks.Length; i++)
 		{

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The customer book: a photo for each customer shown in the book, in rows; a friend's photo
-/// opens its page (CustomerBookDetailDialog).
+/// The customer book: a photo for each customer shown in the book, in rows; a photo opens its
+/// customer's page (CustomerBookDetailDialog).
 /// </summary>
 public class CustomerBookDialog : DialogBase
 {
@@ -96,10 +96,7 @@ public class CustomerBookDialog : DialogBase
 		var photo = iButton.GetComponentInParent<CustomerBookDialogPhotoObject>();
 		if (photo != null)
 		{
-			if (CustomerBookManager.sInstance != null && CustomerBookManager.sInstance.IsFriend(photo.CustomerId))
-			{
-				UIController.OpenDialog(CustomerBookDetailDialog.DIALOG_NAME, photo.CustomerId);
-			}
+			UIController.OpenDialog(CustomerBookDetailDialog.DIALOG_NAME, photo.CustomerId);
 			return;
 		}
 		if (iButton.name == "CloseButton")

@@ -79,6 +79,27 @@ public class Island2Tests : EngineTest
 		Assert.True(PlayerController.sInstance.IsSecondMap());
 	}
 
+	// The speeches of the book's opening are tapped away until it comes to the step.
+	private void SpeechesUntil(string step)
+	{
+		Until(() =>
+		{
+			TutorialBase book = TutorialController.GetRunningTutorial("Island2_Opening3");
+			if (book != null && Tutorial_Island2_Opening3.GetStateName(book.Progress) == step)
+				return true;
+			Tap(new Vector3(10, 10, 0));
+			return false;
+		}, 30f);
+	}
+
+	// The player looks at the customer book on the island and taps it.
+	private static void TapBook()
+	{
+		GameCamera.InstantMove(CustomerBookManager.sInstance.transform.position);
+		Engine.Run(2);
+		Tap(Camera.main.WorldToScreenPoint(CustomerBookManager.sInstance.transform.position));
+	}
+
 	// The game is closed (it saves) and started again on the same device.
 	private static void Restart()
 	{
@@ -150,8 +171,9 @@ public class Island2Tests : EngineTest
 	}
 
 	// A new player takes the tram over: the second island is laid out with its shops, trees and
-	// rocks, its opening tutorials run from their first step, the tutorial customer is served;
-	// the player takes the tram back, and after a restart both islands are as they were left.
+	// rocks, its opening tutorials run by taps from their first step to their end (the tutorial
+	// customer served, the customer book shown); the player takes the tram back, and after a
+	// restart both islands are as they were left.
 	[Fact]
 	public void TheTramTakesThePlayerToTheSecondIslandWhoseOpeningRunsAndBack()
 	{
@@ -166,13 +188,17 @@ public class Island2Tests : EngineTest
 		TutorialBase opening = TutorialController.GetRunningTutorial("Island2_Opening1");
 		Assert.Equal("SPEECH60", Tutorial_Island2_Opening1.GetStateName(opening.Progress));
 
-		// The speech is tapped away; the ship brings the customer to the counter, the shop is
-		// tapped and the items the tutorial gave are handed over.
+		// The speech is tapped away; the ship brings the customer to the counter, the customer the
+		// arrow points at is tapped and the items the tutorial gave are handed over.
 		Tap(new Vector3(10, 10, 0));
-		Until(() => CustomerManager.GetCustomerList().Any(c => c.State == CharacterState.Customer_WaitLine), 30f);
+		Customer guest = null;
+		Until(() => (guest = CustomerManager.GetCustomerList().FirstOrDefault()) != null && guest.State == CharacterState.Customer_WaitLine
+			&& Tutorial_Island2_Opening1.GetStateName(opening.Progress) == "WAIT_TAP_CUSTOMER", 30f);
 		int money = PlayerController.GetMoney();
-		ShopOrderIsland2Dialog dialog = OpenOrder();
-		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(CustomerManager.GetCustomerList()[0].Data.OrderId);
+		Tap(Camera.main.WorldToScreenPoint(guest.GetComponent<Collider>().bounds.center));
+		var dialog = UIController.GetDialog<ShopOrderIsland2Dialog>(ShopOrderIsland2Dialog.DIALOG_NAME);
+		Until(() => dialog.GetState() == PanelState.OPENED);
+		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(guest.Data.OrderId);
 		for (int i = 0; i < order.ItemList.Count; i++)
 			for (int n = 0; n < order.CountList[i]; n++)
 				TapUI(dialog.transform.Find("UserItem_" + i));
@@ -182,6 +208,33 @@ public class Island2Tests : EngineTest
 
 		// The next opening follows the customer aboard and speaks; then the tram takes the player back.
 		Until(() => { Tap(new Vector3(10, 10, 0)); return TutorialController.IsTutorialEnd("Island2_Opening2"); }, 60f);
+
+		// The third opening shows the customer book: the book the arrow points at is tapped, the
+		// served customer's page is opened from its photo and its reward taken, then the page of a
+		// customer not met yet; the book closed, the order line button shows.
+		SpeechesUntil("WAIT_TAP_CUSTOMER_BOOK");
+		TapBook();
+		var book = UIController.GetDialog<CustomerBookDialog>(CustomerBookDialog.DIALOG_NAME);
+		var page = UIController.GetDialog<CustomerBookDetailDialog>(CustomerBookDetailDialog.DIALOG_NAME);
+		var accept = UIController.GetDialog<CustomerBookAchieveAcceptDialog>(CustomerBookAchieveAcceptDialog.DIALOG_NAME);
+		SpeechesUntil("WAIT_TAP_CUSTOMER_PATTERN006");
+		Until(() => book.GetState() == PanelState.OPENED);
+		TapUI(book.GetPhotoObject(Customer.CUSTOMER_ID.PATTERN006).transform.Find("Photo"));
+		Until(() => page.GetState() == PanelState.OPENED);
+		TapUI(page.transform.Find("AcceptButton"));
+		Until(() => accept.GetState() == PanelState.OPENED);
+		TapUI(accept.transform.Find("OkButton"));
+		SpeechesUntil("WAIT_RESHOW_CUSTOMER_BOOK_TOP_1");
+		TapUI(page.transform.Find("CloseButton"));
+		SpeechesUntil("WAIT_TAP_CUSTOMER_PATTERN015");
+		TapUI(book.GetPhotoObject(Customer.CUSTOMER_ID.PATTERN015).transform.Find("Photo"));
+		SpeechesUntil("WAIT_RESHOW_CUSTOMER_BOOK_TOP_2");
+		Assert.Equal("???", page.transform.Find("Name").GetComponent<TextMeshHelper>().text);
+		TapUI(page.transform.Find("CloseButton"));
+		SpeechesUntil("WAIT_CLOSE_CUSTOMER_BOOK");
+		TapUI(book.transform.Find("CloseButton"));
+		Until(() => { Tap(new Vector3(10, 10, 0)); return TutorialController.IsTutorialEnd("Island2_Opening3"); }, 60f);
+		Assert.True(TutorialController.sInstance.m_OrderLineButton.activeSelf);
 		TapTram();
 		Assert.True(PlayerController.sInstance.IsFirstMap());
 		int firstTrees = GameController.sInstance.m_TreeBox.transform.childCount;
@@ -331,9 +384,7 @@ public class Island2Tests : EngineTest
 		Assert.True(news.activeSelf);
 		int wheat = PlayerController.GetItemCount(ItemList.WHEAT);
 
-		GameCamera.InstantMove(CustomerBookManager.sInstance.transform.position);
-		Engine.Run(2);
-		Tap(Camera.main.WorldToScreenPoint(CustomerBookManager.sInstance.transform.position));
+		TapBook();
 		var book = UIController.GetDialog<CustomerBookDialog>(CustomerBookDialog.DIALOG_NAME);
 		Until(() => book.GetState() == PanelState.OPENED);
 		TapUI(book.GetPhotoObject(id).transform.Find("Photo"));

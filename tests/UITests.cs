@@ -88,8 +88,22 @@ public class UITests : EngineTest
 		Run(7);
 	}
 
+	// The player reaches level 5, where the order line button shows: the level up is closed and
+	// the shop's opening show ends.
+	private static void ReachOrderLineLevel()
+	{
+		PlayerController player = PlayerController.sInstance;
+		player.m_Level = player.m_DummyLevel = 4;
+		player.m_Experience = player.m_DummyExperience = 95;
+		GameController.CreateExpStar(GameObject.Find("Game/CATHOUSE"), ItemList.ROCK);
+		Assert.True(Run(300, () => Front() is LevelUpDialog && Front().GetState() == PanelState.OPENED));
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Assert.True(Run(900, () => ShopLevelController.GetShopLevel() == 0 && TouchController.m_TouchableFlag));
+	}
+
 	private static DialogBase OpenOrderLine()
 	{
+		ReachOrderLineLevel();
 		Tap(OnScreen(UI("OrderLineButton")));
 		Assert.True(Run(30, () => Front() is OrderLineDialog && Front().GetState() == PanelState.OPENED));
 		return Front();
@@ -110,6 +124,7 @@ public class UITests : EngineTest
 	{
 		// The coop lies under the button on the screen: the button's dialog opens, the coop's
 		// message does not.
+		ReachOrderLineLevel();
 		Transform coop = Coop();
 		Vector2 button = OnScreen(UI("OrderLineButton"));
 		Camera island = Camera.main;
