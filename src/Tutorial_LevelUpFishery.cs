@@ -35,6 +35,12 @@ public class Tutorial_LevelUpFishery : TutorialBase2<Tutorial_LevelUpFishery>
 	public void SHOP1()
 	{
 		this.newBoat = FisheryController.sInstance.GetNextBoatInShop();
+		if (this.newBoat == ItemList.NONE)
+		{
+			// Bought before it was pointed at: wait for the next boat.
+			this.MoveTutorial((int)StateList.WAIT_NEW_BOAT);
+			return;
+		}
 		this.SetArrowOnShopItemAndWait(this.newBoat.ToString(), false, false, true);
 	}
 	public void MSG1()

@@ -307,7 +307,7 @@ public class FishingTests : EngineTest
 	#region Fishery
 
 	// The broken harbour repaired for its price (that of the fishing spot's hut), once the seaside is open.
-	private static void RepairHarbour()
+	internal static void RepairHarbour()
 	{
 		OpenSeaside();
 		PlayerController.sInstance.m_Money = 5000;

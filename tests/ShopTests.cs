@@ -20,6 +20,14 @@ public class ShopTests : EngineTest
 		}
 	}
 
+	public override void Dispose()
+	{
+		// What the repair of the harbour set.
+		Property.debugMenu = false;
+		ExtendFieldManager.m_ExtendedFieldIds.Clear();
+		base.Dispose();
+	}
+
 	// A finger put down on what the camera shows at world and lifted again.
 	private static void Tap(Camera camera, Vector3 world)
 	{
@@ -248,9 +256,8 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void ABoatIsBoughtFromTheFisheryShelfThroughItsSpeech()
 	{
-		FishingController.sInstance.UnlockFishing();
-		FisheryController.sInstance.UnlockFishery();
-		PlayerController.AddMoney(5000, true);
+		FishingTests.RepairHarbour();
+		PlayerController.AddMoney(1000, true);
 		ShopDialog shop = OpenShop();
 		Tap(ScrollTo(shop, ItemList.FISHERYBOAT).transform.Find("Unlocked/Icon"));
 		Run(5);
@@ -259,6 +266,7 @@ public class ShopTests : EngineTest
 		Assert.True(FisheryController.GetBoatBuyStatus("FISHERYBOAT"));
 		Assert.Equal(0, PlayerController.GetMoney());
 		Assert.False(shop.transform.Find("FisheryBoatShopSpeech").gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	// The shop building its tutorial points at is on the building shelf.
