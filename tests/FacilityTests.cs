@@ -15,6 +15,9 @@ public class FacilityTests : EngineTest
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		Run(30);
 		CloseDialogs();
+		// The shop button shows from level 2.
+		PlayerController.AddExperience(10);
+		Run(1);
 	}
 
 	// A finger put down on what the camera shows at world and lifted again.
@@ -71,7 +74,7 @@ public class FacilityTests : EngineTest
 
 	private static ProcessingFacilityManager BuyFacility(ItemList facility, Vector2Int cell)
 	{
-		UIController.OpenDialog("DialogSHOP");
+		TapUI(UIController.sInstance.transform.Find("ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
 		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)facility);
@@ -139,10 +142,10 @@ public class FacilityTests : EngineTest
 		Run(600, () => cat.State == CharacterState.Walk);
 		Assert.Equal(1, PlayerController.GetFreeCatCount());
 
-		// The opening: ten times the bakery's experience, the ten of level 1.
+		// The opening: ten times the bakery's experience.
 		TapFacility(bakery);
 		Assert.Equal(2, PlayerController.GetLevel());
-		Assert.Equal(0, PlayerController.GetExperience());
+		Assert.Equal(10, PlayerController.GetExperience());
 		Run(300, () => TouchController.m_TouchableFlag);
 		Assert.True(bakery.IsOpening);
 		Assert.False(bakery.transform.Find("BuildingCover").gameObject.activeSelf);

@@ -365,11 +365,13 @@ public class Island2Tests : EngineTest
 	{
 		StartSecondIsland();
 		Assert.Equal("CRUISESHIP_01", CruiseShipManager.sInstance.CurrentCruiseShip().name);
+		// The shop button shows from level 2.
+		PlayerController.AddExperience(10);
 		PlayerController.AddMoney(1500, true);
 		PlayerController.AddCatCoin(15, "test");
 		int money = PlayerController.GetMoney();
 		int coins = PlayerController.GetCatCoin();
-		UIController.OpenDialog("DialogSHOP");
+		TapUI(UIController.sInstance.transform.Find("ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
 		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CRUISESHIP_EXTEND);
