@@ -72,7 +72,7 @@ public class FacilityTests : EngineTest
 		return BuyFacility(ItemList.BAKERY, cell);
 	}
 
-	private static ProcessingFacilityManager BuyFacility(ItemList facility, Vector2Int cell)
+	internal static ProcessingFacilityManager BuyFacility(ItemList facility, Vector2Int cell)
 	{
 		TapUI(UIController.sInstance.transform.Find("ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");

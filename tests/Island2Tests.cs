@@ -388,4 +388,21 @@ public class Island2Tests : EngineTest
 		Assert.Equal("CRUISESHIP_02", CruiseShipManager.sInstance.CurrentCruiseShip().name);
 		Assert.Equal("", m_Errors.ToString());
 	}
+
+	// A food shop on the second island's building shelf is bought for its price and set down.
+	[Fact]
+	public void AFoodShopIsBoughtFromTheSecondIslandShelfAndSetDown()
+	{
+		StartSecondIsland();
+		PlayerController.AddExperience(10);
+		CatController.PurchaseNewCat();
+		Until(() => PlayerController.GetFreeCatCount() > 0, 20f);
+		PlayerController.AddMoney(500, true);
+		int money = PlayerController.GetMoney();
+		ProcessingFacilityManager shop = FacilityTests.BuyFacility(ItemList.DONUTSHOP, new Vector2Int(18, 11));
+		Assert.Equal(money - 500, PlayerController.GetMoney());
+		Assert.Equal((int)ItemList.DONUTSHOP, MapController.sInstance.GetMapGrid(18, 11).m_ObjectType);
+		Assert.True(shop.IsBuilding);
+		Assert.Equal("", m_Errors.ToString());
+	}
 }
