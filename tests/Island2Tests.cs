@@ -55,6 +55,16 @@ public class Island2Tests : EngineTest
 		Tap(UICamera.Get().WorldToScreenPoint(target.position));
 	}
 
+	// The shop button shows from level 2; the player taps it.
+	private ShopDialog OpenShop()
+	{
+		PlayerController.AddExperience(10);
+		TapUI(UIController.sInstance.transform.Find("ShopButton"));
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		return shop;
+	}
+
 	private static void TapShop()
 	{
 		Tap(Camera.main.WorldToScreenPoint(GameObject.Find("Game/CatShopBox/CATSHOP2_RED").transform.position));
@@ -365,15 +375,11 @@ public class Island2Tests : EngineTest
 	{
 		StartSecondIsland();
 		Assert.Equal("CRUISESHIP_01", CruiseShipManager.sInstance.CurrentCruiseShip().name);
-		// The shop button shows from level 2.
-		PlayerController.AddExperience(10);
 		PlayerController.AddMoney(1500, true);
 		PlayerController.AddCatCoin(15, "test");
 		int money = PlayerController.GetMoney();
 		int coins = PlayerController.GetCatCoin();
-		TapUI(UIController.sInstance.transform.Find("ShopButton"));
-		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
-		Until(() => shop.GetState() == PanelState.OPENED);
+		ShopDialog shop = OpenShop();
 		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CRUISESHIP_EXTEND);
 		TapUI(item.GetComponentInChildren<ExtendCruiseShipIconManager>().transform);
 		Engine.Run(5);
@@ -403,6 +409,27 @@ public class Island2Tests : EngineTest
 		Assert.Equal(money - 500, PlayerController.GetMoney());
 		Assert.Equal((int)ItemList.DONUTSHOP, MapController.sInstance.GetMapGrid(18, 11).m_ObjectType);
 		Assert.True(shop.IsBuilding);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// A colour on the cat shop's shelf is bought through its speech: its price is taken, the
+	// colour kept in the save and, after the show, the shop stands in that colour.
+	[Fact]
+	public void TheCatShopTakesAColourBoughtThroughItsSpeech()
+	{
+		StartSecondIsland();
+		PlayerController.AddMoney(1000, true);
+		int money = PlayerController.GetMoney();
+		ShopDialog shop = OpenShop();
+		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CATSHOP2_BLUE);
+		TapUI(item.transform.Find("Unlocked/Icon"));
+		Engine.Run(5);
+		TapUI(shop.transform.Find("CatShop2Speech/Info/CatShopPurchase"));
+		Assert.Equal(money - 1000, PlayerController.GetMoney());
+		Assert.Equal(CatShopInfo.KIND.BLUE, SaveDataManager.GetSaveData().m_secondIslandData.catShopInfo.catShopColor);
+		Until(() => TouchController.m_TouchableFlag && !ShopDialog.m_BuyExtendShop);
+		Assert.NotNull(GameObject.Find("Game/CatShopBox/CATSHOP2_BLUE"));
+		Assert.Null(GameObject.Find("Game/CatShopBox/CATSHOP2_RED"));
 		Assert.Equal("", m_Errors.ToString());
 	}
 }
