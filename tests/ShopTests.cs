@@ -293,9 +293,8 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void ABoatIsBoughtFromTheFisheryShelfThroughItsSpeech()
 	{
-		FishingController.sInstance.UnlockFishing();
-		FisheryController.sInstance.UnlockFishery();
-		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
+		FishingTests.RepairHarbour();
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Tap(ScrollTo(shop, ItemList.FISHERYBOAT).transform.Find("Unlocked/Icon"));
 		Run(5);
@@ -304,6 +303,7 @@ public class ShopTests : EngineTest
 		Assert.True(FisheryController.GetBoatBuyStatus("FISHERYBOAT"));
 		Assert.Equal(0, PlayerController.GetMoney());
 		Assert.False(shop.transform.Find("FisheryBoatShopSpeech").gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	// The shop building its tutorial points at is on the building shelf.
