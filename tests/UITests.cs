@@ -345,7 +345,7 @@ public class UITests : EngineTest
 		Engine.Reset();
 		Property.debugMenu = true;
 		Player.Scene.Start("Main");
-		Until(() => PlayerController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Until(() => PlayerController.sInstance != null && PlayerController.sInstance.m_UserId != 0 && SaveDataManager.GetLoadFinishFlag());
 
 		int money = PlayerController.GetMoney();
 		GUI.Click("DebugMenu");
@@ -381,7 +381,7 @@ public class UITests : EngineTest
 	{
 		// The account is made and the island, with the money earned, backed up to it.
 		UserRecord owner = m_Server.State.FindById(PlayerController.GetUserId());
-		PlayerController.AddMoney(4321);
+		PlayerController.AddMoney(4321 - PlayerController.GetMoney());
 		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("RegisterButton")));
 		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok");
 		lock (m_Server.State.Lock)
