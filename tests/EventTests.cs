@@ -65,43 +65,6 @@ public class EventTests : EngineTest
 		Frames(2);
 	}
 
-	// The player drags the object being placed onto a free cell of the opened land.
-	private static void DragToFreeCell(ObjectManager moving)
-	{
-		MapController map = MapController.sInstance;
-		Vector3 target = Vector3.zero;
-		float best = float.MaxValue;
-		for (int x = 0; x < 64; x++)
-		{
-			for (int y = 0; y < 64; y++)
-			{
-				MapGridController grid = map.Inside(new Vector2Int(x, y)) ? map.GetMapGrid(x, y) : null;
-				// The cell the drag lands on, as the game snaps the finger's point.
-				Vector2Int coord = Vector2Int.zero;
-				if (grid != null)
-				{
-					TouchController.sInstance.CheckNearPoint(grid.m_MapPoint, out coord);
-				}
-				float distance = (grid != null) ? Vector3.Distance(grid.m_MapPoint, moving.transform.position) : 0f;
-				if (grid != null && distance < best && map.GetMapGrid(coord).m_IsExtended && map.IsSpaced(coord, moving.EdgeLength(), moving))
-				{
-					target = grid.m_MapPoint;
-					best = distance;
-				}
-			}
-		}
-		Assert.True(best < float.MaxValue, "no free cell");
-		Camera camera = Camera.main;
-		Vector3 from = camera.WorldToScreenPoint(moving.transform.position);
-		Vector3 to = camera.WorldToScreenPoint(target);
-		Input.SimulateTouch(from, TouchPhase.Began);
-		Frames(1);
-		Input.SimulateTouch(to, TouchPhase.Moved);
-		Frames(1);
-		Input.SimulateTouch(to, TouchPhase.Ended);
-		Frames(1);
-	}
-
 	#region Tutorials
 
 	[Fact]
@@ -120,53 +83,6 @@ public class EventTests : EngineTest
 	private static string Step(TutorialBase tutorial)
 	{
 		return Tutorial_Bakery.GetStateName(tutorial.Progress);
-	}
-
-	[Fact]
-	public void TheBakeryTutorialFollowsThePlayersTapsAndPurchaseToItsEnd()
-	{
-		Start();
-		Restart();
-		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
-		Tap();
-		Assert.Equal("SHOP0", Step(bakery));
-		Assert.Null(bakery.line.Speech);
-		// The fishing tutorial speaks next; its speech too is tapped away.
-		Frames(2);
-		Tap();
-		Assert.True(TouchController.m_TouchableFlag);
-
-		// As the shop reports its opening, the tapped item, the shopkeeper's buy button; a closed
-		// shop sends the tutorial back to the shop button.
-		TutorialController.OnOpenShopDialog();
-		Assert.Equal("SHOP1", Step(bakery));
-		TutorialController.OnShopButtonReleased("Button", "BAKERY", false);
-		TutorialController.OnCloseShopDialog();
-		Assert.Equal("SHOP0", Step(bakery));
-		TutorialController.OnOpenShopDialog();
-		TutorialController.OnShopButtonReleased("Button", "BAKERY", false);
-		TutorialController.OnShopButtonReleased("AcceptButton", "BAKERY", true);
-		Assert.Equal("WAIT_PURCHASE", Step(bakery));
-
-		// The bought bakery is placed with the decide button; a cat is free to build it, as the
-		// shop asks for a facility.
-		CatController.PurchaseNewCat();
-		for (int i = 0; i < 600 && PlayerController.GetFreeCatCount() == 0; i++)
-		{
-			Frames(1);
-		}
-		DragToFreeCell(GameController.sInstance.ItemPurchase(ItemList.BAKERY));
-		Assert.Equal("WAIT_PURCHASE", Step(bakery));
-		TouchController.sInstance.OnPushDecideButton();
-		Frames(3);
-		Assert.True(TutorialController.IsTutorialEnd("Bakery"));
-		Assert.Null(TutorialController.GetRunningTutorial("Bakery"));
-
-		// A finished tutorial does not start again.
-		Restart();
-		Assert.Null(TutorialController.GetRunningTutorial("Bakery"));
-		Assert.True(TouchController.m_TouchableFlag);
-		Assert.Equal("", m_Errors.ToString());
 	}
 
 	[Fact]

@@ -346,22 +346,31 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// A new player goes through the first tutorial by taps: the shop button it points at, and the
-	// bakery bought with the coins the player starts with and set down on the island.
+	// A new player goes through the first tutorial by taps: the shop button it points at, a cat
+	// bought from its shelf to build the bakery (closing the shop sends the tutorial back to the
+	// shop button), and the bakery bought with the coins left and set down on the island; the
+	// finished tutorial does not start again.
 	[Fact]
 	public void ANewPlayerGoesThroughTheBakeryTutorialByTaps()
 	{
 		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
 		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
-		// A facility is built by a free cat: one bought as the shop sells it.
-		CatController.PurchaseNewCat();
-		Until(() => PlayerController.GetFreeCatCount() > 0);
+		Assert.Equal(0, PlayerController.GetAllCatCount());
 		ShopDialog shop = OpenShop();
 		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Buy(shop, ItemList.NYANKO);
+		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Run(300, () => PlayerController.GetFreeCatCount() > 0);
+		shop = OpenShop();
 		Buy(shop, ItemList.BAKERY);
 		PlaceAt(new Vector2Int(18, 11));
 		Assert.True(TutorialController.IsTutorialEnd("Bakery"));
 		Assert.NotNull(Placed(ItemList.BAKERY));
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		Until(() => PlayerController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Assert.Null(TutorialController.GetRunningTutorial("Bakery"));
 		Assert.Equal("", m_Errors.ToString());
 	}
 
