@@ -46,6 +46,11 @@ public class ObstacleTreeManager : MonoBehaviour
 			return;
 		}
 		int tools = IsBig ? BIG_TOOL_COUNT : 1;
+		if (PlayerController.GetFreeCatCount() <= 0)
+		{
+			UIController.OpenCatEmptyDialog();
+			return;
+		}
 		if (!PlayerController.AddItemCount(ItemList.AX, -tools))
 		{
 			if (TouchController.sInstance != null)

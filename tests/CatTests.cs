@@ -249,18 +249,26 @@ public class CatTests : EngineTest
 	}
 
 	[Fact]
-	public void ARockTappedWithAPickaxWhileNoCatIsFreeKeepsThePickaxAndStands()
+	public void ARockOrTreeTappedWithItsToolWhileNoCatIsFreeKeepsTheToolAndStands()
 	{
 		StartGame();
-		MapController.sInstance.OpenArea1(2);
+		OpenLand(2);
 		PlayerController.AddItemCount(ItemList.PICKAX, 1);
+		PlayerController.AddItemCount(ItemList.AX, 1);
 		RockManager rock = Nearest<RockManager>(Camera.main, "ROCK");
+		ObstacleTreeManager tree = Nearest<ObstacleTreeManager>(Camera.main, "TREE1");
 		Tap(rock);
+		Run(30);
+		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
+		TapButton(DialogBase.sInstance.transform.Find("OkButton").gameObject);
+		Run(20);
+		Tap(tree);
 		Run(5);
 		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.PICKAX));
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.AX));
 		Run(150);
-		Assert.True(rock != null);
+		Assert.True(rock != null && tree != null);
 	}
 
 	[Fact]
