@@ -285,6 +285,8 @@ public class ShopTests : EngineTest
 		ScrollTo(shop, ItemList.PICKAX);
 		Buy(shop, ItemList.PICKAX);
 		Until(() => step() == "BREAK_ROCK");
+		// The cat comes back free from the tree: a rock takes no pickaxe while no cat is free.
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		Tap(Camera.main, TutorialUtility.GetObjectOnCoord(Tutorial_Ax.RockCoord).transform.position);
 		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.IsTutorialEnd("Ax"); });
 		Assert.Equal("", m_Errors.ToString());
