@@ -128,13 +128,15 @@ public class ExplorerTests : EngineTest
 		get { return Locater.Find("ExplorerCave/EXPLORER").GetComponent<ExplorerManager>(); }
 	}
 
-	// The bridge to the cave's side of the island is open, as the player opens it.
+	// The broken bridge to the cave's side of the island is tapped, paid and waited out.
 	private static void OpenBridge()
 	{
 		ExtendFieldManager bridge = MapController.sInstance.GetFirstMapManager().GetBrokenBridge();
-		PlayerController.AddMoney(10000);
-		bridge.RequestStartExtend();
-		bridge.SkipTime();
+		PlayerController.AddMoney(bridge.m_ExtendCost[0]);
+		TapIsland(bridge.transform);
+		Assert.True(bridge.m_IsExtending);
+		Later(bridge.GetExtendTime());
+		Assert.True(Run(10, () => bridge.HasOpenedBridge()));
 	}
 
 	// Taps the broken cave and answers its repair dialog with OK.
