@@ -148,6 +148,16 @@ public class ExplorerTests : EngineTest
 		TapUI("DialogExplorerExtend/OkButton");
 	}
 
+	// The cave opened as the player opens it: the bridge and then the cave repaired and waited out.
+	private static void OpenCave()
+	{
+		OpenBridge();
+		PlayerController.AddMoney(3000);
+		Repair(Locater.Find("BrokenExplorerCave"));
+		Later(3600);
+		Assert.True(Run(10, () => ExplorerController.sInstance.HasExtended()));
+	}
+
 	private GameServer.UserRecord User
 	{
 		get { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()); }
@@ -204,7 +214,7 @@ public class ExplorerTests : EngineTest
 	{
 		StartIsland();
 		m_Server.Data.explorerRubyLottery = new GameServer.ServerData.Lottery { rate = 1.0, count = 3 };
-		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 2);
 		ExplorerManager explorer = Explorer;
 
@@ -251,7 +261,7 @@ public class ExplorerTests : EngineTest
 	public void AScoopDraggedWhileNoCatIsFreeIsKeptAndNoDigStarts()
 	{
 		StartIsland(false);
-		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 1);
 		TapIsland(Explorer.transform);
 		Drag("ExplorerPopUp/EXPLORERSCOOP", Explorer.transform);
@@ -265,7 +275,7 @@ public class ExplorerTests : EngineTest
 	public void ADigUnderWayIsSavedAndGoesOnAtTheNextStart()
 	{
 		StartIsland();
-		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOPGOOD, 1);
 		TapIsland(Explorer.transform);
 		Drag("ExplorerPopUp/EXPLORERSCOOPGOOD", Explorer.transform);
