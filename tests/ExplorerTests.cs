@@ -128,13 +128,15 @@ public class ExplorerTests : EngineTest
 		get { return Locater.Find("ExplorerCave/EXPLORER").GetComponent<ExplorerManager>(); }
 	}
 
-	// The bridge to the cave's side of the island is open, as the player opens it.
+	// The broken bridge to the cave's side of the island is tapped, paid and waited out.
 	private static void OpenBridge()
 	{
 		ExtendFieldManager bridge = MapController.sInstance.GetFirstMapManager().GetBrokenBridge();
-		PlayerController.AddMoney(10000);
-		bridge.RequestStartExtend();
-		bridge.SkipTime();
+		PlayerController.AddMoney(bridge.m_ExtendCost[0]);
+		TapIsland(bridge.transform);
+		Assert.True(bridge.m_IsExtending);
+		Later(bridge.GetExtendTime());
+		Assert.True(Run(10, () => bridge.HasOpenedBridge()));
 	}
 
 	// Taps the broken cave and answers its repair dialog with OK.
@@ -144,6 +146,16 @@ public class ExplorerTests : EngineTest
 		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
 		Assert.Equal("DialogExplorerExtend", DialogBase.sInstance.name);
 		TapUI("DialogExplorerExtend/OkButton");
+	}
+
+	// The cave opened as the player opens it: the bridge and then the cave repaired and waited out.
+	private static void OpenCave()
+	{
+		OpenBridge();
+		PlayerController.AddMoney(3000);
+		Repair(Locater.Find("BrokenExplorerCave"));
+		Later(3600);
+		Assert.True(Run(10, () => ExplorerController.sInstance.HasExtended()));
 	}
 
 	private GameServer.UserRecord User
@@ -202,7 +214,7 @@ public class ExplorerTests : EngineTest
 	{
 		StartIsland();
 		m_Server.Data.explorerRubyLottery = new GameServer.ServerData.Lottery { rate = 1.0, count = 3 };
-		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 2);
 		ExplorerManager explorer = Explorer;
 
@@ -249,7 +261,7 @@ public class ExplorerTests : EngineTest
 	public void AScoopDraggedWhileNoCatIsFreeIsKeptAndNoDigStarts()
 	{
 		StartIsland(false);
-		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 1);
 		TapIsland(Explorer.transform);
 		Drag("ExplorerPopUp/EXPLORERSCOOP", Explorer.transform);
@@ -263,7 +275,7 @@ public class ExplorerTests : EngineTest
 	public void ADigUnderWayIsSavedAndGoesOnAtTheNextStart()
 	{
 		StartIsland();
-		ExplorerController.sInstance.SetSaveDataToBroken(0, true);
+		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOPGOOD, 1);
 		TapIsland(Explorer.transform);
 		Drag("ExplorerPopUp/EXPLORERSCOOPGOOD", Explorer.transform);
