@@ -296,7 +296,7 @@ public class ShopTests : EngineTest
 	public void ABoatIsBoughtFromTheFisheryShelfThroughItsSpeech()
 	{
 		FishingTests.RepairHarbour();
-		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
 		Tap(ScrollTo(shop, ItemList.FISHERYBOAT).transform.Find("Unlocked/Icon"));
 		Run(5);
