@@ -123,6 +123,13 @@ public class ShopDialog : DialogBase
 		FishingController.AbortFishing();
 		TouchController.SetRubyRubyPurchaseFlag( false );
 
+		// Opened again before it has finished closing, the shop first takes down the shelves it
+		// still shows.
+		if( m_shopData != null )
+		{
+			FinishClose();
+		}
+
 		for( var i = 0; i < m_shopShelfController.Count; i ++ )
 		{
 			// Controller i sits at x = 1300 * i and z = -1, so controller 0 is in view and

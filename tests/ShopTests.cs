@@ -146,6 +146,25 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The debug build's menu opens the shop while it is open: its shelves are not built twice.
+	[Fact]
+	public void TheShopOpenedAgainWhileOpenShowsItsItemsOnce()
+	{
+		ShopDialog shop = OpenShop();
+		int items = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().Length;
+		Property.debugMenu = true;
+		if (Object.FindObjectOfType<DebugMenu>() == null)
+		{
+			new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		}
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click("Shop");
+		Run(30);
+		Assert.Equal(PanelState.OPENED, shop.GetState());
+		Assert.Equal(items, shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().Length);
+	}
+
 	[Fact]
 	public void ADecorationBoughtWithCoinsIsPaidForWhenItIsSetDown()
 	{
