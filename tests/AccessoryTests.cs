@@ -176,6 +176,7 @@ public class AccessoryTests : EngineTest
 		Assert.Equal(0, PlayerController.GetItemCount(ItemList.CLBODYAPRON1BLUE));
 		Assert.False(Cat().m_AccessoryManager.IsWearing("CLBODYAPRON1BLUE"));
 	}
+
 	[Fact]
 	public void TheCopyButtonTriesOnTheOutfitOfACatTappedOnTheIsland()
 	{

@@ -395,6 +395,7 @@ public class FarmTests : EngineTest
 		Assert.Equal(2 + 5, PlayerController.GetExperience());
 		Assert.Equal("", m_Errors.ToString());
 	}
+
 	[Fact]
 	public void PuttingTheGameAsideTellsTheDeviceWhenTheWheatWillBeRipe()
 	{
