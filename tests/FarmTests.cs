@@ -125,10 +125,7 @@ public class FarmTests : EngineTest
 	{
 		StartIsland();
 		FieldManager[] fields = Fields();
-		Tap(fields[0]);
-		Drag(PopUpIcon("HARVEST"), fields);
-		Run(60);
-		CloseDialogs();
+		HarvestTheWheat();
 		// With no cat free the wheat grows all the same.
 		Tap(fields[0]);
 		Assert.True(PopUpIcon("WHEAT").gameObject.activeInHierarchy);
@@ -184,14 +181,20 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// The first wheat is harvested and the level up read; a cat is bought and waits for work.
-	static Character HarvestTheWheatAndBuyACat()
+	// The first wheat is harvested and the level up read.
+	static void HarvestTheWheat()
 	{
 		FieldManager[] fields = Fields();
 		Tap(fields[0]);
 		Drag(PopUpIcon("HARVEST"), fields);
 		Run(60);
 		CloseDialogs();
+	}
+
+	// The first wheat is harvested and the level up read; a cat is bought and waits for work.
+	static Character HarvestTheWheatAndBuyACat()
+	{
+		HarvestTheWheat();
 		Character cat = CatController.PurchaseNewCat();
 		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		return cat;
@@ -251,10 +254,7 @@ public class FarmTests : EngineTest
 	public void WheatPlantedWithNoCatGrowsOnAfterARestartWithNoCatMade()
 	{
 		StartIsland();
-		Tap(Fields()[0]);
-		Drag(PopUpIcon("HARVEST"), Fields());
-		Run(60);
-		CloseDialogs();
+		HarvestTheWheat();
 		Tap(Fields()[0]);
 		Drag(PopUpIcon("WHEAT"), Fields()[0]);
 		Restart();
@@ -337,10 +337,7 @@ public class FarmTests : EngineTest
 	{
 		StartIsland();
 		FieldManager field = Fields()[0];
-		Tap(field);
-		Drag(PopUpIcon("HARVEST"), Fields());
-		Run(60);
-		CloseDialogs();
+		HarvestTheWheat();
 		Tap(field);
 		Drag(PopUpIcon("WHEAT"), field);
 
@@ -401,10 +398,7 @@ public class FarmTests : EngineTest
 	{
 		StartIsland();
 		FieldManager[] fields = Fields();
-		Tap(fields[0]);
-		Drag(PopUpIcon("HARVEST"), fields);
-		Run(60);
-		CloseDialogs();
+		HarvestTheWheat();
 		Tap(fields[0]);
 		Drag(PopUpIcon("WHEAT"), fields[0]);
 
