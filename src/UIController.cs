@@ -127,46 +127,36 @@ public class UIController : MonoBehaviour
 	/// <summary>The screen's buttons: the waiting customers, the shop, friends, the account, the way home and the settings.</summary>
 	public void ButtonReleased(ButtonManager iButton)
 	{
-		if (iButton.name == "OrderLineButton")
+		switch (iButton.name)
 		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+		case "OrderLineButton":
 			OpenDialog(OrderLineDialog.DIALOG_NAME);
-		}
-		else if (iButton.name == "ShopButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "ShopButton":
 			OpenDialog("DialogSHOP");
-		}
-		else if (iButton.name == "FriendButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "FriendButton":
 			OpenDialog("DialogFriend");
-		}
-		else if (iButton.name == "FriendIslandButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "FriendIslandButton":
 			OpenDialog("DialogMoveFriendIsland", false);
-		}
-		else if (iButton.name == "FriendListButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "FriendListButton":
 			WebRequest.sInstance.GetFriendList(result => OpenDialog("DialogSearchMeowing", result.friends), null);
-		}
-		else if (iButton.name == "AccountButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "AccountButton":
 			OpenDialog("DialogModelChange");
-		}
-		else if (iButton.name == "HomeButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "HomeButton":
 			FriendIslandController.BackToHome(false);
-		}
-		else if (iButton.name == "SettingButton")
-		{
-			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
+			break;
+		case "SettingButton":
 			OpenDialog(SettingDialog.DIALOG_NAME);
+			break;
+		default:
+			return;
 		}
+		EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
 	}
 
 	#region Dialogs
