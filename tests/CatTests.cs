@@ -66,9 +66,10 @@ public class CatTests : EngineTest
 		Run(1);
 	}
 
-	// The player's finger on the thing, as the game camera shows it.
+	// The player's finger on the thing, once the island is dragged to show it.
 	private static void Tap(Component target)
 	{
+		FishingTests.LookAt(target.transform.position);
 		Touch(Camera.main.WorldToScreenPoint(target.transform.position));
 	}
 

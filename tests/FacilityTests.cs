@@ -74,12 +74,11 @@ public class FacilityTests : EngineTest
 
 	internal static ProcessingFacilityManager BuyFacility(ItemList facility, Vector2Int cell)
 	{
+		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
 		TapUI(UIController.sInstance.transform.Find("ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
-		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)facility);
-		TapUI(item.transform.Find("Unlocked/Icon"));
-		Run(5);
+		ShopTests.TapItem(shop, facility);
 		TapUI(shop.AkindoDialog.m_BuyButton.transform);
 		Run(15);
 		ObjectManager bought = ObjectManager.m_MovingObject;
@@ -93,7 +92,6 @@ public class FacilityTests : EngineTest
 		Input.SimulateTouch(to, TouchPhase.Ended);
 		Run(8);
 		TapUI(AssistButtons.sInstance.m_DecideButton.transform);
-		GameCamera.InstantMove(bought.transform.position);
 		Run(3);
 		return bought.GetComponent<ProcessingFacilityManager>();
 	}

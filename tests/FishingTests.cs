@@ -52,7 +52,7 @@ public class FishingTests : EngineTest
 	}
 
 	// Drags the island, a screen at a time, until the point is in the middle of the screen.
-	private static void LookAt(Vector3 world)
+	internal static void LookAt(Vector3 world)
 	{
 		Camera camera = GameCamera.Get();
 		Vector3 middle = new Vector3(Screen.width / 2, Screen.height / 2, 0);
@@ -263,6 +263,7 @@ public class FishingTests : EngineTest
 		for (int i = 0; i < 5; i++)
 		{
 			PlayerController.AddMoney(seaside.m_ExtendCost[i]);
+			LookAt(seaside.transform.position);
 			Tap(GameCamera.Get(), seaside.transform.position);
 			Later(seaside.GetExtendTime());
 			Engine.Step();
@@ -283,6 +284,7 @@ public class FishingTests : EngineTest
 
 		OpenSeaside();
 		PlayerController.sInstance.m_Money = 5000;
+		LookAt(broken.position);
 		Tap(GameCamera.Get(), broken.position);
 		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
 		Assert.Equal("DialogFishingExtend", DialogBase.sInstance.name);

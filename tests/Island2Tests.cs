@@ -431,9 +431,7 @@ public class Island2Tests : EngineTest
 		int money = PlayerController.GetMoney();
 		int coins = PlayerController.GetCatCoin();
 		ShopDialog shop = OpenShop();
-		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CRUISESHIP_EXTEND);
-		TapUI(item.GetComponentInChildren<ExtendCruiseShipIconManager>().transform);
-		Engine.Run(5);
+		ShopItem item = ShopTests.TapItem(shop, ItemList.CRUISESHIP_EXTEND);
 		Assert.Equal("1,000", item.transform.Find("Unlocked/Board/Price").GetComponent<TextMeshHelper>().text);
 		Assert.Equal("1,000", shop.AkindoDialog.m_PriceText.text);
 		TapUI(shop.AkindoDialog.m_BuyButton.transform);
@@ -472,9 +470,7 @@ public class Island2Tests : EngineTest
 		PlayerController.AddMoney(1000, true);
 		int money = PlayerController.GetMoney();
 		ShopDialog shop = OpenShop();
-		ShopItem item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)ItemList.CATSHOP2_BLUE);
-		TapUI(item.transform.Find("Unlocked/Icon"));
-		Engine.Run(5);
+		ShopTests.TapItem(shop, ItemList.CATSHOP2_BLUE);
 		TapUI(shop.transform.Find("CatShop2Speech/Info/CatShopPurchase"));
 		Assert.Equal(money - 1000, PlayerController.GetMoney());
 		Assert.Equal(CatShopInfo.KIND.BLUE, SaveDataManager.GetSaveData().m_secondIslandData.catShopInfo.catShopColor);

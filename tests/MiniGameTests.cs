@@ -59,6 +59,13 @@ public class MiniGameTests : IDisposable
 
 	#region Ball toss
 
+	// The player drags the island to the booth and taps it.
+	private static void TapBooth(BallTossGame booth)
+	{
+		FishingTests.LookAt(booth.transform.position);
+		Tap(Camera.main, booth.transform.position + new Vector3(0, 1.5f, 0));
+	}
+
 	private static GameObject Pool(BallTossGame booth, string name)
 	{
 		return booth.transform.Find(name).gameObject;
@@ -97,7 +104,7 @@ public class MiniGameTests : IDisposable
 			// A tap enters each booth in the shared round.
 			foreach (BallTossGame booth in booths)
 			{
-				Tap(Camera.main, booth.transform.position + new Vector3(0, 1.5f, 0));
+				TapBooth(booth);
 				Assert.Equal(BallTossGameState.WAIT_READY, booth.m_State);
 			}
 			BallTossGameManager round = BallTossGameManager.I;
@@ -147,7 +154,7 @@ public class MiniGameTests : IDisposable
 				Assert.Equal(0, Pool(b, "SuccessBalls").transform.childCount + Pool(b, "FailedBalls").transform.childCount);
 				Assert.False(b.transform.Find("WinEffect").gameObject.activeSelf);
 			});
-			Tap(Camera.main, booths[0].transform.position + new Vector3(0, 1.5f, 0));
+			TapBooth(booths[0]);
 			Assert.Equal(BallTossGameManagerState.ACCEPTING, round.m_State);
 			Assert.Equal(BallTossGameState.WAIT_READY, booths[0].m_State);
 		}
@@ -175,6 +182,7 @@ public class MiniGameTests : IDisposable
 	{
 		m_Camera = new GameObject("Main Camera").AddComponent<Camera>();
 		m_Camera.orthographic = true;
+		m_Camera.orthographicSize = 6;
 		m_Camera.transform.position = new Vector3(0, 0, -10);
 		GameObject root = new GameObject("MiniGame");
 		m_Game = root.AddComponent<MiniGameController>();

@@ -55,12 +55,31 @@ public class ShopTests : EngineTest
 		Run(8);
 	}
 
+	// The island dragged until the point is in view, and tapped there.
+	private static void TapIsland(Vector3 world)
+	{
+		FishingTests.LookAt(world);
+		Tap(Camera.main, world);
+	}
+
+	// A tap on the screen's corner, away from what the island shows, as a speech is read on.
+	private static void TapAside()
+	{
+		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
+	}
+
 	// Drags the object being placed onto the cell, then taps the decide button.
 	private static void PlaceAt(Vector2Int cell)
 	{
 		ObjectManager placing = ObjectManager.m_MovingObject;
 		Drag(Camera.main, placing.transform.position, MapController.sInstance.GetPositionByCoord(cell));
 		Tap(AssistButtons.sInstance.m_DecideButton.transform);
+	}
+
+	// The player drags the island until the cell is in the middle of the screen.
+	private static void LookAt(Vector2Int cell)
+	{
+		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
 	}
 
 	private static ShopDialog OpenShop()
@@ -77,21 +96,30 @@ public class ShopTests : EngineTest
 		return shop.transform.Find("Shelves/" + page).GetComponentsInChildren<ShopItem>().First(i => i.ItemId == (int)item);
 	}
 
-	// Drags the shelves up, from the lowest item in view, until the item's shelf is in view.
-	private static ShopItem ScrollTo(ShopDialog shop, ItemList item)
+	// Drags the shelves, from an item in view, until the item is in view (up to the rows below the
+	// top one, down to those above), and taps it where the screen shows it, as the shelf is wider.
+	internal static ShopItem TapItem(ShopDialog shop, ItemList item, string page = "Top")
 	{
 		Camera ui = UICamera.Get();
+		ShopShelfController shelves = shop.transform.Find("Shelves/" + page).GetComponent<ShopShelfController>();
 		for (int i = 0; i < 20; i++)
 		{
-			ShopItem[] items = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>();
+			ShopItem[] items = shelves.GetComponentsInChildren<ShopItem>();
 			ShopItem found = items.FirstOrDefault(s => s.ItemId == (int)item);
-			if (found != null && ui.WorldToScreenPoint(found.transform.position).y > 300)
+			Vector3 at = found == null ? Vector3.zero : ui.WorldToScreenPoint(found.transform.position);
+			if (at.y > 300 && at.y < 1000)
 			{
+				at.x = Mathf.Clamp(at.x, 30, Screen.width - 30);
+				Tap(ui, ui.ScreenToWorldPoint(at));
+				Run(5);
 				return found;
 			}
-			Vector3 low = items.Select(s => ui.WorldToScreenPoint(s.transform.position)).Where(p => p.y > 150).OrderBy(p => p.y).First();
-			Drag(ui, ui.ScreenToWorldPoint(low), ui.ScreenToWorldPoint(low + new Vector3(0, 800, 0)));
-			Run(30);
+			bool down = found == null ? shelves.FindShelfIndexByItemId((int)item) < shelves.TopShelf.m_shopShelfData.m_index : at.y >= 1000;
+			Vector3 way = new Vector3(0, down ? -250 : 250, 0);
+			Vector3 from = items.Select(s => ui.WorldToScreenPoint(s.transform.position)).First(p => p.y > 150 && p.y < 1000 && (p + way).y > 150 && (p + way).y < 1000);
+			from.x = Mathf.Clamp(from.x, 30, Screen.width - 30);
+			Drag(ui, ui.ScreenToWorldPoint(from), ui.ScreenToWorldPoint(from + way));
+			Run(60);
 		}
 		return null;
 	}
@@ -99,8 +127,7 @@ public class ShopTests : EngineTest
 	// Taps the item on the shelf, then the shopkeeper's buy button.
 	private static void Buy(ShopDialog shop, ItemList item, string page = "Top")
 	{
-		Tap(ShelfItem(shop, item, page).transform.Find("Unlocked/Icon"));
-		Run(5);
+		TapItem(shop, item, page);
 		Tap(shop.AkindoDialog.m_BuyButton.transform);
 		Run(15);
 	}
@@ -108,6 +135,7 @@ public class ShopTests : EngineTest
 	// Buys the item in the shop and sets it down on the cell.
 	private static ObjectManager BuyAndPlace(ItemList item, Vector2Int cell)
 	{
+		LookAt(cell);
 		Buy(OpenShop(), item);
 		ObjectManager bought = ObjectManager.m_MovingObject;
 		PlaceAt(cell);
@@ -169,6 +197,7 @@ public class ShopTests : EngineTest
 	public void ADecorationBoughtWithCoinsIsPaidForWhenItIsSetDown()
 	{
 		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(18, 11));
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		ObjectManager arch = ObjectManager.m_MovingObject;
 		Assert.Equal(ItemList.CIRCUSARCH, arch.m_Item);
@@ -201,8 +230,7 @@ public class ShopTests : EngineTest
 		FishingController.sInstance.UnlockFishing();
 		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
-		Tap(ScrollTo(shop, ItemList.FISHINGROD).transform.Find("Unlocked/Icon"));
-		Run(5);
+		TapItem(shop, ItemList.FISHINGROD);
 		Tap(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
 		GetFishingRodDialog got = UIController.GetDialog<GetFishingRodDialog>("DialogGetFishingRod");
 		Until(() => got.GetState() == PanelState.OPENED);
@@ -258,13 +286,11 @@ public class ShopTests : EngineTest
 		GameServer.UserRecord user = m_Server.State.FindById(PlayerController.GetUserId());
 		user.gold = 5;
 		ShopDialog shop = OpenShop();
-		ScrollTo(shop, ItemList.AX);
 		Buy(shop, ItemList.AX);
 		Until(() => PlayerController.GetItemCount(ItemList.AX) == 1);
 		Assert.Equal(2, user.gold);
 
 		shop = OpenShop();
-		ScrollTo(shop, ItemList.AX);
 		Buy(shop, ItemList.AX);
 		Run(60);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.AX));
@@ -283,9 +309,8 @@ public class ShopTests : EngineTest
 		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		System.Func<string> step = () => Tutorial_Ax.GetStateName(TutorialController.GetRunningTutorial("Ax").Progress);
 		// The speeches (the tutorials before it too) are tapped away.
-		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.GetRunningTutorial("Ax") != null && step() == "SHOP_AX0"; });
+		Until(() => { TapAside(); return TutorialController.GetRunningTutorial("Ax") != null && step() == "SHOP_AX0"; });
 		ShopDialog shop = OpenShop();
-		ScrollTo(shop, ItemList.AX);
 		Buy(shop, ItemList.AX);
 		Until(() => step() == "CUT_TREE");
 		ObjectManager tree = TutorialUtility.GetObjectOnCoord(Tutorial_Ax.TreeCoord);
@@ -293,21 +318,20 @@ public class ShopTests : EngineTest
 
 		ExtendFieldManager board = MapController.sInstance.GetBushManager().GetSignBoards()[5];
 		PlayerController.AddMoney(board.m_ExtendCost[0], true);
-		Tap(Camera.main, board.transform.position);
+		TapIsland(board.transform.position);
 		Property.debugMenu = true;
 		GameController.sInstance.m_DeltaTime += board.GetExtendTime() * 10000000L;
 		Run(2);
-		Tap(Camera.main, tree.transform.position);
-		Until(() => { Tap(Camera.main, Vector3.zero); return step() == "SHOP_PICKAX0"; });
+		TapIsland(tree.transform.position);
+		Until(() => { TapAside(); return step() == "SHOP_PICKAX0"; });
 
 		shop = OpenShop();
-		ScrollTo(shop, ItemList.PICKAX);
 		Buy(shop, ItemList.PICKAX);
 		Until(() => step() == "BREAK_ROCK");
 		// The cat comes back free from the tree: a rock takes no pickaxe while no cat is free.
 		Run(600, () => PlayerController.GetFreeCatCount() > 0);
-		Tap(Camera.main, TutorialUtility.GetObjectOnCoord(Tutorial_Ax.RockCoord).transform.position);
-		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.IsTutorialEnd("Ax"); });
+		TapIsland(TutorialUtility.GetObjectOnCoord(Tutorial_Ax.RockCoord).transform.position);
+		Until(() => { TapAside(); return TutorialController.IsTutorialEnd("Ax"); });
 		Assert.Equal("", m_Errors.ToString());
 	}
 
@@ -317,8 +341,7 @@ public class ShopTests : EngineTest
 		FishingTests.RepairHarbour();
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
-		Tap(ScrollTo(shop, ItemList.FISHERYBOAT).transform.Find("Unlocked/Icon"));
-		Run(5);
+		TapItem(shop, ItemList.FISHERYBOAT);
 		Tap(shop.transform.Find("FisheryBoatShopSpeech/Purchase/FisheryBoatBuyButton"));
 		Run(15);
 		Assert.True(FisheryController.GetBoatBuyStatus("FISHERYBOAT"));
@@ -382,6 +405,7 @@ public class ShopTests : EngineTest
 		Buy(shop, ItemList.NYANKO);
 		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
 		Run(300, () => PlayerController.GetFreeCatCount() > 0);
+		LookAt(new Vector2Int(18, 11));
 		shop = OpenShop();
 		Buy(shop, ItemList.BAKERY);
 		PlaceAt(new Vector2Int(18, 11));
@@ -403,6 +427,7 @@ public class ShopTests : EngineTest
 	public void AnObjectIsNotSetDownOnATakenCellAndACancelledPurchaseCostsNothing()
 	{
 		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(12, 8));
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		// The chicken coop stands there.
 		PlaceAt(new Vector2Int(12, 8));
@@ -428,9 +453,9 @@ public class ShopTests : EngineTest
 		Assert.Equal(-1, Cell(18, 11));
 		Assert.True(AssistButtons.sInstance.m_InBoxButton.activeSelf);
 
-		PlaceAt(new Vector2Int(17, 9));
+		PlaceAt(new Vector2Int(19, 10));
 		Assert.Equal(-1, Cell(18, 11));
-		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(17, 9));
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(19, 10));
 		Assert.Equal(700, PlayerController.GetMoney());
 		Assert.Equal("", m_Errors.ToString());
 	}
@@ -452,8 +477,8 @@ public class ShopTests : EngineTest
 		Tap(shop.transform.Find("HeaderTop/BoxSign"));
 		Run(30);
 		Buy(shop, ItemList.CIRCUSARCH, "Category");
-		PlaceAt(new Vector2Int(17, 9));
-		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(17, 9));
+		PlaceAt(new Vector2Int(19, 10));
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(19, 10));
 		Assert.Equal(0, PlayerController.GetCountInBox(ItemList.CIRCUSARCH));
 		Assert.Equal(700, PlayerController.GetMoney());
 		Assert.Equal("", m_Errors.ToString());

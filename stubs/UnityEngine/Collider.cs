@@ -60,12 +60,11 @@ namespace UnityEngine
 		{
 			hit = default(RaycastHit);
 			Matrix4x4 toWorld = transform.localToWorldMatrix;
-			Bounds box = LocalBounds;
-			Matrix4x4 toLocal = Matrix4x4.identity;
+			// Flattened by a zero scale, it has no size for a ray to meet, as in Unity.
 			if (Mathf.Abs(toWorld.determinant) < 1e-12f)
-				box = bounds; // flattened by a zero scale: its world box stands in
-			else
-				toLocal = toWorld.inverse;
+				return false;
+			Bounds box = LocalBounds;
+			Matrix4x4 toLocal = toWorld.inverse;
 			Vector3 origin = toLocal.MultiplyPoint3x4(ray.origin);
 			Vector3 direction = toLocal.MultiplyVector(ray.direction);
 			float distance;

@@ -177,16 +177,21 @@ namespace UnityEngine
 		{
 			int index = s_Touches.FindIndex(t => t.m_FingerId == e.fingerId);
 			bool ending = e.phase == TouchPhase.Ended || e.phase == TouchPhase.Canceled;
+			bool onScreen = e.position.x >= 0f && e.position.y >= 0f && e.position.x < Screen.width && e.position.y < Screen.height;
 			if (index < 0)
 			{
-				// A finger that was never down has nothing to end; any other phase puts it down.
-				if (ending)
+				// A finger that was never down has nothing to end; any other phase puts it down, on
+				// the screen only, as on a device.
+				if (ending || !onScreen)
 					return;
 				s_Touches.Add(new Touch { m_FingerId = e.fingerId, m_Position = e.position, m_Phase = TouchPhase.Began });
 				index = s_Touches.Count - 1;
 			}
 			else
 			{
+				// A finger moved past the screen's edge is read at the edge.
+				if (!onScreen)
+					e.position = new Vector2(Mathf.Clamp(e.position.x, 0f, Screen.width - 1), Mathf.Clamp(e.position.y, 0f, Screen.height - 1));
 				Touch touch = s_Touches[index];
 				touch.m_DeltaPosition = e.position - touch.m_Position;
 				touch.m_Position = e.position;
