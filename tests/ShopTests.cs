@@ -258,6 +258,20 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The shop reopened after a cat's purchase shows its shelves where they were left; the rows
+	// above them are dragged back into view and the florist on the top row is bought.
+	[Fact]
+	public void TheShopReopenedAfterACatsPurchaseIsDraggedBackToTheFlorist()
+	{
+		PlayerController.AddExperience(200);
+		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.NYANKO) + GameController.GetCoinPrice(ItemList.FLORIST) - PlayerController.GetMoney(), true);
+		Buy(OpenShop(), ItemList.NYANKO);
+		Run(300, () => PlayerController.GetFreeCatCount() > 0);
+		Buy(OpenShop(), ItemList.FLORIST);
+		Assert.Equal(ItemList.FLORIST, ObjectManager.m_MovingObject.m_Item);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void AChickenCoopAndAChickenAreBoughtFromTheAnimalShelf()
 	{
