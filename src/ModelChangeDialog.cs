@@ -15,6 +15,12 @@ public class ModelChangeDialog : DialogBase
 	[SerializeField]
 	public GameObject m_Forget = null;
 
+	[SerializeField]
+	public GameObject m_Inquiry = null;
+
+	[SerializeField]
+	public GameObject m_Register = null;
+
 	Keyboard m_CurrentKeyboard = null;
 
 	[SerializeField]
@@ -22,6 +28,9 @@ public class ModelChangeDialog : DialogBase
 
 	[SerializeField]
 	public Keyboard m_PassWordInputButton = null;
+
+	[SerializeField]
+	public Keyboard m_ConfirmPassWordInputButton = null;
 
 	[SerializeField]
 	public TextMeshHelper m_MailButtonText = null;
@@ -174,9 +183,20 @@ public class ModelChangeDialog : DialogBase
 				LoginCheck();
 				break;
 
-			// The typed mail and password make the account, which then takes the island's backup.
+			// A mail and password that the log-in takes lead on to the register view.
 			case "RegisterButton":
-				GameController.CreateAdvancedAccount(m_MailInputButton.GetText(), m_PassWordInputButton.GetText(), m_PassWordInputButton.GetText(), m_QuestionsNum.ToString(), m_ForgetQuestionAnswerInputButton.GetText(), GameController.AdvancedBackup);
+				LoginCheck(true);
+				break;
+
+			case "ConfirmPassWordInputButton":
+				m_CurrentKeyboard = m_ConfirmPassWordInputButton;
+				m_CurrentKeyboard.Open((Keyboard.RESULT result, string text) => m_CurrentKeyboard = null);
+				break;
+
+			// The typed mail and password, with the confirmation, question and answer of the register
+			// view, make the account, which then takes the island's backup.
+			case "CreateAccountButton":
+				GameController.CreateAdvancedAccount(m_MailInputButton.GetText(), m_PassWordInputButton.GetText(), m_ConfirmPassWordInputButton.GetText(), m_QuestionsNum.ToString(), m_ForgetQuestionAnswerInputButton.GetText(), GameController.AdvancedBackup);
 				break;
 
 			//パスワード忘れた方ボタン
@@ -280,6 +300,8 @@ public class ModelChangeDialog : DialogBase
 		m_First.SetActive(false);
 		m_Mail.SetActive(false);
 		m_Forget.SetActive(true);
+		m_Inquiry.SetActive(true);
+		m_Register.SetActive(false);
 
 		// -1 marks "no question chosen" and is the value SendMail rejects; resetting it here makes
 		// every visit to the forget view require a fresh choice.
@@ -287,6 +309,18 @@ public class ModelChangeDialog : DialogBase
 		m_QuestionText.SetText(string.Empty);
 		m_ForgetMailInputButton.Clear();
 		m_ForgetQuestionAnswerInputButton.Clear();
+	}
+
+	/// <summary>
+	/// The register view: the forget view's question and answer with the password's confirmation
+	/// in place of the inquiry's parts.
+	/// </summary>
+	public void RegisterUISet()
+	{
+		ForgetUISet();
+		m_Inquiry.SetActive(false);
+		m_Register.SetActive(true);
+		m_ConfirmPassWordInputButton.Clear();
 	}
 
 	/// <summary>
@@ -303,7 +337,7 @@ public class ModelChangeDialog : DialogBase
 	/*********************
 	ログインのチェック
 	**********************/
-	public void LoginCheck()
+	public void LoginCheck(bool register = false)
 	{
 		string mail = m_MailInputButton.GetText();
 		string passWord = m_PassWordInputButton.GetText();
@@ -333,6 +367,12 @@ public class ModelChangeDialog : DialogBase
 		if (passWord.Length < 6)
 		{
 			StartCoroutine(UIController.OpenOkDialog(string.Empty, GameString.GetString("ADVANCED_ERROR_PASSWORD"), null, null, false));
+			return;
+		}
+
+		if (register)
+		{
+			RegisterUISet();
 			return;
 		}
 

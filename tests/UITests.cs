@@ -362,30 +362,65 @@ public class UITests : EngineTest
 		Assert.NotNull(Object.FindObjectOfType<DebugInfo>());
 	}
 
+	// A field tapped and the text typed on the keyboard.
+	private static void Type(Transform field, string text)
+	{
+		Tap(OnScreen(field));
+		TouchScreenKeyboard.Submit(text);
+		Run(2);
+	}
+
 	// The account dialog from the screen's account button, the mail and the password typed.
 	private static Transform TypeAccount(string mail, string password)
 	{
 		Tap(OnScreen(UI("AccountButton")));
 		Assert.True(Run(30, () => Front() is ModelChangeDialog && Front().GetState() == PanelState.OPENED));
 		Transform view = Front().transform.Find("Mail");
-		Tap(OnScreen(view.Find("MailInputButton")));
-		TouchScreenKeyboard.Submit(mail);
-		Tap(OnScreen(view.Find("PassWordInputButton")));
-		TouchScreenKeyboard.Submit(password);
-		Run(2);
+		Type(view.Find("MailInputButton"), mail);
+		Type(view.Find("PassWordInputButton"), password);
 		return view;
+	}
+
+	// The message in front is tapped away, back to the account dialog.
+	private static void Refused()
+	{
+		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() is ModelChangeDialog);
 	}
 
 	[Fact]
 	public void AnAccountMadeHereTakesTheIslandToAnotherDeviceAndARestartKeepsIt()
 	{
-		// The account is made and the island, with the money earned, backed up to it.
+		// A password too short to log in with and a confirmation that differs are refused.
 		UserRecord owner = m_Server.State.FindById(PlayerController.GetUserId());
 		PlayerController.AddMoney(4321 - PlayerController.GetMoney());
-		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("RegisterButton")));
+		Transform account = TypeAccount("tama@example.com", "nyan");
+		Tap(OnScreen(account.Find("RegisterButton")));
+		Refused();
+		Type(account.Find("PassWordInputButton"), "nyanko");
+		Tap(OnScreen(account.Find("RegisterButton")));
+		Transform register = Front().transform.Find("Forget");
+		Type(register.Find("Register/ConfirmPassWordInputButton"), "nyanka");
+		Tap(OnScreen(register.Find("QuestionForgetButton")));
+		Tap(OnScreen(register.Find("Questions/Question3")));
+		Type(register.Find("QuestionAnswerForgetInputButton"), "tora");
+		Tap(OnScreen(register.Find("Register/CreateAccountButton")));
+		Refused();
+		lock (m_Server.State.Lock)
+			Assert.Null(owner.account);
+
+		// The account is made with the question and answer, and the island, with the money
+		// earned, backed up to it.
+		Type(register.Find("Register/ConfirmPassWordInputButton"), "nyanko");
+		Tap(OnScreen(register.Find("Register/CreateAccountButton")));
 		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok");
 		lock (m_Server.State.Lock)
+		{
 			Assert.Equal("nyanko", owner.account.password);
+			Assert.Equal(2, owner.account.secretQuestionType);
+			Assert.Equal("tora", owner.account.secretQuestionAnswer);
+		}
 
 		// Another device logs in: the island restored from the account runs, and stays after a restart.
 		Engine.Reset();
@@ -409,19 +444,15 @@ public class UITests : EngineTest
 	{
 		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("InquiryButton")));
 		Transform forget = Front().transform.Find("Forget");
-		Tap(OnScreen(forget.Find("MailForgetInputButton")));
-		TouchScreenKeyboard.Submit("tama@example.com");
-		Tap(OnScreen(forget.Find("QuestionAnswerForgetInputButton")));
-		TouchScreenKeyboard.Submit("tora");
-		Tap(OnScreen(forget.Find("SendMailButton")));
-		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
-		Tap(OnScreen(Front().transform.Find("OkButton")));
-		Until(() => Front() is ModelChangeDialog);
+		Type(forget.Find("Inquiry/MailForgetInputButton"), "tama@example.com");
+		Type(forget.Find("QuestionAnswerForgetInputButton"), "tora");
+		Tap(OnScreen(forget.Find("Inquiry/SendMailButton")));
+		Refused();
 
 		Tap(OnScreen(forget.Find("QuestionForgetButton")));
 		Tap(OnScreen(forget.Find("Questions/Question2")));
 		Assert.False(forget.Find("Questions").gameObject.activeSelf);
-		Tap(OnScreen(forget.Find("SendMailButton")));
+		Tap(OnScreen(forget.Find("Inquiry/SendMailButton")));
 		Assert.False(Run(30, () => Front() is CautionDialog));
 	}
 
