@@ -271,6 +271,17 @@ public class ShopTests : EngineTest
 		Assert.Equal(2, user.gold);
 	}
 
+	[Fact]
+	public void TheAxesBuyPanelShowsItsRubyPrice()
+	{
+		PlayerController.AddExperience(350);
+		ShopDialog shop = OpenShop();
+		Tap(ScrollTo(shop, ItemList.AX).transform.Find("Unlocked/Icon"));
+		Run(5);
+		Assert.Equal("3", shop.AkindoDialog.m_PriceText.text);
+		Assert.Equal("IconAtlasRuby", shop.AkindoDialog.m_PriceIcon.textureName);
+	}
+
 	// The axe tutorial of a new player: the axe and the pickaxe are bought from the shelves it
 	// points at, its tree is tapped once the cliff top's right signboard has opened its land, then
 	// its rock, and the tutorial ends.
