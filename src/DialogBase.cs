@@ -250,8 +250,8 @@ public abstract class DialogBase : MonoBehaviour
 		{
 			m_AfterCloseAction = afterAct;
 		}
-		m_NowPlayAnimName = string.Empty;
-		m_State = PanelState.START_CLOSE;
+		m_State = PanelState.FINISH_CLOSE;
+		FinishClosing();
 	}
 
 	/// <summary>Closes this dialog with its close animation.</summary>

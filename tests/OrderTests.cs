@@ -184,6 +184,18 @@ public class OrderTests : EngineTest
 		ShopOrderDialog dialog = UIController.sInstance.GetShopOrderDialog();
 		Until(() => dialog.GetState() == PanelState.OPENED);
 		Assert.Same(line.m_VisitCats[1], dialog.GetOrderCat());
+
+		// Its close button closes it with the list, and the first customer is served.
+		TapUI(dialog.transform.Find("CloseButton"));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE && TouchController.m_TouchableFlag);
+		Assert.False(list.gameObject.activeSelf);
+		OrderList.InnerClass order = GetOrderItems(FirstCustomer());
+		int money = PlayerController.GetMoney();
+		dialog = OpenOrder();
+		for (int i = 0; i < OrderList.ITEM_COUNT; i++)
+			for (int n = 0; n < order.GetOrderCount(i); n++)
+				TapUI(dialog.transform.Find("UserItem_" + i));
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
 		NoErrors();
 	}
 
