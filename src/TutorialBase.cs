@@ -620,7 +620,7 @@ public abstract class TutorialBase : MonoBehaviour
 				line.ActiveUIArrow(Vector3.zero, ShopDialog.sInstance.AkindoDialog.transform);
 			}
 		}
-		else if ((m_Wait == WaitType.SHOP_ACCEPT || (m_Wait == WaitType.SHOP_ITEM && m_WaitAccept)) && akindo)
+		else if ((m_Wait == WaitType.SHOP_ACCEPT || (m_Wait == WaitType.SHOP_ITEM && m_WaitAccept)) && akindo && !(DialogBase.sInstance is CautionDialog))
 		{
 			WaitDone();
 		}

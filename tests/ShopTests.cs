@@ -378,10 +378,10 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// A new player goes through the first tutorial by taps: the shop button it points at, a cat
-	// bought from its shelf to build the bakery (closing the shop sends the tutorial back to the
-	// shop button), and the bakery bought with the coins left and set down on the island; the
-	// finished tutorial does not start again.
+	// A new player goes through the first tutorial by taps: the shop button it points at, the
+	// bakery it points at refused for want of a free cat, a cat bought from its shelf to build it
+	// (closing the shop sends the tutorial back to the shop button), and the bakery bought with the
+	// coins left and set down on the island; the finished tutorial does not start again.
 	[Fact]
 	public void ANewPlayerGoesThroughTheBakeryTutorialByTaps()
 	{
@@ -390,8 +390,13 @@ public class ShopTests : EngineTest
 		Assert.Equal(0, PlayerController.GetAllCatCount());
 		ShopDialog shop = OpenShop();
 		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Buy(shop, ItemList.BAKERY);
+		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
+		Tap(DialogBase.sInstance.transform.Find("OkButton"));
+		Run(15);
 		Buy(shop, ItemList.NYANKO);
 		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Assert.True(bakery.line.UIArrow.activeSelf);
 		Run(300, () => PlayerController.GetFreeCatCount() > 0);
 		shop = OpenShop();
 		Buy(shop, ItemList.BAKERY);
