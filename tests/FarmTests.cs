@@ -144,6 +144,33 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// Corn, handed out at level 2, and the astragalus of level 3 are sown from their levels and
+	// harvested.
+	[Fact]
+	public void CornAndAstragalusAreSownFromTheirLevelsAndHarvested()
+	{
+		StartIsland();
+		FieldManager[] fields = Fields();
+		HarvestTheWheat();
+		Tap(fields[0]);
+		Assert.False(PopUpIcon("ASTRAGALUS").gameObject.activeSelf);
+		Drag(PopUpIcon("CORN"), fields[0]);
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		Run(60);
+		CloseDialogs();
+		Tap(fields[1]);
+		Drag(PopUpIcon("ASTRAGALUS"), fields[1]);
+
+		TimePasses("+10m");
+		Run(5);
+		Assert.Equal("farm_CORN03", fields[0].m_Texture.textureName);
+		Tap(fields[0]);
+		Drag(PopUpIcon("HARVEST"), fields[0], fields[1]);
+		Assert.Equal(3, PlayerController.GetItemCount(ItemList.CORN));
+		Assert.Equal(3, PlayerController.GetItemCount(ItemList.ASTRAGALUS));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	// Time passes on the island: the debug menu's button (+1m, +10m, +1h ...) puts the game's
 	// clock forward.
 	static void TimePasses(string button)
