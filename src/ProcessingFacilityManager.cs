@@ -49,8 +49,8 @@ public class ProcessingFacilityManager : MonoBehaviour {
 	public exSprite[]				m_CompletionItem		= new exSprite[9];
 	public List<ItemList>			m_ItemMenuList			= new List<ItemList>();
 	public List<float>				m_WaitTimeList			= new List<float>();
-	private List<ItemList>			m_WaitItemList			= new List<ItemList>();
-	private List<ItemList>			m_CompletionItemList	= new List<ItemList>();
+	public List<ItemList>			m_WaitItemList			= new List<ItemList>();
+	public List<ItemList>			m_CompletionItemList	= new List<ItemList>();
 	public GameObject[]				m_ExpStarList			= new GameObject[9];
 	public long						m_CookingStartTime	  = 0;
 
@@ -282,6 +282,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
 			StopWorkingCat();
 
 			ItemListParam param = GameController.sInstance.m_ItemList;
+			m_WaitTimeList.Clear();
 			for( int i = 0; i < m_WaitItemList.Count; i++ )
 			{
 				// This branch restores a cooking queue that was saved mid-production. The
@@ -327,6 +328,8 @@ public class ProcessingFacilityManager : MonoBehaviour {
 			StopWorkingCat();
 			SetBuildingCover( false, false );
 		}
+		// The goods made before the restart show again, waiting for their tap.
+		SetCompletionItemIcon();
 	}
 	
 	void Update()

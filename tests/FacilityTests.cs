@@ -353,6 +353,31 @@ public class FacilityTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The bread queued when the game closes is still queued after the restart, and made; the cat
+	// that makes it is free again when it is done.
+	[Fact]
+	public void AQueuedBreadIsStillQueuedAfterARestartAndMade()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		PlayerController.AddItemCount(ItemList.WHEAT, 3);
+		TapFacility(bakery);
+		TapUI(PanelButton(0));
+		Restart();
+		bakery = GameController.sInstance.m_FacilityBox.GetComponentInChildren<ProcessingFacilityManager>();
+		Assert.Equal(new[] { ItemList.BREAD }, bakery.GetWaitItemList().ToArray());
+
+		TimePasses("+10m");
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		Assert.Equal(1, PlayerController.GetFreeCatCount());
+		// Made, it waits for its tap over another restart.
+		Restart();
+		TapFacility(GameController.sInstance.m_FacilityBox.GetComponentInChildren<ProcessingFacilityManager>());
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.BREAD));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void BreadWithoutItsWheatIsRefused()
 	{
