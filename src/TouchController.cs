@@ -463,6 +463,11 @@ public class TouchController : MonoBehaviour
 		{
 			m_HitObj = hit.transform.gameObject;
 		}
+		// The facility panel and the grow meter close too; the meter, shown over the island, stays for its button.
+		if (m_HitObj == null || !UIController.IsUIObject(m_HitObj.transform))
+		{
+			UIController.AllPopUpClose();
+		}
 		m_DragObject = s_MovingMode && m_MovingObject != null && m_HitObj != null &&
 			m_HitObj.transform.IsChildOf(m_MovingObject.transform);
 	}

@@ -182,7 +182,7 @@ public class FarmTests : EngineTest
 	}
 
 	// The first wheat is harvested and the level up read.
-	static void HarvestTheWheat()
+	internal static void HarvestTheWheat()
 	{
 		FieldManager[] fields = Fields();
 		Tap(fields[0]);

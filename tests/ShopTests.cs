@@ -395,6 +395,47 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The bread tutorial that follows it: the meter of the bakery being built and, once the bakery
+	// has opened, its panel are closed by a tap beside them; the bread queued and the panel closed,
+	// the tutorial ends and the banana tree's runs.
+	[Fact]
+	public void TheBreadTutorialEndsWhenTheBakerysPanelIsTappedAway()
+	{
+		Buy(OpenShop(), ItemList.NYANKO);
+		Run(300, () => PlayerController.GetFreeCatCount() > 0);
+		Buy(OpenShop(), ItemList.BAKERY);
+		PlaceAt(new Vector2Int(18, 11));
+		TutorialBase bread = TutorialController.GetRunningTutorial("CreateBread");
+		System.Func<string> step = () => Tutorial_CreateBread.GetStateName(bread.Progress);
+		Vector3 bakery = Placed(ItemList.BAKERY).transform.position;
+		Vector3 beside = bakery + new Vector3(0, -3, 0);
+		GameCamera.InstantMove(bakery);
+		Tap(Camera.main, bakery);
+		Assert.True(GrowMeter.sInstance.gameObject.activeSelf);
+		Tap(Camera.main, beside);
+		Assert.False(GrowMeter.sInstance.gameObject.activeSelf);
+
+		// The wheat is harvested while the bakery is built.
+		GameCamera.InstantMove(GameController.sInstance.m_FieldBox.transform.GetChild(0).position);
+		FarmTests.HarvestTheWheat();
+		GameCamera.InstantMove(bakery);
+		Property.debugMenu = true;
+		GameController.sInstance.m_DeltaTime += 600 * 10000000L;
+		Until(() => { Tap(Camera.main, Vector3.zero); return step() == "WAIT_OPEN_POPUP"; });
+		Tap(Camera.main, bakery);
+		Run(300, () => TouchController.m_TouchableFlag);
+		Tap(Camera.main, bakery);
+		Assert.Equal("MSG2", step());
+		Tap(Camera.main, Vector3.zero);
+		Tap(UIController.sInstance.transform.Find("FacilityPanel/Button_0"));
+		Assert.Equal("FACILITY1", step());
+		Tap(Camera.main, beside);
+		Assert.False(UIController.IsOpenProcessingFacilityUI());
+		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.IsTutorialEnd("CreateBread"); });
+		Assert.NotNull(TutorialController.GetRunningTutorial("Banana"));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	#endregion
 
 	#region Placing
