@@ -30,7 +30,9 @@ public class CharacterState_Facility : CharacterStateWorkBase
 		}
 		if (!resumed)
 		{
-			GotoBeside(building.transform.localPosition, true);
+			// Measured from the game root as CatController.Facility does: the bait and scoop factories stand
+			// inside the fishing spot and the cave.
+			GotoBeside(building.transform.position - GameController.sInstance.m_Game.transform.position, true);
 			yield return null;
 		}
 		SetVisible(false);

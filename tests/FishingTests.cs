@@ -305,6 +305,38 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	[Fact]
+	public void BaitMadeAtTheBaitFactoryCatchesAFish()
+	{
+		StartIsland();
+		OpenSeaside();
+		PlayerController.sInstance.m_Money = 5000;
+		Transform broken = GameObject.Find("Game").transform.Find("FishingPointLocater/BrokenFishingPoint");
+		LookAt(broken.position);
+		Tap(GameCamera.Get(), broken.position);
+		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		TapUI("DialogFishingExtend/OkButton");
+		Later(600);
+		Assert.True(Run(10, () => FishingController.sInstance.HasExtended()));
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.WHEAT, 1);
+
+		Transform factory = FishingController.GetBaitFactory();
+		Tap(GameCamera.Get(), factory.position);
+		TapUI("FacilityPanel/Button_0");
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.WHEAT));
+		Later(300);
+		Assert.True(Run(600, () => PlayerController.GetFreeCatCount() == 1));
+		Tap(GameCamera.Get(), factory.position);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+
+		FightController fight = CastUntilBite();
+		ItemList kind = FishingController.m_TargetFish.m_FishInfo.Name;
+		Fight(fight, true);
+		Assert.True(Run(300, () => PlayerController.GetItemCount(kind) == 1));
+		NoErrors();
+	}
+
 	#endregion
 
 	#region Fishery
