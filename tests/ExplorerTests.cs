@@ -258,6 +258,28 @@ public class ExplorerTests : EngineTest
 	}
 
 	[Fact]
+	public void AScoopMadeAtTheScoopFactoryDigs()
+	{
+		StartIsland();
+		OpenCave();
+		PlayerController.AddItemCount(ItemList.WHEAT, 2);
+		Transform factory = ExplorerController.GetScoopFactory();
+		TapIsland(factory);
+		TapUI("FacilityPanel/Button_0");
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.WHEAT));
+		Later(300);
+		Assert.True(Run(600, () => PlayerController.GetFreeCatCount() == 1));
+		TapIsland(factory);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EXPLORERSCOOP));
+
+		TapIsland(Explorer.transform);
+		Drag("ExplorerPopUp/EXPLORERSCOOP", Explorer.transform);
+		Assert.Equal(ExplorerManager.ExplorerState.EXPLORING, Explorer.m_ExplorerState);
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.EXPLORERSCOOP));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	[Fact]
 	public void AScoopDraggedWhileNoCatIsFreeIsKeptAndNoDigStarts()
 	{
 		StartIsland(false);
