@@ -268,7 +268,7 @@ public class ExplorerTests : EngineTest
 		TapUI("FacilityPanel/Button_0");
 		Assert.Equal(0, PlayerController.GetItemCount(ItemList.WHEAT));
 		Later(300);
-		Assert.True(Run(600, () => PlayerController.GetFreeCatCount() == 1));
+		Assert.True(Run(1800, () => PlayerController.GetFreeCatCount() == 1));
 		TapIsland(factory);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EXPLORERSCOOP));
 

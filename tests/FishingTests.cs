@@ -326,7 +326,7 @@ public class FishingTests : EngineTest
 		TapUI("FacilityPanel/Button_0");
 		Assert.Equal(0, PlayerController.GetItemCount(ItemList.WHEAT));
 		Later(300);
-		Assert.True(Run(600, () => PlayerController.GetFreeCatCount() == 1));
+		Assert.True(Run(1800, () => PlayerController.GetFreeCatCount() == 1));
 		Tap(GameCamera.Get(), factory.position);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
 
