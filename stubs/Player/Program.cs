@@ -4,9 +4,11 @@
 // --data: the device's storage (Application.persistentDataPath; default ./PlayerData).
 // --server: the game server's address; without it the game server stand-in is started on a free
 // port of 127.0.0.1 and the game is pointed at it.
-// --debug: a debug build (Property.debugMenu): the debug menu and info are on the screen.
-// Standard input, a command a line: "step N", "tap X Y", "key NAME", "click LABEL",
-// "type TEXT", "cancel", "quit". At its end the player runs --frames frames (default 300).
+// --debug: a debug build (Property.debugMenu): the debug menu and info are on the screen, and the
+// server started here takes the debug calls.
+// Standard input, a command a line: "step N", "tap X Y", "key NAME", "click LABEL [N]" (the Nth
+// button of that label), "type TEXT", "cancel", "quit". At its end the player runs --frames frames
+// (default 300).
 using System;
 using System.IO;
 using System.Net;
@@ -64,7 +66,8 @@ namespace Player
 			return 0;
 		}
 
-		// The game server stand-in, in this process, on a free port.
+		// The game server stand-in, in this process, on a free port; a debug build's takes the debug
+		// calls.
 		public static GameServer.GameHttpServer StartLocalServer()
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -73,7 +76,7 @@ namespace Player
 			probe.Stop();
 			string dataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.Combine("Data", "ServerData.json"));
 			var local = new GameServer.GameHttpServer(port, GameServer.ServerData.Load(dataFile),
-				Path.Combine(Engine.AssetsRoot, "Resources"), false);
+				Path.Combine(Engine.AssetsRoot, "Resources"), Property.debugMenu);
 			local.Start();
 			return local;
 		}
@@ -116,7 +119,12 @@ namespace Player
 				Run(2);
 				break;
 			case "click":
-				GUI.Click(rest);
+				int space = rest.LastIndexOf(' ');
+				int nth;
+				if (space > 0 && int.TryParse(rest.Substring(space + 1), out nth))
+					GUI.Click(rest.Substring(0, space), nth);
+				else
+					GUI.Click(rest);
 				Run(1);
 				break;
 			case "type":

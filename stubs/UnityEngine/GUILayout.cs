@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine API: GUILayout, the automatically laid out GUI. It draws nothing;
 // controls answer what they were given, and a button (or a grid's cell) true once in the frame
-// after GUI.Click named its label.
+// after GUI.Click named it.
 namespace UnityEngine
 {
 	public static class GUILayout
