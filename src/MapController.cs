@@ -530,6 +530,7 @@ public class MapController : MonoBehaviour {
 		bushBox.transform.parent = m_GameObj.transform;
 		bushBox.transform.localPosition = Vector3.zero;
 		bushBox.transform.localScale = Vector3.one;
+		bushBox.transform.name = bushBox.transform.name.Replace("(Clone)", string.Empty);
 		m_bushManager = bushBox.GetComponent<BushManager>();
 
 		// 路面電車

@@ -165,7 +165,7 @@ public class UITests : EngineTest
 	[Fact]
 	public void DialogsOpenInOrderOverTheDarkBackground()
 	{
-		Transform background = UI("BackGround");
+		Transform background = UI("DarkBackGround");
 		DialogBase list = OpenOrderLine();
 		Run(10);
 		Assert.Equal(list.transform.position.z + 3, background.position.z);
