@@ -11,7 +11,7 @@ using Xunit;
 public abstract class EngineTest : IDisposable
 {
 	protected readonly string m_Data = Path.Combine(Path.GetTempPath(), "enginetest-" + Guid.NewGuid().ToString("N"));
-	protected readonly GameServer.GameHttpServer m_Server = Player.Program.StartLocalServer();
+	protected GameServer.GameHttpServer m_Server = Player.Program.StartLocalServer();
 	private readonly TextWriter m_Stderr = Console.Error;
 	protected readonly StringWriter m_Errors = new StringWriter();
 
@@ -22,6 +22,14 @@ public abstract class EngineTest : IDisposable
 		// A server status request cut off by the last test's reset is not waited for, as in a new process.
 		typeof(ServerStatusController).GetField("m_Requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ServerStatusController.sInstance, false);
 		Application.persistentDataPath = m_Data;
+		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+	}
+
+	// The game server as the player starts it, with its shipped data, in place of the test's.
+	protected void StartShippedServer()
+	{
+		m_Server.Stop();
+		m_Server = Player.Program.StartLocalServer();
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 	}
 

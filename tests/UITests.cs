@@ -341,25 +341,68 @@ public class UITests : EngineTest
 	{
 		Assert.Null(Object.FindObjectOfType<DebugMenu>());
 		Assert.Null(Object.FindObjectOfType<DebugInfo>());
+		StartDebugBuild();
+
+		int money = PlayerController.GetMoney();
+		DebugButton("1K");
+		Assert.Equal(money + 1000, PlayerController.GetMoney());
+		long before = GameController.GetNowTime();
+		DebugButton("+1h");
+		Assert.True(GameController.GetNowTime() - before >= 3600L * 10000000L);
+		Assert.NotNull(Object.FindObjectOfType<DebugInfo>());
+	}
+
+	// The debug menu's rows share their buttons' labels; each is clicked as the nth of its label.
+	[Fact]
+	public void TheDebugMenusRubyCoinLevelExpAndExtendButtonsDoWhatTheirLabelsSay()
+	{
+		StartDebugBuild();
+		DebugButton("1K", 2);
+		Until(() => PlayerController.GetRuby() == 1000 && User().gold == 1000);
+		DebugButton("=0", 2);
+		Until(() => PlayerController.GetRuby() == 0);
+		int coins = PlayerController.GetCatCoin();
+		DebugButton("1K", 3);
+		Assert.Equal(coins + 1000, PlayerController.GetCatCoin());
+
+		int level = PlayerController.GetLevel();
+		DebugButton("+100");
+		Assert.Equal(level + 100, PlayerController.GetLevel());
+		int experience = PlayerController.GetExperience();
+		DebugButton("+100", 2);
+		Assert.Equal(experience + 100, PlayerController.GetExperience());
+
+		// All Extend opens the bridge, the staircase and the signboards' land and repairs the fishing
+		// spot, paid from the coins.
+		DebugButton("1G");
+		DebugButton("All Extend");
+		FirstMapManager island = MapController.sInstance.GetFirstMapManager();
+		Assert.True(island.GetBrokenBridge().HasOpenedBridge());
+		Assert.True(island.transform.Find("BrokenStaircaseBase").GetComponent<ExtendFieldManager>().HasAllExtended());
+		Assert.All(GameObject.Find("Game/BushBox").GetComponentsInChildren<ExtendFieldManager>(true), field => Assert.True(field.HasAllExtended()));
+		Assert.True(Run(10, () => FishingController.sInstance.HasExtended()));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The game started as the player's --debug starts it, on a new device: its own server takes
+	// the debug calls.
+	private void StartDebugBuild()
+	{
 		Engine.Quit();
 		Engine.Reset();
 		Property.debugMenu = true;
-		Player.Scene.Start("Main");
-		Until(() => PlayerController.sInstance != null && PlayerController.sInstance.m_UserId != 0 && SaveDataManager.GetLoadFinishFlag());
+		StartShippedServer();
+		Application.persistentDataPath = System.IO.Path.Combine(m_Data, "debug");
+		StartDevice();
+	}
 
-		int money = PlayerController.GetMoney();
+	// The debug menu is opened and the nth button of the label in it clicked.
+	private static void DebugButton(string label, int nth = 1)
+	{
 		GUI.Click("DebugMenu");
 		Run(1);
-		GUI.Click("1K");
+		GUI.Click(label, nth);
 		Run(1);
-		Assert.Equal(money + 1000, PlayerController.GetMoney());
-		long before = GameController.GetNowTime();
-		GUI.Click("DebugMenu");
-		Run(1);
-		GUI.Click("+1h");
-		Run(1);
-		Assert.True(GameController.GetNowTime() - before >= 3600L * 10000000L);
-		Assert.NotNull(Object.FindObjectOfType<DebugInfo>());
 	}
 
 	// The account dialog from the screen's account button, the mail and the password typed.
