@@ -23,6 +23,8 @@ public abstract class EngineTest : IDisposable
 		typeof(ServerStatusController).GetField("m_Requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ServerStatusController.sInstance, false);
 		Application.persistentDataPath = m_Data;
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
+		// The day's login bonus would open over the island at the restarts of the other jobs' tests.
+		m_Server.Data.loginBonus.Clear();
 	}
 
 	// The game server as the player starts it, with its shipped data, in place of the test's.

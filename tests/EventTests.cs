@@ -178,15 +178,15 @@ public class EventTests : EngineTest
 	[Fact]
 	public void TheLoginBonusIsGivenAtTheFirstStartOfTheDay()
 	{
+		StartShippedServer();
 		UserRecord user = Start();
-		m_Server.Data.loginBonus.Add(new ServerData.BonusItem { id = 0, name = "ruby", count = 2 });
 		Restart();
 		Until(() => { lock (m_Server.State.Lock) return user.presents.Count == 1; });
 		Until(() => UIController.sInstance.transform.FindChild("PresentIcon").gameObject.activeSelf);
 		// Its dialog shows the day's gift; a tap on its button closes it.
 		LoginBonusDialog bonus = UIController.GetDialog<LoginBonusDialog>("DialogLoginBonus");
 		Until(() => PanelManager.m_CurrentPanel == bonus && PanelManager.GetState() == PanelState.OPENED);
-		Assert.Equal("x2", bonus.transform.Find("Count").GetComponent<TextMeshHelper>().text);
+		Assert.Equal("x1", bonus.transform.Find("Count").GetComponent<TextMeshHelper>().text);
 		TapOnScreen(bonus.transform.Find("OkButton"));
 		Until(() => !bonus.gameObject.activeSelf);
 

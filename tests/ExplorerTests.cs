@@ -213,7 +213,8 @@ public class ExplorerTests : EngineTest
 	public void AScoopSendsACatDiggingAndItsFindsAndLotteryRubiesAreTakenWithATap()
 	{
 		StartIsland();
-		m_Server.Data.explorerRubyLottery = new GameServer.ServerData.Lottery { rate = 1.0, count = 3 };
+		// The server's lottery (a chance of three rubies) is drawn as won.
+		m_Server.Data.explorerRubyLottery.rate = 1.0;
 		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 2);
 		ExplorerManager explorer = Explorer;

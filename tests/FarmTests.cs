@@ -412,7 +412,6 @@ public class FarmTests : EngineTest
 	[Fact]
 	public void HarvestingUpToTheFarmAchievementDepositsItsRewardOnce()
 	{
-		m_Server.Data.achievementRewardGold = 3;
 		StartIsland();
 		FieldManager[] fields = Fields();
 		Tap(fields[0]);

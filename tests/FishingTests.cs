@@ -151,7 +151,6 @@ public class FishingTests : EngineTest
 	[Fact]
 	public void AFishCaughtDuringTheServersEventCountsInItsDictionary()
 	{
-		m_Server.Data.fishDictionaryEvent = "summer";
 		StartIsland();
 		// The game learns the event when it is taken up again (the first start asked before the
 		// account existed).

@@ -69,6 +69,8 @@ public class MiniGameTests : IDisposable
 	{
 		string data = Path.Combine(Path.GetTempPath(), "minigames-" + Guid.NewGuid().ToString("N"));
 		GameServer.GameHttpServer server = Player.Program.StartLocalServer();
+		// The day's login bonus would open over the island at the second start.
+		server.Data.loginBonus.Clear();
 		try
 		{
 			Engine.Reset();
