@@ -17,6 +17,9 @@ public class HTTPRequest2 : Singleton<HTTPRequest2>
 
 	private int m_ConnectingCount = 0;
 
+	// The account of a new device is being made; the requests sent meanwhile wait for its session.
+	private bool m_MakingAccount = false;
+
 	protected override void Initialize()
 	{
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -53,6 +56,19 @@ public class HTTPRequest2 : Singleton<HTTPRequest2>
 			BeginConnecting();
 		}
 
+		// At a new device's first start the requests sent in the frame that makes its account wait
+		// for that account's session (WebRequestStart makes it), instead of being refused.
+		bool makesAccount = api == WebRequest.API_USER_CREATE;
+		m_MakingAccount |= makesAccount;
+		if (!makesAccount && string.IsNullOrEmpty(CookieManager.I.MainToken))
+		{
+			yield return null;
+			while (m_MakingAccount)
+			{
+				yield return null;
+			}
+		}
+
 		string url = Property.ServerURL.TrimEnd('/') + api;
 		Dictionary<string, string> headers = CookieManager.I.GetHeaders();
 		WWW www;
@@ -74,6 +90,7 @@ public class HTTPRequest2 : Singleton<HTTPRequest2>
 			www = new WWW(url, form.data, headers);
 		}
 		yield return www;
+		m_MakingAccount &= !makesAccount;
 
 		if (showPanel)
 		{

@@ -12,7 +12,7 @@ using Nyanko;
 /// </summary>
 public class WebRequest : MonoBehaviour
 {
-	private const string API_USER_CREATE = "/user/create";
+	public const string API_USER_CREATE = "/user/create";
 	private const string API_USER_MY = "/user/my";
 	private const string API_USER_PARAM = "/user/param";
 	private const string API_USER_AGE = "/user/age";

@@ -180,7 +180,6 @@ public class EventTests : EngineTest
 	{
 		StartShippedServer();
 		UserRecord user = Start();
-		Restart();
 		Until(() => { lock (m_Server.State.Lock) return user.presents.Count == 1; });
 		Until(() => UIController.sInstance.transform.FindChild("PresentIcon").gameObject.activeSelf);
 		// Its dialog shows the day's gift; a tap on its button closes it.
