@@ -213,7 +213,8 @@ public class ExplorerTests : EngineTest
 	public void AScoopSendsACatDiggingAndItsFindsAndLotteryRubiesAreTakenWithATap()
 	{
 		StartIsland();
-		m_Server.Data.explorerRubyLottery = new GameServer.ServerData.Lottery { rate = 1.0, count = 3 };
+		// The server's lottery (a chance of three rubies) is drawn as won.
+		m_Server.Data.explorerRubyLottery.rate = 1.0;
 		OpenCave();
 		PlayerController.AddItemCount(ItemList.EXPLORERSCOOP, 2);
 		ExplorerManager explorer = Explorer;
@@ -255,6 +256,28 @@ public class ExplorerTests : EngineTest
 		Assert.Equal(gold + 3, User.gold);
 		Assert.True(ExplorerController.GetLotteryRubyResult());
 		Assert.Equal(3, ExplorerController.GetLotteryRubyCount());
+	}
+
+	[Fact]
+	public void AScoopMadeAtTheScoopFactoryDigs()
+	{
+		StartIsland();
+		OpenCave();
+		PlayerController.AddItemCount(ItemList.WHEAT, 2);
+		Transform factory = ExplorerController.GetScoopFactory();
+		TapIsland(factory);
+		TapUI("FacilityPanel/Button_0");
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.WHEAT));
+		Later(300);
+		Assert.True(Run(1800, () => PlayerController.GetFreeCatCount() == 1));
+		TapIsland(factory);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.EXPLORERSCOOP));
+
+		TapIsland(Explorer.transform);
+		Drag("ExplorerPopUp/EXPLORERSCOOP", Explorer.transform);
+		Assert.Equal(ExplorerManager.ExplorerState.EXPLORING, Explorer.m_ExplorerState);
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.EXPLORERSCOOP));
+		Assert.Equal("", m_Errors.ToString());
 	}
 
 	[Fact]

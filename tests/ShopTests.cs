@@ -311,6 +311,17 @@ public class ShopTests : EngineTest
 		Assert.Equal(2, user.gold);
 	}
 
+	[Fact]
+	public void TheAxesBuyPanelShowsItsRubyPrice()
+	{
+		PlayerController.AddExperience(350);
+		ShopDialog shop = OpenShop();
+		Tap(ScrollTo(shop, ItemList.AX).transform.Find("Unlocked/Icon"));
+		Run(5);
+		Assert.Equal("3", shop.AkindoDialog.m_PriceText.text);
+		Assert.Equal("IconAtlasRuby", shop.AkindoDialog.m_PriceIcon.textureName);
+	}
+
 	// The axe tutorial of a new player: the axe and the pickaxe are bought from the shelves it
 	// points at, its tree is tapped once the cliff top's right signboard has opened its land, then
 	// its rock, and the tutorial ends.
@@ -404,10 +415,10 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// A new player goes through the first tutorial by taps: the shop button it points at, a cat
-	// bought from its shelf to build the bakery (closing the shop sends the tutorial back to the
-	// shop button), and the bakery bought with the coins left and set down on the island; the
-	// finished tutorial does not start again.
+	// A new player goes through the first tutorial by taps: the shop button it points at, the
+	// bakery it points at refused for want of a free cat, a cat bought from its shelf to build it
+	// (closing the shop sends the tutorial back to the shop button), and the bakery bought with the
+	// coins left and set down on the island; the finished tutorial does not start again.
 	[Fact]
 	public void ANewPlayerGoesThroughTheBakeryTutorialByTaps()
 	{
@@ -416,8 +427,13 @@ public class ShopTests : EngineTest
 		Assert.Equal(0, PlayerController.GetAllCatCount());
 		ShopDialog shop = OpenShop();
 		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Buy(shop, ItemList.BAKERY);
+		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
+		Tap(DialogBase.sInstance.transform.Find("OkButton"));
+		Run(15);
 		Buy(shop, ItemList.NYANKO);
 		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Assert.True(bakery.line.UIArrow.activeSelf);
 		Run(300, () => PlayerController.GetFreeCatCount() > 0);
 		LookAt(new Vector2Int(18, 11));
 		shop = OpenShop();
@@ -430,6 +446,47 @@ public class ShopTests : EngineTest
 		Player.Scene.Start("Main");
 		Until(() => PlayerController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
 		Assert.Null(TutorialController.GetRunningTutorial("Bakery"));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The bread tutorial that follows it: the meter of the bakery being built and, once the bakery
+	// has opened, its panel are closed by a tap beside them; the bread queued and the panel closed,
+	// the tutorial ends and the banana tree's runs.
+	[Fact]
+	public void TheBreadTutorialEndsWhenTheBakerysPanelIsTappedAway()
+	{
+		Buy(OpenShop(), ItemList.NYANKO);
+		Run(300, () => PlayerController.GetFreeCatCount() > 0);
+		Buy(OpenShop(), ItemList.BAKERY);
+		PlaceAt(new Vector2Int(18, 11));
+		TutorialBase bread = TutorialController.GetRunningTutorial("CreateBread");
+		System.Func<string> step = () => Tutorial_CreateBread.GetStateName(bread.Progress);
+		Vector3 bakery = Placed(ItemList.BAKERY).transform.position;
+		Vector3 beside = bakery + new Vector3(0, -3, 0);
+		GameCamera.InstantMove(bakery);
+		Tap(Camera.main, bakery);
+		Assert.True(GrowMeter.sInstance.gameObject.activeSelf);
+		Tap(Camera.main, beside);
+		Assert.False(GrowMeter.sInstance.gameObject.activeSelf);
+
+		// The wheat is harvested while the bakery is built.
+		GameCamera.InstantMove(GameController.sInstance.m_FieldBox.transform.GetChild(0).position);
+		FarmTests.HarvestTheWheat();
+		GameCamera.InstantMove(bakery);
+		Property.debugMenu = true;
+		GameController.sInstance.m_DeltaTime += 600 * 10000000L;
+		Until(() => { Tap(Camera.main, Vector3.zero); return step() == "WAIT_OPEN_POPUP"; });
+		Tap(Camera.main, bakery);
+		Run(300, () => TouchController.m_TouchableFlag);
+		Tap(Camera.main, bakery);
+		Assert.Equal("MSG2", step());
+		Tap(Camera.main, Vector3.zero);
+		Tap(UIController.sInstance.transform.Find("FacilityPanel/Button_0"));
+		Assert.Equal("FACILITY1", step());
+		Tap(Camera.main, beside);
+		Assert.False(UIController.IsOpenProcessingFacilityUI());
+		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.IsTutorialEnd("CreateBread"); });
+		Assert.NotNull(TutorialController.GetRunningTutorial("Banana"));
 		Assert.Equal("", m_Errors.ToString());
 	}
 

@@ -165,7 +165,7 @@ public class UITests : EngineTest
 	[Fact]
 	public void DialogsOpenInOrderOverTheDarkBackground()
 	{
-		Transform background = UI("BackGround");
+		Transform background = UI("DarkBackGround");
 		DialogBase list = OpenOrderLine();
 		Run(10);
 		Assert.Equal(list.transform.position.z + 3, background.position.z);
@@ -341,25 +341,76 @@ public class UITests : EngineTest
 	{
 		Assert.Null(Object.FindObjectOfType<DebugMenu>());
 		Assert.Null(Object.FindObjectOfType<DebugInfo>());
+		StartDebugBuild();
+
+		int money = PlayerController.GetMoney();
+		DebugButton("1K");
+		Assert.Equal(money + 1000, PlayerController.GetMoney());
+		long before = GameController.GetNowTime();
+		DebugButton("+1h");
+		Assert.True(GameController.GetNowTime() - before >= 3600L * 10000000L);
+		Assert.NotNull(Object.FindObjectOfType<DebugInfo>());
+	}
+
+	// The debug menu's rows share their buttons' labels; each is clicked as the nth of its label.
+	[Fact]
+	public void TheDebugMenusRubyCoinLevelExpAndExtendButtonsDoWhatTheirLabelsSay()
+	{
+		StartDebugBuild();
+		DebugButton("1K", 2);
+		Until(() => PlayerController.GetRuby() == 1000 && User().gold == 1000);
+		DebugButton("=0", 2);
+		Until(() => PlayerController.GetRuby() == 0);
+		int coins = PlayerController.GetCatCoin();
+		DebugButton("1K", 3);
+		Assert.Equal(coins + 1000, PlayerController.GetCatCoin());
+
+		int level = PlayerController.GetLevel();
+		DebugButton("+100");
+		Assert.Equal(level + 100, PlayerController.GetLevel());
+		int experience = PlayerController.GetExperience();
+		DebugButton("+100", 2);
+		Assert.Equal(experience + 100, PlayerController.GetExperience());
+
+		// All Extend opens the bridge, the staircase and the signboards' land and repairs the fishing
+		// spot, paid from the coins.
+		DebugButton("1G");
+		DebugButton("All Extend");
+		FirstMapManager island = MapController.sInstance.GetFirstMapManager();
+		Assert.True(island.GetBrokenBridge().HasOpenedBridge());
+		Assert.True(island.transform.Find("BrokenStaircaseBase").GetComponent<ExtendFieldManager>().HasAllExtended());
+		Assert.All(GameObject.Find("Game/BushBox").GetComponentsInChildren<ExtendFieldManager>(true), field => Assert.True(field.HasAllExtended()));
+		Assert.True(Run(10, () => FishingController.sInstance.HasExtended()));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The game started as the player's --debug starts it, on a new device: its own server takes
+	// the debug calls.
+	private void StartDebugBuild()
+	{
 		Engine.Quit();
 		Engine.Reset();
 		Property.debugMenu = true;
-		Player.Scene.Start("Main");
-		Until(() => PlayerController.sInstance != null && PlayerController.sInstance.m_UserId != 0 && SaveDataManager.GetLoadFinishFlag());
+		StartShippedServer();
+		Application.persistentDataPath = System.IO.Path.Combine(m_Data, "debug");
+		StartDevice();
+	}
 
-		int money = PlayerController.GetMoney();
+	// The debug menu is opened and the nth button of the label in it clicked.
+	private static void DebugButton(string label, int nth = 1)
+	{
 		GUI.Click("DebugMenu");
 		Run(1);
-		GUI.Click("1K");
+		GUI.Click(label, nth);
 		Run(1);
-		Assert.Equal(money + 1000, PlayerController.GetMoney());
-		long before = GameController.GetNowTime();
-		GUI.Click("DebugMenu");
-		Run(1);
-		GUI.Click("+1h");
-		Run(1);
-		Assert.True(GameController.GetNowTime() - before >= 3600L * 10000000L);
-		Assert.NotNull(Object.FindObjectOfType<DebugInfo>());
+	}
+
+	// A field tapped and the text typed on the keyboard.
+	private static void Type(Transform field, string text)
+	{
+		Tap(OnScreen(field));
+		TouchScreenKeyboard.Submit(text);
+		Run(2);
 	}
 
 	// The account dialog from the screen's account button, the mail and the password typed.
@@ -368,24 +419,51 @@ public class UITests : EngineTest
 		Tap(OnScreen(UI("AccountButton")));
 		Assert.True(Run(30, () => Front() is ModelChangeDialog && Front().GetState() == PanelState.OPENED));
 		Transform view = Front().transform.Find("Mail");
-		Tap(OnScreen(view.Find("MailInputButton")));
-		TouchScreenKeyboard.Submit(mail);
-		Tap(OnScreen(view.Find("PassWordInputButton")));
-		TouchScreenKeyboard.Submit(password);
-		Run(2);
+		Type(view.Find("MailInputButton"), mail);
+		Type(view.Find("PassWordInputButton"), password);
 		return view;
+	}
+
+	// The message in front is tapped away, back to the account dialog.
+	private static void Refused()
+	{
+		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() is ModelChangeDialog);
 	}
 
 	[Fact]
 	public void AnAccountMadeHereTakesTheIslandToAnotherDeviceAndARestartKeepsIt()
 	{
-		// The account is made and the island, with the money earned, backed up to it.
+		// A password too short to log in with and a confirmation that differs are refused.
 		UserRecord owner = m_Server.State.FindById(PlayerController.GetUserId());
 		PlayerController.AddMoney(4321 - PlayerController.GetMoney());
-		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("RegisterButton")));
+		Transform account = TypeAccount("tama@example.com", "nyan");
+		Tap(OnScreen(account.Find("RegisterButton")));
+		Refused();
+		Type(account.Find("PassWordInputButton"), "nyanko");
+		Tap(OnScreen(account.Find("RegisterButton")));
+		Transform register = Front().transform.Find("Forget");
+		Type(register.Find("Register/ConfirmPassWordInputButton"), "nyanka");
+		Tap(OnScreen(register.Find("QuestionForgetButton")));
+		Tap(OnScreen(register.Find("Questions/Question3")));
+		Type(register.Find("QuestionAnswerForgetInputButton"), "tora");
+		Tap(OnScreen(register.Find("Register/CreateAccountButton")));
+		Refused();
+		lock (m_Server.State.Lock)
+			Assert.Null(owner.account);
+
+		// The account is made with the question and answer, and the island, with the money
+		// earned, backed up to it.
+		Type(register.Find("Register/ConfirmPassWordInputButton"), "nyanko");
+		Tap(OnScreen(register.Find("Register/CreateAccountButton")));
 		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok");
 		lock (m_Server.State.Lock)
+		{
 			Assert.Equal("nyanko", owner.account.password);
+			Assert.Equal(2, owner.account.secretQuestionType);
+			Assert.Equal("tora", owner.account.secretQuestionAnswer);
+		}
 
 		// Another device logs in: the island restored from the account runs, and stays after a restart.
 		Engine.Reset();
@@ -409,19 +487,15 @@ public class UITests : EngineTest
 	{
 		Tap(OnScreen(TypeAccount("tama@example.com", "nyanko").Find("InquiryButton")));
 		Transform forget = Front().transform.Find("Forget");
-		Tap(OnScreen(forget.Find("MailForgetInputButton")));
-		TouchScreenKeyboard.Submit("tama@example.com");
-		Tap(OnScreen(forget.Find("QuestionAnswerForgetInputButton")));
-		TouchScreenKeyboard.Submit("tora");
-		Tap(OnScreen(forget.Find("SendMailButton")));
-		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
-		Tap(OnScreen(Front().transform.Find("OkButton")));
-		Until(() => Front() is ModelChangeDialog);
+		Type(forget.Find("Inquiry/MailForgetInputButton"), "tama@example.com");
+		Type(forget.Find("QuestionAnswerForgetInputButton"), "tora");
+		Tap(OnScreen(forget.Find("Inquiry/SendMailButton")));
+		Refused();
 
 		Tap(OnScreen(forget.Find("QuestionForgetButton")));
 		Tap(OnScreen(forget.Find("Questions/Question2")));
 		Assert.False(forget.Find("Questions").gameObject.activeSelf);
-		Tap(OnScreen(forget.Find("SendMailButton")));
+		Tap(OnScreen(forget.Find("Inquiry/SendMailButton")));
 		Assert.False(Run(30, () => Front() is CautionDialog));
 	}
 
