@@ -19,7 +19,9 @@ public abstract class EngineTest : IDisposable
 	{
 		Console.SetError(m_Errors);
 		Engine.Reset();
-		// A server status request cut off by the last test's reset is not waited for, as in a new process.
+		// Touches are taken, and a server status request cut off by the last test's reset is not
+		// waited for, as in a new process.
+		TouchController.m_TouchableFlag = true;
 		typeof(ServerStatusController).GetField("m_Requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ServerStatusController.sInstance, false);
 		Application.persistentDataPath = m_Data;
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;

@@ -281,15 +281,9 @@ public class EventTests : EngineTest
 		Frames(2);
 	}
 
-	// A button of the screen, once the messages of the requests refused before the account existed
-	// are tapped away.
+	// A button of the screen.
 	private static Transform ScreenButton(string button)
 	{
-		while (Run(60, () => Front() is CautionDialog && Front().GetState() == PanelState.OPENED))
-		{
-			TapOn(Front().transform.Find("OkButton"));
-			Frames(15);
-		}
 		return UIController.sInstance.transform.Find(button);
 	}
 

@@ -34,9 +34,7 @@ public class FarmTests : EngineTest
 		Player.Scene.Start("Main");
 		Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		Run(30);
-		// The notices of the requests refused before the account existed are closed, and the
-		// camera is put over the farm.
-		CloseDialogs();
+		// The camera is put over the farm.
 		GameCamera.InstantMove(Fields()[0].transform.position);
 	}
 

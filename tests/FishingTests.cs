@@ -25,12 +25,6 @@ public class FishingTests : EngineTest
 		Player.Scene.Start("Main");
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
 		Run(30);
-		// The messages of the requests refused before the account existed are closed.
-		for (int i = 0; i < 10 && Singleton<DialogManager>.I.ForefrontPanel != null; i++)
-		{
-			Tap(UICamera.Get(), Singleton<DialogManager>.I.ForefrontPanel.transform.Find("OkButton").position);
-			Run(20);
-		}
 		CatController.PurchaseNewCat();
 		Run(60);
 	}
@@ -152,10 +146,6 @@ public class FishingTests : EngineTest
 	public void AFishCaughtDuringTheServersEventCountsInItsDictionary()
 	{
 		StartIsland();
-		// The game learns the event when it is taken up again (the first start asked before the
-		// account existed).
-		Engine.Pause(true);
-		Engine.Pause(false);
 		Assert.True(Run(60, () => EventFishDictionarySettings.I.IsEventEnable()));
 		FishingController.sInstance.UnlockFishing();
 		FishingController.BuyRod("FISHINGROD");
@@ -170,8 +160,7 @@ public class FishingTests : EngineTest
 		Engine.Pause(true);
 		Engine.Pause(false);
 		string kept = null;
-		Assert.True(Run(300, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()).fishDictionary.TryGetValue("summer", out kept); }));
-		Assert.Contains("\"c\":1", kept);
+		Assert.True(Run(300, () => { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()).fishDictionary.TryGetValue("summer", out kept) && kept.Contains("\"c\":1"); }));
 	}
 
 	[Fact]

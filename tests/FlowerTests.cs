@@ -91,6 +91,7 @@ public class FlowerTests : EngineTest
 	[Fact]
 	public void ABoughtBedIsSetDownAndTheSeedDraggedFromItsPopUpIsPlanted()
 	{
+		m_Server.Data.functions.Remove("AUTUMN_FLOWER");
 		StartIsland();
 		PlayerController.AddItemCount(ItemList.FLORISTSEEDSPRINGNORMAL, 1);
 		FlowerBedManager bed = BuyAndSetDownABed();

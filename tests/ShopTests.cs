@@ -12,12 +12,9 @@ public class ShopTests : EngineTest
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		Run(30);
-		// The requests sent before the account existed were refused: the player reads and closes it.
-		while (DialogBase.sInstance is CautionDialog)
-		{
-			Tap(DialogBase.sInstance.transform.Find("OkButton"));
-			Run(15);
-		}
+		// The first tutorial's speech is read on.
+		TapAside();
+		Run(15);
 	}
 
 	public override void Dispose()
@@ -316,8 +313,7 @@ public class ShopTests : EngineTest
 	{
 		PlayerController.AddExperience(350);
 		ShopDialog shop = OpenShop();
-		Tap(ScrollTo(shop, ItemList.AX).transform.Find("Unlocked/Icon"));
-		Run(5);
+		TapItem(shop, ItemList.AX);
 		Assert.Equal("3", shop.AkindoDialog.m_PriceText.text);
 		Assert.Equal("IconAtlasRuby", shop.AkindoDialog.m_PriceIcon.textureName);
 	}
@@ -475,17 +471,17 @@ public class ShopTests : EngineTest
 		GameCamera.InstantMove(bakery);
 		Property.debugMenu = true;
 		GameController.sInstance.m_DeltaTime += 600 * 10000000L;
-		Until(() => { Tap(Camera.main, Vector3.zero); return step() == "WAIT_OPEN_POPUP"; });
+		Until(() => { TapAside(); return step() == "WAIT_OPEN_POPUP"; });
 		Tap(Camera.main, bakery);
 		Run(300, () => TouchController.m_TouchableFlag);
 		Tap(Camera.main, bakery);
 		Assert.Equal("MSG2", step());
-		Tap(Camera.main, Vector3.zero);
+		TapAside();
 		Tap(UIController.sInstance.transform.Find("FacilityPanel/Button_0"));
 		Assert.Equal("FACILITY1", step());
 		Tap(Camera.main, beside);
 		Assert.False(UIController.IsOpenProcessingFacilityUI());
-		Until(() => { Tap(Camera.main, Vector3.zero); return TutorialController.IsTutorialEnd("CreateBread"); });
+		Until(() => { TapAside(); return TutorialController.IsTutorialEnd("CreateBread"); });
 		Assert.NotNull(TutorialController.GetRunningTutorial("Banana"));
 		Assert.Equal("", m_Errors.ToString());
 	}

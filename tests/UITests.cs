@@ -8,8 +8,7 @@ using Xunit;
 [Collection("Engine")]
 public class UITests : EngineTest
 {
-	// The island's first start; the messages of the requests refused before the account existed
-	// are tapped away as the player does.
+	// The island's first start.
 	public UITests()
 	{
 		StartDevice();
@@ -20,11 +19,6 @@ public class UITests : EngineTest
 		TutorialsDone.Mark();
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
-		while (Run(60, () => Front() != null && Front().GetState() == PanelState.OPENED))
-		{
-			Tap(OnScreen(Front().transform.Find("OkButton")));
-			Run(15);
-		}
 	}
 
 	public override void Dispose()
