@@ -451,13 +451,16 @@ public class UITests : EngineTest
 		// earned, backed up to it.
 		Type(register.Find("Register/ConfirmPassWordInputButton"), "nyanko");
 		Tap(OnScreen(register.Find("Register/CreateAccountButton")));
-		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok");
+		Until(() => Front() is CautionDialog && Front().transform.Find("Message").GetComponent<TextMeshHelper>().text == "ok" && Front().GetState() == PanelState.OPENED);
 		lock (m_Server.State.Lock)
 		{
 			Assert.Equal("nyanko", owner.account.password);
 			Assert.Equal(2, owner.account.secretQuestionType);
 			Assert.Equal("tora", owner.account.secretQuestionAnswer);
 		}
+		// The message is read and closed.
+		Tap(OnScreen(Front().transform.Find("OkButton")));
+		Until(() => Front() == null && TouchController.m_TouchableFlag);
 
 		// Another device logs in: the island restored from the account runs, and stays after a restart.
 		Engine.Reset();
