@@ -250,6 +250,7 @@ public abstract class DialogBase : MonoBehaviour
 		{
 			m_AfterCloseAction = afterAct;
 		}
+		m_NowPlayAnimName = string.Empty;
 		m_State = PanelState.FINISH_CLOSE;
 		FinishClosing();
 	}
