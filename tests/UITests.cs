@@ -19,6 +19,8 @@ public class UITests : EngineTest
 		TutorialsDone.Mark();
 		Player.Scene.Start("Main");
 		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		// The start's other requests are answered (each reply sets the rubies the server held).
+		Run(60);
 	}
 
 	public override void Dispose()
