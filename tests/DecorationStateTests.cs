@@ -160,8 +160,10 @@ public class DecorationStateTests : EngineTest
 		Character[] all = Enumerable.Range(0, cats).Select(i => CatController.PurchaseNewCat()).ToArray();
 		Until(() => all.All(c => c.State == CharacterState.Walk), 20f, "free cats");
 
+		// Each call sends a cat to a random entry point, and some (the ryotei's back seat) start
+		// nothing when the decoration is empty, so a few calls may pass first.
 		Character cat = null;
-		Until(() => (cat = all.FirstOrDefault(c => c.State == state)) != null, 60f, "the decoration's state");
+		Until(() => (cat = all.FirstOrDefault(c => c.State == state)) != null, 300f, "the decoration's state");
 		Until(() => decoparts.IsBusy(), 1f, "the decoration busy");
 		Until(() => cat.State != state, 120f, "the end of the state");
 		Until(() => cat.State == CharacterState.Walk, 10f, "walking again");
