@@ -401,9 +401,10 @@ public static class SaveDataManager
 		{
 			return s_PendingObjects.Count > 0;
 		}
+		Transform[] factories = SceneFactories();
 		foreach (ObjectManager obj in GameController.sInstance.m_Game.GetComponentsInChildren<ObjectManager>(true))
 		{
-			if (!obj.IsFixed())
+			if (!obj.IsFixed() && Array.IndexOf(factories, obj.transform) < 0)
 			{
 				continue;
 			}
@@ -539,9 +540,10 @@ public static class SaveDataManager
 		GameObject game = (GameController.sInstance != null) ? GameController.sInstance.m_Game : null;
 		if (game != null)
 		{
+			Transform[] factories = SceneFactories();
 			foreach (ObjectManager obj in game.GetComponentsInChildren<ObjectManager>(true))
 			{
-				if (obj.IsFixed())
+				if (obj.IsFixed() || Array.IndexOf(factories, obj.transform) >= 0)
 				{
 					island.objects.Add(CollectObject(obj));
 				}
@@ -636,6 +638,13 @@ public static class SaveDataManager
 			}
 		}
 		return data;
+	}
+
+	// The factories that stand in the scene off the map grid (the bait and scoop factories); they
+	// are kept with the objects placed on the map.
+	private static Transform[] SceneFactories()
+	{
+		return new[] { FishingController.GetBaitFactory(), ExplorerController.GetScoopFactory() };
 	}
 
 	private static SaveDataModel_2.ObjectState CollectObject(ObjectManager obj)

@@ -315,8 +315,16 @@ public class FishingTests : EngineTest
 		Tap(GameCamera.Get(), factory.position);
 		TapUI("FacilityPanel/Button_0");
 		Assert.Equal(0, PlayerController.GetItemCount(ItemList.WHEAT));
+		// Queued, the bait is still queued after a restart.
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		Run(60);
+		factory = FishingController.GetBaitFactory();
+		Assert.Equal(new[] { ItemList.FISHINGBAIT }, factory.GetComponent<ProcessingFacilityManager>().GetWaitItemList().ToArray());
 		Later(300);
 		Assert.True(Run(1800, () => PlayerController.GetFreeCatCount() == 1));
+		LookAt(factory.position);
 		Tap(GameCamera.Get(), factory.position);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
 
