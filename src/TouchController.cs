@@ -463,7 +463,8 @@ public class TouchController : MonoBehaviour
 		{
 			m_HitObj = hit.transform.gameObject;
 		}
-		// The facility panel and the grow meter close too; the meter, shown over the island, stays for its button.
+		// A touch beside them closes the facility panel and the grow meter too; one on the meter (a UI
+		// part shown over the island) keeps it open for its button.
 		if (m_HitObj == null || !UIController.IsUIObject(m_HitObj.transform))
 		{
 			UIController.AllPopUpClose();
