@@ -1,0 +1,218 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Beekeeping as a player at level 3 meets it: the bee tutorial leads to the apiary and a bee on
+// the shop's animal shelf; the bee, fed with astragalus, makes honey that a tap collects, which
+// ends the tutorial that waits for it; the apiary and its bee are kept by the save.
+[Collection("Engine")]
+public class BeeTests : EngineTest
+{
+	public BeeTests()
+	{
+		// Every tutorial has ended but the bee tutorials.
+		TutorialsDone.Mark();
+		TutorialController.SaveData save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.RemoveAll(name => name.StartsWith("Bee"));
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
+	}
+
+	public override void Dispose()
+	{
+		Property.debugMenu = false;
+		base.Dispose();
+	}
+
+	// The island of a new player who has reached level 3.
+	private static void StartIsland()
+	{
+		Player.Scene.Start("Main");
+		Until(() => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
+		Run(30);
+		PlayerController.AddExperience(40);
+		Assert.Equal(3, PlayerController.GetLevel());
+		Run(5);
+	}
+
+	private static void Restart()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		Player.Scene.Start("Main");
+		Until(() => PlayerController.sInstance != null && SaveDataManager.GetLoadFinishFlag());
+		Run(30);
+	}
+
+	// A finger put down on what the camera shows at world and lifted again.
+	private static void Tap(Camera camera, Vector3 world)
+	{
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.SimulateTouch(screen, TouchPhase.Began);
+		Input.SimulateTouch(screen, TouchPhase.Ended);
+		Run(5);
+	}
+
+	private static void TapUI(Transform target)
+	{
+		Tap(UICamera.Get(), target.position);
+	}
+
+	// A tap on the screen's corner, away from what the island shows, as a speech is read on.
+	private static void TapAside()
+	{
+		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
+	}
+
+	// The island dragged until the point is in view, and tapped there.
+	private static void TapIsland(Vector3 world)
+	{
+		FishingTests.LookAt(world);
+		Tap(Camera.main, world);
+		Run(25);
+	}
+
+	private static ShopDialog OpenShop()
+	{
+		TapUI(UIController.sInstance.transform.Find("ShopButton"));
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		return shop;
+	}
+
+	// Taps the item on the shelf, then the shopkeeper's buy button.
+	private static void Buy(ShopDialog shop, ItemList item)
+	{
+		ShopTests.TapItem(shop, item);
+		TapUI(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+	}
+
+	// Drags the object being placed onto the cell, then taps the decide button.
+	private static void PlaceAt(Vector2Int cell)
+	{
+		ObjectManager placing = ObjectManager.m_MovingObject;
+		Vector3 from = Camera.main.WorldToScreenPoint(placing.transform.position);
+		Vector3 to = Camera.main.WorldToScreenPoint(MapController.sInstance.GetPositionByCoord(cell));
+		Input.SimulateTouch(from, TouchPhase.Began);
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.SimulateTouch(Vector3.Lerp(from, to, i / 5f), TouchPhase.Moved);
+		}
+		Input.SimulateTouch(to, TouchPhase.Ended);
+		Run(8);
+		TapUI(AssistButtons.sInstance.m_DecideButton.transform);
+		Run(3);
+	}
+
+	// Time passes on the island: the debug menu's button puts the game's clock forward.
+	private static void TimePasses(string button)
+	{
+		Property.debugMenu = true;
+		if (UnityEngine.Object.FindObjectOfType<DebugMenu>() == null)
+		{
+			new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		}
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click(button);
+		Run(5);
+	}
+
+	private static DomesticAnimalManager Apiary()
+	{
+		return GameController.sInstance.m_ApiaryBox.GetComponentInChildren<DomesticAnimalManager>();
+	}
+
+	private static AnimalManager Bee()
+	{
+		return Apiary().GetComponentsInChildren<AnimalManager>(true).Single();
+	}
+
+	// The step a bee tutorial runs, or null when it does not run.
+	private static string Step(string tutorial)
+	{
+		TutorialBase running = TutorialController.GetRunningTutorial(tutorial);
+		if (running == null)
+		{
+			return null;
+		}
+		return running is Tutorial_Beekeeping ? Tutorial_Beekeeping.GetStateName(running.Progress) : Tutorial_BeeComplete2.GetStateName(running.Progress);
+	}
+
+	// The bee tutorial is followed: the apiary is bought and set down on the cell, then a bee.
+	private static void BuyApiaryAndBee(Vector2Int cell)
+	{
+		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.APIARY) + GameController.GetCoinPrice(ItemList.BEE) - PlayerController.GetMoney(), true);
+		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
+		Until(() => { TapAside(); return Step("Bee") == "SHOP_A1"; });
+		Buy(OpenShop(), ItemList.APIARY);
+		PlaceAt(cell);
+		Until(() => { TapAside(); return Step("Bee") == "SHOP_B1"; });
+		Buy(OpenShop(), ItemList.BEE);
+		Until(() => TutorialUtility.GetBee().Length == 1);
+	}
+
+	// The bee tutorial points at the shop button, the apiary on the animal shelf (refused while the
+	// coins are too few, nothing spent) and the apiary is set down; then at a bee, bought, and it
+	// ends.
+	[Fact]
+	public void TheBeeTutorialLeadsToTheApiaryAndABee()
+	{
+		StartIsland();
+		PlayerController.AddMoney(300 - PlayerController.GetMoney(), true);
+		Until(() => { TapAside(); return Step("Bee") == "SHOP_A1"; });
+		TutorialBase bee = TutorialController.GetRunningTutorial("Bee");
+		Assert.Equal(UIController.sInstance.transform.Find("ShopButton").position, bee.line.UIArrow.transform.position);
+
+		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(new Vector2Int(17, 6)));
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP_A2", Step("Bee"));
+		Until(() => bee.line.UIArrow.activeSelf);
+		Assert.Equal(shop.GetItemTransform("APIARY").position, bee.line.UIArrow.transform.position);
+		Buy(shop, ItemList.APIARY);
+		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
+		Assert.Equal(300, PlayerController.GetMoney());
+		Assert.True(ObjectManager.m_MovingObject == null);
+		TapUI(DialogBase.sInstance.transform.Find("OkButton"));
+		Run(15);
+
+		PlayerController.AddMoney(500 - PlayerController.GetMoney(), true);
+		TapUI(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+		Assert.Equal("SHOP_A3", Step("Bee"));
+		PlaceAt(new Vector2Int(17, 6));
+		Assert.Equal(100, PlayerController.GetMoney());
+		Assert.NotNull(TutorialUtility.GetApiary());
+
+		Until(() => { TapAside(); return Step("Bee") == "SHOP_B1"; });
+		shop = OpenShop();
+		Until(() => Step("Bee") == "SHOP_B2" && bee.line.UIArrow.activeSelf);
+		Assert.Equal(shop.GetItemTransform("BEE").position, bee.line.UIArrow.transform.position);
+		Buy(shop, ItemList.BEE);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Until(() => TutorialController.IsTutorialEnd("Bee"));
+		Until(() => TutorialUtility.GetBee().Length == 1);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The apiary and its fed bee are kept over a restart, and the honey is made after it.
+	[Fact]
+	public void TheApiaryAndItsBeeAreKeptOverARestart()
+	{
+		StartIsland();
+		BuyApiaryAndBee(new Vector2Int(17, 6));
+		TapIsland(Apiary().transform.position);
+		Assert.Equal(AnimalManager.AnimalState.WAITING, Bee().m_State);
+		Run(60);
+		Restart();
+		Assert.NotNull(Apiary());
+		Assert.Equal(new Vector2Int(17, 6), Apiary().GetComponent<ObjectManager>().m_Coord);
+		Assert.True(Bee().gameObject.activeSelf);
+		Assert.Equal(AnimalManager.AnimalState.WAITING, Bee().m_State);
+		TimePasses("+1h");
+		TapIsland(Apiary().transform.position);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.HONEY));
+		Assert.Equal("", m_Errors.ToString());
+	}
+}
