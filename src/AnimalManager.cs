@@ -110,6 +110,7 @@ public class AnimalManager : MonoBehaviour
 		m_State = AnimalState.NONE;
 		m_FeedTime = 0;
 		m_FixedTime = 0f;
+		TutorialController.OnCompletionItem(Product);
 		return true;
 	}
 

@@ -920,6 +920,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
 			m_CompletionItemList.Remove( m_CompletionItemList[ 0 ] );
 			SetCompletionItemIcon();
 			StartCoroutine( CreateGetItem(_itemList, productNum) );
+			TutorialController.OnCompletionItem( _itemList );
 			
 			int ii;
 

@@ -196,6 +196,37 @@ public class BeeTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The bee is fed with astragalus by a tap on the apiary and makes honey over its time; the
+	// tutorial that follows the bee tutorial points at the apiary once the honey is made and ends
+	// when a tap collects it into the items, which the animal achievement counts.
+	[Fact]
+	public void TheBeeIsFedAndItsHoneyCollectedWhichEndsTheHoneyTutorial()
+	{
+		StartIsland();
+		BuyApiaryAndBee(new Vector2Int(17, 6));
+		Until(() => Step("BeeComplete2") == "WAIT_GROW");
+		AnimalManager bee = Bee();
+		int astragalus = PlayerController.GetItemCount(ItemList.ASTRAGALUS);
+		TapIsland(Apiary().transform.position);
+		Assert.Equal(AnimalManager.AnimalState.WAITING, bee.m_State);
+		Assert.Equal(astragalus - 1, PlayerController.GetItemCount(ItemList.ASTRAGALUS));
+
+		TimePasses("+10m");
+		Assert.Equal("WAIT_GROW", Step("BeeComplete2"));
+		TimePasses("+1h");
+		Until(() => Step("BeeComplete2") == "END");
+		Assert.Equal(AnimalManager.AnimalState.FINISH, bee.m_State);
+		Assert.True(TutorialController.GetRunningTutorial("BeeComplete2").line.GameArrow.activeSelf);
+		int experience = PlayerController.GetExperience();
+		TapIsland(Apiary().transform.position);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.HONEY));
+		Assert.Equal(1, AchievementController.GetSaveData().records["ANIMAL"].c);
+		Assert.Equal(AnimalManager.AnimalState.NONE, bee.m_State);
+		Until(() => TutorialController.IsTutorialEnd("BeeComplete2"));
+		Assert.Equal(experience + 6, PlayerController.GetExperience());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	// The apiary and its fed bee are kept over a restart, and the honey is made after it.
 	[Fact]
 	public void TheApiaryAndItsBeeAreKeptOverARestart()
