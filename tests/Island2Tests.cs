@@ -245,6 +245,24 @@ public class Island2Tests : EngineTest
 		TapUI(book.transform.Find("CloseButton"));
 		Until(() => { Tap(new Vector3(10, 10, 0)); return TutorialController.IsTutorialEnd("Island2_Opening3"); }, 60f);
 		Assert.True(TutorialController.sInstance.m_OrderLineButton.activeSelf);
+
+		// The order line the opening brought: each customer comes to the counter in turn, is served
+		// once for its pay, leaves and counts in the book.
+		Customer.CUSTOMER_ID[] line = { Customer.CUSTOMER_ID.PATTERN001, Customer.CUSTOMER_ID.PATTERN012, Customer.CUSTOMER_ID.PATTERN017 };
+		Assert.Equal(line, CustomerManager.GetCustomerList().Select(c => c.CustomerId).ToArray());
+		foreach (Customer.CUSTOMER_ID id in line)
+		{
+			Customer next = null;
+			Until(() => (next = CustomerManager.GetCustomerList().FirstOrDefault(c => c.Island2StackInfoIndex == 0)) != null && next.State == CharacterState.Customer_WaitLine, 60f);
+			Assert.Equal(id, next.CustomerId);
+			FishingTests.LookAt(GameObject.Find("Game/CatShopBox/CATSHOP2_RED").transform.position);
+			money = PlayerController.GetMoney();
+			Serve(next);
+			Assert.Equal(money + CustomerUtil.GetOrder(next.Data.OrderId).Money, PlayerController.GetMoney());
+			Assert.True(CustomerManager.IsLeaving(next));
+			Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(id));
+		}
+		Assert.Equal(line.Length + 1, CustomerManager.sInstance.LotContoller.TotalOrder);
 		TapTram();
 		Assert.True(PlayerController.sInstance.IsFirstMap());
 		int firstTrees = GameController.sInstance.m_TreeBox.transform.childCount;
@@ -259,6 +277,8 @@ public class Island2Tests : EngineTest
 		Assert.Equal(1, GameObject.Find("Game/CatShopBox").transform.childCount);
 		Assert.Null(TutorialController.GetRunningTutorial("Island2_Opening1"));
 		Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(Customer.CUSTOMER_ID.PATTERN006));
+		Assert.All(line, id => Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(id)));
+		Assert.Equal(line.Length + 1, CustomerManager.sInstance.LotContoller.TotalOrder);
 		Assert.Equal("", m_Errors.ToString());
 	}
 
@@ -363,7 +383,9 @@ public class Island2Tests : EngineTest
 
 	// PATTERN002 starts to come once one order is cleared on the island, and the special PATTERN003
 	// only once unlocked by hand: before, with PATTERN001 already there, the draw falls back on
-	// PATTERN001; after, PATTERN002 comes.
+	// PATTERN001; after, PATTERN002 comes, and PATTERN003 once the debug menu unlocks every
+	// customer. Each drawn customer is served once for its reward at the counter, leaves and counts
+	// in the book, and the counts are kept over a restart.
 	[Fact]
 	public void ACustomerWhoseOrderCountIsReachedComesOnlyThen()
 	{
@@ -375,6 +397,28 @@ public class Island2Tests : EngineTest
 		Serve(first);
 		Assert.Equal(1, CustomerManager.sInstance.LotContoller.TotalOrder);
 		Assert.Equal(Customer.CUSTOMER_ID.PATTERN002, NextCustomer().CustomerId);
+		Engine.Run(1);
+		GUI.Click("DebugMenu");
+		Engine.Run(1);
+		GUI.Click("Unlock All Customer");
+		Engine.Run(1);
+		Assert.Equal(Customer.CUSTOMER_ID.PATTERN003, NextCustomer().CustomerId);
+
+		foreach (Customer.CUSTOMER_ID id in new[] { Customer.CUSTOMER_ID.PATTERN001, Customer.CUSTOMER_ID.PATTERN002, Customer.CUSTOMER_ID.PATTERN003 })
+		{
+			Customer next = null;
+			Until(() => (next = CustomerManager.GetCustomerList().FirstOrDefault(c => c.Island2StackInfoIndex == 0)) != null && next.State == CharacterState.Customer_WaitLine, 30f);
+			Assert.Equal(id, next.CustomerId);
+			int money = PlayerController.GetMoney();
+			Serve(next);
+			Assert.Equal(money + CustomerUtil.GetOrder(next.Data.OrderId).Money, PlayerController.GetMoney());
+			Assert.True(CustomerManager.IsLeaving(next));
+		}
+		Restart();
+		Assert.Equal(2, CustomerBookManager.sInstance.GetOrderCount(Customer.CUSTOMER_ID.PATTERN001));
+		Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(Customer.CUSTOMER_ID.PATTERN002));
+		Assert.Equal(1, CustomerBookManager.sInstance.GetOrderCount(Customer.CUSTOMER_ID.PATTERN003));
+		Assert.Equal(4, CustomerManager.sInstance.LotContoller.TotalOrder);
 		Assert.Equal("", m_Errors.ToString());
 	}
 
