@@ -488,6 +488,40 @@ public class Island2Tests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The opening of the building shelf: its speech read, the shop button it points at is tapped,
+	// the shelves scroll to the donut shop, and the arrow on it is on the screen, as the donut
+	// shop's icon is; a tap at the donut shop's centre ends the opening.
+	[Fact]
+	public void TheBuildingShelfsOpeningPointsAtTheDonutShopOnTheScreen()
+	{
+		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.Remove("Island2_Opening5");
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
+		StartSecondIsland();
+		TutorialBase opening = TutorialController.GetRunningTutorial("Island2_Opening5");
+		Until(() =>
+		{
+			if (Tutorial_Island2_Opening5.GetStateName(opening.Progress) == "WAIT_TAP_SHOP_BUTTON")
+				return true;
+			Tap(new Vector3(10, 10, 0));
+			return false;
+		}, 30f);
+		TapUI(UIController.sInstance.transform.Find("ShopButton"));
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED && !shop.transform.Find("Shelves/Top").GetComponent<ShopShelfController>().IsAutoScroll);
+		Transform donut = shop.GetItemTransform(ItemList.DONUTSHOP.ToString());
+		Camera ui = UICamera.Get();
+		Vector3 arrow = ui.WorldToScreenPoint(opening.line.UIArrow.transform.position);
+		Assert.InRange(arrow.x, 0f, Screen.width);
+		Assert.InRange(arrow.y, 0f, Screen.height);
+		Bounds icon = donut.Find("Unlocked/Icon").GetComponent<Collider>().bounds;
+		Assert.InRange(ui.WorldToScreenPoint(icon.min).x, 0f, Screen.width);
+		Assert.InRange(ui.WorldToScreenPoint(icon.max).x, 0f, Screen.width);
+		TapUI(donut);
+		Until(() => TutorialController.IsTutorialEnd("Island2_Opening5"));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	// A food shop on the second island's building shelf is bought for its price and set down.
 	[Fact]
 	public void AFoodShopIsBoughtFromTheSecondIslandShelfAndSetDown()

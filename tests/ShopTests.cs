@@ -94,7 +94,7 @@ public class ShopTests : EngineTest
 	}
 
 	// Drags the shelves, from an item in view, until the item is in view (up to the rows below the
-	// top one, down to those above), and taps it where the screen shows it, as the shelf is wider.
+	// top one, down to those above), and taps it at its centre.
 	internal static ShopItem TapItem(ShopDialog shop, ItemList item, string page = "Top")
 	{
 		Camera ui = UICamera.Get();
@@ -106,7 +106,6 @@ public class ShopTests : EngineTest
 			Vector3 at = found == null ? Vector3.zero : ui.WorldToScreenPoint(found.transform.position);
 			if (at.y > 300 && at.y < 1000)
 			{
-				at.x = Mathf.Clamp(at.x, 30, Screen.width - 30);
 				Tap(ui, ui.ScreenToWorldPoint(at));
 				Run(5);
 				return found;
@@ -114,7 +113,6 @@ public class ShopTests : EngineTest
 			bool down = found == null ? shelves.FindShelfIndexByItemId((int)item) < shelves.TopShelf.m_shopShelfData.m_index : at.y >= 1000;
 			Vector3 way = new Vector3(0, down ? -250 : 250, 0);
 			Vector3 from = items.Select(s => ui.WorldToScreenPoint(s.transform.position)).First(p => p.y > 150 && p.y < 1000 && (p + way).y > 150 && (p + way).y < 1000);
-			from.x = Mathf.Clamp(from.x, 30, Screen.width - 30);
 			Drag(ui, ui.ScreenToWorldPoint(from), ui.ScreenToWorldPoint(from + way));
 			Run(60);
 		}
@@ -168,6 +166,30 @@ public class ShopTests : EngineTest
 		ShopItem arch = ShelfItem(shop, ItemList.CIRCUSARCH);
 		Assert.Equal("300", arch.transform.Find("Unlocked/Board/Price").GetComponent<TextMeshHelper>().text);
 		Assert.True(arch.transform.Find("Unlocked").gameObject.activeInHierarchy);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The shelves' four columns are wholly on the screen: each item's icon lies within the screen's
+	// width, and a house of the last column, tapped at its centre, is bought and set down.
+	[Fact]
+	public void EachShelfItemIsOnTheScreenAndOneOfTheLastColumnIsBoughtByATapAtItsCentre()
+	{
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(18, 11));
+		ShopDialog shop = OpenShop();
+		Camera ui = UICamera.Get();
+		Assert.All(shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>(), item =>
+		{
+			Bounds icon = item.transform.Find("Unlocked/Icon").GetComponent<Collider>().bounds;
+			Assert.InRange(ui.WorldToScreenPoint(icon.min).x, 0f, Screen.width);
+			Assert.InRange(ui.WorldToScreenPoint(icon.max).x, 0f, Screen.width);
+		});
+		Assert.True(ui.WorldToScreenPoint(ShelfItem(shop, ItemList.MUSHROOMHOUSE).transform.position).x > Screen.width * 3 / 4);
+		Buy(shop, ItemList.MUSHROOMHOUSE);
+		Assert.Equal(ItemList.MUSHROOMHOUSE, ObjectManager.m_MovingObject.m_Item);
+		PlaceAt(new Vector2Int(18, 11));
+		Assert.Equal(500, PlayerController.GetMoney());
+		Assert.Equal((int)ItemList.MUSHROOMHOUSE, Cell(18, 11));
 		Assert.Equal("", m_Errors.ToString());
 	}
 
