@@ -204,6 +204,8 @@ public static class SaveDataManager
 		player.m_CatCoin = player.m_DisplayCatCoin = saved.catCoin;
 		player.m_Level = player.m_DummyLevel = Math.Max(1, saved.level);
 		player.m_Experience = player.m_DummyExperience = saved.experience;
+		// The screen's gauge shows them from the start.
+		UIController.UpdateDisplayExp();
 		if (saved.itemCount != null)
 		{
 			Array.Clear(player.m_ItemCount, 0, player.m_ItemCount.Length);

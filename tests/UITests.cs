@@ -295,6 +295,21 @@ public class UITests : EngineTest
 		Assert.Equal("1", UI("ExperienceGauge/LevelText").GetComponent<TextMeshHelper>().text);
 	}
 
+	// The gauge shows the level and the experience from the start, and again after a restart.
+	[Fact]
+	public void TheGaugeShowsTheLevelFromTheStart()
+	{
+		Assert.Equal("1", UI("ExperienceGauge/LevelText").GetComponent<TextMeshHelper>().text);
+		PlayerController player = PlayerController.sInstance;
+		player.m_Level = player.m_DummyLevel = 4;
+		player.m_Experience = player.m_DummyExperience = 25;
+		Engine.Quit();
+		Engine.Reset();
+		StartDevice();
+		Assert.Equal("4", UI("ExperienceGauge/LevelText").GetComponent<TextMeshHelper>().text);
+		Assert.Equal(0.25f, UI("ExperienceGauge/Bar").GetComponent<exSprite>().scale.x);
+	}
+
 	[Fact]
 	public void TheIslandsMusicPlaysAndComesBackToItsVolumeAfterTheLevelUpJingle()
 	{
