@@ -150,7 +150,8 @@ public class FacilityTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// The florist's rose bouquet takes the three roses drawn from those the player holds.
+	// The florist's rose bouquet takes the three roses drawn from those the player holds; the
+	// white bouquet, short of its violet, is refused with its tulip and pansy kept.
 	[Fact]
 	public void AFloristMakesItsGoodsFromTheFlowersDrawnForThem()
 	{
@@ -166,8 +167,13 @@ public class FacilityTests : EngineTest
 		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		PlayerController.AddItemCount(ItemList.FLORISTROSERED, 2);
 		PlayerController.AddItemCount(ItemList.FLORISTROSEPINK, 1);
+		PlayerController.AddItemCount(ItemList.FLORISTTULIPWHITE, 1);
+		PlayerController.AddItemCount(ItemList.FLORISTPANSYWHITE, 1);
 
 		TapFacility(florist);
+		TapUI(PanelButton(0));
+		Assert.Empty(florist.GetWaitItemList());
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.FLORISTTULIPWHITE) + PlayerController.GetItemCount(ItemList.FLORISTPANSYWHITE));
 		TapUI(PanelButton(1));
 		Assert.Equal(0, PlayerController.GetItemCount(ItemList.FLORISTROSERED) + PlayerController.GetItemCount(ItemList.FLORISTROSEPINK));
 		Assert.Equal(new[] { ItemList.FLORISTROSEBOUQUET }, florist.GetWaitItemList().ToArray());
