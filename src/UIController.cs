@@ -133,7 +133,11 @@ public class UIController : MonoBehaviour
 			OpenDialog(OrderLineDialog.DIALOG_NAME);
 			break;
 		case "ShopButton":
-			OpenDialog("DialogSHOP");
+			// Not over an object being placed: that is set down and paid, or given back, first.
+			if (!TouchController.GetMovingModeFlag())
+			{
+				OpenDialog("DialogSHOP");
+			}
 			break;
 		case "FriendButton":
 			OpenDialog("DialogFriend");

@@ -22,6 +22,8 @@ public abstract class EngineTest : IDisposable
 		// Touches are taken, and a server status request cut off by the last test's reset is not
 		// waited for, as in a new process.
 		TouchController.m_TouchableFlag = true;
+		// Nothing is being placed, as in a new process.
+		TouchController.SetMovingModeFlag(false);
 		typeof(ServerStatusController).GetField("m_Requesting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ServerStatusController.sInstance, false);
 		Application.persistentDataPath = m_Data;
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;

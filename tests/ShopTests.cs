@@ -510,6 +510,25 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The shop does not open over an object being placed; set down, it is paid for.
+	[Fact]
+	public void TheShopDoesNotOpenOverAnObjectBeingPlaced()
+	{
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(18, 11));
+		Buy(OpenShop(), ItemList.CIRCUSARCH);
+		ObjectManager arch = ObjectManager.m_MovingObject;
+		Tap(UIController.sInstance.transform.Find("ShopButton"));
+		Run(30);
+		Assert.False(UIController.GetDialog<ShopDialog>("DialogSHOP").gameObject.activeSelf);
+		Assert.True(ObjectManager.m_MovingObject == arch);
+
+		PlaceAt(new Vector2Int(18, 11));
+		Assert.Equal(700, PlayerController.GetMoney());
+		Assert.True(Placed(ItemList.CIRCUSARCH).IsFixed());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void APlacedObjectIsPickedUpAndMovedForFree()
 	{
