@@ -386,6 +386,40 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// From level 10 the last row previews the items still locked. Resting at the top of the view,
+	// it takes the drag back to the first row, also when the shop is reopened there.
+	[Fact]
+	public void TheShelvesAreDraggedBackFromTheLockedLastRow()
+	{
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 10;
+		ShopDialog shop = OpenShop();
+		ShopShelfController shelves = shop.transform.Find("Shelves/Top").GetComponent<ShopShelfController>();
+		System.Func<bool> lockedRowAtTop = () => shelves.GetComponentsInChildren<ShopShelf>().Any(s => Mathf.Abs(s.transform.localPosition.y) < 20 && s.m_shopShelfData.m_itemDataList.All(d => d.m_displayType == ShopItem.DisplayType.SHOP_LOCKED));
+		System.Func<bool> firstRowAtTop = () => shelves.TopShelf.m_shopShelfData.m_index == 0 && Mathf.Abs(shelves.TopShelf.transform.localPosition.y) < 20;
+		DragShelves(shelves, 250, lockedRowAtTop);
+		DragShelves(shelves, -250, firstRowAtTop);
+		DragShelves(shelves, 250, lockedRowAtTop);
+		Tap(shop.transform.Find("CloseButton"));
+		Until(() => !shop.gameObject.activeSelf);
+		shop = OpenShop();
+		Assert.True(lockedRowAtTop());
+		DragShelves(shelves, -250, firstRowAtTop);
+	}
+
+	// The shelves dragged by way from an item shown, until done holds.
+	private static void DragShelves(ShopShelfController shelves, float way, System.Func<bool> done)
+	{
+		Camera ui = UICamera.Get();
+		for (int i = 0; i < 20 && !done(); i++)
+		{
+			Vector3 from = shelves.GetComponentsInChildren<ShopItem>().Select(s => ui.WorldToScreenPoint(s.transform.position)).First(p => p.y > 150 && p.y < 1000 && p.y + way > 150 && p.y + way < 1000);
+			from.x = Mathf.Clamp(from.x, 30, Screen.width - 30);
+			Drag(ui, ui.ScreenToWorldPoint(from), ui.ScreenToWorldPoint(from + new Vector3(0, way, 0)));
+			Run(60);
+		}
+		Assert.True(done());
+	}
+
 	[Fact]
 	public void ATreeIsBoughtFromItsShelfAndPlanted()
 	{
