@@ -380,10 +380,11 @@ public class ShopShelfController : MonoBehaviour
 			// Smoothstep easing: slow start and end, value 0 at t=0 and 1 at t=1.
 			value = t * t * (3f - 2f * t);
 			// Only the step since the last frame is applied, because ScrollShelfs moves relative
-			// to the current position.
+			// to the current position. The target is in the shelves' own units and ScrollShelfs
+			// moves in world units, so it is scaled by the shelves' scale on the screen.
 			var moveValue = value * target - movedValue;
 
-			ScrollShelfs(Vector3.up * moveValue);
+			ScrollShelfs(Vector3.Scale(Vector3.up * moveValue, transform.lossyScale));
 			movedValue = value * target;
 
 			// Keeps scroll deltas from being read as ease-back speed.
@@ -396,7 +397,7 @@ public class ShopShelfController : MonoBehaviour
 		{
 			// Applies any remainder so the total move equals target exactly even if the last frame
 			// fell before t reached 1.
-			ScrollShelfs(Vector3.up * (target - movedValue));
+			ScrollShelfs(Vector3.Scale(Vector3.up * (target - movedValue), transform.lossyScale));
 			m_autoScrollAction = null;
 		}
 		yield break;
