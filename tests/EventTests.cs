@@ -90,23 +90,42 @@ public class EventTests : EngineTest
 	{
 		Start();
 		Tap();
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
 		Frames(2);
-		TutorialBase fishing = TutorialController.GetRunningTutorial("LetsFishing");
-		Assert.Equal("MSG0", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		TutorialBase banana = TutorialController.GetRunningTutorial("Banana");
+		Assert.Equal("MSG0", Tutorial_Banana.GetStateName(banana.Progress));
 		Tap();
-		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		Assert.Equal("SHOP0", Tutorial_Banana.GetStateName(banana.Progress));
 
-		// The bakery's tutorial saved nothing and speaks again; the fishing one goes on where it
+		// The bakery's tutorial saved nothing and speaks again; the banana tree's goes on where it
 		// saved, without its speech.
 		Restart();
 		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
 		Assert.Equal("MSG0", Step(bakery));
 		Tap();
 		Frames(2);
-		fishing = TutorialController.GetRunningTutorial("LetsFishing");
-		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
-		Assert.Null(fishing.line.Speech);
+		banana = TutorialController.GetRunningTutorial("Banana");
+		Assert.Equal("SHOP0", Tutorial_Banana.GetStateName(banana.Progress));
+		Assert.Null(banana.line.Speech);
 		Assert.True(TouchController.m_TouchableFlag);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// Fishing opens after the first tutorials: its tutorial waits for fishing's level.
+	[Fact]
+	public void TheFishingTutorialWaitsForFishingsOpeningLevel()
+	{
+		Start();
+		while (PlayerController.GetLevel() < 3)
+			PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		// The speeches of the tutorials that the levels start are read.
+		for (int i = 0; i < 10; i++)
+			Tap();
+		Assert.NotNull(TutorialController.GetRunningTutorial("Bee"));
+		Assert.Null(TutorialController.GetRunningTutorial("LetsFishing"));
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		Until(() => { Tap(); return TutorialController.GetRunningTutorial("LetsFishing") != null; });
+		Assert.Equal(4, PlayerController.GetLevel());
 		Assert.Equal("", m_Errors.ToString());
 	}
 	#endregion

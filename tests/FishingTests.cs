@@ -15,7 +15,7 @@ public class FishingTests : EngineTest
 		base.Dispose();
 	}
 
-	// The island as the player finds it on the first start, with a cat.
+	// The island as the player finds it on the first start, with a cat, at fishing's level.
 	private void StartIsland()
 	{
 		Engine.Reset();
@@ -25,6 +25,7 @@ public class FishingTests : EngineTest
 		Player.Scene.Start("Main");
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
 		Run(30);
+		PlayerController.sInstance.m_Level = FishingController.sInstance.m_TutorialParam.UnlockLevel;
 		CatController.PurchaseNewCat();
 		Run(60);
 	}

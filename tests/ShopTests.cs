@@ -359,6 +359,10 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void ABoatIsBoughtFromTheFisheryShelfThroughItsSpeech()
 	{
+		// The harbour is mended from fishing's level; the speeches of the tutorials it starts are read.
+		PlayerController.sInstance.m_Level = FishingController.sInstance.m_TutorialParam.UnlockLevel;
+		Until(() => { TapAside(); return TutorialController.GetRunningTutorial("LetsFishing") != null
+			&& Tutorial_LetsFishing.GetStateName(TutorialController.GetRunningTutorial("LetsFishing").Progress) == "TAP_BROKEN_POINT"; });
 		FishingTests.RepairHarbour();
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
