@@ -34,7 +34,7 @@ public class SaveDataModel_2
 	public class PlayerData
 	{
 		public int userId;
-		/// <summary>A new player starts with the coins for the first tutorial's cat and bakery.</summary>
+		/// <summary>A new player starts with the coins for the first tutorials' bakery and banana tree.</summary>
 		public int money = 1000;
 		public int ruby;
 		public int catCoin;
@@ -86,6 +86,12 @@ public class SaveDataModel_2
 	[Serializable]
 	public class FirstIslandData : IslandDataBase
 	{
+		/// <summary>A new player's island has a cat, who builds the first tutorial's bakery.</summary>
+		public FirstIslandData()
+		{
+			nyanko.total = 1;
+		}
+
 		/// <summary>ExtendFieldManager's opened phases, and the phases under way with their start.</summary>
 		public List<string> extendedFieldIds = new List<string>();
 		public Dictionary<string, long> extendingStartTimes = new Dictionary<string, long>();

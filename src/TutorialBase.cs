@@ -617,7 +617,7 @@ public abstract class TutorialBase : MonoBehaviour
 			line.DeactiveUIArrow();
 			if (m_ArrowOnAccept && TutorialUtility.IsShopOpen() && ShopDialog.sInstance.AkindoDialog != null)
 			{
-				line.ActiveUIArrow(Vector3.zero, ShopDialog.sInstance.AkindoDialog.transform);
+				line.ActiveUIArrow(Vector3.zero, ShopDialog.sInstance.AkindoDialog.m_BuyButton.transform);
 			}
 		}
 		else if ((m_Wait == WaitType.SHOP_ACCEPT || (m_Wait == WaitType.SHOP_ITEM && m_WaitAccept)) && akindo && !(DialogBase.sInstance is CautionDialog))

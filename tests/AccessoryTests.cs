@@ -42,9 +42,14 @@ public class AccessoryTests : EngineTest
 		Run(15);
 	}
 
-	// The shop bought, set down and built, its opening tapped; a free cat when cat is set.
+	// The shop bought, set down and built, its opening tapped; a free cat (the new player's) when
+	// cat is set.
 	private static AmuseBuildingManager BuildShop(bool cat)
 	{
+		if (!cat)
+		{
+			CatController.DebugRemoveNeetCat();
+		}
 		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		GameController.sInstance.ItemPurchase(ItemList.ACCESSORYSHOP, false, false, new Vector2Int(18, 11));
 		TouchController.sInstance.OnPushDecideButton();
@@ -52,10 +57,6 @@ public class AccessoryTests : EngineTest
 		Until(() => shop.HasBuildingCompletion);
 		TapBuilding(shop);
 		Assert.False(shop.HasBuildingCompletion);
-		if (cat)
-		{
-			CatController.PurchaseNewCat();
-		}
 		Until(() => PlayerController.GetFreeCatCount() == (cat ? 1 : 0));
 		Run(30);
 		return shop;

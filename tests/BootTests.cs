@@ -55,9 +55,7 @@ public class BootTests
 			Assert.Contains("\"FIELD\"", SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_ISLAND_1]);
 			Assert.True(File.Exists(Path.Combine(data, "PlayerPrefs.json")));
 
-			// A cat is bought: it comes out again at the next start.
-			CatController.PurchaseNewCat();
-			Run(90);
+			// The new player's cat: it comes out again at the next start.
 			Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
 
 			// Second start: the save is loaded and the island is made again from its map.

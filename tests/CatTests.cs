@@ -47,6 +47,8 @@ public class CatTests : EngineTest
 			Run(20);
 		}
 		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+		// The new player's cat is sent away: each test sets the cats it buys to work.
+		CatController.DebugRemoveNeetCat();
 	}
 
 	// A cat bought as the shop buys it, once it walks free.

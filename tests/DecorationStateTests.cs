@@ -22,6 +22,8 @@ public class DecorationStateTests : EngineTest
 		TouchController.m_TouchableFlag = true;
 		Player.Scene.Start("Main");
 		Run(60, null, true);
+		// The new player's cat is sent away: each test buys the cats it watches.
+		CatController.DebugRemoveNeetCat();
 	}
 
 	// Steps frames until done holds; with wait, real time passes too (for the server's replies).

@@ -24,6 +24,8 @@ public class DecorationTests : EngineTest
 		Player.Scene.Start("Main");
 		Run(60);
 		Assert.Null(Singleton<DialogManager>.I.ForefrontPanel);
+		// The new player's cat is sent away: each test buys the cats it watches.
+		CatController.DebugRemoveNeetCat();
 	}
 
 	// Frames until done holds, at most the game seconds given.

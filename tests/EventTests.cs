@@ -233,7 +233,7 @@ public class EventTests : EngineTest
 		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(m_Data, "mine");
 		UserRecord user = Start();
-		Assert.Equal(0, PlayerController.GetAllCatCount());
+		Assert.Equal(1, PlayerController.GetAllCatCount());
 
 		// The friend dialog shows the player's own invitation code; the friend's code typed in it
 		// makes them friends.
@@ -260,8 +260,8 @@ public class EventTests : EngineTest
 		Assert.True(FriendIslandController.In());
 		Assert.False(ScreenButton("FriendButton").gameObject.activeSelf);
 		Frames(30);
-		Assert.Equal(1, PlayerController.GetAllCatCount());
-		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(2, PlayerController.GetAllCatCount());
+		Assert.Equal(2, GameController.sInstance.m_Game.GetComponentsInChildren<Character>().Length);
 		string mine = SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON];
 		Assert.Contains("\"userId\":" + user.userId, mine);
 		object backup;
@@ -280,8 +280,8 @@ public class EventTests : EngineTest
 		Assert.False(ScreenButton("HomeButton").gameObject.activeSelf);
 		Assert.True(ScreenButton("FriendButton").gameObject.activeSelf);
 		Frames(30);
-		Assert.Equal(0, PlayerController.GetAllCatCount());
-		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(1, PlayerController.GetAllCatCount());
+		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
 		Assert.Equal(user.userId, PlayerController.GetUserId());
 		Assert.Equal("", m_Errors.ToString());
 	}

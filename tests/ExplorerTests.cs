@@ -16,13 +16,13 @@ public class ExplorerTests : EngineTest
 		base.Dispose();
 	}
 
-	// The island with a cat, at its second start: the first made the account, so the server's
-	// function note, which releases the explorer, is read.
+	// The island with the new player's cat, at its second start: the first made the account, so the
+	// server's function note, which releases the explorer, is read.
 	private void StartIsland(bool cat = true)
 	{
 		Start();
-		if (cat)
-			CatController.PurchaseNewCat();
+		if (!cat)
+			CatController.DebugRemoveNeetCat();
 		Run(60);
 		Restart();
 		PlayerController.sInstance.m_Level = ExplorerParameterBase.EXPLORER_UNLOCK_LV;

@@ -17,6 +17,8 @@ public class FacilityTests : EngineTest
 		CloseDialogs();
 		// The shop button shows from level 2.
 		PlayerController.AddExperience(10);
+		// The new player's cat is sent away: each test buys the cat it watches.
+		CatController.DebugRemoveNeetCat();
 		Run(1);
 	}
 

@@ -34,6 +34,8 @@ public class FarmTests : EngineTest
 		Player.Scene.Start("Main");
 		Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0);
 		Run(30);
+		// The new player's cat is sent away: the tests buy the cat they watch.
+		CatController.DebugRemoveNeetCat();
 		// The camera is put over the farm.
 		GameCamera.InstantMove(Fields()[0].transform.position);
 	}

@@ -26,7 +26,6 @@ public class FishingTests : EngineTest
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
 		Run(30);
 		PlayerController.sInstance.m_Level = FishingController.sInstance.m_TutorialParam.UnlockLevel;
-		CatController.PurchaseNewCat();
 		Run(60);
 	}
 

@@ -109,8 +109,8 @@ public class FlowerTests : EngineTest
 		Assert.Equal(FlowerBedManager.GrowState.NONE, bed.m_GrowState);
 		Assert.False(SeedIcon(ItemList.FLORISTSEEDSPRINGNORMAL).gameObject.activeInHierarchy);
 
-		// A free cat comes to water it.
-		Character cat = CatController.PurchaseNewCat();
+		// The new player's cat comes to water it.
+		Character cat = GameController.sInstance.m_Game.GetComponentsInChildren<Character>().Single();
 		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		Plant(bed, ItemList.FLORISTSEEDSPRINGNORMAL);
 		Assert.Equal(FlowerBedManager.GrowState.GROWING, bed.m_GrowState);

@@ -415,32 +415,32 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// A new player goes through the first tutorial by taps: the shop button it points at, the
-	// bakery it points at refused for want of a free cat, a cat bought from its shelf to build it
-	// (closing the shop sends the tutorial back to the shop button), and the bakery bought with the
-	// coins left and set down on the island; the finished tutorial does not start again.
+	// A new player goes through the first tutorial alone, by taps on what its arrows point at: the
+	// shop button, the bakery on its shelf and the shopkeeper's buy button; the bakery is set down
+	// for the player's cat to build, and the finished tutorial does not start again.
 	[Fact]
 	public void ANewPlayerGoesThroughTheBakeryTutorialByTaps()
 	{
 		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
 		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
-		Assert.Equal(0, PlayerController.GetAllCatCount());
-		ShopDialog shop = OpenShop();
-		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
-		Buy(shop, ItemList.BAKERY);
-		Assert.Equal(CautionDialog.CautionType.CAT_EMPTY, ((CautionDialog)DialogBase.sInstance).Type);
-		Tap(DialogBase.sInstance.transform.Find("OkButton"));
-		Run(15);
-		Buy(shop, ItemList.NYANKO);
-		Assert.Equal("SHOP0", Tutorial_Bakery.GetStateName(bakery.Progress));
-		Assert.True(bakery.line.UIArrow.activeSelf);
-		Run(300, () => PlayerController.GetFreeCatCount() > 0);
+		Assert.Null(TutorialController.GetRunningTutorial("LetsFishing"));
+		Assert.Equal(1, PlayerController.GetFreeCatCount());
 		LookAt(new Vector2Int(18, 11));
-		shop = OpenShop();
-		Buy(shop, ItemList.BAKERY);
+		Tap(bakery.line.UIArrow.transform);
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Until(() => shop.GetState() == PanelState.OPENED);
+		Assert.Equal("SHOP1", Tutorial_Bakery.GetStateName(bakery.Progress));
+		Until(() => bakery.line.UIArrow != null && bakery.line.UIArrow.activeSelf);
+		Tap(bakery.line.UIArrow.transform);
+		Run(5);
+		Tap(bakery.line.UIArrow.transform);
+		Run(15);
+		Assert.Equal("WAIT_PURCHASE", Tutorial_Bakery.GetStateName(bakery.Progress));
 		PlaceAt(new Vector2Int(18, 11));
 		Assert.True(TutorialController.IsTutorialEnd("Bakery"));
 		Assert.NotNull(Placed(ItemList.BAKERY));
+		Run(30);
+		Assert.Equal(0, PlayerController.GetFreeCatCount());
 		Engine.Quit();
 		Engine.Reset();
 		Player.Scene.Start("Main");
@@ -455,8 +455,6 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void TheBreadTutorialEndsWhenTheBakerysPanelIsTappedAway()
 	{
-		Buy(OpenShop(), ItemList.NYANKO);
-		Run(300, () => PlayerController.GetFreeCatCount() > 0);
 		Buy(OpenShop(), ItemList.BAKERY);
 		PlaceAt(new Vector2Int(18, 11));
 		TutorialBase bread = TutorialController.GetRunningTutorial("CreateBread");
