@@ -34,6 +34,9 @@ public class GrowMeter : MonoBehaviour
 	public ExtendFieldManager Extend = null;
 	public ExtendBuildingObject ExtendBuilding = null;
 	public GrowMeterObjBase m_growObject = null;
+	// The watering can, shown in place of the skip button while the tree waits for water.
+	[SerializeField] private GameObject m_WateringCan = null;
+	[SerializeField] private GameObject m_ShortageButton = null;
 
 	/// <summary>
 	/// 起動時、シングルトンインスタンス作成
@@ -129,6 +132,12 @@ public class GrowMeter : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
+		if (m_WateringCan != null)
+		{
+			bool thirsty = Tree != null && (Tree.m_State == TreeManager.TreeState.NONE || Tree.m_State == TreeManager.TreeState.WAIT);
+			m_WateringCan.SetActive(thirsty);
+			m_ShortageButton.SetActive(!thirsty);
+		}
 		// The crop image stays hidden, as set by Apply, until its dynamic atlas load is done. Then
 		// it is shown.
 		if( m_CropImages != null && m_CropImages.IsLoadComplete() )

@@ -9,7 +9,8 @@ using UnityEngine;
 /// mode) dragging it moves it over the grid, and the assist buttons decide, cancel, store or turn it.
 /// A tap on a field opens its popup, whose icon is dragged over the fields to harvest or plant them;
 /// a tap on the idle explorer opens the tools' popup, whose tool dragged onto it starts a dig;
-/// a tap on an empty flower bed opens the seeds' popup, whose seed dragged over the beds plants them.
+/// a tap on an empty flower bed opens the seeds' popup, whose seed dragged over the beds plants them;
+/// the watering can on the meter of a tree waiting for water, dragged onto the trees, waters them.
 /// Buttons and the screen's UI read their own touches.
 /// </summary>
 public class TouchController : MonoBehaviour
@@ -462,6 +463,11 @@ public class TouchController : MonoBehaviour
 		if (Physics.Raycast(camera.ScreenPointToRay(position), out hit))
 		{
 			m_HitObj = hit.transform.gameObject;
+			// The watering can on a tree's meter is dragged onto the trees as a popup's icon.
+			if (m_HitObj.name == "WateringCan" && GrowMeter.sInstance != null && m_HitObj.transform.parent == GrowMeter.sInstance.transform)
+			{
+				m_DragIcon = m_HitObj.name;
+			}
 		}
 		// A touch beside them closes the facility panel and the grow meter too; one on the meter (a UI
 		// part shown over the island) keeps it open for its button.
@@ -644,7 +650,8 @@ public class TouchController : MonoBehaviour
 	}
 
 	/// <summary>The icon dragged over a field harvests it, or plants it while the player has the crop;
-	/// a tool dragged onto the explorer starts a dig while the player has one.</summary>
+	/// a tool dragged onto the explorer starts a dig while the player has one; the watering can
+	/// waters a tree.</summary>
 	private void DragIcon(Camera camera, Vector3 position)
 	{
 		RaycastHit hit;
@@ -665,6 +672,12 @@ public class TouchController : MonoBehaviour
 		if (flowerBed != null && m_FlowerBedPopUp != null && m_FlowerBedPopUp.activeSelf)
 		{
 			flowerBed.Plant(CropOf(m_DragIcon));
+			return;
+		}
+		TreeManager tree = hit.transform.GetComponent<TreeManager>();
+		if (tree != null && m_DragIcon == "WateringCan")
+		{
+			tree.Water();
 			return;
 		}
 		FieldManager field = hit.transform.GetComponent<FieldManager>();

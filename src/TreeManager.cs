@@ -89,10 +89,6 @@ public class TreeManager : MonoBehaviour
 		}
 		switch (m_State)
 		{
-		case TreeState.NONE:
-		case TreeState.WAIT:
-			Water();
-			break;
 		case TreeState.FINISH:
 			Harvest();
 			break;
@@ -103,12 +99,14 @@ public class TreeManager : MonoBehaviour
 			}
 			break;
 		default:
+			// A tree waiting for water shows its watering can on the meter.
 			OpenGrowMeter();
 			break;
 		}
 	}
 
-	/// <summary>Starts a growth; cats come to water the trees of this kind.</summary>
+	/// <summary>Starts a growth (the meter's watering can dragged onto the tree); cats come to water
+	/// the trees of this kind.</summary>
 	public void Water()
 	{
 		if (m_State != TreeState.NONE && m_State != TreeState.WAIT)

@@ -384,6 +384,17 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The meter of the tapped tree shows its watering can, which the finger drags onto the tree.
+	static void WaterWithTheCan(TreeManager tree)
+	{
+		Assert.Same(tree, GrowMeter.sInstance.Tree);
+		Vector2 can = GameController.sInstance.m_MainCamera.WorldToScreenPoint(GrowMeter.sInstance.transform.Find("WateringCan").position);
+		Input.SimulateTouch(can, TouchPhase.Began);
+		Input.SimulateTouch(OnScreen(tree), TouchPhase.Moved);
+		Input.SimulateTouch(OnScreen(tree), TouchPhase.Ended);
+		Run(5);
+	}
+
 	// Watered, the tree's meter ends its growth for rubies; its bananas are picked.
 	[Fact]
 	public void ABoughtBananaTreeIsWateredAndItsBananasPicked()
@@ -399,6 +410,7 @@ public class FarmTests : EngineTest
 		TreeManager tree = bought.GetComponent<TreeManager>();
 
 		Tap(tree);
+		WaterWithTheCan(tree);
 		Assert.Equal(TreeManager.TreeState.Step2, tree.m_State);
 		Assert.Equal(CharacterState.TreeGrow, cat.State);
 		// The growing tree's meter ends the wait for rubies.
@@ -417,6 +429,56 @@ public class FarmTests : EngineTest
 		Assert.False(fruit.gameObject.activeSelf);
 		Run(30);
 		Assert.Equal(2 + 5, PlayerController.GetExperience());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The banana tree's tutorials at level 2: the tree is bought and set down where the arrows point,
+	// then tapped, and the watering can of its meter, which the arrow shows, dragged onto it; the
+	// watered tree grows and the watering tutorial has ended.
+	[Fact]
+	public void TheBananaTreeIsBoughtAndWateredWhereItsTutorialsPoint()
+	{
+		TutorialController.SaveData save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.RemoveAll(t => t.StartsWith("Banana"));
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
+		StartIsland();
+		GameCamera.InstantMove(MapController.sInstance.GetPositionByCoord(new Vector2Int(10, 2)));
+		// A tap at the screen's corner reads a speech or a panel on.
+		Action readOn = () =>
+		{
+			Input.SimulateTouch(new Vector2(10, 10), TouchPhase.Began);
+			Input.SimulateTouch(new Vector2(10, 10), TouchPhase.Ended);
+			Run(30);
+		};
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		TutorialBase banana = null;
+		Run(60, () => (banana = TutorialController.GetRunningTutorial("Banana")) != null && banana.line.Speech != null);
+		readOn();
+		// The shop button, the tree on its shelf (tapped where the screen shows it), the buy button.
+		Transform shopButton = UIController.sInstance.transform.Find("ShopButton");
+		Assert.Equal(shopButton.position, banana.line.UIArrow.transform.position);
+		Tap(shopButton);
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Run(60, () => shop.GetState() == PanelState.OPENED);
+		Assert.Equal(shop.GetItemTransform("BANANATREE").position, banana.line.UIArrow.transform.position);
+		ShopTests.TapItem(shop, ItemList.BANANATREE);
+		Assert.Equal(shop.AkindoDialog.m_BuyButton.transform.position, banana.line.UIArrow.transform.position);
+		Tap(shop.AkindoDialog.m_BuyButton.transform);
+		Tap(AssistButtons.sInstance.m_DecideButton.transform);
+		Assert.True(TutorialController.IsTutorialEnd("Banana"));
+
+		TutorialBase watering = null;
+		Run(60, () => (watering = TutorialController.GetRunningTutorial("BananaWatering")) != null);
+		// Its panel, over the tree the camera moves to, is read.
+		Run(60);
+		readOn();
+		TreeManager tree = TutorialUtility.GetMostGrowthBananaTree();
+		Assert.Equal(tree.transform.position + new Vector3(0f, 1.5f, 0f), watering.line.GameArrow.transform.position);
+		Tap(tree);
+		Assert.Equal(GrowMeter.sInstance.transform.Find("WateringCan").position, watering.line.UIArrow.transform.position);
+		WaterWithTheCan(tree);
+		Assert.Equal(TreeManager.TreeState.Step2, tree.m_State);
+		Assert.True(TutorialController.IsTutorialEnd("BananaWatering"));
 		Assert.Equal("", m_Errors.ToString());
 	}
 
