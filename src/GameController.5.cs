@@ -433,12 +433,15 @@ public partial class GameController : MonoBehaviour
                         new Vector2Int(7, 55)
                     });
                 }
+                // The tutorial tree's cell counts as opened, as the tutorial rock's does.
+                MapController.sInstance.GetMapGrid(Tutorial_Ax.TreeCoord).m_IsExtended = true;
                 for (int k = 0; k < list.Count; k++)
                 {
                     GameObject gameObject4 = UnityEngine.Object.Instantiate(value);
                     gameObject4.transform.parent = m_TreeBox.transform;
                     gameObject4.transform.name = gameObject4.transform.name.Replace("(Clone)", string.Empty);
-                    gameObject4.GetComponent<MeshCollider>().enabled = MapController.sInstance.GetMapGrid(list[k]).m_ObjectType == -1;
+                    // A tree is tappable on opened land only, as when the island is loaded.
+                    gameObject4.GetComponent<MeshCollider>().enabled = MapController.sInstance.GetMapGrid(list[k]).m_IsExtended;
                     ObjectManager component6 = gameObject4.GetComponent<ObjectManager>();
                     if (component6 != null)
                     {

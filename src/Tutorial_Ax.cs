@@ -3,8 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 斧とつるはし: an axe is bought and the tree at TreeCoord felled, then a pickaxe is bought and
 /// the rock at RockCoord broken. The tree and the rock are placed for this tutorial on the first
-/// island's cliff top (the rock's cell counts as opened; the tree's opens with the first phase of
-/// the cliff top's right signboard, Kanban_5).
+/// island's cliff top, and their cells count as opened.
 /// </summary>
 public class Tutorial_Ax : TutorialBase2<Tutorial_Ax>
 {

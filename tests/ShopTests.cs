@@ -319,15 +319,13 @@ public class ShopTests : EngineTest
 	}
 
 	// The axe tutorial of a new player: the axe and the pickaxe are bought from the shelves it
-	// points at, its tree is tapped once the cliff top's right signboard has opened its land, then
-	// its rock, and the tutorial ends.
+	// points at, its tree, which the player's cat can cut on its opened cell, is tapped, then its
+	// rock, and the tutorial ends.
 	[Fact]
 	public void TheAxeTutorialIsFinishedByTapsOnItsTreeAndRock()
 	{
 		PlayerController.AddExperience(350);
 		m_Server.State.FindById(PlayerController.GetUserId()).gold = 6;
-		CatController.PurchaseNewCat();
-		Run(600, () => PlayerController.GetFreeCatCount() > 0);
 		System.Func<string> step = () => Tutorial_Ax.GetStateName(TutorialController.GetRunningTutorial("Ax").Progress);
 		// The speeches (the tutorials before it too) are tapped away.
 		Until(() => { TapAside(); return TutorialController.GetRunningTutorial("Ax") != null && step() == "SHOP_AX0"; });
@@ -335,14 +333,7 @@ public class ShopTests : EngineTest
 		Buy(shop, ItemList.AX);
 		Until(() => step() == "CUT_TREE");
 		ObjectManager tree = TutorialUtility.GetObjectOnCoord(Tutorial_Ax.TreeCoord);
-		Assert.False(tree.GetComponent<Collider>().enabled);
-
-		ExtendFieldManager board = MapController.sInstance.GetBushManager().GetSignBoards()[5];
-		PlayerController.AddMoney(board.m_ExtendCost[0], true);
-		TapIsland(board.transform.position);
-		Property.debugMenu = true;
-		GameController.sInstance.m_DeltaTime += board.GetExtendTime() * 10000000L;
-		Run(2);
+		Assert.True(tree.GetComponent<Collider>().enabled);
 		TapIsland(tree.transform.position);
 		Until(() => { TapAside(); return step() == "SHOP_PICKAX0"; });
 
