@@ -90,23 +90,42 @@ public class EventTests : EngineTest
 	{
 		Start();
 		Tap();
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
 		Frames(2);
-		TutorialBase fishing = TutorialController.GetRunningTutorial("LetsFishing");
-		Assert.Equal("MSG0", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		TutorialBase banana = TutorialController.GetRunningTutorial("Banana");
+		Assert.Equal("MSG0", Tutorial_Banana.GetStateName(banana.Progress));
 		Tap();
-		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		Assert.Equal("SHOP0", Tutorial_Banana.GetStateName(banana.Progress));
 
-		// The bakery's tutorial saved nothing and speaks again; the fishing one goes on where it
+		// The bakery's tutorial saved nothing and speaks again; the banana tree's goes on where it
 		// saved, without its speech.
 		Restart();
 		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
 		Assert.Equal("MSG0", Step(bakery));
 		Tap();
 		Frames(2);
-		fishing = TutorialController.GetRunningTutorial("LetsFishing");
-		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
-		Assert.Null(fishing.line.Speech);
+		banana = TutorialController.GetRunningTutorial("Banana");
+		Assert.Equal("SHOP0", Tutorial_Banana.GetStateName(banana.Progress));
+		Assert.Null(banana.line.Speech);
 		Assert.True(TouchController.m_TouchableFlag);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// Fishing opens after the first tutorials: its tutorial waits for fishing's level.
+	[Fact]
+	public void TheFishingTutorialWaitsForFishingsOpeningLevel()
+	{
+		Start();
+		while (PlayerController.GetLevel() < 3)
+			PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		// The speeches of the tutorials that the levels start are read.
+		for (int i = 0; i < 10; i++)
+			Tap();
+		Assert.NotNull(TutorialController.GetRunningTutorial("Bee"));
+		Assert.Null(TutorialController.GetRunningTutorial("LetsFishing"));
+		PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		Until(() => { Tap(); return TutorialController.GetRunningTutorial("LetsFishing") != null; });
+		Assert.Equal(4, PlayerController.GetLevel());
 		Assert.Equal("", m_Errors.ToString());
 	}
 	#endregion
@@ -214,7 +233,7 @@ public class EventTests : EngineTest
 		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(m_Data, "mine");
 		UserRecord user = Start();
-		Assert.Equal(0, PlayerController.GetAllCatCount());
+		Assert.Equal(1, PlayerController.GetAllCatCount());
 
 		// The friend dialog shows the player's own invitation code; the friend's code typed in it
 		// makes them friends.
@@ -241,8 +260,8 @@ public class EventTests : EngineTest
 		Assert.True(FriendIslandController.In());
 		Assert.False(ScreenButton("FriendButton").gameObject.activeSelf);
 		Frames(30);
-		Assert.Equal(1, PlayerController.GetAllCatCount());
-		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(2, PlayerController.GetAllCatCount());
+		Assert.Equal(2, GameController.sInstance.m_Game.GetComponentsInChildren<Character>().Length);
 		string mine = SaveDataManager.GetAllSaveData()[SaveDataManager.KEY_COMMON];
 		Assert.Contains("\"userId\":" + user.userId, mine);
 		object backup;
@@ -261,8 +280,8 @@ public class EventTests : EngineTest
 		Assert.False(ScreenButton("HomeButton").gameObject.activeSelf);
 		Assert.True(ScreenButton("FriendButton").gameObject.activeSelf);
 		Frames(30);
-		Assert.Equal(0, PlayerController.GetAllCatCount());
-		Assert.Empty(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(1, PlayerController.GetAllCatCount());
+		Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
 		Assert.Equal(user.userId, PlayerController.GetUserId());
 		Assert.Equal("", m_Errors.ToString());
 	}
