@@ -89,20 +89,17 @@ public class EventTests : EngineTest
 	public void ATutorialResumesAtTheStepItSavedAfterARestart()
 	{
 		Start();
-		Tap();
-		Frames(2);
-		TutorialBase fishing = TutorialController.GetRunningTutorial("LetsFishing");
-		Assert.Equal("MSG0", Tutorial_LetsFishing.GetStateName(fishing.Progress));
-		Tap();
-		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
+		// Fishing opens at level 4; the speeches of the tutorials before it are read on.
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 4;
+		TutorialBase fishing = null;
+		Until(() => { Tap(); fishing = TutorialController.GetRunningTutorial("LetsFishing"); return fishing != null && Tutorial_LetsFishing.GetStateName(fishing.Progress) == "TAP_BROKEN_POINT"; });
 
 		// The bakery's tutorial saved nothing and speaks again; the fishing one goes on where it
 		// saved, without its speech.
 		Restart();
 		TutorialBase bakery = TutorialController.GetRunningTutorial("Bakery");
 		Assert.Equal("MSG0", Step(bakery));
-		Tap();
-		Frames(2);
+		Until(() => { Tap(); return TutorialController.GetRunningTutorial("LetsFishing") != null; });
 		fishing = TutorialController.GetRunningTutorial("LetsFishing");
 		Assert.Equal("TAP_BROKEN_POINT", Tutorial_LetsFishing.GetStateName(fishing.Progress));
 		Assert.Null(fishing.line.Speech);
