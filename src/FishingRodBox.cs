@@ -34,6 +34,12 @@ public class FishingRodBox : MonoBehaviour
         }
     }
 
+    // A tap on the box, as the island's objects take theirs.
+    private void OnTap()
+    {
+        PushRodBox();
+    }
+
     public Vector3[]  GetPath()
     {
         Vector3  basePosition = transform.position;
