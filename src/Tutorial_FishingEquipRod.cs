@@ -1,10 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// 釣り竿の装備: the rod box is opened, a rod chosen and equipped.
+/// 釣り竿の装備: a player without a rod buys one in the shop; then the rod box is opened, a rod
+/// chosen and equipped.
 /// </summary>
 public class Tutorial_FishingEquipRod : TutorialBase2<Tutorial_FishingEquipRod>
 {
+	private ItemList rodToBuy = ItemList.NONE;
+
 	/// <summary>
 	/// A rod of the rod dialog was tapped.
 	/// </summary>
@@ -38,6 +41,21 @@ public class Tutorial_FishingEquipRod : TutorialBase2<Tutorial_FishingEquipRod>
 	{
 		this.OpenDialog("EQUIPRODTUTORIALTITLE1", "EQUIPRODTUTORIALCOMMENT1", this.line.Controller.m_animeEquipRodPrefab,
 						"Tutorial_EquipRod");
+	}
+	public void SHOP0()
+	{
+		this.rodToBuy = TutorialUtility.GetRodToBuy(ItemList.NONE);
+		if (FishingController.GetEquipRod() != ItemList.NONE || this.rodToBuy == ItemList.NONE)
+		{
+			this.MoveTutorial((int)StateList.TAP_ROD_BOX);
+			return;
+		}
+		this.SetArrowOnShopButtonAndWait(ShopType.FISHINGROD);
+	}
+	public void SHOP1()
+	{
+		// The rod's own buy speech takes the purchase, which the update sees.
+		this.SetArrowOnShopItemAndWait(this.rodToBuy.ToString(), true, false, true);
 	}
 	public void TAP_ROD_BOX()
 	{
@@ -80,6 +98,14 @@ public class Tutorial_FishingEquipRod : TutorialBase2<Tutorial_FishingEquipRod>
 		base.Update();
 		switch (this.Progress)
 		{
+		case (int)StateList.SHOP0:
+		case (int)StateList.SHOP1:
+			// The first rod bought is equipped.
+			if (FishingController.GetEquipRod() != ItemList.NONE)
+			{
+				this.MoveTutorial((int)StateList.TAP_ROD_BOX);
+			}
+			break;
 		case (int)StateList.TAP_ROD_BOX:
 			if (TutorialUtility.IsFishingRodDialogOpen())
 			{
@@ -101,6 +127,8 @@ public class Tutorial_FishingEquipRod : TutorialBase2<Tutorial_FishingEquipRod>
 	{
 		MSG0,
 		ANIME0,
+		SHOP0,
+		SHOP1,
 		TAP_ROD_BOX,
 		TAP_ROD,
 		TAP_EQUIP,

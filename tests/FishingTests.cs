@@ -457,4 +457,103 @@ public class FishingTests : EngineTest
 	}
 
 	#endregion
+
+	#region Tutorials
+
+	// A player at fishing's level 4 whose other tutorials have ended, with a cat; the named
+	// tutorials have not.
+	private void StartTutorialIsland(params string[] waiting)
+	{
+		TutorialsDone.Mark();
+		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.RemoveAll(name => waiting.Contains(name));
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
+		Player.Scene.Start("Main");
+		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 4;
+		Run(30);
+		CatController.PurchaseNewCat();
+		Run(60);
+	}
+
+	// A tap on the screen's corner, as a speech is read on.
+	private static void TapAside()
+	{
+		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
+		Run(5);
+	}
+
+	private static string Step<T>(string name) where T : TutorialBase2<T>
+	{
+		TutorialBase tutorial = TutorialController.GetRunningTutorial(name);
+		return (tutorial != null) ? TutorialBase2<T>.GetStateName(tutorial.Progress) : null;
+	}
+
+	// The tutorial's arrow, on the screen or on the island, stands over the target.
+	private static void AssertArrowOn(string name, Transform target)
+	{
+		TutorialLine line = TutorialController.GetRunningTutorial(name).line;
+		GameObject arrow = (line.UIArrow != null && line.UIArrow.activeSelf) ? line.UIArrow : line.GameArrow;
+		Assert.True(arrow != null && arrow.activeSelf, "no arrow");
+		Assert.InRange(arrow.transform.position.x, target.position.x - 0.5f, target.position.x + 0.5f);
+	}
+
+	private static ShopDialog OpenShop()
+	{
+		TapUI("ShopButton");
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Assert.True(Run(300, () => shop.GetState() == PanelState.OPENED));
+		return shop;
+	}
+
+	private static void TapUI(Transform target)
+	{
+		Tap(UICamera.Get(), target.position);
+		Run(10);
+	}
+
+	// The spot open, a player without a rod is led to the shop's first rod and buys it, then to the
+	// rod box, the rod in its popup and its equip button.
+	[Fact]
+	public void TheRodTutorialLeadsToARodInTheShopThenToTheRodBoxToEquipIt()
+	{
+		StartTutorialIsland("FishingEquipRod");
+		FishingController.sInstance.UnlockFishing();
+		PlayerController.AddMoney(500 - PlayerController.GetMoney(), true);
+		System.Func<string> step = () => Step<Tutorial_FishingEquipRod>("FishingEquipRod");
+		// Its speech and the panel of how to equip a rod are read on.
+		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", step());
+		ShopTests.TapItem(shop, ItemList.FISHINGROD);
+		TapUI(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
+		Assert.Equal("TAP_ROD_BOX", step());
+		GetFishingRodDialog got = UIController.GetDialog<GetFishingRodDialog>("DialogGetFishingRod");
+		Assert.True(Run(300, () => got.GetState() == PanelState.OPENED));
+		TapUI(got.transform.Find("CloseButton"));
+		Assert.True(Run(300, () => shop.transform.Find("FishingEquipSpeech").gameObject.activeSelf));
+		TapUI(shop.transform.Find("FishingEquipSpeech/Info/FishingEquipButton"));
+		Assert.True(Run(300, () => !shop.gameObject.activeSelf));
+
+		Transform box = TutorialUtility.GetFishingRodBox().transform;
+		AssertArrowOn("FishingEquipRod", box);
+		LookAt(box.position);
+		Tap(GameCamera.Get(), box.position);
+		Run(10);
+		Assert.Equal("TAP_ROD", step());
+		Transform rod = FishingRodDialog._sInstance.transform.Find("Menu/FrontPage/Button_0");
+		AssertArrowOn("FishingEquipRod", rod);
+		TapUI(rod);
+		Assert.Equal("TAP_EQUIP", step());
+		Transform equip = FishingRodDialog._sInstance.transform.Find("Info/EquipButton");
+		AssertArrowOn("FishingEquipRod", equip);
+		TapUI(equip);
+		Assert.Equal("MSG1", step());
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingEquipRod"); }));
+		Assert.Equal(ItemList.FISHINGROD, FishingController.GetEquipRod());
+		NoErrors();
+	}
+
+	#endregion
 }
