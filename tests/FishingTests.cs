@@ -555,5 +555,37 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// At the shop's opening level, with the fish order tutorial waiting, the next customer asks for
+	// fish; the fish handed over in its order ends the tutorial.
+	[Fact]
+	public void AFishOrderComesAndServedEndsTheFishOrderTutorial()
+	{
+		StartTutorialIsland("FishingOrderComplete");
+		FishingController.sInstance.UnlockFishing();
+		System.Func<string> step = () => Step<Tutorial_FishingOrderComplete>("FishingOrderComplete");
+		Assert.True(Run(600, () => { TapAside(); return step() == "WAIT_FINISH_ORDER"; }));
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 5;
+		ShopLevelController.Open();
+		ShopLineManager line = ShopLineManager.sInstance;
+		Assert.True(Run(3000, () => line.m_VisitCats.Count > 0 && line.m_VisitCats[0].m_Character.CharaState == OrderIsland1Character.State.WAITSHOP));
+		OrderList.InnerClass order = GameController.sInstance.m_OrderList.Param[line.m_VisitCats[0].m_OrderId];
+		Assert.True(order.HasItemOfShopType(ShopType.FISH));
+		PlayerController.AddItemCount(order.Order_0, order.OrderCount_0);
+
+		Transform shop = GameObject.Find("Game/CATHOUSE").transform;
+		LookAt(shop.position);
+		Tap(GameCamera.Get(), shop.position);
+		ShopOrderDialog dialog = UIController.sInstance.GetShopOrderDialog();
+		Assert.True(Run(300, () => dialog.GetState() == PanelState.OPENED));
+		int money = PlayerController.GetMoney();
+		for (int i = 0; i < order.OrderCount_0; i++)
+		{
+			TapUI(dialog.transform.Find("UserItem_0"));
+		}
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingOrderComplete"); }));
+		NoErrors();
+	}
+
 	#endregion
 }

@@ -278,4 +278,38 @@ public class OrderTests : EngineTest
 		Assert.Equal(customers, line.m_VisitCats.Take(2).Select(Describe).ToArray());
 		NoErrors();
 	}
+
+	// From flower orders' level one customer in five asks for flowers: the customers are served in
+	// turn until the first in line does, and the flowers handed over clear its order.
+	[Fact]
+	public void FromFlowerOrdersLevelACustomerAsksForFlowersAndIsServed()
+	{
+		StartIsland();
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = FlowerBedSettings.ORDER_UNLOCK_MIN_LEVEL;
+		ShopLineManager line = ShopLineManager.sInstance;
+		OrderIsland1CatManager cat = FirstCustomer();
+		for (int i = 0; i < 60 && !GameController.sInstance.m_OrderList.Param[cat.m_OrderId].HasItemOfShopType(ShopType.FLOWER); i++)
+		{
+			Serve(GetOrderItems(cat));
+			cat = FirstCustomer();
+		}
+		OrderList.InnerClass order = GetOrderItems(cat);
+		Assert.True(order.HasItemOfShopType(ShopType.FLOWER));
+		int money = PlayerController.GetMoney();
+		Serve(order);
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
+		Assert.Equal(0, PlayerController.GetItemCount(order.Order_0));
+		Assert.DoesNotContain(cat, line.m_VisitCats);
+		NoErrors();
+	}
+
+	// The order of the first customer opened and its items handed over.
+	private void Serve(OrderList.InnerClass order)
+	{
+		ShopOrderDialog dialog = OpenOrder();
+		for (int i = 0; i < OrderList.ITEM_COUNT; i++)
+			for (int n = 0; n < order.GetOrderCount(i); n++)
+				TapUI(dialog.transform.Find("UserItem_" + i));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+	}
 }
