@@ -32,8 +32,8 @@ public class Tutorial_FishingBuyRod : TutorialBase2<Tutorial_FishingBuyRod>
 			this.QuitTutorial();
 			return;
 		}
-		// The repair request is answered first; the speech comes when the rod dialog has closed.
-		this.NextTutorial(1f);
+		// The repair request is answered first; the speech comes when the rod dialog has closed
+		// (the update), as the fishing screen covers the shop button while it is open.
 	}
 	public void MSG0()
 	{
@@ -45,7 +45,8 @@ public class Tutorial_FishingBuyRod : TutorialBase2<Tutorial_FishingBuyRod>
 	}
 	public void SHOP1()
 	{
-		this.SetArrowOnShopItemAndWait(this.rodToBuy.ToString(), true, true, true);
+		// The rod's own buy speech takes the purchase, which the update sees.
+		this.SetArrowOnShopItemAndWait(this.rodToBuy.ToString(), true, false, true);
 	}
 	public void MSG1()
 	{
@@ -57,13 +58,26 @@ public class Tutorial_FishingBuyRod : TutorialBase2<Tutorial_FishingBuyRod>
 		this.rodToBuy = TutorialUtility.GetRodToBuy(FishingController.GetEquipRod());
 	}
 
-	/// <summary>
-	/// A rod bought any other way ends the tutorial while it points at the shop.
-	/// </summary>
-	public override bool IsAbort()
+	protected override void Update()
 	{
-		return this.Progress >= (int)StateList.SHOP0 && this.Progress <= (int)StateList.SHOP1
-			&& this.rodToBuy != ItemList.NONE && FishingController.GetRodBuyStatus(this.rodToBuy.ToString());
+		base.Update();
+		switch (this.Progress)
+		{
+		case (int)StateList.START:
+			if (!TutorialUtility.IsFishingRodDialogOpen())
+			{
+				this.NextTutorial();
+			}
+			break;
+		case (int)StateList.SHOP0:
+		case (int)StateList.SHOP1:
+			// The rod bought, here or any other way, ends the tutorial with its speech.
+			if (this.rodToBuy != ItemList.NONE && FishingController.GetRodBuyStatus(this.rodToBuy.ToString()))
+			{
+				this.MoveTutorial((int)StateList.MSG1);
+			}
+			break;
+		}
 	}
 
 	private enum StateList : int

@@ -526,6 +526,7 @@ public class FishingTests : EngineTest
 		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/ShopButton").transform);
 		ShopDialog shop = OpenShop();
 		Assert.Equal("SHOP1", step());
+		AssertArrowOn("FishingEquipRod", shop.GetItemTransform("FISHINGROD"));
 		ShopTests.TapItem(shop, ItemList.FISHINGROD);
 		TapUI(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
 		Assert.Equal("TAP_ROD_BOX", step());
@@ -584,6 +585,41 @@ public class FishingTests : EngineTest
 		}
 		Assert.Equal(money + order.Money, PlayerController.GetMoney());
 		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingOrderComplete"); }));
+		NoErrors();
+	}
+
+	// A repair asked for a broken rod starts the tutorial of buying another rod: it leads to the
+	// shop and the next rod there, and ends with the rod bought.
+	[Fact]
+	public void ARepairOfTheBrokenRodLeadsToAnotherRodInTheShop()
+	{
+		StartTutorialIsland("FishingBuyRod");
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		FishingController.sInstance.m_RodList["FISHINGROD"].count = 0;
+		PlayerController.AddMoney(3000 - PlayerController.GetMoney(), true);
+		Transform box = TutorialUtility.GetFishingRodBox().transform;
+		LookAt(box.position);
+		Tap(GameCamera.Get(), box.position);
+		Run(10);
+		TapUI("FishingRodPopUp/Menu/FrontPage/Button_0");
+		TapUI("FishingRodPopUp/Info/RepairButton");
+		Assert.True(FishingController.IsRodRepairing("FISHINGROD"));
+		System.Func<string> step = () => Step<Tutorial_FishingBuyRod>("FishingBuyRod");
+		// Its speech waits for the rod popup to be closed.
+		Run(60);
+		Assert.Equal("START", step());
+		TapUI("FishingRodPopUp/CloseButton");
+		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", step());
+		AssertArrowOn("FishingBuyRod", shop.GetItemTransform("FISHINGRODGOOD"));
+		ShopTests.TapItem(shop, ItemList.FISHINGRODGOOD);
+		TapUI(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
+		Assert.True(FishingController.GetRodBuyStatus("FISHINGRODGOOD"));
+		Assert.Equal("MSG1", step());
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingBuyRod"); }));
 		NoErrors();
 	}
 
