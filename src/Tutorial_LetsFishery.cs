@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 漁業を始めよう: the fishing boat is tapped, a route chosen and the boat sent out.
+/// 漁業を始めよう: the first boat is bought in the shop (the harbour has none when it opens); then
+/// the boat is tapped, a route chosen and the boat sent out.
 /// </summary>
 public class Tutorial_LetsFishery : TutorialBase2<Tutorial_LetsFishery>
 {
@@ -45,6 +46,20 @@ public class Tutorial_LetsFishery : TutorialBase2<Tutorial_LetsFishery>
 		this.SaveProgress();
 		this.Speech(Tutorial.SpeechCatType.AKINDO, "FISHERY1", 0f, true);
 	}
+	public void SHOP0()
+	{
+		if (FisheryController.sInstance.GetUsingBoatObject() != null)
+		{
+			this.MoveTutorial((int)StateList.TAP_BOAT);
+			return;
+		}
+		this.SetArrowOnShopButtonAndWait(ShopType.FISHERYBOAT);
+	}
+	public void SHOP1()
+	{
+		// The boat's own buy speech takes the purchase, which the update sees.
+		this.SetArrowOnShopItemAndWait(FisheryController.sInstance.GetNextBoatInShop().ToString(), true, false, true);
+	}
 	public void TAP_BOAT()
 	{
 		this.SaveProgress();
@@ -79,9 +94,22 @@ public class Tutorial_LetsFishery : TutorialBase2<Tutorial_LetsFishery>
 		this.Speech(Tutorial.SpeechCatType.AKINDO, "FISHERY2", 0.5f, true);
 	}
 
+	protected override void Update()
+	{
+		base.Update();
+		// The boat bought goes into use at the harbour.
+		if ((this.Progress == (int)StateList.SHOP0 || this.Progress == (int)StateList.SHOP1)
+		&&	FisheryController.sInstance.GetUsingBoatObject() != null)
+		{
+			this.MoveTutorial((int)StateList.TAP_BOAT);
+		}
+	}
+
 	private enum StateList : int
 	{
 		MSG0,
+		SHOP0,
+		SHOP1,
 		TAP_BOAT,
 		TAP_ROUTE,
 		TAP_START,

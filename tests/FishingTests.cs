@@ -623,5 +623,39 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// The harbour repaired, its tutorial leads to the first boat in the shop, then to the boat, a
+	// route and the start.
+	[Fact]
+	public void TheHarboursTutorialLeadsToTheFirstBoatARouteAndTheStart()
+	{
+		StartTutorialIsland("LetsFishery");
+		RepairHarbour();
+		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
+		System.Func<string> step = () => Step<Tutorial_LetsFishery>("LetsFishery");
+		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("LetsFishery", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", step());
+		AssertArrowOn("LetsFishery", shop.GetItemTransform("FISHERYBOAT"));
+		ShopTests.TapItem(shop, ItemList.FISHERYBOAT);
+		TapUI(shop.transform.Find("FisheryBoatShopSpeech/Purchase/FisheryBoatBuyButton"));
+		Assert.True(Run(300, () => !shop.gameObject.activeSelf));
+
+		Assert.Equal("TAP_BOAT", step());
+		AssertArrowOn("LetsFishery", FisheryController.sInstance.GetUsingBoatObject().transform);
+		TapBoat();
+		Assert.Equal("TAP_ROUTE", step());
+		Transform route = FisheryBoatDialog.sInstance.transform.Find("Menu/FrontPage/Button_0");
+		AssertArrowOn("LetsFishery", route);
+		TapUI(route);
+		Assert.Equal("TAP_START", step());
+		Transform start = FisheryBoatDialog.sInstance.transform.Find("Info/StartButton");
+		AssertArrowOn("LetsFishery", start);
+		TapUI(start);
+		Assert.Equal(FisheryManager.FisheryState.SAILING, FisheryManager.sInstance.m_FisheryState);
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("LetsFishery"); }));
+		NoErrors();
+	}
+
 	#endregion
 }
