@@ -105,11 +105,14 @@ public static class TutorialUtility
 		return (facility != null) ? facility.GetComponent<ProcessingFacilityManager>() : null;
 	}
 
-	/// <summary>The shop is open and not closing (it reports its close as the close starts).</summary>
+	/// <summary>
+	/// The shop has opened, its shelves up (it reports its open as the open finishes), and is not
+	/// closing (it reports its close as the close starts).
+	/// </summary>
 	public static bool IsShopOpen()
 	{
 		return ShopDialog.sInstance != null && Singleton<DialogManager>.I.HasOpenedDialog(ShopDialog.sInstance)
-			&& ShopDialog.sInstance.GetState() < PanelState.START_CLOSE;
+			&& ShopDialog.sInstance.GetState() >= PanelState.FINISH_OPEN && ShopDialog.sInstance.GetState() < PanelState.START_CLOSE;
 	}
 
 	/// <summary>The facility whose panel is open, or null.</summary>
