@@ -15,7 +15,7 @@ public class FishingTests : EngineTest
 		base.Dispose();
 	}
 
-	// The island as the player finds it on the first start, with a cat.
+	// The island as the player finds it on the first start, at fishing's level 4, with a cat.
 	private void StartIsland()
 	{
 		Engine.Reset();
@@ -24,6 +24,7 @@ public class FishingTests : EngineTest
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Player.Scene.Start("Main");
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 4;
 		Run(30);
 		CatController.PurchaseNewCat();
 		Run(60);

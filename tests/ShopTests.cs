@@ -359,6 +359,7 @@ public class ShopTests : EngineTest
 	[Fact]
 	public void ABoatIsBoughtFromTheFisheryShelfThroughItsSpeech()
 	{
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 4;
 		FishingTests.RepairHarbour();
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		ShopDialog shop = OpenShop();
