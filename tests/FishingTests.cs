@@ -25,7 +25,7 @@ public class FishingTests : EngineTest
 		Player.Scene.Start("Main");
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
 		Run(30);
-		PlayerController.sInstance.m_Level = FishingController.sInstance.m_TutorialParam.UnlockLevel;
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = FishingController.sInstance.m_TutorialParam.UnlockLevel;
 		Run(60);
 	}
 
@@ -453,6 +453,207 @@ public class FishingTests : EngineTest
 		Assert.Equal(3, FisheryController.GetUsingBoatCount());
 		Assert.False(FisheryManager.IsBrokenUsingBoat());
 		Assert.True(Run(30, () => PlayerController.GetFreeCatCount() == 1));
+		NoErrors();
+	}
+
+	#endregion
+
+	#region Tutorials
+
+	// A player at fishing's level 4 whose other tutorials have ended, with a cat; the named
+	// tutorials have not.
+	private void StartTutorialIsland(params string[] waiting)
+	{
+		TutorialsDone.Mark();
+		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.RemoveAll(name => waiting.Contains(name));
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
+		Player.Scene.Start("Main");
+		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 4;
+		Run(30);
+		CatController.PurchaseNewCat();
+		Run(60);
+	}
+
+	// A tap on the screen's corner, as a speech is read on.
+	private static void TapAside()
+	{
+		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
+		Run(5);
+	}
+
+	private static string Step<T>(string name) where T : TutorialBase2<T>
+	{
+		TutorialBase tutorial = TutorialController.GetRunningTutorial(name);
+		return (tutorial != null) ? TutorialBase2<T>.GetStateName(tutorial.Progress) : null;
+	}
+
+	// The tutorial's arrow, on the screen or on the island, stands over the target.
+	private static void AssertArrowOn(string name, Transform target)
+	{
+		TutorialLine line = TutorialController.GetRunningTutorial(name).line;
+		GameObject arrow = (line.UIArrow != null && line.UIArrow.activeSelf) ? line.UIArrow : line.GameArrow;
+		Assert.True(arrow != null && arrow.activeSelf, "no arrow");
+		Assert.InRange(arrow.transform.position.x, target.position.x - 0.5f, target.position.x + 0.5f);
+	}
+
+	private static ShopDialog OpenShop()
+	{
+		TapUI("ShopButton");
+		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
+		Assert.True(Run(300, () => shop.GetState() == PanelState.OPENED));
+		return shop;
+	}
+
+	private static void TapUI(Transform target)
+	{
+		Tap(UICamera.Get(), target.position);
+		Run(10);
+	}
+
+	// The spot open, a player without a rod is led to the shop's first rod and buys it, then to the
+	// rod box, the rod in its popup and its equip button.
+	[Fact]
+	public void TheRodTutorialLeadsToARodInTheShopThenToTheRodBoxToEquipIt()
+	{
+		StartTutorialIsland("FishingEquipRod");
+		FishingController.sInstance.UnlockFishing();
+		PlayerController.AddMoney(500 - PlayerController.GetMoney(), true);
+		System.Func<string> step = () => Step<Tutorial_FishingEquipRod>("FishingEquipRod");
+		// Its speech and the panel of how to equip a rod are read on.
+		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", step());
+		AssertArrowOn("FishingEquipRod", shop.GetItemTransform("FISHINGROD"));
+		ShopTests.TapItem(shop, ItemList.FISHINGROD);
+		TapUI(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
+		Assert.Equal("TAP_ROD_BOX", step());
+		GetFishingRodDialog got = UIController.GetDialog<GetFishingRodDialog>("DialogGetFishingRod");
+		Assert.True(Run(300, () => got.GetState() == PanelState.OPENED));
+		TapUI(got.transform.Find("CloseButton"));
+		Assert.True(Run(300, () => shop.transform.Find("FishingEquipSpeech").gameObject.activeSelf));
+		TapUI(shop.transform.Find("FishingEquipSpeech/Info/FishingEquipButton"));
+		Assert.True(Run(300, () => !shop.gameObject.activeSelf));
+
+		Transform box = TutorialUtility.GetFishingRodBox().transform;
+		AssertArrowOn("FishingEquipRod", box);
+		LookAt(box.position);
+		Tap(GameCamera.Get(), box.position);
+		Run(10);
+		Assert.Equal("TAP_ROD", step());
+		Transform rod = FishingRodDialog._sInstance.transform.Find("Menu/FrontPage/Button_0");
+		AssertArrowOn("FishingEquipRod", rod);
+		TapUI(rod);
+		Assert.Equal("TAP_EQUIP", step());
+		Transform equip = FishingRodDialog._sInstance.transform.Find("Info/EquipButton");
+		AssertArrowOn("FishingEquipRod", equip);
+		TapUI(equip);
+		Assert.Equal("MSG1", step());
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingEquipRod"); }));
+		Assert.Equal(ItemList.FISHINGROD, FishingController.GetEquipRod());
+		NoErrors();
+	}
+
+	// At the shop's opening level, with the fish order tutorial waiting, the next customer asks for
+	// fish; the fish handed over in its order ends the tutorial.
+	[Fact]
+	public void AFishOrderComesAndServedEndsTheFishOrderTutorial()
+	{
+		StartTutorialIsland("FishingOrderComplete");
+		FishingController.sInstance.UnlockFishing();
+		System.Func<string> step = () => Step<Tutorial_FishingOrderComplete>("FishingOrderComplete");
+		Assert.True(Run(600, () => { TapAside(); return step() == "WAIT_FINISH_ORDER"; }));
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 5;
+		ShopLevelController.Open();
+		ShopLineManager line = ShopLineManager.sInstance;
+		Assert.True(Run(3000, () => line.m_VisitCats.Count > 0 && line.m_VisitCats[0].m_Character.CharaState == OrderIsland1Character.State.WAITSHOP));
+		OrderList.InnerClass order = GameController.sInstance.m_OrderList.Param[line.m_VisitCats[0].m_OrderId];
+		Assert.True(order.HasItemOfShopType(ShopType.FISH));
+		PlayerController.AddItemCount(order.Order_0, order.OrderCount_0);
+
+		Transform shop = GameObject.Find("Game/CATHOUSE").transform;
+		LookAt(shop.position);
+		Tap(GameCamera.Get(), shop.position);
+		ShopOrderDialog dialog = UIController.sInstance.GetShopOrderDialog();
+		Assert.True(Run(300, () => dialog.GetState() == PanelState.OPENED));
+		int money = PlayerController.GetMoney();
+		for (int i = 0; i < order.OrderCount_0; i++)
+		{
+			TapUI(dialog.transform.Find("UserItem_0"));
+		}
+		Assert.Equal(money + order.Money, PlayerController.GetMoney());
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingOrderComplete"); }));
+		NoErrors();
+	}
+
+	// A repair asked for a broken rod starts the tutorial of buying another rod: it leads to the
+	// shop and the next rod there, and ends with the rod bought.
+	[Fact]
+	public void ARepairOfTheBrokenRodLeadsToAnotherRodInTheShop()
+	{
+		StartTutorialIsland("FishingBuyRod");
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		FishingController.sInstance.m_RodList["FISHINGROD"].count = 0;
+		PlayerController.AddMoney(3000 - PlayerController.GetMoney(), true);
+		Transform box = TutorialUtility.GetFishingRodBox().transform;
+		LookAt(box.position);
+		Tap(GameCamera.Get(), box.position);
+		Run(10);
+		TapUI("FishingRodPopUp/Menu/FrontPage/Button_0");
+		TapUI("FishingRodPopUp/Info/RepairButton");
+		Assert.True(FishingController.IsRodRepairing("FISHINGROD"));
+		System.Func<string> step = () => Step<Tutorial_FishingBuyRod>("FishingBuyRod");
+		// Its speech waits for the rod popup to be closed.
+		Run(60);
+		Assert.Equal("START", step());
+		TapUI("FishingRodPopUp/CloseButton");
+		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", step());
+		AssertArrowOn("FishingBuyRod", shop.GetItemTransform("FISHINGRODGOOD"));
+		ShopTests.TapItem(shop, ItemList.FISHINGRODGOOD);
+		TapUI(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
+		Assert.True(FishingController.GetRodBuyStatus("FISHINGRODGOOD"));
+		Assert.Equal("MSG1", step());
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingBuyRod"); }));
+		NoErrors();
+	}
+
+	// The harbour repaired, its tutorial leads to the first boat in the shop, then to the boat, a
+	// route and the start.
+	[Fact]
+	public void TheHarboursTutorialLeadsToTheFirstBoatARouteAndTheStart()
+	{
+		StartTutorialIsland("LetsFishery");
+		RepairHarbour();
+		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
+		System.Func<string> step = () => Step<Tutorial_LetsFishery>("LetsFishery");
+		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("LetsFishery", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = OpenShop();
+		Assert.Equal("SHOP1", step());
+		AssertArrowOn("LetsFishery", shop.GetItemTransform("FISHERYBOAT"));
+		ShopTests.TapItem(shop, ItemList.FISHERYBOAT);
+		TapUI(shop.transform.Find("FisheryBoatShopSpeech/Purchase/FisheryBoatBuyButton"));
+		Assert.True(Run(300, () => !shop.gameObject.activeSelf));
+
+		Assert.Equal("TAP_BOAT", step());
+		AssertArrowOn("LetsFishery", FisheryController.sInstance.GetUsingBoatObject().transform);
+		TapBoat();
+		Assert.Equal("TAP_ROUTE", step());
+		Transform route = FisheryBoatDialog.sInstance.transform.Find("Menu/FrontPage/Button_0");
+		AssertArrowOn("LetsFishery", route);
+		TapUI(route);
+		Assert.Equal("TAP_START", step());
+		Transform start = FisheryBoatDialog.sInstance.transform.Find("Info/StartButton");
+		AssertArrowOn("LetsFishery", start);
+		TapUI(start);
+		Assert.Equal(FisheryManager.FisheryState.SAILING, FisheryManager.sInstance.m_FisheryState);
+		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("LetsFishery"); }));
 		NoErrors();
 	}
 
