@@ -58,65 +58,12 @@ public class BeeTests : EngineTest
 		Tap(UICamera.Get(), target.position);
 	}
 
-	// A tap on the screen's corner, away from what the island shows, as a speech is read on.
-	private static void TapAside()
-	{
-		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
-	}
-
 	// The island dragged until the point is in view, and tapped there.
 	private static void TapIsland(Vector3 world)
 	{
 		FishingTests.LookAt(world);
 		Tap(Camera.main, world);
 		Run(25);
-	}
-
-	private static ShopDialog OpenShop()
-	{
-		TapUI(UIController.sInstance.transform.Find("ShopButton"));
-		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
-		Until(() => shop.GetState() == PanelState.OPENED);
-		return shop;
-	}
-
-	// Taps the item on the shelf, then the shopkeeper's buy button.
-	private static void Buy(ShopDialog shop, ItemList item)
-	{
-		ShopTests.TapItem(shop, item);
-		TapUI(shop.AkindoDialog.m_BuyButton.transform);
-		Run(15);
-	}
-
-	// Drags the object being placed onto the cell, then taps the decide button.
-	private static void PlaceAt(Vector2Int cell)
-	{
-		ObjectManager placing = ObjectManager.m_MovingObject;
-		Vector3 from = Camera.main.WorldToScreenPoint(placing.transform.position);
-		Vector3 to = Camera.main.WorldToScreenPoint(MapController.sInstance.GetPositionByCoord(cell));
-		Input.SimulateTouch(from, TouchPhase.Began);
-		for (int i = 1; i <= 5; i++)
-		{
-			Input.SimulateTouch(Vector3.Lerp(from, to, i / 5f), TouchPhase.Moved);
-		}
-		Input.SimulateTouch(to, TouchPhase.Ended);
-		Run(8);
-		TapUI(AssistButtons.sInstance.m_DecideButton.transform);
-		Run(3);
-	}
-
-	// Time passes on the island: the debug menu's button puts the game's clock forward.
-	private static void TimePasses(string button)
-	{
-		Property.debugMenu = true;
-		if (UnityEngine.Object.FindObjectOfType<DebugMenu>() == null)
-		{
-			new GameObject("DebugMenu").AddComponent<DebugMenu>();
-		}
-		GUI.Click("DebugMenu");
-		Run(1);
-		GUI.Click(button);
-		Run(5);
 	}
 
 	private static DomesticAnimalManager Apiary()
@@ -145,11 +92,11 @@ public class BeeTests : EngineTest
 	{
 		PlayerController.AddMoney(GameController.GetCoinPrice(ItemList.APIARY) + GameController.GetCoinPrice(ItemList.BEE) - PlayerController.GetMoney(), true);
 		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
-		Until(() => { TapAside(); return Step("Bee") == "SHOP_A1"; });
-		Buy(OpenShop(), ItemList.APIARY);
-		PlaceAt(cell);
-		Until(() => { TapAside(); return Step("Bee") == "SHOP_B1"; });
-		Buy(OpenShop(), ItemList.BEE);
+		Until(() => { ShopTests.TapAside(); return Step("Bee") == "SHOP_A1"; });
+		ShopTests.Buy(ShopTests.OpenShop(), ItemList.APIARY);
+		ShopTests.PlaceAt(cell);
+		Until(() => { ShopTests.TapAside(); return Step("Bee") == "SHOP_B1"; });
+		ShopTests.Buy(ShopTests.OpenShop(), ItemList.BEE);
 		Until(() => TutorialUtility.GetBee().Length == 1);
 	}
 
@@ -161,16 +108,16 @@ public class BeeTests : EngineTest
 	{
 		StartIsland();
 		PlayerController.AddMoney(300 - PlayerController.GetMoney(), true);
-		Until(() => { TapAside(); return Step("Bee") == "SHOP_A1"; });
+		Until(() => { ShopTests.TapAside(); return Step("Bee") == "SHOP_A1"; });
 		TutorialBase bee = TutorialController.GetRunningTutorial("Bee");
 		Assert.Equal(UIController.sInstance.transform.Find("ShopButton").position, bee.line.UIArrow.transform.position);
 
 		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(new Vector2Int(17, 6)));
-		ShopDialog shop = OpenShop();
+		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP_A2", Step("Bee"));
 		Until(() => bee.line.UIArrow.activeSelf);
 		Assert.Equal(shop.GetItemTransform("APIARY").position, bee.line.UIArrow.transform.position);
-		Buy(shop, ItemList.APIARY);
+		ShopTests.Buy(shop, ItemList.APIARY);
 		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
 		Assert.Equal(300, PlayerController.GetMoney());
 		Assert.True(ObjectManager.m_MovingObject == null);
@@ -181,15 +128,15 @@ public class BeeTests : EngineTest
 		TapUI(shop.AkindoDialog.m_BuyButton.transform);
 		Run(15);
 		Assert.Equal("SHOP_A3", Step("Bee"));
-		PlaceAt(new Vector2Int(17, 6));
+		ShopTests.PlaceAt(new Vector2Int(17, 6));
 		Assert.Equal(100, PlayerController.GetMoney());
 		Assert.NotNull(TutorialUtility.GetApiary());
 
-		Until(() => { TapAside(); return Step("Bee") == "SHOP_B1"; });
-		shop = OpenShop();
+		Until(() => { ShopTests.TapAside(); return Step("Bee") == "SHOP_B1"; });
+		shop = ShopTests.OpenShop();
 		Until(() => Step("Bee") == "SHOP_B2" && bee.line.UIArrow.activeSelf);
 		Assert.Equal(shop.GetItemTransform("BEE").position, bee.line.UIArrow.transform.position);
-		Buy(shop, ItemList.BEE);
+		ShopTests.Buy(shop, ItemList.BEE);
 		Assert.Equal(0, PlayerController.GetMoney());
 		Until(() => TutorialController.IsTutorialEnd("Bee"));
 		Until(() => TutorialUtility.GetBee().Length == 1);
@@ -211,9 +158,9 @@ public class BeeTests : EngineTest
 		Assert.Equal(AnimalManager.AnimalState.WAITING, bee.m_State);
 		Assert.Equal(astragalus - 1, PlayerController.GetItemCount(ItemList.ASTRAGALUS));
 
-		TimePasses("+10m");
+		FacilityTests.TimePasses("+10m");
 		Assert.Equal("WAIT_GROW", Step("BeeComplete2"));
-		TimePasses("+1h");
+		FacilityTests.TimePasses("+1h");
 		Until(() => Step("BeeComplete2") == "END");
 		Assert.Equal(AnimalManager.AnimalState.FINISH, bee.m_State);
 		Assert.True(TutorialController.GetRunningTutorial("BeeComplete2").line.GameArrow.activeSelf);
@@ -241,7 +188,7 @@ public class BeeTests : EngineTest
 		Assert.Equal(new Vector2Int(17, 6), Apiary().GetComponent<ObjectManager>().m_Coord);
 		Assert.True(Bee().gameObject.activeSelf);
 		Assert.Equal(AnimalManager.AnimalState.WAITING, Bee().m_State);
-		TimePasses("+1h");
+		FacilityTests.TimePasses("+1h");
 		TapIsland(Apiary().transform.position);
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.HONEY));
 		Assert.Equal("", m_Errors.ToString());

@@ -48,7 +48,7 @@ public class FacilityTests : EngineTest
 	}
 
 	// Time passes on the island: the debug menu's button puts the game's clock forward.
-	private static void TimePasses(string button)
+	internal static void TimePasses(string button)
 	{
 		Property.debugMenu = true;
 		if (UnityEngine.Object.FindObjectOfType<DebugMenu>() == null)

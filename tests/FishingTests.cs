@@ -15,12 +15,16 @@ public class FishingTests : EngineTest
 		base.Dispose();
 	}
 
-	// The island as the player finds it on the first start, with a cat, at fishing's level.
-	private void StartIsland()
+	// The island as the player finds it on the first start, with a cat, at fishing's level; every
+	// tutorial has ended but those named.
+	private void StartIsland(params string[] waiting)
 	{
 		Engine.Reset();
 		Application.persistentDataPath = m_Data;
 		TutorialsDone.Mark();
+		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
+		save.ended.RemoveAll(name => waiting.Contains(name));
+		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
 		Property.ServerURL = "http://127.0.0.1:" + m_Server.Port;
 		Player.Scene.Start("Main");
 		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
@@ -460,29 +464,6 @@ public class FishingTests : EngineTest
 
 	#region Tutorials
 
-	// A player at fishing's level 4 whose other tutorials have ended, with a cat; the named
-	// tutorials have not.
-	private void StartTutorialIsland(params string[] waiting)
-	{
-		TutorialsDone.Mark();
-		var save = Nyanko.JSONSerializer.Deserialize<TutorialController.SaveData>(PlayerPrefs.GetString("Tutorial"));
-		save.ended.RemoveAll(name => waiting.Contains(name));
-		PlayerPrefs.SetString("Tutorial", Nyanko.JSONSerializer.Serialize(save));
-		Player.Scene.Start("Main");
-		Assert.True(Run(600, () => CookieManager.I.MainToken != null && PlayerController.sInstance.m_UserId != 0));
-		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 4;
-		Run(30);
-		CatController.PurchaseNewCat();
-		Run(60);
-	}
-
-	// A tap on the screen's corner, as a speech is read on.
-	private static void TapAside()
-	{
-		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
-		Run(5);
-	}
-
 	private static string Step<T>(string name) where T : TutorialBase2<T>
 	{
 		TutorialBase tutorial = TutorialController.GetRunningTutorial(name);
@@ -498,14 +479,6 @@ public class FishingTests : EngineTest
 		Assert.InRange(arrow.transform.position.x, target.position.x - 0.5f, target.position.x + 0.5f);
 	}
 
-	private static ShopDialog OpenShop()
-	{
-		TapUI("ShopButton");
-		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
-		Assert.True(Run(300, () => shop.GetState() == PanelState.OPENED));
-		return shop;
-	}
-
 	private static void TapUI(Transform target)
 	{
 		Tap(UICamera.Get(), target.position);
@@ -517,14 +490,14 @@ public class FishingTests : EngineTest
 	[Fact]
 	public void TheRodTutorialLeadsToARodInTheShopThenToTheRodBoxToEquipIt()
 	{
-		StartTutorialIsland("FishingEquipRod");
+		StartIsland("FishingEquipRod");
 		FishingController.sInstance.UnlockFishing();
 		PlayerController.AddMoney(500 - PlayerController.GetMoney(), true);
 		System.Func<string> step = () => Step<Tutorial_FishingEquipRod>("FishingEquipRod");
 		// Its speech and the panel of how to equip a rod are read on.
-		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
 		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/ShopButton").transform);
-		ShopDialog shop = OpenShop();
+		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("FishingEquipRod", shop.GetItemTransform("FISHINGROD"));
 		ShopTests.TapItem(shop, ItemList.FISHINGROD);
@@ -551,7 +524,7 @@ public class FishingTests : EngineTest
 		AssertArrowOn("FishingEquipRod", equip);
 		TapUI(equip);
 		Assert.Equal("MSG1", step());
-		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingEquipRod"); }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("FishingEquipRod"); }));
 		Assert.Equal(ItemList.FISHINGROD, FishingController.GetEquipRod());
 		NoErrors();
 	}
@@ -561,10 +534,10 @@ public class FishingTests : EngineTest
 	[Fact]
 	public void AFishOrderComesAndServedEndsTheFishOrderTutorial()
 	{
-		StartTutorialIsland("FishingOrderComplete");
+		StartIsland("FishingOrderComplete");
 		FishingController.sInstance.UnlockFishing();
 		System.Func<string> step = () => Step<Tutorial_FishingOrderComplete>("FishingOrderComplete");
-		Assert.True(Run(600, () => { TapAside(); return step() == "WAIT_FINISH_ORDER"; }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "WAIT_FINISH_ORDER"; }));
 		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 5;
 		ShopLevelController.Open();
 		ShopLineManager line = ShopLineManager.sInstance;
@@ -584,7 +557,7 @@ public class FishingTests : EngineTest
 			TapUI(dialog.transform.Find("UserItem_0"));
 		}
 		Assert.Equal(money + order.Money, PlayerController.GetMoney());
-		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingOrderComplete"); }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("FishingOrderComplete"); }));
 		NoErrors();
 	}
 
@@ -593,7 +566,7 @@ public class FishingTests : EngineTest
 	[Fact]
 	public void ARepairOfTheBrokenRodLeadsToAnotherRodInTheShop()
 	{
-		StartTutorialIsland("FishingBuyRod");
+		StartIsland("FishingBuyRod");
 		FishingController.sInstance.UnlockFishing();
 		FishingController.BuyRod("FISHINGROD");
 		FishingController.sInstance.m_RodList["FISHINGROD"].count = 0;
@@ -610,16 +583,16 @@ public class FishingTests : EngineTest
 		Run(60);
 		Assert.Equal("START", step());
 		TapUI("FishingRodPopUp/CloseButton");
-		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
 		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/ShopButton").transform);
-		ShopDialog shop = OpenShop();
+		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("FishingBuyRod", shop.GetItemTransform("FISHINGRODGOOD"));
 		ShopTests.TapItem(shop, ItemList.FISHINGRODGOOD);
 		TapUI(shop.transform.Find("FishingShopSpeech/Info/FishingBuyButton"));
 		Assert.True(FishingController.GetRodBuyStatus("FISHINGRODGOOD"));
 		Assert.Equal("MSG1", step());
-		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("FishingBuyRod"); }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("FishingBuyRod"); }));
 		NoErrors();
 	}
 
@@ -628,13 +601,13 @@ public class FishingTests : EngineTest
 	[Fact]
 	public void TheHarboursTutorialLeadsToTheFirstBoatARouteAndTheStart()
 	{
-		StartTutorialIsland("LetsFishery");
+		StartIsland("LetsFishery");
 		RepairHarbour();
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		System.Func<string> step = () => Step<Tutorial_LetsFishery>("LetsFishery");
-		Assert.True(Run(600, () => { TapAside(); return step() == "SHOP0"; }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
 		AssertArrowOn("LetsFishery", GameObject.Find("UI/ShopButton").transform);
-		ShopDialog shop = OpenShop();
+		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("LetsFishery", shop.GetItemTransform("FISHERYBOAT"));
 		ShopTests.TapItem(shop, ItemList.FISHERYBOAT);
@@ -653,7 +626,7 @@ public class FishingTests : EngineTest
 		AssertArrowOn("LetsFishery", start);
 		TapUI(start);
 		Assert.Equal(FisheryManager.FisheryState.SAILING, FisheryManager.sInstance.m_FisheryState);
-		Assert.True(Run(600, () => { TapAside(); return TutorialController.IsTutorialEnd("LetsFishery"); }));
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("LetsFishery"); }));
 		NoErrors();
 	}
 

@@ -60,13 +60,13 @@ public class ShopTests : EngineTest
 	}
 
 	// A tap on the screen's corner, away from what the island shows, as a speech is read on.
-	private static void TapAside()
+	internal static void TapAside()
 	{
 		Tap(UICamera.Get(), UICamera.Get().ScreenToWorldPoint(new Vector3(10, 10, 0)));
 	}
 
 	// Drags the object being placed onto the cell, then taps the decide button.
-	private static void PlaceAt(Vector2Int cell)
+	internal static void PlaceAt(Vector2Int cell)
 	{
 		ObjectManager placing = ObjectManager.m_MovingObject;
 		Drag(Camera.main, placing.transform.position, MapController.sInstance.GetPositionByCoord(cell));
@@ -79,7 +79,7 @@ public class ShopTests : EngineTest
 		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
 	}
 
-	private static ShopDialog OpenShop()
+	internal static ShopDialog OpenShop()
 	{
 		Tap(UIController.sInstance.transform.Find("ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
@@ -120,7 +120,7 @@ public class ShopTests : EngineTest
 	}
 
 	// Taps the item on the shelf, then the shopkeeper's buy button.
-	private static void Buy(ShopDialog shop, ItemList item, string page = "Top")
+	internal static void Buy(ShopDialog shop, ItemList item, string page = "Top")
 	{
 		TapItem(shop, item, page);
 		Tap(shop.AkindoDialog.m_BuyButton.transform);
