@@ -377,7 +377,8 @@ public class FarmTests : EngineTest
 
 		GiveRubies(10);
 		SkipWithRubies(field);
-		Run(300, () => field.m_State == FieldManager.FieldState.FINISH);
+		// The server's reply to the spending is waited for in real time.
+		Until(() => field.m_State == FieldManager.FieldState.FINISH);
 		Assert.Equal(FieldManager.FieldState.FINISH, field.m_State);
 		Assert.Equal(9, User.gold);
 		Assert.Equal(9, PlayerController.GetRuby());
