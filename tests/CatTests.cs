@@ -251,6 +251,30 @@ public class CatTests : EngineTest
 		Assert.Equal(1, PlayerController.GetWarkingCatCount());
 	}
 
+	// A tree tapped with no axe and a rock with no pickaxe show their red cautions, which rise over
+	// them and go.
+	[Fact]
+	public void ATreeWithNoAxeAndARockWithNoPickaxeShowTheirCautionsOverThem()
+	{
+		StartGame();
+		BuyCat();
+		AssertCautionRises(Nearest<ObstacleTreeManager>(Camera.main, "TREE1"));
+		AssertCautionRises(Nearest<RockManager>(Camera.main, "ROCK"));
+	}
+
+	private static void AssertCautionRises(Component target)
+	{
+		Tap(target);
+		FieldCautionText caution = UnityEngine.Object.FindObjectOfType<FieldCautionText>();
+		Assert.Equal(Color.red, caution.m_TextMeshHelper.Color);
+		Vector3 at = target.transform.position;
+		Run(60);
+		Assert.Equal(at.x, caution.transform.position.x);
+		Assert.InRange(caution.transform.position.y, at.y + 0.5f, at.y + 3);
+		Run(200, () => caution == null);
+		Assert.True(caution == null);
+	}
+
 	[Fact]
 	public void ARockOrTreeTappedWithItsToolWhileNoCatIsFreeKeepsTheToolAndStands()
 	{

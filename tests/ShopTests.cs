@@ -550,6 +550,10 @@ public class ShopTests : EngineTest
 		ObjectManager arch = ObjectManager.m_MovingObject;
 		Assert.NotNull(arch);
 		Assert.Equal((int)ItemList.CHICKENCOOP, Cell(12, 8));
+		// The caution rises over the arch.
+		Vector3 caution = Object.FindObjectOfType<FieldCautionText>().transform.position;
+		Assert.Equal(arch.transform.position.x, caution.x);
+		Assert.InRange(caution.y, arch.transform.position.y + 0.01f, arch.transform.position.y + 3);
 
 		Tap(AssistButtons.sInstance.m_CancelButton.transform);
 		Run(15);
