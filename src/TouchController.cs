@@ -503,6 +503,10 @@ public class TouchController : MonoBehaviour
 				// The island follows the finger.
 				Vector3 delta = camera.ScreenToWorldPoint(m_LastScreenPos) - camera.ScreenToWorldPoint(position);
 				camera.transform.position += new Vector3(delta.x, delta.y, 0.0f);
+				if (s_MovingMode && m_MovingObject != null)
+				{
+					FollowAssist(m_MovingObject);
+				}
 			}
 		}
 		else if (!m_LongPressed && !s_MovingMode)

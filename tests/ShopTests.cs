@@ -623,5 +623,32 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The island panned while an object is placed: the placing buttons keep under the object, and
+	// its decide button sets it down where it stands.
+	[Fact]
+	public void AfterAPanWhilePlacingTheDecideButtonIsUnderTheObjectAndSetsItDown()
+	{
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(18, 11));
+		Buy(OpenShop(), ItemList.CIRCUSARCH);
+		ObjectManager arch = ObjectManager.m_MovingObject;
+		Vector2Int cell = arch.m_Coord;
+		Camera ui = UICamera.Get();
+		System.Func<Vector3> archOnScreen = () => Camera.main.WorldToScreenPoint(arch.transform.position);
+		System.Func<Vector3> decideBelow = () => ui.WorldToScreenPoint(AssistButtons.sInstance.m_DecideButton.transform.position) - archOnScreen();
+		Vector3 at = archOnScreen();
+		Vector3 below = decideBelow();
+		Vector3 from = new Vector3(Screen.width / 2, Screen.height * 3 / 4, 0);
+		Drag(ui, ui.ScreenToWorldPoint(from), ui.ScreenToWorldPoint(from + new Vector3(100, -100, 0)));
+		Assert.InRange((archOnScreen() - at - new Vector3(100, -100, 0)).magnitude, 0f, 1f);
+		Assert.InRange((decideBelow() - below).magnitude, 0f, 1f);
+
+		Tap(AssistButtons.sInstance.m_DecideButton.transform);
+		Assert.True(arch.IsFixed());
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(cell.x, cell.y));
+		Assert.Equal(700, PlayerController.GetMoney());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	#endregion
 }
