@@ -437,6 +437,33 @@ public class ShopTests : EngineTest
 		Assert.True(done());
 	}
 
+	// The shop's background takes the touches between its icons: a tap where the account button
+	// lies beneath opens nothing, and a drag begun between two rows scrolls the shelves by the
+	// finger's way.
+	[Fact]
+	public void TheShopTakesTapsAndDragsBetweenItsIcons()
+	{
+		ShopDialog shop = OpenShop();
+		Camera ui = UICamera.Get();
+		Tap(ui, UIController.sInstance.transform.Find("AccountButton").position);
+		Run(30);
+		Assert.True(Singleton<DialogManager>.I.ForefrontPanel == shop);
+
+		Transform item = shop.transform.Find("Shelves/Top").GetComponentsInChildren<ShopItem>().First(i => ui.WorldToScreenPoint(i.transform.position).y < 600).transform;
+		float y = ui.WorldToScreenPoint(item.position).y;
+		Vector3 from = new Vector3(80, 580, 0);
+		Input.SimulateTouch(from, TouchPhase.Began);
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.SimulateTouch(from + new Vector3(0, 50 * i, 0), TouchPhase.Moved);
+		}
+		Run(6);
+		Assert.InRange(ui.WorldToScreenPoint(item.position).y - y, 245f, 255f);
+		Input.SimulateTouch(from + new Vector3(0, 250, 0), TouchPhase.Ended);
+		Run(60);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void ATreeIsBoughtFromItsShelfAndPlanted()
 	{
