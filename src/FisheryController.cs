@@ -101,7 +101,7 @@ public class FisheryController : MonoBehaviour
 		}
 	}
 
-	/// <summary>The open routes, in the table's order.</summary>
+	/// <summary>The open routes of the boat in use, in the table's order.</summary>
 	public Dictionary<string, FisheryModel.RouteInfo> m_RouteListIndexSorted
 	{
 		get
@@ -113,7 +113,7 @@ public class FisheryController : MonoBehaviour
 				foreach (FisheryRouteParam.Param param in m_RouteParam.Params)
 				{
 					string name = param.Name.ToString();
-					if (m_RouteList.ContainsKey(name) && !result.ContainsKey(name))
+					if (param.BoatName == m_UsingBoat && m_RouteList.ContainsKey(name) && !result.ContainsKey(name))
 					{
 						result.Add(name, m_RouteList[name]);
 					}

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The fishery's routes: the crew a boat needs, the time at sea, the fishing level that opens the
-/// route and the fish that can be caught on it.
+/// The fishery's routes: the boat that sails it, the crew it needs, the time at sea, the fishing
+/// level that opens the route and the fish that can be caught on it.
 /// </summary>
 public class FisheryRouteParam : DataClassBase
 {
@@ -13,6 +13,7 @@ public class FisheryRouteParam : DataClassBase
 	public class Param
 	{
 		public ItemList Name = ItemList.NONE;
+		public ItemList BoatName = ItemList.NONE;
 		public int NeedPeople = 1;
 		// Seconds at sea.
 		public int FisheryTime = 3600;

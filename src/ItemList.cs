@@ -493,6 +493,11 @@ public enum ItemList
 	FISHERYROUTE = 479,
 	// The fishing spot's hut, repaired for coins before the spot opens.
 	FISHINGPOINT = 480,
+	// The fishery's later boats (shop ids 1976, 1977) and the routes that they sail.
+	FISHERYBOATGOOD = 1976,
+	FISHERYBOATBEST = 1977,
+	FISHERYROUTEGOOD = 1978,
+	FISHERYROUTEBEST = 1979,
 
 	// Flower beds and the florist.
 	TULIPBED = 1101,
