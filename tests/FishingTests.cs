@@ -630,5 +630,80 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// The debug menu's fishing level button; the level-up view it opens is closed by its button.
+	private static void FishingLevel(string button, int nth)
+	{
+		Property.debugMenu = true;
+		if (Object.FindObjectOfType<DebugMenu>() == null)
+		{
+			new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		}
+		GUI.Click("DebugMenu");
+		Run(1);
+		GUI.Click(button, nth);
+		Run(30);
+		Transform ok = UIController.sInstance.transform.Find("DialogFishingLevelUp/OkButton");
+		if (ok != null && ok.gameObject.activeInHierarchy)
+		{
+			TapUI(ok);
+			Run(30);
+		}
+	}
+
+	// The boat bought in the shop through its speech; the shop closes over the boat.
+	private static void BuyBoatInShop(ShopDialog shop, ItemList boat)
+	{
+		ShopTests.TapItem(shop, boat);
+		TapUI(shop.transform.Find("FisheryBoatShopSpeech/Purchase/FisheryBoatBuyButton"));
+		Assert.True(Run(300, () => !shop.gameObject.activeSelf));
+		Assert.Equal(boat, FisheryController.sInstance.m_UsingBoat);
+	}
+
+	// With the first boat, at the second boat's fishing level the tutorial leads to it in the shop;
+	// bought, it sails its own route and brings fish. The third comes at its level.
+	[Fact]
+	public void AtTheNextBoatsLevelItsTutorialLeadsToItAndItSailsItsRoute()
+	{
+		StartIsland();
+		RepairHarbour();
+		PlayerController.AddMoney(60000 - PlayerController.GetMoney(), true);
+		BuyBoatInShop(ShopTests.OpenShop(), ItemList.FISHERYBOAT);
+		Engine.Quit();
+		StartIsland("LevelUpFishery");
+		System.Func<string> step = () => Step<Tutorial_LevelUpFishery>("LevelUpFishery");
+		Assert.True(Run(60, () => step() != null));
+		Run(60);
+		Assert.Equal("WAIT_NEW_BOAT", step());
+
+		FishingLevel("6", 1);
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
+		AssertArrowOn("LevelUpFishery", GameObject.Find("UI/ShopButton").transform);
+		ShopDialog shop = ShopTests.OpenShop();
+		Assert.Equal("SHOP1", step());
+		AssertArrowOn("LevelUpFishery", shop.GetItemTransform("FISHERYBOATGOOD"));
+		BuyBoatInShop(shop, ItemList.FISHERYBOATGOOD);
+		Assert.Equal(40000, PlayerController.GetMoney());
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("LevelUpFishery"); }));
+
+		TapBoat();
+		TapUI("FisheryPopup/Menu/FrontPage/Button_0");
+		TapUI("FisheryPopup/Info/StartButton");
+		Assert.Equal(ItemList.FISHERYROUTEGOOD, FisheryController.sInstance.m_UsingRoute);
+		Later(7200);
+		FisheryManager harbour = FisheryManager.sInstance;
+		Assert.True(Run(300, () => harbour.m_FisheryState == FisheryManager.FisheryState.FINISH));
+		Assert.InRange(harbour.m_Catches.Count, 3, 6);
+		int sardines = harbour.m_Catches.Count(f => f == ItemList.SARDINE);
+		Assert.True(Run(30, () => PlayerController.GetFreeCatCount() == 1));
+		TapBoat();
+		Assert.Equal(sardines, PlayerController.GetItemCount(ItemList.SARDINE));
+
+		FishingLevel("10", 2);
+		shop = ShopTests.OpenShop();
+		BuyBoatInShop(shop, ItemList.FISHERYBOATBEST);
+		Assert.Equal(0, PlayerController.GetMoney());
+		NoErrors();
+	}
+
 	#endregion
 }
