@@ -229,6 +229,22 @@ public class CatTests : EngineTest
 		AssertBackFree(cats);
 	}
 
+	// A felled tree pays its experience, as a broken rock does.
+	[Fact]
+	public void AFelledTreePaysFiveExperience()
+	{
+		StartGame();
+		Character cat = BuyCat();
+		OpenLand(2);
+		PlayerController.AddItemCount(ItemList.AX, 1);
+		ObstacleTreeManager tree = Nearest<ObstacleTreeManager>(cat, "TREE1");
+		int exp = PlayerController.GetExperience();
+		Tap(tree);
+		Run(900, () => tree == null);
+		Assert.True(tree == null);
+		Assert.Equal(exp + 5, PlayerController.GetExperience());
+	}
+
 	[Fact]
 	public void ARockTappedWithoutAPickaxOrAgainWhileBrokenTakesNoCatAndNoMorePickaxes()
 	{
