@@ -415,13 +415,16 @@ public static class SaveDataManager
 			{
 				continue;
 			}
+			// Objects of one name below (a pen's animals) take the saved states of that path in turn.
+			List<Component> applied = new List<Component>();
 			foreach (SaveDataModel_2.ComponentState state in s_PendingObjects[index].components)
 			{
-				Transform target = string.IsNullOrEmpty(state.path) ? obj.transform : obj.transform.Find(state.path);
 				Type type = GameType(state.type);
-				Component component = (target != null && type != null) ? target.GetComponent(type) : null;
+				Component component = (type != null) ? Array.Find(obj.GetComponentsInChildren(type, true),
+					c => PathBelow(obj.transform, c.transform) == (state.path ?? string.Empty) && !applied.Contains(c)) : null;
 				if (component != null)
 				{
+					applied.Add(component);
 					ApplyValues(component, state.values);
 					component.gameObject.SetActive(!state.inactive);
 				}

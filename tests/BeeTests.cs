@@ -73,7 +73,7 @@ public class BeeTests : EngineTest
 
 	private static AnimalManager Bee()
 	{
-		return Apiary().GetComponentsInChildren<AnimalManager>(true).Single();
+		return Apiary().GetComponentsInChildren<AnimalManager>().Single();
 	}
 
 	// The step a bee tutorial runs, or null when it does not run.

@@ -333,6 +333,42 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	static DomesticAnimalManager Coop()
+	{
+		return GameController.sInstance.m_ChickenCoopBox.GetComponentInChildren<DomesticAnimalManager>();
+	}
+
+	// The first island's coop takes two chickens more from the animal shelf, at the second and
+	// third of the chickens' prices; the three, fed, each give an egg.
+	[Fact]
+	public void TheCoopTakesThreeChickensAtTheirPricesAndEachGivesAnEgg()
+	{
+		StartIsland();
+		HarvestTheWheat();
+		// The shop shows chickens from level 4.
+		for (int level = 2; level < 4; level++)
+			PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		Run(60);
+		CloseDialogs();
+		GameCamera.InstantMove(Coop().transform.position);
+		Tap(Coop());
+		PlayerController.AddMoney(60 + 70 - PlayerController.GetMoney(), true);
+		ShopTests.Buy(ShopTests.OpenShop(), ItemList.CHICKEN);
+		Run(300, () => Coop().GetActiveAnimalCount() == 2);
+		Assert.Equal(70, PlayerController.GetMoney());
+		ShopTests.Buy(ShopTests.OpenShop(), ItemList.CHICKEN);
+		Run(300, () => Coop().GetActiveAnimalCount() == 3);
+		Assert.Equal(0, PlayerController.GetMoney());
+
+		Tap(Coop());
+		Assert.Equal(8 - 3, PlayerController.GetItemCount(ItemList.WHEAT));
+		TimePasses("+1h");
+		Run(5);
+		Tap(Coop());
+		Assert.Equal(1 + 3, PlayerController.GetItemCount(ItemList.EGG));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	GameServer.UserRecord User
 	{
 		get { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()); }
