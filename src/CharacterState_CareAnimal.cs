@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>A cat looking after the animals of a pen, feeding them and gathering what they give, for as long as the pen stands.</summary>
+/// <summary>A cat looking after the animals of a pen, feeding them and gathering what they give, while they make their goods.</summary>
 public class CharacterState_CareAnimal : CharacterStateWorkBase
 {
 	public CharacterState_CareAnimal(Character chara, CharacterAnimeManager anime, object param, bool resume)
@@ -16,9 +16,10 @@ public class CharacterState_CareAnimal : CharacterStateWorkBase
 		{
 			yield break;
 		}
+		var animals = pen.GetComponent<DomesticAnimalManager>();
 		GotoBeside(pen.transform.localPosition, false);
 		yield return null;
-		while (IsAlive(pen) && !RequestingAbort())
+		while (IsAlive(pen) && animals.IsAnyAnimalGrowing() && !RequestingAbort())
 		{
 			PlayWork(CharaAnime.Food, 2);
 			yield return null;
@@ -31,5 +32,7 @@ public class CharacterState_CareAnimal : CharacterStateWorkBase
 			WaitForSecondWithRequestingAbort(Random.Range(2.0f, 5.0f));
 			yield return null;
 		}
+		PlayAnimeAsync(CharaAnime.Glad, 2);
+		yield return null;
 	}
 }

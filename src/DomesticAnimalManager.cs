@@ -135,6 +135,12 @@ public class DomesticAnimalManager : MonoBehaviour
 		return true;
 	}
 
+	/// <summary>True while an animal of the pen is making its product.</summary>
+	public bool IsAnyAnimalGrowing()
+	{
+		return GetActiveAnimals().Exists(animal => animal.m_State == AnimalManager.AnimalState.WAITING);
+	}
+
 	void OnTap()
 	{
 		ObjectManager objManager = GetComponent<ObjectManager>();

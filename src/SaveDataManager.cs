@@ -435,6 +435,12 @@ public static class SaveDataManager
 			{
 				facility.StartSet();
 			}
+			// The cat tending a pen whose animals are still making goes back to it.
+			DomesticAnimalManager pen = obj.GetComponent<DomesticAnimalManager>();
+			if (pen != null && pen.IsAnyAnimalGrowing())
+			{
+				CatController.ResumeAnimal(pen.gameObject);
+			}
 			s_PendingObjects.RemoveAt(index);
 		}
 		return s_PendingObjects.Count > 0;

@@ -369,6 +369,28 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The cat tending the fed chickens when the game closes tends them again after the restart,
+	// and comes back free once the eggs are made.
+	[Fact]
+	public void TheCatTendingTheChickensIsBackAfterARestartAndFreeOnceTheEggsAreMade()
+	{
+		StartIsland();
+		Character cat = HarvestTheWheatAndBuyACat();
+		GameCamera.InstantMove(Coop().transform.position);
+		Tap(Coop());
+		Tap(Coop());
+		Assert.Equal(CharacterState.CareAnimal, cat.State);
+		Restart();
+		cat = Assert.Single(GameController.sInstance.m_Game.GetComponentsInChildren<Character>());
+		Assert.Equal(CharacterState.CareAnimal, cat.State);
+		Assert.Equal(1, PlayerController.GetAllCatCount());
+		TimePasses("+1h");
+		Run(1500, () => cat.State == CharacterState.Walk);
+		Assert.Equal(CharacterState.Walk, cat.State);
+		Assert.Equal(1, PlayerController.GetFreeCatCount());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	GameServer.UserRecord User
 	{
 		get { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()); }
