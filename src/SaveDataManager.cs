@@ -415,13 +415,16 @@ public static class SaveDataManager
 			{
 				continue;
 			}
+			// Objects of one name below (a pen's animals) take the saved states of that path in turn.
+			List<Component> applied = new List<Component>();
 			foreach (SaveDataModel_2.ComponentState state in s_PendingObjects[index].components)
 			{
-				Transform target = string.IsNullOrEmpty(state.path) ? obj.transform : obj.transform.Find(state.path);
 				Type type = GameType(state.type);
-				Component component = (target != null && type != null) ? target.GetComponent(type) : null;
+				Component component = (type != null) ? Array.Find(obj.GetComponentsInChildren(type, true),
+					c => PathBelow(obj.transform, c.transform) == (state.path ?? string.Empty) && !applied.Contains(c)) : null;
 				if (component != null)
 				{
+					applied.Add(component);
 					ApplyValues(component, state.values);
 					component.gameObject.SetActive(!state.inactive);
 				}
@@ -431,6 +434,12 @@ public static class SaveDataManager
 			if (facility != null)
 			{
 				facility.StartSet();
+			}
+			// The cat tending a pen whose animals are still making goes back to it.
+			DomesticAnimalManager pen = obj.GetComponent<DomesticAnimalManager>();
+			if (pen != null && pen.IsAnyAnimalGrowing())
+			{
+				CatController.ResumeAnimal(pen.gameObject);
 			}
 			s_PendingObjects.RemoveAt(index);
 		}
