@@ -31,7 +31,7 @@ public class ShopLayoutSettings {
         // Item ids are shown in list order; ShopShelf places item i at x = -360 + 240 * i.
         layoutListDay.Add(new ShopLayoutModel( "BUILDING" ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,406,208,210,1361,209,213,824}));
         layoutListDay.Add(new ShopLayoutModel( "NYANKO"   ,true ,"にゃんこ" ,"NYANKO"   ,""              ,"NONE" ,"SHELF4", new List<int>(){402}));
-        layoutListDay.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300}));
+        layoutListDay.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300,203,302,204,303}));
         layoutListDay.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100}));
         layoutListDay.Add(new ShopLayoutModel( "TOOL"     ,true ,"どうぐ"   ,"TOOL"     ,""              ,"NONE" ,"DEFAULT",new List<int>(){403,404,825,826}));
         layoutListDay.Add(new ShopLayoutModel( "FISHINGROD",true ,"つり"     ,"FISHING"  ,"つりざお"      ,"DEFAULT" ,"SHELF4",new List<int>(){900,901}));
@@ -50,7 +50,7 @@ public class ShopLayoutSettings {
         layoutListNigth.Add(new ShopLayoutModel( "CRUISESHIP"   ,true ,"ていきせん" ,"CRUISESHIP" ,"CRUISESHIP"            ,"NONE" ,"SHELF4", new List<int>(){2965}));
         layoutListNigth.Add(new ShopLayoutModel( "CATSHOP"   ,true ,"もようがえ" ,"COLOR_CHANGE" ,""            ,"NONE" ,"SHELF2", new List<int>(){ 2961 ,2962 ,2963 ,2964}));
         layoutListNigth.Add(new ShopLayoutModel( "BUILDING"   ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,208,210,1361,209,213,824}));
-        layoutListNigth.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300}));
+        layoutListNigth.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300,203,302,204,303}));
         layoutListNigth.Add(new ShopLayoutModel( "NYANKO"   ,true ,"にゃんこ" ,"NYANKO"   ,""              ,"NONE" ,"SHELF4", new List<int>(){402}));
         layoutListNigth.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100}));
         layoutListNigth.Add(new ShopLayoutModel( "TOOL"     ,true ,"どうぐ"   ,"TOOL"     ,""              ,"NONE" ,"DEFAULT",new List<int>(){403,404,825,826}));
