@@ -110,7 +110,7 @@ public class BeeTests : EngineTest
 		PlayerController.AddMoney(300 - PlayerController.GetMoney(), true);
 		Until(() => { ShopTests.TapAside(); return Step("Bee") == "SHOP_A1"; });
 		TutorialBase bee = TutorialController.GetRunningTutorial("Bee");
-		Assert.Equal(UIController.sInstance.transform.Find("ShopButton").position, bee.line.UIArrow.transform.position);
+		Assert.Equal(UIController.sInstance.transform.Find("NormalUI/ShopButton").position, bee.line.UIArrow.transform.position);
 
 		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(new Vector2Int(17, 6)));
 		ShopDialog shop = ShopTests.OpenShop();

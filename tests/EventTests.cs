@@ -303,7 +303,7 @@ public class EventTests : EngineTest
 	// A button of the screen.
 	private static Transform ScreenButton(string button)
 	{
-		return UIController.sInstance.transform.Find(button);
+		return UIController.sInstance.transform.Find("NormalUI/" + button);
 	}
 
 	// The friends' islands as laid out in the opened list.

@@ -77,7 +77,7 @@ public class FacilityTests : EngineTest
 	internal static ProcessingFacilityManager BuyFacility(ItemList facility, Vector2Int cell)
 	{
 		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
-		TapUI(UIController.sInstance.transform.Find("ShopButton"));
+		TapUI(UIController.sInstance.transform.Find("NormalUI/ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
 		ShopTests.TapItem(shop, facility);

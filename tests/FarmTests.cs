@@ -456,7 +456,7 @@ public class FarmTests : EngineTest
 		Run(60, () => (banana = TutorialController.GetRunningTutorial("Banana")) != null && banana.line.Speech != null);
 		readOn();
 		// The shop button, the tree on its shelf (tapped where the screen shows it), the buy button.
-		Transform shopButton = UIController.sInstance.transform.Find("ShopButton");
+		Transform shopButton = UIController.sInstance.transform.Find("NormalUI/ShopButton");
 		Assert.Equal(shopButton.position, banana.line.UIArrow.transform.position);
 		Tap(shopButton);
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");

@@ -243,6 +243,33 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// While the cat fishes, the fishing screen's buttons stand in for the island's; its end button
+	// stops the fishing, and the island's buttons come back.
+	[Fact]
+	public void TheFishingScreensEndButtonStopsTheFishingAndBringsBackTheIslandsButtons()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 3);
+		GameObject shopButton = GameObject.Find("UI/NormalUI/ShopButton");
+		LookAt(Point.transform.position);
+		Tap(GameCamera.Get(), Point.transform.position);
+		TapUI("BaitPopUp/FISHINGBAIT");
+		Assert.True(Run(3000, () => Point.IsFishing()));
+		Assert.False(shopButton.activeInHierarchy);
+
+		TapUI("FishingUI/FishingEndButton");
+		Assert.False(FishingPoint.IsActive);
+		Assert.True(shopButton.activeInHierarchy);
+		Assert.False(GameObject.Find("UI").transform.Find("FishingUI").gameObject.activeSelf);
+		Run(1500);
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+		Assert.Equal(5, FishingController.GetRodCount("FISHINGROD"));
+		Assert.True(Run(300, () => PlayerController.GetFreeCatCount() == 1));
+		NoErrors();
+	}
+
 	#endregion
 
 	#region The broken spot
@@ -496,7 +523,7 @@ public class FishingTests : EngineTest
 		System.Func<string> step = () => Step<Tutorial_FishingEquipRod>("FishingEquipRod");
 		// Its speech and the panel of how to equip a rod are read on.
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("FishingEquipRod", shop.GetItemTransform("FISHINGROD"));
@@ -584,7 +611,7 @@ public class FishingTests : EngineTest
 		Assert.Equal("START", step());
 		TapUI("FishingRodPopUp/CloseButton");
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("FishingBuyRod", shop.GetItemTransform("FISHINGRODGOOD"));
@@ -606,7 +633,7 @@ public class FishingTests : EngineTest
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		System.Func<string> step = () => Step<Tutorial_LetsFishery>("LetsFishery");
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("LetsFishery", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("LetsFishery", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("LetsFishery", shop.GetItemTransform("FISHERYBOAT"));

@@ -59,7 +59,7 @@ public class Island2Tests : EngineTest
 	private ShopDialog OpenShop()
 	{
 		PlayerController.AddExperience(10);
-		TapUI(UIController.sInstance.transform.Find("ShopButton"));
+		TapUI(UIController.sInstance.transform.Find("NormalUI/ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
 		return shop;
@@ -506,7 +506,7 @@ public class Island2Tests : EngineTest
 			Tap(new Vector3(10, 10, 0));
 			return false;
 		}, 30f);
-		TapUI(UIController.sInstance.transform.Find("ShopButton"));
+		TapUI(UIController.sInstance.transform.Find("NormalUI/ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED && !shop.transform.Find("Shelves/Top").GetComponent<ShopShelfController>().IsAutoScroll);
 		Transform donut = shop.GetItemTransform(ItemList.DONUTSHOP.ToString());

@@ -175,7 +175,7 @@ public class OrderTests : EngineTest
 		ShopLineManager line = ShopLineManager.sInstance;
 		Until(() => line.m_VisitCats.Count == ShopLineManager.MaxVisitorCount() && line.m_CatWaitTimeList.Count == 0);
 		OrderLineDialog list = UIController.GetDialog<OrderLineDialog>(OrderLineDialog.DIALOG_NAME);
-		TapUI(GameObject.Find("UI/OrderLineButton").transform);
+		TapUI(GameObject.Find("UI/NormalUI/OrderLineButton").transform);
 		Until(() => list.GetState() == PanelState.OPENED);
 		OrderLineDialogIsland1Cat[] lines = list.GetComponentsInChildren<OrderLineDialogIsland1Cat>();
 		Assert.Equal(line.m_VisitCats.Select(c => Util.Number2StringComma(line.GetOrderMoney(c.m_OrderId))), lines.Select(l => l.m_UI.m_Money.text));

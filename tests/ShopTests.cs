@@ -81,7 +81,7 @@ public class ShopTests : EngineTest
 
 	internal static ShopDialog OpenShop()
 	{
-		Tap(UIController.sInstance.transform.Find("ShopButton"));
+		Tap(UIController.sInstance.transform.Find("NormalUI/ShopButton"));
 		ShopDialog shop = UIController.GetDialog<ShopDialog>("DialogSHOP");
 		Until(() => shop.GetState() == PanelState.OPENED);
 		return shop;
@@ -567,7 +567,7 @@ public class ShopTests : EngineTest
 		LookAt(new Vector2Int(18, 11));
 		Buy(OpenShop(), ItemList.CIRCUSARCH);
 		ObjectManager arch = ObjectManager.m_MovingObject;
-		Tap(UIController.sInstance.transform.Find("ShopButton"));
+		Tap(UIController.sInstance.transform.Find("NormalUI/ShopButton"));
 		Run(30);
 		Assert.False(UIController.GetDialog<ShopDialog>("DialogSHOP").gameObject.activeSelf);
 		Assert.True(ObjectManager.m_MovingObject == arch);

@@ -100,7 +100,7 @@ public class UITests : EngineTest
 	private static DialogBase OpenOrderLine()
 	{
 		ReachOrderLineLevel();
-		Tap(OnScreen(UI("OrderLineButton")));
+		Tap(OnScreen(UI("NormalUI/OrderLineButton")));
 		Assert.True(Run(30, () => Front() is OrderLineDialog && Front().GetState() == PanelState.OPENED));
 		return Front();
 	}
@@ -122,7 +122,7 @@ public class UITests : EngineTest
 		// message does not.
 		ReachOrderLineLevel();
 		Transform coop = Coop();
-		Vector2 button = OnScreen(UI("OrderLineButton"));
+		Vector2 button = OnScreen(UI("NormalUI/OrderLineButton"));
 		Camera island = Camera.main;
 		GameCamera.InstantMove(coop.position - (island.ScreenToWorldPoint(button) - island.transform.position));
 		AnimalManager hen = coop.GetComponentInChildren<AnimalManager>();
@@ -332,7 +332,7 @@ public class UITests : EngineTest
 	public void TheSettingsSwitchesTurnTheMusicAndThePushNoticesOffAndOn()
 	{
 		AudioSource music = Sound.getCurrentBGM().GetComponent<AudioSource>();
-		Tap(OnScreen(UI("SettingButton")));
+		Tap(OnScreen(UI("NormalUI/SettingButton")));
 		Assert.True(Run(30, () => Front() is SettingDialog && Front().GetState() == PanelState.OPENED));
 		Transform bgm = Front().transform.Find("BGMButton");
 		Tap(OnScreen(bgm));
@@ -427,7 +427,7 @@ public class UITests : EngineTest
 	// The account dialog from the screen's account button, the mail and the password typed.
 	private static Transform TypeAccount(string mail, string password)
 	{
-		Tap(OnScreen(UI("AccountButton")));
+		Tap(OnScreen(UI("NormalUI/AccountButton")));
 		Assert.True(Run(30, () => Front() is ModelChangeDialog && Front().GetState() == PanelState.OPENED));
 		Transform view = Front().transform.Find("Mail");
 		Type(view.Find("MailInputButton"), mail);
