@@ -270,6 +270,35 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// A catch that raises the fishing level shows its level up with the new level, closed by its
+	// button; the debug menu's next fishing level shows it too.
+	[Fact]
+	public void ACatchThatRaisesTheFishingLevelShowsTheFishingLevelUp()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 1);
+		// The debug menu's button: one experience point short of the next level.
+		FacilityTests.TimePasses("Next-1");
+		int level = FishingController.GetLevel();
+		Fight(CastUntilBite(), true);
+		Assert.True(Run(300, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Assert.Equal("DialogFishingLevelUp", DialogBase.sInstance.name);
+		Assert.Equal(level + 1, FishingController.GetLevel());
+		Transform shown = DialogBase.sInstance.transform.Find("Level");
+		Assert.Equal((level + 1).ToString(), shown.GetComponent<TextMeshHelper>().text);
+		TapUI("DialogFishingLevelUp/OkButton");
+		Assert.True(Run(30, () => DialogBase.sInstance == null));
+
+		FacilityTests.TimePasses("Next");
+		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Assert.Equal((level + 2).ToString(), shown.GetComponent<TextMeshHelper>().text);
+		TapUI("DialogFishingLevelUp/OkButton");
+		Assert.True(Run(30, () => DialogBase.sInstance == null));
+		NoErrors();
+	}
+
 	#endregion
 
 	#region The broken spot
