@@ -5,6 +5,9 @@ using UnityEngine;
 /// </summary>
 public class Tutorial_FishingLostBait : TutorialBase2<Tutorial_FishingLostBait>
 {
+	// Baits held since the wait began: it ends once they are used up, not while the first is made.
+	private bool hadBait = false;
+
 	/// <summary>
 	/// The bait factory's panel opened.
 	/// </summary>
@@ -45,9 +48,14 @@ public class Tutorial_FishingLostBait : TutorialBase2<Tutorial_FishingLostBait>
 	protected override void Update()
 	{
 		base.Update();
-		if (this.Progress == (int)StateList.WAIT_LOST && TutorialUtility.GetBaitCount() <= 0)
+		if (this.Progress == (int)StateList.WAIT_LOST)
 		{
-			this.NextTutorial();
+			int count = TutorialUtility.GetBaitCount();
+			this.hadBait |= count > 0;
+			if (this.hadBait && count <= 0)
+			{
+				this.NextTutorial();
+			}
 		}
 	}
 

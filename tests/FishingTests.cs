@@ -652,6 +652,42 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// The lost bait tutorial waits while the first bait is made; once the baits made are used up,
+	// its arrow leads back to the bait factory.
+	[Fact]
+	public void TheBaitsMadeAndUsedUpLeadBackToTheBaitFactory()
+	{
+		StartIsland("FishingLostBait");
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.WHEAT, 1);
+		System.Func<string> step = () => Step<Tutorial_FishingLostBait>("FishingLostBait");
+		Transform factory = FishingController.GetBaitFactory();
+		LookAt(factory.position);
+		Tap(GameCamera.Get(), factory.position);
+		TapUI("FacilityPanel/Button_0");
+		Run(600, () => { ShopTests.TapAside(); return false; });
+		Assert.Equal("WAIT_LOST", step());
+		Later(300);
+		Assert.True(Run(1800, () => PlayerController.GetFreeCatCount() == 1));
+		LookAt(factory.position);
+		Tap(GameCamera.Get(), factory.position);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+		Assert.Equal("WAIT_LOST", step());
+
+		Tap(GameCamera.Get(), Point.transform.position);
+		TapUI("BaitPopUp/FISHINGBAIT");
+		Assert.True(Run(3000, () => Point.IsFishing()));
+		TapUI("FishingUI/FishingEndButton");
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "TAP_FACTORY"; }));
+		AssertArrowOn("FishingLostBait", factory);
+		LookAt(factory.position);
+		Tap(GameCamera.Get(), factory.position);
+		Assert.Equal("MSG1", step());
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("FishingLostBait"); }));
+		NoErrors();
+	}
+
 	// The harbour repaired, its tutorial leads to the first boat in the shop, then to the boat, a
 	// route and the start.
 	[Fact]
