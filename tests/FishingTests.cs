@@ -243,6 +243,62 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// While the cat fishes, the fishing screen's buttons stand in for the island's; its end button
+	// stops the fishing, and the island's buttons come back.
+	[Fact]
+	public void TheFishingScreensEndButtonStopsTheFishingAndBringsBackTheIslandsButtons()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 3);
+		GameObject shopButton = GameObject.Find("UI/NormalUI/ShopButton");
+		LookAt(Point.transform.position);
+		Tap(GameCamera.Get(), Point.transform.position);
+		TapUI("BaitPopUp/FISHINGBAIT");
+		Assert.True(Run(3000, () => Point.IsFishing()));
+		Assert.False(shopButton.activeInHierarchy);
+
+		TapUI("FishingUI/FishingEndButton");
+		Assert.False(FishingPoint.IsActive);
+		Assert.True(shopButton.activeInHierarchy);
+		Assert.False(GameObject.Find("UI").transform.Find("FishingUI").gameObject.activeSelf);
+		Run(1500);
+		Assert.Equal(2, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+		Assert.Equal(5, FishingController.GetRodCount("FISHINGROD"));
+		Assert.True(Run(300, () => PlayerController.GetFreeCatCount() == 1));
+		NoErrors();
+	}
+
+	// A catch that raises the fishing level shows its level up with the new level, closed by its
+	// button; the debug menu's next fishing level shows it too.
+	[Fact]
+	public void ACatchThatRaisesTheFishingLevelShowsTheFishingLevelUp()
+	{
+		StartIsland();
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 1);
+		// The debug menu's button: one experience point short of the next level.
+		FacilityTests.TimePasses("Next-1");
+		int level = FishingController.GetLevel();
+		Fight(CastUntilBite(), true);
+		Assert.True(Run(300, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Assert.Equal("DialogFishingLevelUp", DialogBase.sInstance.name);
+		Assert.Equal(level + 1, FishingController.GetLevel());
+		Transform shown = DialogBase.sInstance.transform.Find("Level");
+		Assert.Equal((level + 1).ToString(), shown.GetComponent<TextMeshHelper>().text);
+		TapUI("DialogFishingLevelUp/OkButton");
+		Assert.True(Run(30, () => DialogBase.sInstance == null));
+
+		FacilityTests.TimePasses("Next");
+		Assert.True(Run(30, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Assert.Equal((level + 2).ToString(), shown.GetComponent<TextMeshHelper>().text);
+		TapUI("DialogFishingLevelUp/OkButton");
+		Assert.True(Run(30, () => DialogBase.sInstance == null));
+		NoErrors();
+	}
+
 	#endregion
 
 	#region The broken spot
@@ -496,7 +552,7 @@ public class FishingTests : EngineTest
 		System.Func<string> step = () => Step<Tutorial_FishingEquipRod>("FishingEquipRod");
 		// Its speech and the panel of how to equip a rod are read on.
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("FishingEquipRod", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("FishingEquipRod", shop.GetItemTransform("FISHINGROD"));
@@ -584,7 +640,7 @@ public class FishingTests : EngineTest
 		Assert.Equal("START", step());
 		TapUI("FishingRodPopUp/CloseButton");
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("FishingBuyRod", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("FishingBuyRod", shop.GetItemTransform("FISHINGRODGOOD"));
@@ -593,6 +649,42 @@ public class FishingTests : EngineTest
 		Assert.True(FishingController.GetRodBuyStatus("FISHINGRODGOOD"));
 		Assert.Equal("MSG1", step());
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("FishingBuyRod"); }));
+		NoErrors();
+	}
+
+	// The lost bait tutorial waits while the first bait is made; once the baits made are used up,
+	// its arrow leads back to the bait factory.
+	[Fact]
+	public void TheBaitsMadeAndUsedUpLeadBackToTheBaitFactory()
+	{
+		StartIsland("FishingLostBait");
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		PlayerController.AddItemCount(ItemList.WHEAT, 1);
+		System.Func<string> step = () => Step<Tutorial_FishingLostBait>("FishingLostBait");
+		Transform factory = FishingController.GetBaitFactory();
+		LookAt(factory.position);
+		Tap(GameCamera.Get(), factory.position);
+		TapUI("FacilityPanel/Button_0");
+		Run(600, () => { ShopTests.TapAside(); return false; });
+		Assert.Equal("WAIT_LOST", step());
+		Later(300);
+		Assert.True(Run(1800, () => PlayerController.GetFreeCatCount() == 1));
+		LookAt(factory.position);
+		Tap(GameCamera.Get(), factory.position);
+		Assert.Equal(1, PlayerController.GetItemCount(ItemList.FISHINGBAIT));
+		Assert.Equal("WAIT_LOST", step());
+
+		Tap(GameCamera.Get(), Point.transform.position);
+		TapUI("BaitPopUp/FISHINGBAIT");
+		Assert.True(Run(3000, () => Point.IsFishing()));
+		TapUI("FishingUI/FishingEndButton");
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "TAP_FACTORY"; }));
+		AssertArrowOn("FishingLostBait", factory);
+		LookAt(factory.position);
+		Tap(GameCamera.Get(), factory.position);
+		Assert.Equal("MSG1", step());
+		Assert.True(Run(600, () => { ShopTests.TapAside(); return TutorialController.IsTutorialEnd("FishingLostBait"); }));
 		NoErrors();
 	}
 
@@ -606,7 +698,7 @@ public class FishingTests : EngineTest
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		System.Func<string> step = () => Step<Tutorial_LetsFishery>("LetsFishery");
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("LetsFishery", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("LetsFishery", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("LetsFishery", shop.GetItemTransform("FISHERYBOAT"));
