@@ -769,7 +769,7 @@ public class FishingTests : EngineTest
 
 		FishingLevel("6", 1);
 		Assert.True(Run(600, () => { ShopTests.TapAside(); return step() == "SHOP0"; }));
-		AssertArrowOn("LevelUpFishery", GameObject.Find("UI/ShopButton").transform);
+		AssertArrowOn("LevelUpFishery", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
 		AssertArrowOn("LevelUpFishery", shop.GetItemTransform("FISHERYBOATGOOD"));

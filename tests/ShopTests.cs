@@ -445,7 +445,7 @@ public class ShopTests : EngineTest
 	{
 		ShopDialog shop = OpenShop();
 		Camera ui = UICamera.Get();
-		Tap(ui, UIController.sInstance.transform.Find("AccountButton").position);
+		Tap(ui, UIController.sInstance.transform.Find("NormalUI/AccountButton").position);
 		Run(30);
 		Assert.True(Singleton<DialogManager>.I.ForefrontPanel == shop);
 
