@@ -148,12 +148,13 @@ public class CustomerManager : MonoBehaviour
 		m_IsSecondOrderLineUnlocked = m_SaveData.isSecondOrderLineUnlocked;
 	}
 
-	private void Save()
+	/// <summary>Keeps the orders waiting, less leaving's: the state it was sent to starts only later.</summary>
+	private void Save(Customer leaving = null)
 	{
 		var orders = new List<OrderShopModel.CustomerData>();
 		foreach (var customer in m_Customers)
 		{
-			if (customer != null && customer.Data != null && !IsLeaving(customer))
+			if (customer != null && customer != leaving && customer.Data != null && !IsLeaving(customer))
 			{
 				orders.Add(customer.Data);
 			}
@@ -452,7 +453,7 @@ public class CustomerManager : MonoBehaviour
 			CustomerBookManager.sInstance.AddClearOrderCount(customer.CustomerId);
 		}
 		customer.ChangeState(CharacterState.Customer_OrderSuccess);
-		Save();
+		Save(customer);
 	}
 
 	/// <summary>The customer is sent away without its order.</summary>
@@ -463,7 +464,7 @@ public class CustomerManager : MonoBehaviour
 			return;
 		}
 		customer.ChangeState(CharacterState.Customer_OrderCancel);
-		Save();
+		Save(customer);
 	}
 
 	/// <summary>Every customer in line is sent away.</summary>

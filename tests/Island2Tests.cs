@@ -110,10 +110,13 @@ public class Island2Tests : EngineTest
 		Tap(Camera.main.WorldToScreenPoint(CustomerBookManager.sInstance.transform.position));
 	}
 
-	// The game is closed (it saves) and started again on the same device.
-	private static void Restart()
+	// The game is closed (it saves) and started again on the same device; or put aside and killed.
+	private static void Restart(bool killed = false)
 	{
-		Engine.Quit();
+		if (killed)
+			Engine.Pause(true);
+		else
+			Engine.Quit();
 		Engine.Reset();
 		OrderListIsland2.Initialize = false;
 		Player.Scene.Start("Main");
@@ -366,6 +369,27 @@ public class Island2Tests : EngineTest
 		Until(() => back.State == CharacterState.Customer_WaitLine);
 		Engine.Run(300);
 		Assert.Equal(CharacterState.Customer_WaitLine, back.State);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// A served customer is not back after a quit and a restart, nor one sent away after the game
+	// was put aside and killed.
+	[Fact]
+	public void AServedOrSentAwayCustomerStaysGoneOverAQuitAndAKill()
+	{
+		StartSecondIsland();
+		Serve(CustomerAtCounter());
+		Restart();
+		Assert.Empty(CustomerManager.GetCustomerList());
+
+		// The clock put forward is not kept over the restart: the next customer comes later.
+		TimePasses("+10m");
+		CustomerAtCounter();
+		ShopOrderIsland2Dialog dialog = OpenOrder();
+		TapUI(dialog.transform.Find("ButtonByeBye"));
+		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+		Restart(true);
+		Assert.Empty(CustomerManager.GetCustomerList());
 		Assert.Equal("", m_Errors.ToString());
 	}
 
