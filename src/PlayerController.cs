@@ -386,6 +386,7 @@ public class PlayerController : MonoBehaviour
 			p.m_DummyLevel = p.m_Level;
 			p.m_DummyExperience = Math.Min(p.m_DummyExperience, p.m_Experience);
 		}
+		UIController.UpdateDisplayExp();
 	}
 
 	/// <summary>The shown level goes up one, as far as the real level.</summary>

@@ -395,6 +395,20 @@ public class UITests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The experience bar shows at once what the debug menu's Exp buttons add.
+	[Fact]
+	public void TheExperienceBarFollowsTheDebugMenusExpButtons()
+	{
+		StartDebugBuild();
+		exSprite bar = UI("ExperienceGauge/Bar").GetComponent<exSprite>();
+		Assert.Equal(0f, bar.scale.x);
+		DebugButton("+next-1");
+		int next = PlayerController.GetDummyNextLevelExperience();
+		Assert.Equal((float)(next - 1) / next, bar.scale.x);
+		DebugButton("+100", 2);
+		Assert.Equal((float)PlayerController.GetDummyExperience() / PlayerController.GetDummyNextLevelExperience(), bar.scale.x);
+	}
+
 	// The game started as the player's --debug starts it, on a new device: its own server takes
 	// the debug calls.
 	private void StartDebugBuild()
