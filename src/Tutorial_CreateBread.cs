@@ -64,6 +64,29 @@ public class Tutorial_CreateBread : TutorialBase2<Tutorial_CreateBread>
 	}
 
 	/// <summary>
+	/// 小麦の収穫: the arrow shows a ripe field while the player has too little wheat for the bread.
+	/// </summary>
+	public void HARVEST()
+	{
+		ItemListParam.InnerClass bread = GameController.GetItemParam(ItemList.BREAD);
+		FieldManager field = System.Array.Find(GameController.sInstance.m_FieldBox.GetComponentsInChildren<FieldManager>(), f => f.m_State == FieldManager.FieldState.FINISH);
+		if (field == null || PlayerController.GetItemCount(bread.Material_0) >= bread.MaterialCount_0)
+		{
+			this.NextTutorial();
+			return;
+		}
+		this.MoveCamera(field.transform.position);
+		this.ActiveArrowOnField(field.transform);
+	}
+	public override void OnHarvest(FieldManager field)
+	{
+		if (this.Progress == (int)StateList.HARVEST)
+		{
+			this.MoveTutorial((int)StateList.HARVEST);
+		}
+	}
+
+	/// <summary>
 	/// ポップアップ待ち
 	/// </summary>
 	public void WAIT_OPEN_POPUP()
@@ -120,6 +143,7 @@ public class Tutorial_CreateBread : TutorialBase2<Tutorial_CreateBread>
 		SKIP0,
 		WAIT_BUILD,
 		MSG1,
+		HARVEST,
 		WAIT_OPEN_POPUP,
 		MSG2,
 		FACILITY0,

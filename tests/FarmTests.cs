@@ -56,7 +56,7 @@ public class FarmTests : EngineTest
 	}
 
 	// The finger goes down on from and moves over each of over before it is lifted.
-	static void Drag(Component from, params Component[] over)
+	internal static void Drag(Component from, params Component[] over)
 	{
 		Input.SimulateTouch(OnScreen(from), TouchPhase.Began);
 		foreach (Component obj in over)
@@ -78,7 +78,7 @@ public class FarmTests : EngineTest
 		return GameController.sInstance.m_FieldBox.GetComponentsInChildren<FieldManager>();
 	}
 
-	static Transform PopUpIcon(string name)
+	internal static Transform PopUpIcon(string name)
 	{
 		return UIController.sInstance.transform.Find("FieldPopUp/" + name);
 	}

@@ -497,8 +497,8 @@ public class ShopTests : EngineTest
 	}
 
 	// The bread tutorial that follows it: the meter of the bakery being built and, once the bakery
-	// has opened, its panel are closed by a tap beside them; the bread queued and the panel closed,
-	// the tutorial ends and the banana tree's runs.
+	// has opened, its panel are closed by a tap beside them; the wheat is harvested where the arrow
+	// shows; the bread queued and the panel closed, the tutorial ends and the banana tree's runs.
 	[Fact]
 	public void TheBreadTutorialEndsWhenTheBakerysPanelIsTappedAway()
 	{
@@ -514,16 +514,26 @@ public class ShopTests : EngineTest
 		Tap(Camera.main, beside);
 		Assert.False(GrowMeter.sInstance.gameObject.activeSelf);
 
-		// The wheat is harvested while the bakery is built.
-		GameCamera.InstantMove(GameController.sInstance.m_FieldBox.transform.GetChild(0).position);
-		FarmTests.HarvestTheWheat();
-		GameCamera.InstantMove(bakery);
+		// The bakery built, the arrow shows a ripe field: the field is tapped and its sickle dragged
+		// over it, until the new player has the wheat for the bread.
 		Property.debugMenu = true;
 		GameController.sInstance.m_DeltaTime += 600 * 10000000L;
-		Until(() => { TapAside(); return step() == "WAIT_OPEN_POPUP"; });
+		Until(() => { TapAside(); return step() == "HARVEST"; });
+		for (int i = 0; i < 4 && step() == "HARVEST"; i++)
+		{
+			Run(30);
+			FieldManager field = GameController.sInstance.m_FieldBox.GetComponentsInChildren<FieldManager>().First(f => f.transform.position == bread.line.GameArrow.transform.position);
+			Tap(Camera.main, field.transform.position);
+			FarmTests.Drag(FarmTests.PopUpIcon("HARVEST"), field);
+		}
+		Assert.Equal("WAIT_OPEN_POPUP", step());
+		Assert.Equal(4, PlayerController.GetItemCount(ItemList.WHEAT));
+		Run(60);
 		Tap(Camera.main, bakery);
 		Run(300, () => TouchController.m_TouchableFlag);
-		Tap(Camera.main, bakery);
+		// The bakery's opening has brought level 2, whose banana tree tutorial speaks first.
+		for (int i = 0; i < 5 && step() != "MSG2"; i++)
+			Tap(Camera.main, bakery);
 		Assert.Equal("MSG2", step());
 		TapAside();
 		Tap(UIController.sInstance.transform.Find("FacilityPanel/Button_0"));
