@@ -32,7 +32,7 @@ public class ShopLayoutSettings {
         layoutListDay.Add(new ShopLayoutModel( "BUILDING" ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,406,208,210,1361,209,213,824}));
         layoutListDay.Add(new ShopLayoutModel( "NYANKO"   ,true ,"にゃんこ" ,"NYANKO"   ,""              ,"NONE" ,"SHELF4", new List<int>(){402}));
         layoutListDay.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300}));
-        layoutListDay.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100}));
+        layoutListDay.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100,101,1906,102}));
         layoutListDay.Add(new ShopLayoutModel( "TOOL"     ,true ,"どうぐ"   ,"TOOL"     ,""              ,"NONE" ,"DEFAULT",new List<int>(){403,404,825,826}));
         layoutListDay.Add(new ShopLayoutModel( "FISHINGROD",true ,"つり"     ,"FISHING"  ,"つりざお"      ,"DEFAULT" ,"SHELF4",new List<int>(){900,901}));
         // An empty badge name hides the badge sprite, so this shelf shows only its label.
@@ -52,7 +52,7 @@ public class ShopLayoutSettings {
         layoutListNigth.Add(new ShopLayoutModel( "BUILDING"   ,true ,"たてもの" ,"BUILDING" ,""              ,"NONE" ,"DEFAULT",new List<int>(){200,206,207,208,210,1361,209,213,824}));
         layoutListNigth.Add(new ShopLayoutModel( "ANIMAL"   ,true ,"どうぶつ" ,"ANIMAL"   ,""              ,"NONE" ,"SHELF2", new List<int>(){202,301,201,300}));
         layoutListNigth.Add(new ShopLayoutModel( "NYANKO"   ,true ,"にゃんこ" ,"NYANKO"   ,""              ,"NONE" ,"SHELF4", new List<int>(){402}));
-        layoutListNigth.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){100}));
+        layoutListNigth.Add(new ShopLayoutModel( "TREE"     ,true ,"じゅもく" ,"TREE"     ,""              ,"NONE" ,"SHELF2", new List<int>(){ 100 ,101,1906,102,2972}));
         layoutListNigth.Add(new ShopLayoutModel( "TOOL"     ,true ,"どうぐ"   ,"TOOL"     ,""              ,"NONE" ,"DEFAULT",new List<int>(){403,404,825,826}));
         layoutListNigth.Add(new ShopLayoutModel( "FIXTURE"   ,true ,"かざり"    ,"DECOPART"  ,"ていばん"      ,"DEFAULT" ,"SHELF3",new List<int>(){1824,1520,1355,1806,1036,1032,1031,972,700,711,713,749,732,733,846,1044,1113,701,1052,1053,874,721,730,724,727,734,728,735,737,736,940,1025,1054,905,943,722,806,845,729,715,784,864,1026,738,739,743,865,1051,975,974,1241,1028,1804,1037,1242,1208,1209,789,790,788,791,798,799,800,801,979,981,983,986,987,988,989,794,795,796,797,999,990,991,751,752,753,817,818,819,708,705,771,772,773,707,774,919,920,921,706,775,704,709,723,720,718,716,939,1795,935,936,937,938,703}));
         layoutListNigth.Add(new ShopLayoutModel( "BOXITEM"   ,false,""         ,"NONE"    ,"もちもの"      ,"DEFAULT" ,"SHELF3",new List<int>(){})); // 所持アイテム(倉庫)

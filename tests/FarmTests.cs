@@ -433,6 +433,46 @@ public class FarmTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The apple, cacao and coconut trees are bought from the tree shelf at their levels, watered
+	// and their fruits picked.
+	[Fact]
+	public void TheFruitTreesAreBoughtFromTheTreeShelfWateredAndPicked()
+	{
+		StartIsland();
+		while (PlayerController.GetLevel() < 12)
+			PlayerController.AddExperience(PlayerController.GetNextLevelExperience());
+		Run(60);
+		CloseDialogs();
+		PlayerController.AddMoney(500 + 800 + 1200 - PlayerController.GetMoney(), true);
+		FruitTreesAreBoughtWateredAndPicked(new Vector2Int(18, 11), ItemList.APPLETREE, ItemList.CACAOTREE, ItemList.COCONUTTREE);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// Each tree is bought from the tree shelf and set down, two cells below the one before,
+	// then tapped and watered with its meter's can; ten hours on, its fruits are picked.
+	internal static void FruitTreesAreBoughtWateredAndPicked(Vector2Int first, params ItemList[] kinds)
+	{
+		TreeManager[] trees = new TreeManager[kinds.Length];
+		for (int i = 0; i < kinds.Length; i++)
+		{
+			trees[i] = ShopTests.BuyAndPlace(kinds[i], first - new Vector2Int(0, 2 * i)).GetComponent<TreeManager>();
+			Tap(trees[i]);
+			WaterWithTheCan(trees[i]);
+			Assert.Equal(TreeManager.TreeState.Step2, trees[i].m_State);
+		}
+		TimePasses("+10h");
+		Run(5);
+		foreach (TreeManager tree in trees)
+		{
+			Assert.Equal(TreeManager.TreeState.FINISH, tree.m_State);
+			GameCamera.InstantMove(tree.transform.position);
+			Tap(tree.GetComponentInChildren<FruitManager>());
+			Assert.Equal(TreeManager.TreeState.WAIT, tree.m_State);
+			Assert.Equal(3, PlayerController.GetItemCount(tree.m_GrowItem));
+		}
+	}
+
 	// The banana tree's tutorials at level 2: the tree is bought and set down where the arrows point,
 	// then tapped, and the watering can of its meter, which the arrow shows, dragged onto it; the
 	// watered tree grows and the watering tutorial has ended.

@@ -488,6 +488,19 @@ public class Island2Tests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The almond tree of the second island's tree shelf is bought, watered and its almonds picked.
+	[Fact]
+	public void TheAlmondTreeIsBoughtFromTheTreeShelfWateredAndPicked()
+	{
+		StartSecondIsland();
+		// The shop button shows from level 2.
+		PlayerController.AddExperience(10);
+		PlayerController.AddMoney(1500 - PlayerController.GetMoney(), true);
+		FarmTests.FruitTreesAreBoughtWateredAndPicked(new Vector2Int(18, 11), ItemList.ALMONDTREE);
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	// The opening of the building shelf: its speech read, the shop button it points at is tapped,
 	// the shelves scroll to the donut shop, and the arrow on it is on the screen, as the donut
 	// shop's icon is; a tap at the donut shop's centre ends the opening.

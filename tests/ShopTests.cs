@@ -128,7 +128,7 @@ public class ShopTests : EngineTest
 	}
 
 	// Buys the item in the shop and sets it down on the cell.
-	private static ObjectManager BuyAndPlace(ItemList item, Vector2Int cell)
+	internal static ObjectManager BuyAndPlace(ItemList item, Vector2Int cell)
 	{
 		LookAt(cell);
 		Buy(OpenShop(), item);
