@@ -22,10 +22,7 @@ public class Island2Tests : EngineTest
 
 	public override void Dispose()
 	{
-		// The server's answer to the island's start is in, so no request is left pending for
-		// the next start in this process.
-		FieldInfo requesting = typeof(ServerStatusController).GetField("m_Requesting", BindingFlags.NonPublic | BindingFlags.Instance);
-		Until(() => !(bool)requesting.GetValue(ServerStatusController.sInstance));
+		ServerAnswered();
 		Property.debugMenu = false;
 		base.Dispose();
 	}
@@ -111,8 +108,17 @@ public class Island2Tests : EngineTest
 	}
 
 	// The game is closed (it saves) and started again on the same device; or put aside and killed.
-	private static void Restart(bool killed = false)
+	// The server's answer to the island's start is in, so no request is left pending for the
+	// next start in this process (its static controller would skip the next start's request).
+	private void ServerAnswered()
 	{
+		FieldInfo requesting = typeof(ServerStatusController).GetField("m_Requesting", BindingFlags.NonPublic | BindingFlags.Instance);
+		Until(() => !(bool)requesting.GetValue(ServerStatusController.sInstance));
+	}
+
+	private void Restart(bool killed = false)
+	{
+		ServerAnswered();
 		if (killed)
 			Engine.Pause(true);
 		else
