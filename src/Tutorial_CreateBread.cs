@@ -78,6 +78,7 @@ public class Tutorial_CreateBread : TutorialBase2<Tutorial_CreateBread>
 		this.MoveCamera(field.transform.position);
 		this.ActiveArrowOnField(field.transform);
 	}
+
 	public override void OnHarvest(FieldManager field)
 	{
 		if (this.Progress == (int)StateList.HARVEST)

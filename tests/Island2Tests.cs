@@ -107,7 +107,6 @@ public class Island2Tests : EngineTest
 		Tap(Camera.main.WorldToScreenPoint(CustomerBookManager.sInstance.transform.position));
 	}
 
-	// The game is closed (it saves) and started again on the same device; or put aside and killed.
 	// The server's answer to the island's start is in, so no request is left pending for the
 	// next start in this process (its static controller would skip the next start's request).
 	private void ServerAnswered()
@@ -116,6 +115,7 @@ public class Island2Tests : EngineTest
 		Until(() => !(bool)requesting.GetValue(ServerStatusController.sInstance));
 	}
 
+	// The game is closed (it saves) and started again on the same device; or put aside and killed.
 	private void Restart(bool killed = false)
 	{
 		ServerAnswered();

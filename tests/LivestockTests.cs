@@ -71,10 +71,7 @@ public class LivestockTests : EngineTest
 	private static DomesticAnimalManager BuyPenAndAnimal(ItemList pen, ItemList animal, Vector2Int cell, int price)
 	{
 		int money = PlayerController.GetMoney();
-		FishingTests.LookAt(MapController.sInstance.GetPositionByCoord(cell));
-		ShopTests.Buy(ShopTests.OpenShop(), pen);
-		ShopTests.PlaceAt(cell);
-		DomesticAnimalManager bought = GameController.sInstance.m_Game.GetComponentsInChildren<DomesticAnimalManager>().Single(d => d.name.StartsWith(pen.ToString()));
+		DomesticAnimalManager bought = ShopTests.BuyAndPlace(pen, cell).GetComponent<DomesticAnimalManager>();
 		Assert.Equal(cell, bought.GetComponent<ObjectManager>().m_Coord);
 		ShopTests.Buy(ShopTests.OpenShop(), animal);
 		Until(() => bought.GetActiveAnimalCount() == 1);
