@@ -308,6 +308,7 @@ public class FisheryManager : MonoBehaviour
 	// The haul goes to the items and the dictionary (each fish of a size in its range).
 	private void _TakeCatches()
 	{
+		int beforeLevel = FishingController.GetLevel();
 		foreach (ItemList fish in m_Catches)
 		{
 			PlayerController.AddItemCount(fish, 1);
@@ -322,6 +323,10 @@ public class FisheryManager : MonoBehaviour
 		if (m_Catches.Count > 0)
 		{
 			EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CoinEnter, -1);
+		}
+		if (FishingController.GetLevel() > beforeLevel)
+		{
+			UIController.OpenFishingLevelUpDialog(null);
 		}
 		m_Catches.Clear();
 		m_FisheryState = FisheryState.NONE;

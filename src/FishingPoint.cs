@@ -244,7 +244,13 @@ public class FishingPoint : MonoBehaviour
 			_TapRodBox();
 			break;
 		case "FishingEndButton":
+			// The button shows with the rod and boat popups too: it closes them.
 			EndFishing();
+			if (FishingRodDialog._sInstance != null)
+			{
+				FishingRodDialog._sInstance.CloseUI();
+			}
+			FisheryBoatDialog.sInstance.CloseUI();
 			break;
 		default:
 			ItemList bait = _GetBait(button.name);

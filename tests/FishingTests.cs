@@ -484,6 +484,54 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
+	// A haul that raises the fishing level shows the fishing level up, as a catch by rod does.
+	[Fact]
+	public void AHaulThatRaisesTheFishingLevelShowsTheFishingLevelUp()
+	{
+		StartIsland();
+		BuyBoat();
+		TapBoat();
+		TapUI("FisheryPopup/Menu/FrontPage/Button_0");
+		TapUI("FisheryPopup/Info/StartButton");
+		FishingLevel("Next-1", 1);
+		Later(3600);
+		Assert.True(Run(300, () => FisheryManager.sInstance.m_FisheryState == FisheryManager.FisheryState.FINISH));
+		TapBoat();
+		Assert.Equal(2, FishingController.GetLevel());
+		Assert.True(Run(300, () => DialogBase.sInstance != null && DialogBase.sInstance.GetState() == PanelState.OPENED));
+		Assert.Equal("DialogFishingLevelUp", DialogBase.sInstance.name);
+		NoErrors();
+	}
+
+	// The fishing screen's end button, shown with the boat's popup and with the rod popup, closes
+	// the popup and brings back the island's buttons.
+	[Fact]
+	public void TheEndButtonClosesTheBoatAndRodPopupsAndBringsBackTheIslandsButtons()
+	{
+		StartIsland();
+		BuyBoat();
+		GameObject shopButton = GameObject.Find("UI/NormalUI/ShopButton");
+		TapBoat();
+		Assert.False(shopButton.activeInHierarchy);
+		TapUI("FishingUI/FishingEndButton");
+		Assert.False(FisheryBoatDialog.sInstance.gameObject.activeSelf);
+		Assert.True(shopButton.activeInHierarchy);
+
+		// A rod at its last use breaks, and the rod popup shows.
+		FishingController.sInstance.UnlockFishing();
+		FishingController.BuyRod("FISHINGROD");
+		FishingController.sInstance.m_RodList["FISHINGROD"].count = 1;
+		PlayerController.AddItemCount(ItemList.FISHINGBAIT, 1);
+		Fight(CastUntilBite(), true);
+		Assert.True(Run(300, () => FishingRodDialog._sInstance != null && FishingRodDialog._sInstance.gameObject.activeSelf));
+		Run(30);
+		Assert.False(shopButton.activeInHierarchy);
+		TapUI("FishingUI/FishingEndButton");
+		Assert.False(FishingRodDialog._sInstance.gameObject.activeSelf);
+		Assert.True(shopButton.activeInHierarchy);
+		NoErrors();
+	}
+
 	[Fact]
 	public void ABoatWithNoUsesLeftIsMendedByACatWithItsMaterials()
 	{
@@ -722,8 +770,8 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
-	// The debug menu's fishing level button; the level-up view it opens is closed by its button.
-	private static void FishingLevel(string button, int nth)
+	// The debug menu's fishing level button; the level-up view, if it opens, is closed by its button.
+	private static bool FishingLevel(string button, int nth)
 	{
 		Property.debugMenu = true;
 		if (Object.FindObjectOfType<DebugMenu>() == null)
@@ -739,7 +787,28 @@ public class FishingTests : EngineTest
 		{
 			TapUI(ok);
 			Run(30);
+			return true;
 		}
+		return false;
+	}
+
+	// Each of the debug menu's fishing level buttons reaches its level and shows it in the level-up
+	// view; at the top level, 16, Next, Next-1 and Max stay there.
+	[Fact]
+	public void TheDebugMenusFishingLevelButtonsReachTheirLevelsWithTheLevelUpView()
+	{
+		StartIsland();
+		foreach (string button in new[] { "6", "7", "10", "14", "15", "16", "Next", "Max" })
+		{
+			string level = (button == "Next" || button == "Max") ? "16" : button;
+			// The player's level 10 comes first in the menu.
+			Assert.True(FishingLevel(button, (button == "10") ? 2 : 1), button);
+			Assert.Equal(level, FishingController.GetLevel().ToString());
+			Assert.Equal(level, UIController.sInstance.transform.Find("DialogFishingLevelUp/Level").GetComponent<TextMeshHelper>().text);
+		}
+		FishingLevel("Next-1", 1);
+		Assert.Equal(16, FishingController.GetLevel());
+		NoErrors();
 	}
 
 	// The boat bought in the shop through its speech; the shop closes over the boat.
