@@ -657,6 +657,20 @@ public class ShopTests : EngineTest
 		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(19, 10));
 		Assert.Equal(0, PlayerController.GetCountInBox(ItemList.CIRCUSARCH));
 		Assert.Equal(700, PlayerController.GetMoney());
+
+		// Put away again, the arch brings the shop back on the box's shelf; its back button leads to
+		// the shelves, where a tyre is bought, and the shop reopens on the shelves.
+		LongPress(Placed(ItemList.CIRCUSARCH));
+		Tap(AssistButtons.sInstance.m_InBoxButton.transform);
+		shop = OpenShop();
+		Assert.True(shop.transform.Find("HeaderCategory").gameObject.activeSelf);
+		Tap(shop.transform.Find("HeaderCategory/BackButton"));
+		Run(30);
+		Buy(shop, ItemList.TIRERED);
+		PlaceAt(new Vector2Int(19, 10));
+		Assert.Equal(200, PlayerController.GetMoney());
+		shop = OpenShop();
+		Assert.True(shop.transform.Find("HeaderTop").gameObject.activeSelf);
 		Assert.Equal("", m_Errors.ToString());
 	}
 
