@@ -243,6 +243,38 @@ public class ShopTests : EngineTest
 		Assert.Equal(100, PlayerController.GetMoney());
 	}
 
+	// The shopkeeper offers the crop the player has none of: wheat as a present, then corn for its
+	// price, 3 at a time; too few coins are refused and nothing is spent.
+	[Fact]
+	public void TheShopkeeperOffersACropThePlayerHasRunOutOf()
+	{
+		PlayerController.sInstance.m_Level = PlayerController.sInstance.m_DummyLevel = 2;
+		PlayerController.AddMoney(39 - PlayerController.GetMoney(), true);
+		ShopDialog shop = OpenShop();
+		Assert.False(shop.AkindoDialog.m_NotBuyButton.activeSelf);
+		Tap(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+		Assert.Equal(3, PlayerController.GetItemCount(ItemList.WHEAT));
+		Assert.Equal(39, PlayerController.GetMoney());
+
+		shop = OpenShop();
+		Assert.Equal("40", shop.AkindoDialog.m_PriceText.text);
+		Tap(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+		Assert.Equal(CautionDialog.CautionType.SHORTAGE_MONEY, ((CautionDialog)DialogBase.sInstance).Type);
+		Assert.Equal(0, PlayerController.GetItemCount(ItemList.CORN));
+		Assert.Equal(39, PlayerController.GetMoney());
+
+		Tap(DialogBase.sInstance.transform.Find("OkButton"));
+		Run(15);
+		PlayerController.AddMoney(1, true);
+		Tap(shop.AkindoDialog.m_BuyButton.transform);
+		Run(15);
+		Assert.Equal(3, PlayerController.GetItemCount(ItemList.CORN));
+		Assert.Equal(0, PlayerController.GetMoney());
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	[Fact]
 	public void ARodBoughtInTheShopIsShownInItsDialogAndOfferedToEquip()
 	{
