@@ -443,6 +443,10 @@ public class PlayerController : MonoBehaviour
 			return false;
 		}
 		counts[(int)item] = (int)Math.Min(int.MaxValue, result);
+		if (ShutterNormalManager.sInstance != null)
+		{
+			ShutterNormalManager.sInstance.UpdateShutterItem(item);
+		}
 		if (count > 0 && achieve && AchievementController.sInstance != null)
 		{
 			AchievementController.sInstance.CountUpItem(item, count);

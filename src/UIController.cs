@@ -743,6 +743,13 @@ public class UIController : MonoBehaviour
 		}
 		sInstance.m_FacilityUI.gameObject.SetActive(true);
 		sInstance.m_FacilityUI.UISet(facility);
+		// The stock shutter shows with the panel, by count until a product is queued.
+		if (sInstance.m_Shutter != null)
+		{
+			sInstance.m_Shutter.SetActive(true);
+			ShutterParentManager.sInstance.SetStepSort(false);
+			ShutterNormalManager.sInstance.SetInnerShutter();
+		}
 	}
 
 	/// <summary>Shows the queue of a facility when its panel is open.</summary>
@@ -759,6 +766,7 @@ public class UIController : MonoBehaviour
 		if (IsOpenProcessingFacilityUI())
 		{
 			sInstance.m_FacilityUI.gameObject.SetActive(false);
+			CloseShutter(true);
 		}
 	}
 

@@ -247,6 +247,60 @@ public class FacilityTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The count shown in the stock shutter's box of an item.
+	private static string ShutterCount(string item)
+	{
+		return UIController.sInstance.transform.Find("Shutter/Normal/Items/" + item).GetComponent<ShutterNormalBoxManager>().m_ItemCountText.text;
+	}
+
+	// The stock shutter comes with the bakery's panel, showing the crops and goods held with their
+	// counts; a bread queued puts its wheat first, red when too little is left for another; the
+	// debug menu's SILO and BARN buttons fill and empty it; it goes with the panel.
+	[Fact]
+	public void TheStockShutterShowsWithThePanelTheCropsAndGoodsHeld()
+	{
+		FishingTests.LookAt(GameController.sInstance.m_FieldBox.GetComponentInChildren<FieldManager>().transform.position);
+		FarmTests.HarvestTheWheat();
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		TimePasses("BARN 999");
+		Transform shutter = UIController.sInstance.transform.Find("Shutter");
+		Assert.False(shutter.gameObject.activeInHierarchy);
+
+		TapFacility(bakery);
+		Assert.True(shutter.gameObject.activeInHierarchy);
+		// The boxes are made one row of the item table a frame.
+		Run(GameController.sInstance.m_ItemList.Param.Length);
+		Transform boxes = shutter.Find("Normal/Items");
+		Assert.Equal("×8", ShutterCount("WHEAT"));
+		Assert.Equal("×999", ShutterCount("EGG"));
+		Assert.False(boxes.Find("PUMPKINCROP").gameObject.activeSelf);
+		Assert.NotEqual(Vector3.zero, boxes.Find("WHEAT").localPosition);
+
+		TapUI(PanelButton(0));
+		TapUI(PanelButton(0));
+		Assert.Equal("×2", ShutterCount("WHEAT"));
+		Assert.Equal(new Vector3(0, 0, 6), boxes.Find("WHEAT").localPosition);
+		Assert.Equal(Color.red, boxes.Find("WHEAT").GetComponent<ShutterNormalBoxManager>().m_ItemCountText.Color);
+		Assert.Equal(new Vector3(185, 0, 6), boxes.Find("BREAD").localPosition);
+
+		TimePasses("SILO 999");
+		Assert.Equal("×1001", ShutterCount("WHEAT"));
+		Assert.Equal("×999", ShutterCount("PUMPKINCROP"));
+		Assert.True(boxes.Find("PUMPKINCROP").gameObject.activeSelf);
+		TimePasses("SILO 0");
+		Assert.False(boxes.Find("WHEAT").gameObject.activeSelf);
+		TimePasses("BARN 0");
+		Assert.False(boxes.Find("EGG").gameObject.activeSelf);
+
+		// The breads are done and the panel shuts.
+		TimePasses("+1h");
+		Assert.False(UIController.IsOpenProcessingFacilityUI());
+		Assert.False(shutter.gameObject.activeInHierarchy);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	private GameServer.UserRecord User
 	{
 		get { lock (m_Server.State.Lock) return m_Server.State.FindById(PlayerController.GetUserId()); }
