@@ -720,6 +720,10 @@ public class TouchController : MonoBehaviour
 			{
 				m_TouchAssistCamera.orthographicSize = size;
 			}
+			if (s_MovingMode && m_MovingObject != null)
+			{
+				FollowAssist(m_MovingObject);
+			}
 		}
 		m_PinchDistance = distance;
 	}

@@ -687,5 +687,30 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The island pinched while an object is placed: the decide button keeps under the object and
+	// sets it down.
+	[Fact]
+	public void AfterAPinchWhilePlacingTheDecideButtonIsUnderTheObjectAndSetsItDown()
+	{
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(18, 11));
+		Buy(OpenShop(), ItemList.CIRCUSARCH);
+		ObjectManager arch = ObjectManager.m_MovingObject;
+		Vector2Int cell = arch.m_Coord;
+		Camera ui = UICamera.Get();
+		System.Func<Vector3> decideBelow = () => ui.WorldToScreenPoint(AssistButtons.sInstance.m_DecideButton.transform.position) - Camera.main.WorldToScreenPoint(arch.transform.position);
+		Vector3 below = decideBelow();
+		float size = Camera.main.orthographicSize;
+		UITests.Pinch(100, 400);
+		// Across, the button stands as before; below, at the same way on the island.
+		Vector2 after = decideBelow();
+		Assert.InRange((after - new Vector2(below.x, below.y * size / Camera.main.orthographicSize)).magnitude, 0f, 1f);
+
+		Tap(AssistButtons.sInstance.m_DecideButton.transform);
+		Assert.True(arch.IsFixed());
+		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(cell.x, cell.y));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	#endregion
 }

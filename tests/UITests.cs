@@ -69,7 +69,7 @@ public class UITests : EngineTest
 	}
 
 	// Two fingers about the middle of the screen, their gap going from one width to another.
-	private static void Pinch(float fromGap, float toGap)
+	internal static void Pinch(float fromGap, float toGap)
 	{
 		Vector2 middle = new Vector2(Screen.width / 2, Screen.height / 2);
 		for (int i = 0; i <= 4; i++)
