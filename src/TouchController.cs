@@ -475,8 +475,9 @@ public class TouchController : MonoBehaviour
 		{
 			UIController.AllPopUpClose();
 		}
-		m_DragObject = s_MovingMode && m_MovingObject != null && m_HitObj != null &&
-			m_HitObj.transform.IsChildOf(m_MovingObject.transform);
+		// A finger on the object being placed takes it, though something (the broken bridge) stands in front.
+		m_DragObject = s_MovingMode && m_MovingObject != null &&
+			Array.Exists(Physics.RaycastAll(camera.ScreenPointToRay(position)), under => under.transform.IsChildOf(m_MovingObject.transform));
 	}
 
 	private void Moved(Vector3 position)

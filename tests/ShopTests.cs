@@ -712,5 +712,23 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The broken bridge stands in front of an object dragged over it: a finger on the object still
+	// drags it off, and it is set down there.
+	[Fact]
+	public void AnObjectPlacedOverTheBrokenBridgeIsDraggedOffItByAFingerOnIt()
+	{
+		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
+		LookAt(new Vector2Int(15, 13));
+		Buy(OpenShop(), ItemList.TIRERED);
+		ObjectManager tire = ObjectManager.m_MovingObject;
+		Drag(Camera.main, tire.transform.position, MapController.sInstance.GetPositionByCoord(new Vector2Int(15, 13)));
+		Assert.Equal(new Vector2Int(15, 13), tire.m_Coord);
+
+		PlaceAt(new Vector2Int(18, 11));
+		Assert.True(tire.IsFixed());
+		Assert.Equal((int)ItemList.TIRERED, Cell(18, 11));
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	#endregion
 }

@@ -52,6 +52,19 @@ namespace UnityEngine
 			return found;
 		}
 
+		// Every hit along the ray, in no set order.
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (Collider collider in LiveColliders())
+			{
+				RaycastHit hit;
+				if ((layerMask & (1 << collider.gameObject.layer)) != 0 && collider.Raycast(ray, maxDistance, out hit))
+					hits.Add(hit);
+			}
+			return hits.ToArray();
+		}
+
 		static List<Collider> LiveColliders()
 		{
 			var live = new List<Collider>();
