@@ -504,10 +504,8 @@ public abstract class TutorialBase : MonoBehaviour
 		switch (m_Wait)
 		{
 		case WaitType.SHOP_ITEM:
-			if (line.UIArrow == null || !line.UIArrow.activeSelf)
-			{
-				PointShopItem();
-			}
+			// Re-placed every frame: the item's row may be built (by the auto-scroll) after its stand-in was pointed at.
+			PointShopItem();
 			break;
 		case WaitType.PLACE_OBJECT:
 			ObjectManager moving = ObjectManager.m_MovingObject;

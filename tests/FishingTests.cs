@@ -355,10 +355,9 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void BaitMadeAtTheBaitFactoryCatchesAFish()
+	// The seaside opened and the broken fishing spot repaired for its price.
+	private static void RepairFishingSpot()
 	{
-		StartIsland();
 		OpenSeaside();
 		PlayerController.sInstance.m_Money = 5000;
 		Transform broken = GameObject.Find("Game").transform.Find("FishingPointLocater/BrokenFishingPoint");
@@ -368,6 +367,13 @@ public class FishingTests : EngineTest
 		TapUI("DialogFishingExtend/OkButton");
 		Later(600);
 		Assert.True(Run(10, () => FishingController.sInstance.HasExtended()));
+	}
+
+	[Fact]
+	public void BaitMadeAtTheBaitFactoryCatchesAFish()
+	{
+		StartIsland();
+		RepairFishingSpot();
 		FishingController.BuyRod("FISHINGROD");
 		PlayerController.AddItemCount(ItemList.WHEAT, 1);
 
@@ -688,12 +694,13 @@ public class FishingTests : EngineTest
 		NoErrors();
 	}
 
-	// The harbour repaired, its tutorial leads to the first boat in the shop, then to the boat, a
-	// route and the start.
+	// The fishing spot and then the harbour repaired, its tutorial leads to the first boat in the
+	// shop, then to the boat, a route and the start.
 	[Fact]
 	public void TheHarboursTutorialLeadsToTheFirstBoatARouteAndTheStart()
 	{
 		StartIsland("LetsFishery");
+		RepairFishingSpot();
 		RepairHarbour();
 		PlayerController.AddMoney(5000 - PlayerController.GetMoney(), true);
 		System.Func<string> step = () => Step<Tutorial_LetsFishery>("LetsFishery");
@@ -701,6 +708,9 @@ public class FishingTests : EngineTest
 		AssertArrowOn("LetsFishery", GameObject.Find("UI/NormalUI/ShopButton").transform);
 		ShopDialog shop = ShopTests.OpenShop();
 		Assert.Equal("SHOP1", step());
+		// The shop scrolls (1.2 s) to the boat's row, past the rods'; the arrow stands on its icon on the screen.
+		Run(60);
+		Assert.InRange(UICamera.Get().WorldToScreenPoint(shop.GetItemTransform("FISHERYBOAT").position).y, 0, Screen.height);
 		AssertArrowOn("LetsFishery", shop.GetItemTransform("FISHERYBOAT"));
 		ShopTests.TapItem(shop, ItemList.FISHERYBOAT);
 		TapUI(shop.transform.Find("FisheryBoatShopSpeech/Purchase/FisheryBoatBuyButton"));
