@@ -120,6 +120,7 @@ public class AmuseBuildingManager : MonoBehaviour
 		if (param != null)
 		{
 			PlayerController.AddExperience(param.ExperiencePoint * 10);
+			PlayerController.AddDummyExperience(param.ExperiencePoint * 10);
 		}
 		if (GameController.sInstance.m_OpenEffectsPrefab != null)
 		{

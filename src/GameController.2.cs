@@ -777,9 +777,9 @@ public partial class GameController : MonoBehaviour
 		}
 		// On a level-up with free touch, the rest of this frame's Update is skipped. That includes
 		// the other-island tram check.
-		if (PlayerController.GetLvUpFlag())
+		if (this.IsTouchFree())
 		{
-			if (this.IsTouchFree())
+			if (PlayerController.GetLvUpFlag())
 			{
 				UIController.OpenDialog("DialogLevelUp", null);
 				EL_Singleton<SoundManager>.GetInstance().PlayJingle(SoundManager.JINGLE.LevelUp);

@@ -1209,6 +1209,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
 		// The opening ceremony awards ten times the item's experience, so an item worth 5 gives
 		// 50.
 		PlayerController.AddExperience(param.Param[(int)itemName].ExperiencePoint * 10);
+		PlayerController.AddDummyExperience(param.Param[(int)itemName].ExperiencePoint * 10);
 		SetBuildingCompletionFlag( false );
 		m_BuildingStartTime = 0;
 		

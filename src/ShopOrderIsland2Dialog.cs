@@ -161,6 +161,7 @@ public class ShopOrderIsland2Dialog : DialogBase
 		}
 		PlayerController.AddMoney(m_Order.Money, true);
 		PlayerController.AddExperience(m_Order.ExperiencePoint);
+		PlayerController.AddDummyExperience(m_Order.ExperiencePoint);
 		if (m_Data.NyanCoin > 0)
 		{
 			PlayerController.AddCatCoin(m_Data.NyanCoin, "OrderId:" + m_Data.OrderId);

@@ -36,9 +36,11 @@ public class FacilityTests : EngineTest
 		Tap(UICamera.Get(), target.position);
 	}
 
-	// The player reads the dialogs in front and closes them with their OK buttons.
+	// The player reads the dialogs in front (and a level up coming as the touches come back) and
+	// closes them with their OK buttons.
 	private static void CloseDialogs()
 	{
+		Run(2);
 		for (int i = 0; i < 20 && DialogBase.sInstance != null; i++)
 		{
 			TapUI(DialogBase.sInstance.transform.Find("OkButton"));
@@ -150,6 +152,26 @@ public class FacilityTests : EngineTest
 		Assert.True(bakery.IsOpening);
 		Assert.False(bakery.transform.Find("BuildingCover").gameObject.activeSelf);
 		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// The opening's experience shows on the gauge, and the level it reaches opens the level up
+	// once the ceremony is over.
+	[Fact]
+	public void TheOpeningsExperienceShowsOnTheGaugeAndTheLevelItReachesOpensTheLevelUp()
+	{
+		PlayerController player = PlayerController.sInstance;
+		player.m_DummyLevel = 2;
+		player.m_Experience = player.m_DummyExperience = 25;
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = BuyBakery(new Vector2Int(18, 11));
+		TimePasses("+10m");
+		Run(600, () => PlayerController.GetFreeCatCount() > 0);
+		TapFacility(bakery);
+		Assert.True(Run(600, () => DialogBase.sInstance is LevelUpDialog));
+		Transform gauge = UIController.sInstance.transform.Find("ExperienceGauge");
+		Assert.Equal("3", gauge.Find("LevelText").GetComponent<TextMeshHelper>().text);
+		Assert.Equal(5f / 60, gauge.Find("Bar").GetComponent<exSprite>().scale.x);
 	}
 
 	// The florist's rose bouquet takes the three roses drawn from those the player holds; the

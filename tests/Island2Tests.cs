@@ -333,6 +333,22 @@ public class Island2Tests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
+	// The order's experience shows on the gauge, and the level it reaches opens the level up.
+	[Fact]
+	public void AnOrdersExperienceShowsOnTheGaugeAndTheLevelItReachesOpensTheLevelUp()
+	{
+		StartSecondIsland();
+		Customer customer = CustomerAtCounter();
+		PlayerController player = PlayerController.sInstance;
+		player.m_DummyLevel = player.m_Level;
+		player.m_Experience = player.m_DummyExperience = PlayerController.GetNextLevelExperience() - 1;
+		Serve(customer);
+		Until(() => Singleton<DialogManager>.I.ForefrontPanel is LevelUpDialog);
+		Transform gauge = UIController.sInstance.transform.Find("ExperienceGauge");
+		Assert.Equal(PlayerController.GetLevel().ToString(), gauge.Find("LevelText").GetComponent<TextMeshHelper>().text);
+		Assert.Equal((float)PlayerController.GetExperience() / PlayerController.GetNextLevelExperience(), gauge.Find("Bar").GetComponent<exSprite>().scale.x);
+	}
+
 	[Fact]
 	public void ACustomerSentAwayPaysNothingAndTheNextIsWelcomedOffTheShip()
 	{

@@ -409,6 +409,22 @@ public class UITests : EngineTest
 		Assert.Equal((float)PlayerController.GetDummyExperience() / PlayerController.GetDummyNextLevelExperience(), bar.scale.x);
 	}
 
+	// Experience added while the login bonus takes the touches reaches a level whose dialog
+	// opens once the bonus is closed.
+	[Fact]
+	public void ALevelReachedWhileTouchIsTakenShowsItsLevelUpOnceTouchIsFree()
+	{
+		StartDebugBuild();
+		LoginBonusDialog bonus = UIController.GetDialog<LoginBonusDialog>("DialogLoginBonus");
+		Assert.True(Run(300, () => PanelManager.m_CurrentPanel == bonus && PanelManager.GetState() == PanelState.OPENED));
+		DebugButton("+100", 2);
+		Run(30);
+		Assert.Null(Front());
+		Tap(OnScreen(bonus.transform.Find("OkButton")));
+		Assert.True(Run(300, () => Front() is LevelUpDialog && Front().GetState() == PanelState.OPENED));
+		Assert.Equal(PlayerController.GetLevel().ToString(), UI("ExperienceGauge/LevelText").GetComponent<TextMeshHelper>().text);
+	}
+
 	// The game started as the player's --debug starts it, on a new device: its own server takes
 	// the debug calls.
 	private void StartDebugBuild()
