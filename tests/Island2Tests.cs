@@ -167,8 +167,9 @@ public class Island2Tests : EngineTest
 		return dialog;
 	}
 
-	// The player hands over every item of the customer's order at the shop.
-	private void Serve(Customer customer)
+	// The player hands over every item of the customer's order at the shop, and closes the level
+	// up that a level reached by the order shows as the dialog goes; true when it showed.
+	private bool Serve(Customer customer)
 	{
 		OrderListIsland2.InnerClass order = CustomerUtil.GetOrder(customer.Data.OrderId);
 		for (int i = 0; i < order.ItemList.Count; i++)
@@ -178,6 +179,14 @@ public class Island2Tests : EngineTest
 			for (int n = 0; n < order.CountList[i]; n++)
 				TapUI(dialog.transform.Find("UserItem_" + i));
 		Until(() => dialog.GetState() == PanelState.FINISH_CLOSE);
+		Engine.Run(2);
+		DialogBase levelUp = Singleton<DialogManager>.I.ForefrontPanel as LevelUpDialog;
+		if (levelUp == null)
+			return false;
+		Until(() => levelUp.GetState() == PanelState.OPENED);
+		TapUI(levelUp.transform.Find("OkButton"));
+		Until(() => Singleton<DialogManager>.I.ForefrontPanel == null && TouchController.m_TouchableFlag);
+		return true;
 	}
 
 	// The next customer comes by the ship.
@@ -342,8 +351,7 @@ public class Island2Tests : EngineTest
 		PlayerController player = PlayerController.sInstance;
 		player.m_DummyLevel = player.m_Level;
 		player.m_Experience = player.m_DummyExperience = PlayerController.GetNextLevelExperience() - 1;
-		Serve(customer);
-		Until(() => Singleton<DialogManager>.I.ForefrontPanel is LevelUpDialog);
+		Assert.True(Serve(customer));
 		Transform gauge = UIController.sInstance.transform.Find("ExperienceGauge");
 		Assert.Equal(PlayerController.GetLevel().ToString(), gauge.Find("LevelText").GetComponent<TextMeshHelper>().text);
 		Assert.Equal((float)PlayerController.GetExperience() / PlayerController.GetNextLevelExperience(), gauge.Find("Bar").GetComponent<exSprite>().scale.x);
