@@ -52,6 +52,9 @@ public class LivestockTests : EngineTest
 		for (int i = 0; i < 20 && DialogBase.sInstance != null; i++)
 		{
 			Tap(UICamera.Get(), DialogBase.sInstance.transform.Find("OkButton").position);
+			// A level reached while the notice was up shows its own once the touches are back.
+			Until(() => DialogBase.sInstance != null || TouchController.m_TouchableFlag);
+			Run(2);
 		}
 		Assert.Null(DialogBase.sInstance);
 		Until(() => TouchController.m_TouchableFlag);

@@ -558,9 +558,15 @@ public class ShopTests : EngineTest
 		Run(60);
 		Tap(Camera.main, bakery);
 		Run(300, () => TouchController.m_TouchableFlag);
-		// The bakery's opening has brought level 2, whose banana tree tutorial speaks first.
-		for (int i = 0; i < 5 && step() != "MSG2"; i++)
-			Tap(Camera.main, bakery);
+		// The bakery's opening has brought level 2, whose banana tree tutorial speaks first; then
+		// its level up shows and is closed.
+		for (int i = 0; i < 10 && step() != "MSG2"; i++)
+		{
+			if (DialogBase.sInstance is LevelUpDialog)
+				Tap(DialogBase.sInstance.transform.Find("OkButton"));
+			else
+				Tap(Camera.main, bakery);
+		}
 		Assert.Equal("MSG2", step());
 		TapAside();
 		Tap(UIController.sInstance.transform.Find("FacilityPanel/Button_0"));
