@@ -712,10 +712,10 @@ public class ShopTests : EngineTest
 		Assert.Equal("", m_Errors.ToString());
 	}
 
-	// The island panned while an object is placed: the placing buttons keep under the object, and
-	// its decide button sets it down where it stands.
+	// The island panned, then pinched, while an object is placed: the placing buttons keep under
+	// the object, and its decide button sets it down where it stands.
 	[Fact]
-	public void AfterAPanWhilePlacingTheDecideButtonIsUnderTheObjectAndSetsItDown()
+	public void AfterAPanAndAPinchWhilePlacingTheDecideButtonIsUnderTheObjectAndSetsItDown()
 	{
 		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
 		LookAt(new Vector2Int(18, 11));
@@ -732,26 +732,7 @@ public class ShopTests : EngineTest
 		Assert.InRange((archOnScreen() - at - new Vector3(100, -100, 0)).magnitude, 0f, 1f);
 		Assert.InRange((decideBelow() - below).magnitude, 0f, 1f);
 
-		Tap(AssistButtons.sInstance.m_DecideButton.transform);
-		Assert.True(arch.IsFixed());
-		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(cell.x, cell.y));
-		Assert.Equal(700, PlayerController.GetMoney());
-		Assert.Equal("", m_Errors.ToString());
-	}
-
-	// The island pinched while an object is placed: the decide button keeps under the object and
-	// sets it down.
-	[Fact]
-	public void AfterAPinchWhilePlacingTheDecideButtonIsUnderTheObjectAndSetsItDown()
-	{
-		PlayerController.AddMoney(1000 - PlayerController.GetMoney(), true);
-		LookAt(new Vector2Int(18, 11));
-		Buy(OpenShop(), ItemList.CIRCUSARCH);
-		ObjectManager arch = ObjectManager.m_MovingObject;
-		Vector2Int cell = arch.m_Coord;
-		Camera ui = UICamera.Get();
-		System.Func<Vector3> decideBelow = () => ui.WorldToScreenPoint(AssistButtons.sInstance.m_DecideButton.transform.position) - Camera.main.WorldToScreenPoint(arch.transform.position);
-		Vector3 below = decideBelow();
+		below = decideBelow();
 		float size = Camera.main.orthographicSize;
 		UITests.Pinch(100, 400);
 		// Across, the button stands as before; below, at the same way on the island.
@@ -761,6 +742,7 @@ public class ShopTests : EngineTest
 		Tap(AssistButtons.sInstance.m_DecideButton.transform);
 		Assert.True(arch.IsFixed());
 		Assert.Equal((int)ItemList.CIRCUSARCH, Cell(cell.x, cell.y));
+		Assert.Equal(700, PlayerController.GetMoney());
 		Assert.Equal("", m_Errors.ToString());
 	}
 
