@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The stock shutter that slides over the screen: it holds the shelf of stock boxes, lets the
 /// player drag it up and down within the limit the box count allows, and frames the boxes that
-/// the item being made needs.
+/// the item being made needs. Closed, it waits slid off the screen, where its boxes are still made.
 /// </summary>
 public class ShutterParentManager : MonoBehaviour
 {
@@ -15,6 +15,11 @@ public class ShutterParentManager : MonoBehaviour
 
 	/// <summary>What the drag moves: the shelf of boxes.</summary>
 	[SerializeField] private Transform m_ScrollRoot;
+
+	/// <summary>Where the closed shutter waits, off the screen; it opens where the scene puts it.</summary>
+	[SerializeField] private Vector3 m_ClosedPosition;
+
+	private Vector3 m_OpenPosition;
 
 	private float m_Limit;
 	private float m_BaseY;
@@ -29,6 +34,25 @@ public class ShutterParentManager : MonoBehaviour
 		{
 			m_BaseY = m_ScrollRoot.localPosition.y;
 		}
+		m_OpenPosition = transform.localPosition;
+		Close();
+	}
+
+	public bool IsOpen { get; private set; }
+
+	/// <summary>Slides the shutter onto the screen.</summary>
+	public void Open()
+	{
+		transform.localPosition = m_OpenPosition;
+		IsOpen = true;
+	}
+
+	/// <summary>Slides the shutter off the screen.</summary>
+	public void Close()
+	{
+		transform.localPosition = m_ClosedPosition;
+		IsOpen = false;
+		m_Dragging = false;
 	}
 
 	private void OnDestroy()
@@ -87,23 +111,27 @@ public class ShutterParentManager : MonoBehaviour
 
 	private void Update()
 	{
-		if (m_ScrollRoot == null || m_Limit <= 0f)
+		TouchPhase phase;
+		Vector3 position;
+		if (!IsOpen || m_ScrollRoot == null || m_Limit <= 0f || !TouchController.ReadTouch(out phase, out position))
 		{
 			m_Dragging = false;
 			return;
 		}
-		if (Input.GetMouseButtonDown(0))
+		Camera camera = UICamera.Get();
+		if (phase == TouchPhase.Began)
 		{
-			m_Dragging = true;
-			m_DragStartMouseY = Input.mousePosition.y;
+			// Only a drag begun on the shutter (its collider, nothing in front of it) moves the shelf.
+			RaycastHit hit;
+			m_Dragging = camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out hit) && hit.transform.IsChildOf(transform);
+			m_DragStartMouseY = position.y;
 			m_DragStartY = GetScroll();
 		}
-		else if (m_Dragging && Input.GetMouseButton(0))
+		else if (m_Dragging && (phase == TouchPhase.Moved || phase == TouchPhase.Stationary))
 		{
 			// Screen pixels to the shelf's units through the UI camera's height.
-			Camera camera = UICamera.Get();
 			float unitsPerPixel = (camera != null && Screen.height > 0) ? camera.orthographicSize * 2f / Screen.height : 1f;
-			float moved = (Input.mousePosition.y - m_DragStartMouseY) * unitsPerPixel / Mathf.Max(transform.lossyScale.y, 0.0001f);
+			float moved = (position.y - m_DragStartMouseY) * unitsPerPixel / Mathf.Max(transform.lossyScale.y, 0.0001f);
 			SetScroll(m_DragStartY + moved);
 		}
 		else

@@ -744,7 +744,7 @@ public class TouchController : MonoBehaviour
 	}
 
 	/// <summary>The first touch, or the left mouse button when nothing touches the screen.</summary>
-	private static bool ReadTouch(out TouchPhase phase, out Vector3 position)
+	public static bool ReadTouch(out TouchPhase phase, out Vector3 position)
 	{
 		if (Input.touchCount > 0)
 		{

@@ -37,8 +37,6 @@ public class UIController : MonoBehaviour
 	[SerializeField]
 	private GameObject m_ClackerParticle = null;
 	[SerializeField]
-	private GameObject m_Shutter = null;
-	[SerializeField]
 	private GameObject m_UINamePlate = null;
 	[SerializeField]
 	private GameObject m_NormalUI = null;
@@ -581,12 +579,12 @@ public class UIController : MonoBehaviour
 
 	#region Screen
 
-	/// <summary>Closes the item shutter.</summary>
+	/// <summary>Closes the item shutter: it slides off the screen.</summary>
 	public static void CloseShutter(bool immediately)
 	{
-		if (sInstance != null && sInstance.m_Shutter != null && sInstance.m_Shutter.activeSelf)
+		if (ShutterParentManager.sInstance != null && ShutterParentManager.sInstance.IsOpen)
 		{
-			sInstance.m_Shutter.SetActive(false);
+			ShutterParentManager.sInstance.Close();
 		}
 	}
 
@@ -744,9 +742,9 @@ public class UIController : MonoBehaviour
 		sInstance.m_FacilityUI.gameObject.SetActive(true);
 		sInstance.m_FacilityUI.UISet(facility);
 		// The stock shutter shows with the panel, by count until a product is queued.
-		if (sInstance.m_Shutter != null)
+		if (ShutterParentManager.sInstance != null)
 		{
-			sInstance.m_Shutter.SetActive(true);
+			ShutterParentManager.sInstance.Open();
 			ShutterParentManager.sInstance.SetStepSort(false);
 			ShutterNormalManager.sInstance.SetInnerShutter();
 		}

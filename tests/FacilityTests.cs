@@ -193,8 +193,13 @@ public class FacilityTests : EngineTest
 		PlayerController.AddItemCount(ItemList.FLORISTROSEPINK, 1);
 		PlayerController.AddItemCount(ItemList.FLORISTTULIPWHITE, 1);
 		PlayerController.AddItemCount(ItemList.FLORISTPANSYWHITE, 1);
+		// The stock shutter, its item table read, shows the flowers held with the panel.
+		Run(2500);
 
 		TapFacility(florist);
+		Assert.Equal("×2", ShutterCount("FLORISTROSERED"));
+		Assert.Equal("×1", ShutterCount("FLORISTPANSYWHITE"));
+		Assert.True(UIController.sInstance.transform.Find("Shutter/Normal/Items/FLORISTTULIPWHITE").gameObject.activeSelf);
 		TapUI(PanelButton(0));
 		Assert.Empty(florist.GetWaitItemList());
 		Assert.Equal(2, PlayerController.GetItemCount(ItemList.FLORISTTULIPWHITE) + PlayerController.GetItemCount(ItemList.FLORISTPANSYWHITE));
@@ -275,30 +280,58 @@ public class FacilityTests : EngineTest
 		return UIController.sInstance.transform.Find("Shutter/Normal/Items/" + item).GetComponent<ShutterNormalBoxManager>().m_ItemCountText.text;
 	}
 
-	// The stock shutter comes with the bakery's panel, showing the crops and goods held with their
-	// counts; a bread queued puts its wheat first, red when too little is left for another; the
-	// debug menu's SILO and BARN buttons fill and empty it; it goes with the panel.
+	// Whether any part of the stock shutter is drawn on the screen.
+	private static bool ShutterOnScreen()
+	{
+		Rect screen = new Rect(0, 0, Screen.width, Screen.height);
+		return ShutterParentManager.sInstance.GetComponentsInChildren<Renderer>()
+			.Any(r => r.enabled && screen.Contains(UICamera.Get().WorldToScreenPoint(r.transform.position)));
+	}
+
+	// A finger drawn over the screen's UI from one point to another.
+	private static void DragUI(Vector3 from, Vector3 to)
+	{
+		from = UICamera.Get().WorldToScreenPoint(from);
+		to = UICamera.Get().WorldToScreenPoint(to);
+		Input.SimulateTouch(from, TouchPhase.Began);
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.SimulateTouch(Vector3.Lerp(from, to, i / 5f), TouchPhase.Moved);
+		}
+		Input.SimulateTouch(to, TouchPhase.Ended);
+		Run(8);
+	}
+
+	// The item table is read into the stock shutter while it waits off the screen, so the bakery's
+	// panel brings it with the crops and goods held and their counts at once, in an order that
+	// stays; a bread queued puts its wheat first and frames it, red when too little is left for
+	// another; the debug menu's SILO and BARN buttons fill and empty it; it slides off with the
+	// panel, and a tap where it stood reaches the island.
 	[Fact]
 	public void TheStockShutterShowsWithThePanelTheCropsAndGoodsHeld()
 	{
-		FishingTests.LookAt(GameController.sInstance.m_FieldBox.GetComponentInChildren<FieldManager>().transform.position);
+		FieldManager field = GameController.sInstance.m_FieldBox.GetComponentInChildren<FieldManager>();
+		FishingTests.LookAt(field.transform.position);
 		FarmTests.HarvestTheWheat();
 		PlayerController.AddMoney(1000, true);
 		BuyACat();
 		ProcessingFacilityManager bakery = OpenBakery();
 		TimePasses("BARN 999");
-		Transform shutter = UIController.sInstance.transform.Find("Shutter");
-		Assert.False(shutter.gameObject.activeInHierarchy);
+		Run(2500);
+		Assert.False(ShutterOnScreen());
 
 		TapFacility(bakery);
-		Assert.True(shutter.gameObject.activeInHierarchy);
-		// The boxes are made one row of the item table a frame.
-		Run(GameController.sInstance.m_ItemList.Param.Length);
-		Transform boxes = shutter.Find("Normal/Items");
+		Assert.True(ShutterOnScreen());
+		Transform boxes = UIController.sInstance.transform.Find("Shutter/Normal/Items");
 		Assert.Equal("×8", ShutterCount("WHEAT"));
 		Assert.Equal("×999", ShutterCount("EGG"));
+		Assert.Equal("×999", ShutterCount("MILK"));
+		Assert.Equal("×999", ShutterCount("BREAD"));
+		Assert.True(new[] { "WHEAT", "EGG", "MILK", "BREAD" }.All(item => boxes.Find(item).gameObject.activeSelf));
 		Assert.False(boxes.Find("PUMPKINCROP").gameObject.activeSelf);
-		Assert.NotEqual(Vector3.zero, boxes.Find("WHEAT").localPosition);
+		Vector3[] order = boxes.Cast<Transform>().Select(box => box.localPosition).ToArray();
+		Run(100);
+		Assert.Equal(order, boxes.Cast<Transform>().Select(box => box.localPosition).ToArray());
 
 		TapUI(PanelButton(0));
 		TapUI(PanelButton(0));
@@ -306,6 +339,11 @@ public class FacilityTests : EngineTest
 		Assert.Equal(new Vector3(0, 0, 6), boxes.Find("WHEAT").localPosition);
 		Assert.Equal(Color.red, boxes.Find("WHEAT").GetComponent<ShutterNormalBoxManager>().m_ItemCountText.Color);
 		Assert.Equal(new Vector3(185, 0, 6), boxes.Find("BREAD").localPosition);
+		Transform frame = boxes.parent.Find("SortFrame_0");
+		Assert.True(frame.gameObject.activeSelf);
+		Assert.Equal(boxes.Find("WHEAT").position.x, frame.position.x);
+		Assert.Equal(boxes.Find("WHEAT").position.y, frame.position.y);
+		Assert.False(boxes.parent.Find("SortFrame_1").gameObject.activeSelf);
 
 		TimePasses("SILO 999");
 		Assert.Equal("×1001", ShutterCount("WHEAT"));
@@ -319,7 +357,48 @@ public class FacilityTests : EngineTest
 		// The breads are done and the panel shuts.
 		TimePasses("+1h");
 		Assert.False(UIController.IsOpenProcessingFacilityUI());
-		Assert.False(shutter.gameObject.activeInHierarchy);
+		Assert.False(ShutterOnScreen());
+		FishingTests.LookAt(field.transform.position);
+		Tap(Camera.main, field.transform.position);
+		Assert.True(UIController.sInstance.transform.Find("FieldPopUp").gameObject.activeSelf);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
+	// With more kinds held than its rows show, a drag on the stock shutter scrolls its shelf to the
+	// last row and back with the panel open, and a tap on a box neither closes the panel nor queues.
+	[Fact]
+	public void ADragOnTheStockShutterScrollsItsShelfAndATapOnItQueuesNothing()
+	{
+		PlayerController.AddMoney(1000, true);
+		BuyACat();
+		ProcessingFacilityManager bakery = OpenBakery();
+		TimePasses("BARN 999");
+		Run(2500);
+		TapFacility(bakery);
+		Transform shutter = ShutterParentManager.sInstance.transform;
+		Transform shelf = shutter.Find("Normal");
+		// The boxes shown, lowest first.
+		Transform[] held = shelf.Find("Items").Cast<Transform>().Where(box => box.gameObject.activeSelf).OrderBy(box => box.position.y).ToArray();
+		Transform last = held[0];
+		Bounds area = shutter.GetComponent<Collider>().bounds;
+		Assert.True(last.position.y < area.min.y);
+
+		for (int i = 0; i < 3; i++)
+		{
+			DragUI(shutter.position, shutter.position + new Vector3(0, 500, 0));
+		}
+		Assert.InRange(last.position.y, area.min.y, area.max.y);
+		Assert.True(UIController.IsOpenProcessingFacilityUI());
+		TapUI(held[1]);
+		Assert.True(UIController.IsOpenProcessingFacilityUI());
+		Assert.Empty(bakery.GetWaitItemList());
+
+		for (int i = 0; i < 3; i++)
+		{
+			DragUI(shutter.position + new Vector3(0, 400, 0), shutter.position - new Vector3(0, 100, 0));
+		}
+		Assert.Equal(420f, shelf.localPosition.y);
+		Assert.True(UIController.IsOpenProcessingFacilityUI());
 		Assert.Equal("", m_Errors.ToString());
 	}
 
