@@ -52,7 +52,6 @@ public class ShutterParentManager : MonoBehaviour
 	{
 		transform.localPosition = m_ClosedPosition;
 		IsOpen = false;
-		m_Dragging = false;
 	}
 
 	private void OnDestroy()

@@ -582,7 +582,7 @@ public class UIController : MonoBehaviour
 	/// <summary>Closes the item shutter: it slides off the screen.</summary>
 	public static void CloseShutter(bool immediately)
 	{
-		if (ShutterParentManager.sInstance != null && ShutterParentManager.sInstance.IsOpen)
+		if (ShutterParentManager.sInstance != null)
 		{
 			ShutterParentManager.sInstance.Close();
 		}
