@@ -143,7 +143,7 @@ public class CharacterState_Decoparts_BabyCradle : CharacterState_DecopartsBase
 
 		playing = false;
 		SetDirection(false);
-		character.Direction = fromPosition.x < toPosition.x ? Character.DIRECTION.RIGHT : Character.DIRECTION.DOWN;
+		character.Direction = fromPosition.x < toPosition.x ? Character.DIRECTION.RIGHT : Character.DIRECTION.LEFT;
 		PlayJumpMotionAsync(fromPosition, DEFAULT_JUMP_SPEED, DEFAULT_JUMP_HEIGHT);
 		yield return null;
 	}
