@@ -325,7 +325,7 @@ public class CharacterState_Decoparts_ToyFactory : CharacterState_DecopartsBase
 			}
 		}
 
-		m_WearBodyList = new List<string>();
+		if (m_WearBodyList == null) m_WearBodyList = new List<string>();
 		if (character.m_AccessoryManager.CanUnset()) {
 			foreach (Accessory accessory in character.m_AccessoryManager.GetAccessoryList()) {
 				// Head and body accessories are found by "HEAD" or "BODY" in the object name; only
@@ -333,7 +333,7 @@ public class CharacterState_Decoparts_ToyFactory : CharacterState_DecopartsBase
 				if (accessory.gameObject.activeSelf && accessory.gameObject.name.IndexOf("HEAD") != -1) {
 					m_CharacterWearHead = accessory.gameObject.name.ToString();
 				}
-				if (accessory.gameObject.activeSelf && accessory.gameObject.name.IndexOf("BODY") != -1) {
+				if (accessory.gameObject.activeSelf && accessory.gameObject.name.IndexOf("BODY") != -1 && !m_WearBodyList.Contains(accessory.gameObject.name)) {
 					m_WearBodyList.Add(accessory.gameObject.name.ToString());
 				}
 			}
