@@ -54,7 +54,10 @@ public class CharacterState_Decoparts_TrainMini : CharacterState_DecopartsBase
 			if (trainmini != null)
 			{
 				trainmini.Release(param);
-				trainmini.Dancing = false;
+				if (Dancing)
+				{
+					trainmini.Dancing = false;
+				}
 			}
 			if (train != null)
 			{
