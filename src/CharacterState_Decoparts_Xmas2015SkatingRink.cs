@@ -56,7 +56,7 @@ public class CharacterState_Decoparts_Xmas2015SkatingRink : CharacterState_Decop
 	public override void OnFinished()
 	{
 		// じっと待機モードへ.
-		this.GotoWalkLiner(this.m_EntryPoint);
+		this.GotoWalkLiner(this.m_ExitPoint);
 
 		// フラグオフ.
 		if((this.m_Decoparts != null) && (this.m_Param != null))
