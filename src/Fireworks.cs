@@ -95,8 +95,11 @@ public class Fireworks : MonoBehaviour
 		{
 			scale = transform.parent.localScale;
 			float r = scale.x;
-			trail.startWidth *= r;
-			trail.endWidth *= r;
+			if(trail != null)
+			{
+				trail.startWidth *= r;
+				trail.endWidth *= r;
+			}
 		}
 
 		// The trail stays off while the rocket sits at its start, and is switched back on at
@@ -129,6 +132,13 @@ public class Fireworks : MonoBehaviour
 	
 	void _Reset()
 	{
+		if(trail != null && trail.enabled )
+		{
+			trail.enabled = false;
+			trail.Clear();
+			disableTrail = true;
+		}
+		body.SetActive( true );
 		transform.localPosition = beginLocalPosition;
 		velocity = beginVelocity;
 

@@ -25,5 +25,10 @@ namespace UnityEngine
 			get { return m_EndWidth; }
 			set { m_EndWidth = value; }
 		}
+
+		// Drops the trail's points; no points are kept here.
+		public void Clear()
+		{
+		}
 	}
 }
