@@ -78,7 +78,7 @@ public class FishMover5 : MonoBehaviour {
 	private bool _IsFloatVisiable() {
 		// Any of these ends the chase: not fishing, no float, hidden float, or a hit already
 		// underway.
-		if (fishingPoint.IsFishing() == false || fishingFloat == null || fishingFloat.gameObject.activeSelf == false || (fishingPoint != null && fishingPoint.IsAlreadyHiting()))
+		if (fishingPoint == null || fishingPoint.IsFishing() == false || fishingFloat == null || fishingFloat.gameObject.activeSelf == false || (fishingPoint != null && fishingPoint.IsAlreadyHiting()))
 		{
 			return false;
 		}
