@@ -65,6 +65,7 @@ public class FishShadow : MonoBehaviour {
 		{
 			if( anime.animeName == animeType.ToString() ) {
 				frames = anime.frames;
+				beforeFrameCount = -1;
 			}
 		}
 	}
