@@ -383,6 +383,7 @@ public class FriendDialog : PanelManager
                 {
                     m_PushOkButtonFlag = false;                    
                     Debug.Log("failer");
+                    InputFailure();
                 } );
 
         }
@@ -397,12 +398,12 @@ public class FriendDialog : PanelManager
     //--------------------------------
     private void InputFailure()
     {
-        // Clears the typed code and hides the failure label.
+        // Clears the typed code and shows the failure label.
         m_InputButton.Clear();
 
         if (m_FailureText != null)
         {
-            m_FailureText.gameObject.SetActive(false);
+            m_FailureText.gameObject.SetActive(true);
         }
 
     }

@@ -242,6 +242,17 @@ public class EventTests : EngineTest
 			&& PanelManager.m_CurrentPanel.transform.Find("Invite/Code").GetComponent<TextMeshHelper>().text == user.inviteCode);
 		Transform dialog = PanelManager.m_CurrentPanel.transform;
 		TapOn(dialog.Find("SerialInputButton"));
+		// A code that nobody holds is refused: over the server's reason, the dialog shows its
+		// failure line and clears the code.
+		TapOn(dialog.Find("InputSerial/InputButton"));
+		TouchScreenKeyboard.Submit("NOSUCHCODE");
+		Frames(2);
+		TapOn(dialog.Find("InputSerial/OkButton"));
+		Until(() => Front() is CautionDialog && Front().GetState() == PanelState.OPENED);
+		Assert.True(dialog.Find("InputSerial/Failure").gameObject.activeSelf);
+		Assert.Equal("", dialog.GetComponent<FriendDialog>().m_InputButton.GetText());
+		TapOn(Front().transform.Find("OkButton"));
+		Until(() => Front() == null);
 		TapOn(dialog.Find("InputSerial/InputButton"));
 		TouchScreenKeyboard.Submit(friend.inviteCode);
 		Frames(2);
