@@ -88,8 +88,8 @@ public class FunassyiServerParameterModel {
     /// </summary>
     public void SetFunassyiParameters () {
         if( IsEnable ) {
-            // Set before the list conversions; a null list here still leaves the static IsEnable
-            // true and stores null into that list field.
+            // Set before the list conversions; a null list here stores null into that list field
+            // and the static IsEnable is cleared again after the conversions.
             FunassyiParameterModel.IsEnable = true;
             // The event model goes to EventController rather than to
             // FunassyiParameterModel.FUNASSYI_PEAR_EVENT.
@@ -108,6 +108,7 @@ public class FunassyiServerParameterModel {
             FunassyiParameterModel.FUNASSYIBIGMOLE_DROP_PEARFUNASSYI_TYPE_RATE = _SetDropPerItemList (FUNASSYIBIGMOLE_DROP_PEARFUNASSYI_TYPE_RATE);
             FunassyiParameterModel.ORDER_PEARFUNASSYI_RATE = ORDER_PEARFUNASSYI_RATE;
             FunassyiParameterModel.ORDER_PEARFUNASSYI_TYPE_RATE = _SetDropPerItemList (ORDER_PEARFUNASSYI_TYPE_RATE);
+            FunassyiParameterModel.IsEnable = IsEnable;
             FunassyiSettings.I.ClearCache ();
         }
     }
