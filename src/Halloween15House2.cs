@@ -267,13 +267,15 @@ public class Halloween15House2 : DecopartsManager
 		var t = 0.0f;
 		
 		// The loop stops when StopAllGimik clears lighting, or when the summed per-iteration
-		// deltaTime reaches 20.
+		// wait time reaches 20.
 		while (t < time && lighting) {
-			t += Time.deltaTime;
+			float onWait = Random.Range(waitTime/5f,waitTime*2);
+			float offWait = Random.Range(waitTime/5f,waitTime);
+			t += onWait + offWait;
 			StartCoroutine (this.LightFadeIn());
-			yield return new WaitForSeconds(Random.Range(waitTime/5f,waitTime*2));
+			yield return new WaitForSeconds(onWait);
 			LightFadeOut();
-			yield return new WaitForSeconds(Random.Range(waitTime/5f,waitTime));
+			yield return new WaitForSeconds(offWait);
 		}
 		LightFadeOut();
 		yield return null;
