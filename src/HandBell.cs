@@ -270,6 +270,11 @@ public class HandBell : DecopartsManager {
         HandBells.Remove(this);
     }
 
+    void OnDisable()
+    {
+        HandBells.Remove(this);
+    }
+
     void OnEnable()
     {
         HandBells.Add(this);
