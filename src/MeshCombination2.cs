@@ -51,10 +51,10 @@ public class MeshCombination2 : MonoBehaviour {
 
         for (int i = 0; i < renderers.Length; i++)
         {
-            // The key is the texture name, so two renderers that share a texture name make Add
-            // throw.
-            rectDictionary.Add(
-            renderers[i].material.mainTexture.name, rects[i]);
+            // The key is the texture name, so two renderers that share a texture name share one
+            // rect.
+            rectDictionary[
+            renderers[i].material.mainTexture.name] = rects[i];
         }
 
         foreach (var renderer in renderers)
