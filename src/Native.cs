@@ -361,8 +361,8 @@ public static class Native
 		string referrerURL = plugin.CallStatic<string> ("GetInstallReferrerAtInstall");
 		Debug.Log ("Selected Referrer:" + referrerURL);
 
-		// Parsed only when an "&" is present, so a lone pair such as "a=12" sets nothing.
-		if (referrerURL.Contains ("&")) {
+		// Parsed only when the referrer is not null or empty; a lone pair such as "a=12" is parsed too.
+		if (!string.IsNullOrEmpty (referrerURL)) {
 
 			string[] rows = referrerURL.Split ('&');
 			foreach (string row in rows) {
