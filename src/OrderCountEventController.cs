@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Nyanko;
 
@@ -12,6 +13,7 @@ public class OrderCountEventController
 
 	private static OrderCountEventController m_Instance			= null;
 	private OrderCountEventModel m_SaveData						= new OrderCountEventModel();
+	private Dictionary<int, int> m_SentCounts					= new Dictionary<int, int>();
 
 	private OrderCountEventController(){}
 
@@ -113,9 +115,15 @@ public class OrderCountEventController
 
 			foreach(OrderCountEventModel.OrderCountEvent orderevent in data.OrderCountEventList){
 				if(orderevent.eid == eventId){
-					// Confirmed entries are zeroed, not removed; entries are only dropped when
-					// their event leaves the server list.
-					orderevent.c = 0;
+					// Confirmed entries lose the amount that was sent, not removed; entries are only
+					// dropped when their event leaves the server list.
+					int sent;
+					if(m_SentCounts.TryGetValue(eventId, out sent)){
+						orderevent.c = Math.Max(0, orderevent.c - sent);
+						m_SentCounts.Remove(eventId);
+					}else{
+						orderevent.c = 0;
+					}
 					break;
 				}
 			}
@@ -144,6 +152,7 @@ public class OrderCountEventController
 		foreach(OrderCountEventModel.OrderCountEvent orderevent in cacheModel.OrderCountEventList){
 			// Only positive tallies are sent, so entries zeroed by ResetCount stay local.
 			if(orderevent.c > 0){
+				m_SentCounts[orderevent.eid] = orderevent.c;
 				data.OrderCountEventList.Add(orderevent);
 			}
 		}
