@@ -389,7 +389,10 @@ public abstract class PanelManager : MonoBehaviour
 			m_AfterCloseAction = afterAct;
 		}
 		SetState(PanelState.START_CLOSE);
-		BackGroundAnimation.sInstance.SetBg(false);
+		if (BackGroundAnimation.sInstance != null)
+		{
+			BackGroundAnimation.sInstance.SetBg(false);
+		}
 	}
 
 	public static void ClosePanelReserve(string panelName)
