@@ -193,9 +193,9 @@ public class School : DecopartsManager {
 			
 			param.exitPoint = ep;
 			
-			// One animation is picked at random per visit. An empty array would make the Range
-			// call return 0 and fail on the index.
-			param.anime = (charaAnime != null) ? charaAnime[UnityEngine.Random.Range(0, charaAnime.Length)] : CharaAnime.Wait;
+			// One animation is picked at random per visit. A null or empty array falls back to
+			// Wait.
+			param.anime = (charaAnime != null && charaAnime.Length > 0) ? charaAnime[UnityEngine.Random.Range(0, charaAnime.Length)] : CharaAnime.Wait;
 			param.minActionTime = minActionTime;
 			param.maxActionTime = maxActionTime;
 
