@@ -40,9 +40,8 @@ public class Shishiodoshi : MonoBehaviour {
 
 			ripple.SetParent(transform);
 			
-			// The ripple is parented to this object but offset by this object's own local position
-			// as well.
-			ripple.transform.localPosition = transform.localPosition + ripplePosition;
+			// The ripple is parented to this object and offset by ripplePosition in its local space.
+			ripple.transform.localPosition = ripplePosition;
 		}
 	}
 }
