@@ -530,6 +530,8 @@ public class ShopAkindo : ShopIconHelper
 			m_NotBuyButton.SetActive(false);
 
 			m_PriceText.gameObject.SetActive(true);
+			m_subPriceText.gameObject.SetActive(false);
+			m_subPriceIcon.gameObject.SetActive(false);
 			m_Price = GameController.GetCoinPrice(item);
 			m_PriceText.SetText(Util.Number2StringComma(m_Price));
 
