@@ -472,11 +472,12 @@ public class ShopItem : ShopIconHelper
 
 		if (m_CachedExtendShopIcon != null) { m_CachedExtendShopIcon.gameObject.SetActive(false); }
 		if (m_CachedExtendCruiseShipIcon != null) { m_CachedExtendCruiseShipIcon.gameObject.SetActive(false); }
-		// The option icons have their loads cancelled and their renderers turned off, while their
-		// objects stay active. Because of that they are still checked in the load and blit loops.
+		// The option icons have their loads cancelled, their renderers turned off and their
+		// objects deactivated, so the load, blit and visibility loops skip them.
 		foreach (exSprite icon in m_ItemIconOptions) {
 			icon.CancelLoad();
 			icon.GetComponent<Renderer>().enabled = false;
+			icon.gameObject.SetActive(false);
 		}
 
 
