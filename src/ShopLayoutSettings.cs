@@ -100,8 +100,8 @@ public class ShopLayoutSettings {
     // デフォルトの棚データ設定
     public void SetShopLayoutDefaultParameters()
     {
-        // Assigns the stored default object itself; no copy is made here.
-        m_shopLayoutData = m_shopLayoutDefaultData;
+        // Assigns a new object holding the stored default lists, so the stored default object is not changed later.
+        m_shopLayoutData = new ShopLayoutData(m_shopLayoutDefaultData.ShopLayoutList, m_shopLayoutDefaultData.secondLayout);
     }
 
 }
