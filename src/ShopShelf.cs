@@ -114,7 +114,7 @@ public class ShopShelf : MonoBehaviour {
                 GameObject go;
                 ShopItem shopItem;
                 // Reuses the existing item at slot i. A destroyed or missing entry makes a new
-                // instance, which is appended to the list.
+                // instance, which takes slot i in the list.
                 if (m_shopItemList.Count > i && m_shopItemList[i] != null)
                 {
                     go = m_shopItemList[i].gameObject;
@@ -124,7 +124,10 @@ public class ShopShelf : MonoBehaviour {
                 {
                     go = UnityEngine.Object.Instantiate(m_shopItemPrefab);
                     shopItem = go.GetComponent<ShopItem>();
-                    m_shopItemList.Add(shopItem);
+                    if (m_shopItemList.Count > i)
+                        m_shopItemList[i] = shopItem;
+                    else
+                        m_shopItemList.Add(shopItem);
                 }
                 go.transform.parent        = transform;
 
