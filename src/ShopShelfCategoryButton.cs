@@ -72,10 +72,11 @@ public class ShopShelfCategoryButton : MonoBehaviour {
         // Cancels any earlier load before a new name is set, so a late result for a previous
         // category cannot arrive.
         m_CategoryIcon.CancelLoad();
+        m_State = STATE.WAIT;
         
         // resources指定名が無い時はリソースへのアクセスを行わない
         if( m_CategoryIcon.atlas.GetIndexByName( CategoryName + IMAGE_NAME) >= 0 || ( !m_CategoryIcon.atlas.dynamic ) ) {
-            // When neither condition holds, the state is left as it was and only the default icon
+            // When neither condition holds, the state stays WAIT and only the default icon
             // is shown.
             SpriteUtility.SetSpriteFromName( m_CategoryIcon ,CategoryName + IMAGE_NAME, ItemMaterialType.Default);
             m_State = STATE.INIT_WAIT;
