@@ -151,7 +151,9 @@ public class ShutterNormalBoxManager : MonoBehaviour {
 		m_ItemSpriteBig.GetComponent<Renderer>().enabled = false;
 		m_ItemSpriteBig.loadAsync = true;
 		m_ItemSpriteBig.dynamicAtlasAutoLoad = false;
+		m_ItemSpriteBig.CancelLoad();
 		SpriteUtility.SetItemSprite(m_ItemSpriteBig, m_ItemName, ItemMaterialType.Default);
+		m_State = STATE.CHECK;
 
 		// 個数が０以上なら~~
 		this.gameObject.SetActive(m_Count>0);
