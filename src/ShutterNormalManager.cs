@@ -178,7 +178,7 @@ public class ShutterNormalManager : MonoBehaviour
 					mainSortedBoxes.Add(box);
 				}
 
-				if (SecondSortItems.ContainsKey(box.m_ItemName))
+				if (SecondSortItems != null && SecondSortItems.ContainsKey(box.m_ItemName))
 				{
 					subSortBoxes.Add(box);
 				}
@@ -233,7 +233,7 @@ public class ShutterNormalManager : MonoBehaviour
 			// With sort items, highlighted boxes count toward the grid size even at zero stock.
 			var validCount = (SortItems == null)
 				? this.m_Boxes.Count(c => (int)c.m_Count > 0)
-				: this.m_Boxes.Count(c => (int)c.m_Count > 0 || SortItems.ContainsKey(c.m_ItemName) || SecondSortItems.ContainsKey(c.m_ItemName));
+				: this.m_Boxes.Count(c => (int)c.m_Count > 0 || SortItems.ContainsKey(c.m_ItemName) || (SecondSortItems != null && SecondSortItems.ContainsKey(c.m_ItemName)));
 			if (validCount > 0)
 			{
 				m_ShutterTanaHeader.SetActive(true);
