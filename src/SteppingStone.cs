@@ -99,9 +99,9 @@ public class SteppingStone : DecopartsManager
             {
                 param.runningPath = null;
                 param.jumpPoint = TransformPoint(jumpPoint);
-                // For i of 2 to 5, the end is entryPoint[5 - i]: 2 and 3 swap, and 4 and 1 swap.
-                // This needs at least 4 entries, and index 5 would wrap around to entryPoint[0].
-                param.endPoint = TransformPoint(entryPoint[5 - i]);
+                // For i of 2 to 5, the end is entryPoint[i ^ 1]: 2 and 3 swap, and 4 and 5 swap.
+                // This needs the partner index to exist, so entries come in pairs.
+                param.endPoint = TransformPoint(entryPoint[i ^ 1]);
             }
             busy = true;
 
