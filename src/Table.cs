@@ -153,7 +153,7 @@ public class Table : DecopartsManager
 	{
 		if (!m_TeapotAnimationL.IsPlaying ("L_Teapot_Begin") || !m_TeapotAnimationL.IsPlaying ("L_Teapot_Begin___turn"))
 		{
-			if (!objManager.TurnFlag)
+			if (objManager.TurnFlag)
 			{
 				m_TeapotAnimationL.Play("L_Teapot_Begin___turn");
 			}
