@@ -367,12 +367,12 @@ public class TeaRoom : DecopartsManager
 			doorAnimationName += DOOR_TURN;
 		}
 
-		// If another door clip is already playing, nothing is started and the open request is not
-		// counted, but the loop below still waits on the clip.
+		// If another door clip is already playing, nothing is started, but the open request is
+		// still counted and the loop below still waits on the clip.
+		m_OpenDoorRequestCount++;
 		if(!m_DoorAnimation.isPlaying)
 		{
 			m_DoorAnimation.Play(doorAnimationName);
-			m_OpenDoorRequestCount++;
 			yield return null;
 		}
 	    while(m_DoorAnimation.IsPlaying (doorAnimationName))
