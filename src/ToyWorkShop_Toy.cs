@@ -70,6 +70,8 @@ public class ToyWorkShop_Toy : MonoBehaviour
 
 	public bool CanMove;
 
+	private Coroutine autoMoveRoutine;
+
 	void Awake()
     {
 		this.transform.localPosition = StartPoint;
@@ -97,7 +99,12 @@ public class ToyWorkShop_Toy : MonoBehaviour
 	{
 		_SetTurnPoint();
 		State = ToyState.MOVE;
-		StartCoroutine(_AutoMove());
+		if (autoMoveRoutine != null)
+		{
+			StopCoroutine(autoMoveRoutine);
+		}
+		CanMove = true;
+		autoMoveRoutine = StartCoroutine(_AutoMove());
 	}
 
 
@@ -297,13 +304,6 @@ public class ToyWorkShop_Toy : MonoBehaviour
 			yield return null;
 		}
 
-		if (Details[Index].Reset)
-		{
-			CircleCount++;
-			ResetToy();
-			yield return null;
-		}
-
 		if (Details[Index].FlipH
 			&& (!Parent.IsTurned())
 			&& Index > 0
@@ -314,6 +314,15 @@ public class ToyWorkShop_Toy : MonoBehaviour
 			{
 				sp.HFlip();
 			}
+		}
+
+		if (Details[Index].Reset)
+		{
+			CircleCount++;
+			ResetToy();
+			yield return null;
+			yield return StartCoroutine(_Move());
+			yield break;
 		}
 
 		//ストップを指定されていない＆玩具の状態がストップ以外ならば
@@ -328,6 +337,7 @@ public class ToyWorkShop_Toy : MonoBehaviour
 	public void Stop()
 	{
 		State = ToyState.STOP;
+		CanMove = false;
 		this.transform.localPosition = this.transform.localPosition;
 	}
 
