@@ -100,8 +100,8 @@ public class Trampoline : DecopartsManager
 	}
 
 	/// <summary>
-	/// The offset is not passed through RevisionTurn here, so entry points are checked in the
-	/// unturned layout.
+	/// Entry points are passed through RevisionTurn here, so they are checked in the
+	/// turned layout.
 	/// </summary>
 	protected override Param IsUsable(Character chara)
 	{
@@ -111,7 +111,7 @@ public class Trampoline : DecopartsManager
 		}
 		Vector3 p = chara.transform.localPosition - this.transform.localPosition;
 
-		foreach (var point in entryPoint)
+		foreach (var point in RevisionTurn(entryPoint))
 		{
 			if ((point - p).sqrMagnitude > ENTRY_DISTANCE_LIMIT_SQR)
 			{
