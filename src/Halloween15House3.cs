@@ -264,14 +264,16 @@ public class Halloween15House3 : DecopartsManager
 		float time = 20f;
 		float waitTime = 0.5f;
 		float t = 0f;
-		// The loop also stops once lighting is cleared, which ends the flicker early.
+		// The loop stops once the waits add up to 20 s, or earlier once lighting is cleared.
 		while (t < time && lighting)
 		{
-			t += Time.deltaTime;
+			float onWait = UnityEngine.Random.Range(waitTime / 5f, waitTime * 2f);
+			float offWait = UnityEngine.Random.Range(waitTime / 5f, waitTime);
+			t += onWait + offWait;
 			StartCoroutine(LightFadeIn());
-			yield return new WaitForSeconds((float)UnityEngine.Random.Range(waitTime / 5f, waitTime * 2f));
+			yield return new WaitForSeconds(onWait);
 			LightFadeOut();
-			yield return new WaitForSeconds((float)UnityEngine.Random.Range(waitTime / 5f, waitTime));
+			yield return new WaitForSeconds(offWait);
 		}
 		LightFadeOut();
 		yield return null;
