@@ -244,7 +244,7 @@ public class CharacterState_Decoparts_CircusTrapeze : CharacterState_DecopartsBa
 	}
 
 	/// <summary>
-	/// Reverses landingPoints in place, so the shared route list stays reversed after this runs.
+	/// Reverses landingPoints in place; they are this visit's own clone of the routes.
 	/// </summary>
 	IEnumerator _ExitAtionRoute()
 	{

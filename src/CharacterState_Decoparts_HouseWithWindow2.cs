@@ -440,7 +440,7 @@ public class CharacterState_Decoparts_HouseWithWindow2 : CharacterState_Decopart
         GotoRunningLinerNoNormalize(thresholdPositions.ToArray(), false);
         yield return null;
 
-        // Reverses the stored list itself, so repeated stays alternate the path direction.
+        // The list is this visit's own copy (ToMap), so reversing it leaves the next visit's path as it is.
         toDoorPositions.Reverse();
         GotoRunningLinerNoNormalize(toDoorPositions.ToArray(), false);
         yield return null;

@@ -249,8 +249,8 @@ public class CharacterState_Decoparts_ToyFactory : CharacterState_DecopartsBase
 	private IEnumerator _OutOfHouse()
 	{
 		SetCharacterSpriteEnable(true);
-		// Reverses the shared point lists in place to walk the entry path backwards; a later visit
-		// with the same RoutineParam sees them in this reversed order.
+		// Reverses the point lists in place to walk the entry path backwards; they are this visit's
+		// own clone of the RoutineParam.
 		m_Param.enteringPoints.Reverse();
 		GotoRunningLinerNoNormalize(m_Param.enteringPoints.ToArray());
 		yield return null;

@@ -55,25 +55,8 @@ public class TrainMini : DecopartsManager
 	private CharacterState_Decoparts_TrainMini[] charas;
 	private float runningTime;
 
-	private bool dancing;
-
-	/// <summary>True while a cat has the dancer's place.</summary>
-	public bool Dancing
-	{
-		get {
-			if (dancing || charas == null) {
-				return dancing;
-			}
-			// A rider leaving clears the flag; the dancer still holds the place.
-			foreach (var chara in charas) {
-				if (chara != null && chara.Dancing) {
-					return true;
-				}
-			}
-			return false;
-		}
-		set { dancing = value; }
-	}
+	/// <summary>True while a cat has the dancer's place; only the dancer clears it.</summary>
+	public bool Dancing { get; set; }
 
 	protected override void Awake()
 	{
