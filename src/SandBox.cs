@@ -208,7 +208,7 @@ public class SandBox : DecopartsManager{
 		for(int i = 0; i < length; i++){
 			//直前と違う行動になるまで選び直す
 			while(nowAction == buff){
-				switch(UnityEngine.Random.Range((int)0, 10)){
+				switch(UnityEngine.Random.Range(0, 10)){
 				case 0:
 				case 1:
 				case 2:

@@ -108,7 +108,7 @@ public class ShutterNormalManager : MonoBehaviour
 				tmpBoxObj.name = item.ObjectName.ToString();
 				tmpBoxObj.gameObject.SetActive(false);
 				m_Boxes.Add(box);
-				isCompleted = (true == false) ? false : isSet;
+				isCompleted = isSet;
 			}
 		}
 
