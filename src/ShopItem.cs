@@ -497,9 +497,9 @@ public class ShopItem : ShopIconHelper
 		m_InformationBoard.width = 200.0f;
 
 		
-		// Id 35 shows a different text key and uses the wider 220 board instead of the sold-out
+		// The box item shows a different text key and uses the wider 220 board instead of the sold-out
 		// wording.
-		if (m_itemData.m_itemId == 35) {
+		if (m_itemData.m_itemId == (int)ItemList.BOXITEM) {
 			m_InformationBoard.width = 220.0f;
 			m_SoldOutText.SetTextByKeyString("SHOP_SEARCHFOR", true, string.Empty);
 		}else{

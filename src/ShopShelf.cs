@@ -131,9 +131,9 @@ public class ShopShelf : MonoBehaviour {
                 }
                 go.transform.parent        = transform;
 
-                // Item id 35 is centred at the origin rather than placed at its slot along the
+                // The box item is centred at the origin rather than placed at its slot along the
                 // row.
-                if(shelfData.m_itemDataList[i].m_itemId == 35)
+                if(shelfData.m_itemDataList[i].m_itemId == (int)ItemList.BOXITEM)
                     go.transform.localPosition = new Vector3( 0 ,0 ,0 ); // 所持アイテム(倉庫)
                 else
                     go.transform.localPosition = new Vector3( BASE_POSITION_LEFT_ALIGMENT + DICETANCE_LEFT_ALIGMENT *i ,0 ,-0.5f );

@@ -537,7 +537,7 @@ public class ShopShelfController : MonoBehaviour
 			// Shelves before the top one get a dummy above the view, others a dummy below it.
 			if (shelf.m_index < this.m_topShelf.m_shopShelfData.m_index)
 			{
-				if (itemId == 35)
+				if (itemId == (int)ItemList.BOXITEM)
 				{
 					itemTransform.localPosition = new Vector3(0.0f, DUMMY_ITEM_POSITION_Y, 0.0f);
 				}
@@ -548,7 +548,7 @@ public class ShopShelfController : MonoBehaviour
 			}
 			else
 			{
-				if (itemId == 35)
+				if (itemId == (int)ItemList.BOXITEM)
 				{
 					itemTransform.localPosition = new Vector3(0.0f, DUMMY_ITEM_POSITION_Y * -1.0f, 0.0f);
 				}
