@@ -171,10 +171,11 @@ public class ToyFactory : DecopartsManager
 		for (int i = 0; i < paramList.Length; ++i)
 		{
 			// After index 0 is tried, the loop index jumps to a random 1 or 2, so later slots are
-			// picked at random and not in order. If 2 is drawn and taken, ++i ends the loop.
+			// picked at random and not in order; a drawn slot that is taken gives way to the other.
 			if (i != 0)
 			{
 				i = UnityEngine.Random.Range(1, 3);
+				if ((m_Used & (1 << i)) != 0) i = 3 - i;
 			}
 
 			// Each slot owns one bit of m_Used, so slot 2 uses mask 4. The caller hands this mask
@@ -183,12 +184,11 @@ public class ToyFactory : DecopartsManager
 			if ((useMask & m_Used) != 0)
 				continue;
 
-			// The slot bit is set before the box check, so a slot stays marked even when no box is
-			// free and the loop continues.
-			m_Used |= useMask;
-
 			var boxes = this.boxes.Where(tmp => !tmp.Full).ToArray();
 			if (boxes.Length == 0) continue;
+
+			// The slot bit is set only once a box is free, as only a returned mask can clear it.
+			m_Used |= useMask;
 
 			// The param is cloned so that converting points to world space below leaves the
 			// serialized paramList template untouched.
