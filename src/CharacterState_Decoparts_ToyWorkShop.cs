@@ -110,14 +110,18 @@ public class CharacterState_Decoparts_ToyWorkShop : CharacterState_DecopartsBase
 		PlayJumpMotionAsync(toPosition, DEFAULT_JUMP_SPEED, m_Decoparts.JumpHeight);
 		yield return null;
 
-		// The steps run in order: wait for a partner, play, then finish.
+		// The steps run in order: wait for a partner, play, then finish. A wait that found no
+		// partner has finished already, so the toy is not played.
 		RunAsyncAndBlockedResume(_Wait(), null, null);
 		yield return null;
 
-		RunAsyncAndBlockedResume(_Main(), null, null);
-		yield return null;
+		if (m_State != ToyWorkShop.MOVE_STATE.FINISH)
+		{
+			RunAsyncAndBlockedResume(_Main(), null, null);
+			yield return null;
 
-		RunAsyncAndBlockedResume(_Finish(), null, null);
+			RunAsyncAndBlockedResume(_Finish(), null, null);
+		}
 
 		// The slot is released before walking out, so a new character can take it while this one
 		// leaves.
