@@ -404,9 +404,8 @@ public partial class GameController : MonoBehaviour
             var gridMan = obj.GetComponent<ObjectManager>();
             if (gridMan != null)
             {
-                // The stored coord is the grid point nearest the camera, not the snapped point
-                // used for the position.
-                gridMan.m_Coord = initPoint;
+                // The stored coord is the snapped point used for the position.
+                gridMan.m_Coord = setPoint;
                 gridMan.m_Item = item;
                 gridMan.m_ObjectType = (int)item;
                 gridMan.m_OldCoord = Vector2Int.minValue;
@@ -660,8 +659,8 @@ public partial class GameController : MonoBehaviour
         EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.DRUMROLL, -1);
         yield return new WaitForSeconds(5.0f);
 
-        // The customer may be destroyed during the five-second wait; the star particle is skipped
-        // then, though later lines still use the transform.
+        // The customer may be destroyed during the five-second wait; the star particle and the
+        // position reset are skipped then.
         if (customer != null)
         {
             // 拡張オープン演出
@@ -675,7 +674,10 @@ public partial class GameController : MonoBehaviour
 
         ShopDialog.m_BuyExtendShop = false;
         Destroy(effect);
-        customer.localPosition -= new Vector3(0, 0, 0);
+        if (customer != null)
+        {
+            customer.localPosition -= new Vector3(0, 0, 0);
+        }
         m_EventCustomerEffectFlag = false;
     }
 
