@@ -174,8 +174,8 @@ public class CharacterState_Decoparts_Xmas2015DollHouse : CharacterState_Decopar
 		while (m_Decoparts.IsAnimating() || !m_Decoparts.CanExitRoom()) {
 			yield return null;
 		}
-		// Reverse mutates m_Param.actionRoute1 in place, so the shared list is flipped for every
-		// later visit using that param.
+		// Reverse flips m_Param.actionRoute1 in place; IsUsable gives each visit its own copy of the
+		// route.
 		toActionPoints.Reverse();
 		GotoRunningLinerNoNormalize(toActionPoints.ToArray(), false);
 		yield return null;

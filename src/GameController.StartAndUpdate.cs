@@ -428,7 +428,7 @@ public partial class GameController : MonoBehaviour
 				list.Add(result.island_1);
 				list.Add(result.island_2);
 				// Both island strings are written even when null. Setting the first-active flag
-				// makes the next Start place the default objects.
+				// marks the first start done, so the next Start loads this data as it is.
 				SaveDataManager.WriteStringData(result.common, list);
 				PrefsAccessor.SetFirstActive(true);
 				PlayerPrefs.Save();
