@@ -485,7 +485,8 @@ public class CatController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns null when m_FreeBox is empty. Because the test is "greater than", a tie goes to the
+	/// Returns null when m_FreeBox holds no cat without a job. A cat handed a job stays there until
+	/// its work begins, and is passed over. Because the test is "greater than", a tie goes to the
 	/// later child.
 	/// </summary>
 	private static Character _GetNearFreeCat(Vector3 position)
@@ -495,6 +496,10 @@ public class CatController : MonoBehaviour
 		Character[] componentsInChildren = sInstance.m_FreeBox.gameObject.GetComponentsInChildren<Character>();
 		foreach (Character character in componentsInChildren)
 		{
+			if (sInstance.character2workingParam.ContainsKey(character))
+			{
+				continue;
+			}
 			float num2 = (character.transform.localPosition - position).sqrMagnitude;
 			if (num2 > num)
 			{

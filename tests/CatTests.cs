@@ -229,6 +229,29 @@ public class CatTests : EngineTest
 		AssertBackFree(cats);
 	}
 
+	// A cat called off a swing to a rock still swings a while before it leaves it: a tree tapped
+	// meanwhile is not handed to that same cat, and both are cleared.
+	[Fact]
+	public void ATreeTappedWhileTheOnlyCatLeavesASwingForARockIsNotHandedToItToo()
+	{
+		StartGame();
+		OpenLand(2);
+		GameController.sInstance.ItemPurchase(ItemList.REDLEAVESSWING, false, false, new Vector2Int(18, 6));
+		TouchController.sInstance.OnPushDecideButton();
+		Character cat = BuyCat();
+		Run(1800, () => cat.State == CharacterState.Decoparts_Balanco);
+		PlayerController.AddItemCount(ItemList.PICKAX, 1);
+		PlayerController.AddItemCount(ItemList.AX, 1);
+		RockManager rock = Nearest<RockManager>(cat, "ROCK");
+		ObstacleTreeManager tree = Nearest<ObstacleTreeManager>(cat, "TREE1");
+		Tap(rock);
+		Tap(tree);
+		Assert.Equal(CharacterState.Decoparts_Balanco, cat.State);
+		Run(900, () => rock == null && tree == null);
+		Assert.True(rock == null && tree == null);
+		Assert.Equal("", m_Errors.ToString());
+	}
+
 	// A felled tree pays its experience, as a broken rock does.
 	[Fact]
 	public void AFelledTreePaysFiveExperience()
