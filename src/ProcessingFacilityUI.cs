@@ -121,6 +121,8 @@ public class ProcessingFacilityUI : MonoBehaviour
 			m_BalloonIcon[i].gameObject.SetActive(true);
 			m_BalloonIcon[i].SetSprite(m_BalloonIcon[i].atlas,itemIndex + (int)(m_ItemList[i]), false);
 		} 
+		// The queue shown is this facility's as it is now.
+		SetWaitFrame(m_Manager.GetWaitItemList());
 	}
 	/// <summary>
 	/// 行列の画像を管理する

@@ -241,6 +241,11 @@ public class FacilityTests : EngineTest
 		Assert.Equal(1, PlayerController.GetItemCount(ItemList.BREAD));
 		Assert.Empty(bakery.GetCompletionItemList());
 		Assert.Equal(experience + 2, PlayerController.GetExperience());
+
+		// Opened again, the panel's queue no longer shows the bread made while it was shut.
+		TapFacility(bakery);
+		Assert.True(UIController.IsOpenProcessingFacilityUI());
+		Assert.False(UIController.sInstance.transform.Find("FacilityPanel/Frame_0/Icon").gameObject.activeSelf);
 		Assert.Equal("", m_Errors.ToString());
 	}
 
