@@ -49,13 +49,13 @@ public class CruiseShipManager : MonoBehaviour
 		return transform.TransformPoint(m_EndPosition);
 	}
 
-	/// <summary>The ship of the current level takes the place of the one docked.</summary>
+	/// <summary>The ship of the current level takes the place of the one docked, at the dock (the
+	/// old one may stand moved for the extension's show).</summary>
 	public void CreateCruiseShip()
 	{
 		Vector3 position = m_EndPosition;
 		if (m_CruiseShip != null)
 		{
-			position = m_CruiseShip.transform.localPosition;
 			Destroy(m_CruiseShip.gameObject);
 			m_CruiseShip = null;
 		}

@@ -524,6 +524,7 @@ public class Island2Tests : EngineTest
 	{
 		StartSecondIsland();
 		Assert.Equal("CRUISESHIP_01", CruiseShipManager.sInstance.CurrentCruiseShip().name);
+		Vector3 docked = CruiseShipManager.sInstance.CurrentCruiseShip().transform.localPosition;
 		PlayerController.AddMoney(1500, true);
 		PlayerController.AddCatCoin(15, "test");
 		int money = PlayerController.GetMoney();
@@ -539,6 +540,9 @@ public class Island2Tests : EngineTest
 		Assert.True(CustomerManager.sInstance.IsLock());
 		Until(() => !CustomerManager.sInstance.IsLock());
 		Assert.Equal("CRUISESHIP_02", CruiseShipManager.sInstance.CurrentCruiseShip().name);
+		// The new ship is where the old one was docked, once the show is over.
+		Until(() => !ShopDialog.m_BuyExtendShop);
+		Assert.Equal(docked, CruiseShipManager.sInstance.CurrentCruiseShip().transform.localPosition);
 		Assert.Equal("", m_Errors.ToString());
 	}
 
