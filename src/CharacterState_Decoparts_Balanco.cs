@@ -339,8 +339,8 @@ public class CharacterState_Decoparts_Balanco : CharacterState_DecopartsBase
 						this.SetRotate(0);
 						// The empty swing is handed the current angle and speed so it keeps
 						// rocking on its own after the leap.
-						balanco.Deceleate(null);
 						balanco.SetParam(angle, angularSpeed);
+						balanco.Deceleate(null);
 						landed = true;
 					}
 					break;
